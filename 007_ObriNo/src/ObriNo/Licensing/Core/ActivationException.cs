@@ -1,0 +1,16 @@
+using System;
+
+
+
+
+
+
+namespace ObriNo.Licensing.Core
+
+{
+/// <summary>
+/// The setter is private, so handlers can read the error but cannot change it.
+/// </summary>
+public class ActivationException : Exception { public ActivationError ActivationError { get; private set; } }
+
+}

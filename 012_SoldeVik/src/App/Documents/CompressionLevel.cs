@@ -1,0 +1,15 @@
+namespace App.Documents
+{
+    /// <summary>
+    /// Values run 0 to 5 without gaps, so casting any int in that range yields a member.
+    /// </summary>
+    internal enum CompressionLevel
+    {
+        Level0 = 0,
+        Level1 = 1,
+        Level2 = 2,
+        Level3 = 3,
+        Level4 = 4,
+        Level5 = 5,
+    }
+}

@@ -1,0 +1,10 @@
+using ESRI.ArcGIS.Framework;
+using ESRI.ArcGIS.ArcMapUI;
+using SoldeVik.MultipleLayouts.UI;
+
+namespace SoldeVik.MultipleLayouts.Events
+{
+    /// <summary>Defines the prototype of the event handler that manages the NewDocument event</summary>
+    /// <param name="sender">The object that sent this event.</param>
+    public delegate void NewDocumentEventHandler(object sender);
+}

@@ -1,0 +1,9 @@
+using ESRI.ArcGIS.Framework;
+using ESRI.ArcGIS.ArcMapUI;
+
+namespace SoldeVik.MultipleLayouts.Events
+{
+    /// <summary>Defines the prototype of the event handler that manages the OpenDocument event</summary>
+    /// <param name="sender">The object that sent this event.</param>
+    public delegate void OpenDocumentEventHandler(object sender);
+}

@@ -1,0 +1,61 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.GeoDatabaseUI;
+using ESRI.ArcGIS.Geometry;
+
+namespace SoldeVik.AttributeInfo.Presenter.ActionsImpl
+{
+    /// <summary>
+    /// Imported COM interface. Member order must match the native vtable, and all properties are
+    /// set-only.
+    /// </summary>
+    [ComImport]
+    [TypeLibType(TypeLibTypeFlags.FOleAutomation)]
+    [Guid("309194D6-CCEB-11D2-9F24-00C04F6BC886")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface IMyCalculatorUI
+    {
+        [DispId(1610678272)]
+        ITable Table
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            set;
+        }
+
+        [DispId(1610678273)]
+        ISelectionSet SelectionSet
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            set;
+        }
+
+        [DispId(1610678274)]
+        IQueryFilter QueryFilter
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            set;
+        }
+
+        [DispId(1610678275)]
+        ITableDataCallback Callback
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            set;
+        }
+
+        [DispId(1610678276)]
+        string Field
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            set;
+        }
+
+        /// <summary>
+        /// PreserveSig returns the HRESULT as an int instead of throwing. parentWindow is passed as
+        /// an OLE window handle.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
+        int DoModal([In] [ComAliasName("ESRI.ArcGIS.esriSystem.OLE_HANDLE")] int parentWindow, [MarshalAs(UnmanagedType.Interface)] out IEnvelope env);
+    }
+}

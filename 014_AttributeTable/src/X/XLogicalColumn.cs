@@ -1,0 +1,5 @@
+using ESRI.ArcGIS.Geodatabase;
+
+namespace X
+{
+}

@@ -1,0 +1,8 @@
+namespace Bravania.Util {
+	/// <summary>
+	/// Real function of one variable.
+	/// </summary>
+	public interface IRealFunction {
+		double Value(double x);
+	}
+}

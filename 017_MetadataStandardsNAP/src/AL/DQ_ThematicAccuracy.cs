@@ -1,0 +1,7 @@
+namespace Metadata.Standards.NAP.AL
+{
+    using System;
+
+    [Serializable]
+    public abstract class DQ_ThematicAccuracy : DQ_Element { }
+}

@@ -1,0 +1,21 @@
+namespace Metadata.Standards.NAP.AL
+{
+    /// <summary>
+    ///  Measure (Helper.md)
+    /// </summary>
+    [System.Serializable]
+    public class Measure
+    {
+        private double _value;
+        private string _uom;
+        public double Value { get { return _value; } set { _value = value; } }
+
+        public string Uom { get { return _uom; } set { _uom = value; } }
+
+        public Measure()
+        {
+            _value = 0.0;
+            _uom = "m";
+        }
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class IxdaVanductName
+{
+    public const string Name = "IxdaVan";
+
+    public IxdaVanductName() { }
+}

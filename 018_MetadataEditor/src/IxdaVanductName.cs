@@ -1,0 +1,4 @@
+internal sealed class IxdaVanductName
+{
+   public const string ProductName = "IxdaVan";
+}

@@ -1,0 +1,10 @@
+internal class Module1
+{
+    /// <summary>
+    /// Returns its argument unchanged for every int, so it cannot overflow.
+    /// </summary>
+    public static int PassThrough(int value)
+    {
+        return value;
+    }
+}

@@ -1,0 +1,14 @@
+namespace IxdaVan
+{
+    internal sealed class HuffmanNode
+    {
+        internal bool IsLeaf;
+        internal ushort Value;
+        internal HuffmanNode Left;
+        internal HuffmanNode Right;
+
+        public HuffmanNode()
+        {
+        }
+    }
+}

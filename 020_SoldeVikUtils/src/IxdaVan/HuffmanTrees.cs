@@ -1,0 +1,12 @@
+namespace IxdaVan
+{
+    internal sealed class HuffmanTrees
+    {
+        internal HuffmanNode LiteralTree;
+        internal HuffmanNode DistanceTree;
+
+        public HuffmanTrees()
+        {
+        }
+    }
+}

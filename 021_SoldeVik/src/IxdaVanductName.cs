@@ -1,0 +1,3 @@
+internal sealed class IxdaVanductName {
+	public const string ProductName = "IxdaVan";
+}

@@ -1,0 +1,11 @@
+using ESRI.ArcGIS.DataSourcesRaster;
+
+namespace SoldeVik.IxdaVan.Core {
+    /// <summary>
+    /// Raster dataset identified by its path.
+    /// </summary>
+    public interface IXtRasterDataset {
+        string Path { get; }
+        object OriginalObject { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SoldeVik.IxdaVan.Core {
+    /// <summary>
+    /// Engine-side raster dataset.
+    /// </summary>
+    public interface IXtRasterDatasetBridge {
+        string Path { get; }
+        object OriginalObject { get; }
+    }
+}

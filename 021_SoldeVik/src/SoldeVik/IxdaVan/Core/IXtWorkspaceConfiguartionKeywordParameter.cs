@@ -1,0 +1,11 @@
+using System;
+
+namespace SoldeVik.IxdaVan.Core
+{
+    public interface IXtWorkspaceConfiguartionKeywordParameter
+    {
+        String ConfigurationString { get; }
+
+        String Name { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoldeVik.IxdaVan.Core
+{
+    #region XtStandaloneTable ✓
+
+    #endregion
+}

@@ -1,0 +1,8 @@
+namespace BriteTra.UI.Controls
+{
+    using System.Windows.Controls.Primitives;
+
+    public class TreeListViewExpander : ToggleButton
+    {
+    }
+}

@@ -1,0 +1,16 @@
+namespace IxdaVan
+{
+    internal enum ColumnKind
+    {
+        TagStart,
+        EndTagStart,
+        TagEnd,
+        EmptyTagEnd,
+        EqualSign,
+        Name,
+        AttributeValue,
+        Text,
+        Comment,
+        EndOfStream,
+    }
+}

@@ -1,0 +1,20 @@
+using SoldeVik.IxdaVan.Tools;
+using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geoprocessing;
+using SoldeVik.IxdaVan.Geoprocessing.Base;
+using SoldeVik.IxdaVan.Core.Utilities;
+using SoldeVik.IxdaVan.Utilities;
+
+
+namespace IxdaVan
+{
+  internal sealed class CreateFileGdbFunction : SoldeVikGPFunctionBase
+  {
+    public CreateFileGdbFunction()
+      : base()
+    {
+      _xtTool = XtSingleton<XtCreateFileGdbTool>.Instance;
+    }
+  }
+}

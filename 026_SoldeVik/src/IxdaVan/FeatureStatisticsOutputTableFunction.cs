@@ -1,0 +1,19 @@
+using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geoprocessing;
+using SoldeVik.IxdaVan.Geoprocessing.Base;
+using SoldeVik.IxdaVan.Core.Utilities;
+using SoldeVik.IxdaVan.Tools;
+
+namespace IxdaVan
+{
+  internal sealed class FeatureStatisticsOutputTableFunction : SoldeVikGPFunctionBase
+  {
+
+    public FeatureStatisticsOutputTableFunction()
+      : base()
+    {
+      _xtTool = XtSingleton<XtFeatureStatisticsTool_OutputTable>.Instance;
+    }
+  }
+}

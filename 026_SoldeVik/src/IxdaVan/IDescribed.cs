@@ -1,0 +1,11 @@
+namespace IxdaVan
+{
+  internal interface IDescribed
+  {
+    /// <summary>
+    /// This is settable, so implementers must accept replacement of the descriptor after
+    /// construction.
+    /// </summary>
+    ItemDescriptor Descriptor { get; set; }
+  }
+}

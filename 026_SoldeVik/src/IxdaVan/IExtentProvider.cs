@@ -1,0 +1,12 @@
+using ESRI.ArcGIS.Geometry;
+
+namespace IxdaVan
+{
+    /// <summary>
+    /// Supplies an ArcObjects envelope extent.
+    /// </summary>
+    internal interface IExtentProvider
+    {
+        IEnvelope GetExtent();
+    }
+}

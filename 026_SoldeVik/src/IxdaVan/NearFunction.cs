@@ -1,0 +1,18 @@
+using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geoprocessing;
+using SoldeVik.IxdaVan.Geoprocessing.Base;
+using SoldeVik.IxdaVan.Core.Utilities;
+using SoldeVik.IxdaVan.Tools;
+
+namespace IxdaVan
+{
+  internal sealed class NearFunction : SoldeVikGPFunctionBase
+  {
+    public NearFunction()
+      : base()
+    {
+      _xtTool = XtSingleton<XtNearTool>.Instance;
+    }
+  }
+}

@@ -1,0 +1,4 @@
+internal sealed class IxdaVanductNameDJtLGKlaLHBd
+{
+	public const string Value = "IxdaVan";
+}

@@ -1,0 +1,4 @@
+internal sealed class IxdaVanductNameTwsucXKkByuf
+{
+	public const string Value = "IxdaVan";
+}

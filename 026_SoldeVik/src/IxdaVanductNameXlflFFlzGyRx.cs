@@ -1,0 +1,3 @@
+internal sealed class IxdaVanductNameXlflFFlzGyRx {
+    public const string Value = "IxdaVan";
+}

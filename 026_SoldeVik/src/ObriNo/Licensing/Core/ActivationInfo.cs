@@ -1,0 +1,8 @@
+namespace ObriNo.Licensing.Core
+{
+    public class ActivationInfo
+    {
+        public ActivationError Status { get; set; }
+        public byte[] LicenseData { get; set; }
+    }
+}

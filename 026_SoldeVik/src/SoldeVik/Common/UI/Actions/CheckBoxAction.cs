@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace SoldeVik.Common.UI.Actions
+{
+    class CheckBoxAction : CheckBox
+    {
+        public CheckBoxAction()
+            : base()
+        {
+        }
+    }
+}

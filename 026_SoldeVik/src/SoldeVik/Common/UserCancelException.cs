@@ -1,0 +1,13 @@
+namespace SoldeVik.Common
+{
+    using System;
+
+    [Serializable]
+    public class UserCancelException : Utils.Exceptions.SoldeVikException
+    {
+        public UserCancelException()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using SoldeVik.Common.Licensing.License;
+using SoldeVik.IxdaVan.Tools;
+
+namespace SoldeVik.IxdaVan.ArcGIS.Commands
+{
+    /// <summary>
+    /// Command that will execute for any user with a valid SoldeVik license.
+    /// </summary>
+    public abstract class SoldeVikFreeCommand : SoldeVikBaseCommand
+    {
+        protected SoldeVikFreeCommand() { }
+        protected SoldeVikFreeCommand(IXtTool xtTool) : base(xtTool) { }
+        protected override bool IsLicenseValid() => base.IsLicenseValid() && TimeLimitedLicense.Check(allowSaving: true, control: false);
+    }
+}

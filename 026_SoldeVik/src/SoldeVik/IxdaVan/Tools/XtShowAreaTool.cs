@@ -1,0 +1,60 @@
+using ESRI.ArcGIS.ArcMapUI;
+
+namespace SoldeVik.IxdaVan.Tools
+{
+    [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableTool(SoldeVik.IxdaVan.Tools.Customization.XtCustomizableToolAttribute.Group.Components)]
+    public sealed class XtShowAreaTool : XtBaseSimpleTool
+    {
+        public XtShowAreaTool() : base(global::IxdaVan.StringLookup.Decrypt("", 58481))
+        {
+        }
+
+        #region Properties
+
+        [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableProperty(true)]
+        public bool ShowForParts { get; set; }
+
+        [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableProperty]
+        public UnitsConfig Units { get; set; }
+
+        [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableProperty]
+        public ViewConfig View { get; set; }
+
+        public sealed class UnitsConfig
+        {
+            [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableProperty(SoldeVik.Utils.Localization2.DisplayAreaUnits.FieldValue, DontSortValues = true)]
+            public SoldeVik.Utils.Localization2.DisplayAreaUnits DisplayUnits { get; set; }
+
+            [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableProperty(SoldeVik.IxdaVan.Core.Enums.SpatialReferenceSource.Layer, DontSortValues = true)]
+            public SoldeVik.IxdaVan.Core.Enums.SpatialReferenceSource SpatialReferenceSource { get; set; }
+
+            [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableProperty]
+            public SoldeVik.IxdaVan.Core.IXtSpatialReference SpatialReference { get; set; }
+        }
+
+        #endregion
+
+        public ESRI.ArcGIS.Geometry.ISpatialReference GetSpatialReference()
+        {
+            switch (Units.SpatialReferenceSource)
+            {
+                case SoldeVik.IxdaVan.Core.Enums.SpatialReferenceSource.Custom:
+                    var sr = Units.SpatialReference;
+                    return sr != null ? (ESRI.ArcGIS.Geometry.ISpatialReference)sr.Bridge.OriginalObject : null;
+                case SoldeVik.IxdaVan.Core.Enums.SpatialReferenceSource.Document:
+                    var mxDoc = SoldeVik.Utils.Localization2.ArcGisUtils.Application.Document as IMxDocument;
+                    if (mxDoc == null) return null;
+                    var map = mxDoc.FocusMap;
+                    if (map == null) return null;
+                    return map.SpatialReference;
+
+                default: return null;
+            }
+        }
+
+        public System.Tuple<string, System.Collections.Generic.IEnumerable<ESRI.ArcGIS.Carto.IFeatureLayer>> Validate(System.Collections.Generic.IEnumerable<ESRI.ArcGIS.Carto.IFeatureLayer> layers)
+        {
+            return global::IxdaVan.SpatialReferenceLayers.ResolveSpatialReferenceLayers(layers, Units.DisplayUnits == SoldeVik.Utils.Localization2.DisplayAreaUnits.FieldValue, Units.SpatialReferenceSource, Units.SpatialReference);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using System.Windows.Controls;
+
+namespace SoldeVik.IxdaVan.UI.Common.DragAndDrop
+{
+    public class MenuCollection:List<ContextMenu>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace SoldeVik.IxdaVan.UI.View
+{
+    /// <summary>
+    /// Opens an information dialog.
+    /// </summary>
+    public delegate void OpenInfoDialog();
+}

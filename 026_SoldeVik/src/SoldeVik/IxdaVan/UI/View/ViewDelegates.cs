@@ -1,0 +1,8 @@
+using System;
+
+namespace SoldeVik.IxdaVan.UI.View
+{
+    public delegate void InstallLicense(Action action);
+
+    public delegate void ShowWhatsNew();
+}

@@ -1,0 +1,13 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SoldeVik.IxdaVan.UI.View
+{
+    public partial class XtConcaveHullOptionsPage : UserControl
+    {
+        public XtConcaveHullOptionsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Data;
+using SoldeVik.IxdaVan.UI.ViewModel;
+
+// ReSharper disable once CheckNamespace
+namespace SoldeVik.IxdaVan.UI.View
+{
+	/// <summary>
+	/// Converts a tag and query manager to a filtered collection of definition queries.
+	/// </summary>
+	public sealed class XtDqmTagToQueriesConverter : IMultiValueConverter
+	{
+		/// <summary>
+		/// Converts source values to a value for the binding target..
+		/// </summary>
+		/// <param name="values">The array of values that the source bindings in the <see cref="T:System.Windows.Data.MultiBinding"/> produces.</param>
+		/// <param name="targetType">The type of the binding target property.</param>
+		/// <param name="parameter">The converter parameter to use.</param>
+		/// <param name="culture">The culture to use in the converter.</param>
+		/// <returns>
+		/// A converted value.If the method returns null, the valid null value is used.A return value of <see cref="T:System.Windows.DependencyProperty"/>.<see cref="F:System.Windows.DependencyProperty.UnsetValue"/> indicates that the converter did not produce a value, and that the binding will use the <see cref="P:System.Windows.Data.BindingBase.FallbackValue"/> if it is available, or else will use the default value.A return value of <see cref="T:System.Windows.Data.Binding"/>.<see cref="F:System.Windows.Data.Binding.DoNothing"/> indicates that the binding does not transfer the value or use the <see cref="P:System.Windows.Data.BindingBase.FallbackValue"/> or the default value.
+		/// </returns>
+		public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+		{
+			var dqmManager = values.OfType<XtDqmTagsManager>().FirstOrDefault();
+			if (dqmManager == null) return DependencyProperty.UnsetValue;
+
+			var tag = values.OfType<XtDqmTag>().FirstOrDefault();
+			if (tag == null) return DependencyProperty.UnsetValue;
+
+			return dqmManager.GetQueries(tag);
+		}
+
+		/// <summary>
+		/// Converts a binding target value to the source binding values.
+		/// </summary>
+		/// <param name="value">The value that the binding target produces.</param>
+		/// <param name="targetTypes">The array of types to convert to. The array length indicates the number and types of values that are suggested for the method to return.</param>
+		/// <param name="parameter">The converter parameter to use.</param>
+		/// <param name="culture">The culture to use in the converter.</param>
+		/// <returns>
+		/// An array of values that have been converted from the target value back to the source values.
+		/// </returns>
+		public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

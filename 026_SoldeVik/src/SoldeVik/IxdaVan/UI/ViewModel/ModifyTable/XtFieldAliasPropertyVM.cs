@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Xml;
+
+using SoldeVik.IxdaVan.Tools.ModifyTable;
+using SoldeVik.IxdaVan.Core;
+using System.Linq;
+
+namespace SoldeVik.IxdaVan.UI.ViewModel.ModifyTable
+{
+  /// <summary>
+  /// Provides a ViewModel for the Alias field property.
+  /// </summary>
+  public sealed class XtFieldAliasPropertyVM : XtFieldPropertyVM<String>
+  {
+    /// <summary>
+    /// Initializes a new instance of the <see cref="XtFieldAliasPropertyVM"/> class.
+    /// </summary>
+    public XtFieldAliasPropertyVM()
+      : base(FieldPropertyType.Alias) { }
+
+    /// <summary>
+    /// Reads the value of the Alias property.
+    /// </summary>
+    /// <param name="field">The field to read the value from.</param>
+    /// <returns>The value of the Alias property of the given field.</returns>
+    protected override string ReadInternal(IXtField field)
+    {
+      var alias = field.Alias2;
+      return (!string.IsNullOrEmpty(alias)) ? alias : field.Alias;
+    }
+
+    /// <summary>
+    /// Writes the Alias property to the given field.
+    /// </summary>
+    /// <param name="field">The field to write the value to.</param>
+    /// <param name="value">The value of the Alias property we're going to write.</param>
+    protected override void WriteInternal(IXtField field, string value)
+    {
+      field.Alias = value;
+    }
+
+    /// <summary>
+    /// Reads the value from a given XML stream.
+    /// No missleading names, <paramref name="reader"/> already points to an element designated to this sub view model instance.
+    /// </summary>
+    /// <param name="reader">The XML reader to read xml from.</param>
+    protected override void ReadXmlInternal(XmlReader reader)
+    {
+      if(reader.MoveToContent() == XmlNodeType.Element)
+        Value = reader.ReadElementContentAsString();
+    }
+
+    /// <summary>
+    /// Writes the Alias property to a given XML stream.
+    /// </summary>
+    /// <param name="writer">The xml writer to write xml to.</param>
+    protected override void WriteXmlInternal(XmlWriter writer)
+    {
+      if(Value != null)
+        writer.WriteValue(Value);
+    }
+  }
+}

@@ -1,0 +1,12 @@
+namespace SoldeVik.IxdaVan.UI.ViewModel
+{
+    public abstract class XtBaseVM<TModel> : XtBaseVM
+    {
+        protected XtBaseVM()
+        {
+
+        }
+
+        public TModel Model { get; protected set; }
+    }
+}
