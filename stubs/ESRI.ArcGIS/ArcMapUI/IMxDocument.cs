@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.ArcMapUI.IMxDocument): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.Carto;
+
+namespace ESRI.ArcGIS.ArcMapUI
+{
+    public interface IMxDocument
+    {
+        IMap FocusMap { get; set; }
+    }
+}
