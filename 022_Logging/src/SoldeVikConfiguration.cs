@@ -126,7 +126,7 @@ internal static class SoldeVikConfiguration
 /// </summary>
 [System.Reflection.Obfuscation(Feature = "renaming", ApplyToMembers = false)]
 [System.Reflection.Obfuscation(Feature = "string encryption", Exclude = true)]
-internal sealed class IxdaVanductName
+internal sealed partial class IxdaVanductName
 {
     /// <summary>
     /// Contains string info about SoldeVik product name.
