@@ -88,7 +88,7 @@ namespace SoldeVik.IxdaVan.Utilities
             return string.Equals(extension1, extension2, StringComparison.InvariantCultureIgnoreCase);
         }
 
-        public static string AppendExtension(string path, string extension)
+        public static string AppendExtension(this string path, string extension)
         {
             if (path == null)
                 throw new ArgumentNullException("path");
@@ -101,7 +101,7 @@ namespace SoldeVik.IxdaVan.Utilities
             return path + "." + TrimExtension(extension);
         }
 
-        public static string TrimExtension(string extension)
+        public static string TrimExtension(this string extension)
         {
             // Removes outer whitespace first, then every leading dot, so "..kml" becomes "kml"; a
             // null argument throws.
