@@ -1,3 +1,3 @@
-internal sealed class IxdaVanductName {
+internal sealed partial class IxdaVanductName {
 	public const string ProductName = "IxdaVan";
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 
 namespace IxdaVan

@@ -18,6 +18,16 @@ namespace IxdaVan
             this.geometry = geometry;
         }
         
+        public XtGeometryType GeometryType
+        {
+            get { return this.geometry == null ? XtGeometryType.Unknown : this.geometry.GeometryType.ToXtGeometryType(); }
+        }
+
+        public bool IsMultipart
+        {
+            get { return this.Parts.Skip(1).Any(); }
+        }
+
         public IEnumerable<IXtGeometryBridge> Parts
         {
             get

@@ -3,7 +3,7 @@ using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Utils;
-using SoldeVik.Utils.AO;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 
 namespace IxdaVan
@@ -269,7 +269,7 @@ namespace IxdaVan
                     ESRI.ArcGIS.Geodatabase.IFieldEdit2 fieldEdit2 = (ESRI.ArcGIS.Geodatabase.IFieldEdit2)new ESRI.ArcGIS.Geodatabase.FieldClass();
                     fieldEdit2.Name = StringLookup.GetMessage("", 62551);
                     fieldEdit2.Type = ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeString;
-                    fieldEdit2.Length = ArcGisHelpers.TableUtils.IsShapefileDataset((ESRI.ArcGIS.Geodatabase.IDataset)this.feature.Table) ? 254 : 10000;
+                    fieldEdit2.Length = SoldeVik.Utils.AL.TableUtils.IsShapefileDataset((ESRI.ArcGIS.Geodatabase.IDataset)this.feature.Table) ? 254 : 10000;
                     ((ESRI.ArcGIS.Geodatabase.IFieldsEdit)this.fields).AddField((ESRI.ArcGIS.Geodatabase.IField)fieldEdit2);
                 }
                 return this.fields;

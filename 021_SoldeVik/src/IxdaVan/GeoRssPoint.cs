@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.GeoRss;
-using SoldeVik.IxdaVan.Core.XtUtilities;
+using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Core.Utilities;
 
 namespace IxdaVan

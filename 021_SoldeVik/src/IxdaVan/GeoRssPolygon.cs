@@ -5,7 +5,7 @@ using System.Xml.Linq;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.GeoRss;
-using Resources = SoldeVik.IxdaVan.Core.Resources;
+using Resources = SoldeVik.IxdaVan.Core.Properties.Resources;
 
 namespace IxdaVan {
 	sealed class GeoRssPolygon : GeoRssGeometry {

@@ -7,7 +7,7 @@ namespace IxdaVan
     using SoldeVik.IxdaVan.Core;
     using SoldeVik.IxdaVan.Core.Utilities;
     using SoldeVik.Utils;
-    using SoldeVik.Utils.ArcGisHelpers;
+    using SoldeVik.Utils.AL;
 
     using ESRI.ArcGIS.Carto;
     using ESRI.ArcGIS.esriSystem;
@@ -44,6 +44,21 @@ namespace IxdaVan
             }
         }
 
+
+        public XtLayerType LayerType
+        {
+            get
+            {
+                if (this.layer is IAnnotationLayer) return XtLayerType.AnnotationLayer;
+                if (this.layer is IFeatureLayer) return XtLayerType.FeatureLayer;
+                if (this.layer is IRasterCatalogLayer) return XtLayerType.RasterCatalogLayer;
+                if (this.layer is IRasterLayer) return XtLayerType.RasterLayer;
+                if (this.layer is IMosaicLayer) return XtLayerType.GeoLayer;
+                if (this.layer is IGroupLayer) return XtLayerType.GroupLayer;
+                if (this.layer is IGraphicsLayer) return XtLayerType.GraphicsLayer;
+                return XtLayerType.Unknown;
+            }
+        }
 
         public bool Valid
         {

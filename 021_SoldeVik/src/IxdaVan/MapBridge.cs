@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SoldeVik.IxdaVan.Core;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {
@@ -413,17 +413,17 @@ namespace IxdaVan
 		/// <summary>
 		/// Gets the mapunits 
 		/// </summary>
-		public SoldeVik.Utils.ArcGisHelpers.Units MapUnits
+		public SoldeVik.Utils.AL.Units MapUnits
 		{
-			get { return SoldeVik.Utils.ArcGisHelpers.UnitConverter.ConvertToUnits(map.MapUnits); }
+			get { return SoldeVik.Utils.AL.UnitConverter.ConvertToUnits(map.MapUnits); }
 		}
 
 		/// <summary>
 		/// Gets the distanceunits of the map
 		/// </summary>
-		public SoldeVik.Utils.ArcGisHelpers.Units DistanceUnits
+		public SoldeVik.Utils.AL.Units DistanceUnits
 		{
-			get { return SoldeVik.Utils.ArcGisHelpers.UnitConverter.ConvertToUnits(map.DistanceUnits); }
+			get { return SoldeVik.Utils.AL.UnitConverter.ConvertToUnits(map.DistanceUnits); }
 		}
 
 		/// <summary>

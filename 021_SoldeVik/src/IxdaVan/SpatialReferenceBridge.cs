@@ -69,7 +69,7 @@ namespace IxdaVan
             // keep their old definition.
             set
             {
-                var srFactory = (ISpatialReferenceFactory2)ArcGisHelpers.SpatialReference.CreateFactory();
+                var srFactory = (ISpatialReferenceFactory2)SoldeVik.Utils.AL.SpatialReference.CreateFactory();
                 _spatialReference = srFactory.CreateSpatialReference(value);
             }
         }
@@ -158,13 +158,13 @@ namespace IxdaVan
                 cs.IsEqualNoVCS(other.OriginalObject as ISpatialReference));
 
         //---------------------------------------------------------------------
-        public string ToWKT() => (_spatialReference != null ? ArcGisHelpers.SpatialReference.ToWellKnownText(_spatialReference) : null) ?? string.Empty;
+        public string ToWKT() => (_spatialReference != null ? SoldeVik.Utils.AL.SpatialReference.ToWellKnownText(_spatialReference) : null) ?? string.Empty;
 
         //---------------------------------------------------------------------
         public static IXtSpatialReferenceBridge CreateFromWkt(string wkt)
             => string.IsNullOrWhiteSpace(wkt)
                 ? null
-                : new SpatialReferenceBridge(ArcGisHelpers.SpatialReference.FromWellKnownText(wkt));
+                : new SpatialReferenceBridge(SoldeVik.Utils.AL.SpatialReference.FromWellKnownText(wkt));
 
         #endregion
     }

@@ -1,6 +1,6 @@
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Utilities;
 

@@ -16,7 +16,6 @@ using SoldeVik.Utils;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.IxdaVan.Core.Threading;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Logging;
 namespace IxdaVan
@@ -39,7 +38,7 @@ namespace IxdaVan
             _workNames = workNames;
             _dispatcher = Dispatcher.CurrentDispatcher;
             IWorkspace workspace = null;
-            if (workFactoryName != null && SoldeVik.Utils.ArcGisHelpers.WorkspaceConnectionProperty.HasValidPath(workFactoryName))
+            if (workFactoryName != null && SoldeVik.Utils.AL.WorkspaceConnectionProperty.HasValidPath(workFactoryName))
             {
                 string progId = workFactoryName.WorkspaceFactoryProgID;
                 if ((progId.Contains("esriDataSourcesGDB.AccessWorkspaceFactory") ||
@@ -53,7 +52,7 @@ namespace IxdaVan
             if (workspace == null)
             {
                 IWorkspace name = _workNames.Where(
-                    x => SoldeVik.Utils.ArcGisHelpers.WorkspaceConnectionProperty.HasValidPath(x)).Select(
+                    x => SoldeVik.Utils.AL.WorkspaceConnectionProperty.HasValidPath(x)).Select(
                     x => (x is IName ? ((IName) x).Open() : null) as IWorkspace).FirstOrDefault(x => x is IWorkspaceDomains);
                 if (name == null)
                     return;
@@ -61,7 +60,7 @@ namespace IxdaVan
             }
             Workspace = new BridgedWorkspace(new EsriWorkspaceBridge(workspace));
                 IDataset dataset = (IDataset) workspace;
-                IsReadOnly = SoldeVik.Utils.ArcGisHelpers.DatasetUtils.IsReadOnly(dataset);
+                IsReadOnly = SoldeVik.Utils.AL.DatasetUtils.IsReadOnly(dataset);
                 NameValidator = new SqlNameValidator(workspace);
                 switch (workspace.Type)
                 {
@@ -143,7 +142,7 @@ namespace IxdaVan
                 if (ws!= null)
                 {
                     IDataset dataset = (IDataset) ws;
-                    IsReadOnly = SoldeVik.Utils.ArcGisHelpers.DatasetUtils.IsReadOnly(dataset);
+                    IsReadOnly = SoldeVik.Utils.AL.DatasetUtils.IsReadOnly(dataset);
                     NameValidator = new SqlNameValidator(ws);
                     switch (ws.Type)
                     {

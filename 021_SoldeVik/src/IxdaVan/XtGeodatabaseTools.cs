@@ -160,7 +160,7 @@ namespace SoldeVik.IxdaVan.Core {
 
 	using ESRI.ArcGIS.Geodatabase;
 
-	using SoldeVik.Utils.ArcGisHelpers;
+	using SoldeVik.Utils.AL;
 
     public static class XtFieldsValidator {
         public sealed class Options {

@@ -1,6 +1,5 @@
 using System;
 using SoldeVik.Utils;
-using SoldeVik.Utils.ViewModel;
 
 namespace SoldeVik.IxdaVan.Core
 {

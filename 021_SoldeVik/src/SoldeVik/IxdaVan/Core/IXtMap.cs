@@ -47,8 +47,8 @@ namespace SoldeVik.IxdaVan.Core {
         /// MapUnits are the units of the coordinates; DistanceUnits are the units used when showing
         /// distances.
         /// </summary>
-        ArcGisHelpers.Units MapUnits { get; }
-        ArcGisHelpers.Units DistanceUnits { get; }
+        SoldeVik.Utils.AL.Units MapUnits { get; }
+        SoldeVik.Utils.AL.Units DistanceUnits { get; }
         bool HasGraphics { get; }
         bool HasSelectedGraphics { get; }
         double MapScale { get; }

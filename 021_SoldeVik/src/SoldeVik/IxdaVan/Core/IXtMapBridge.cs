@@ -35,8 +35,8 @@ namespace SoldeVik.IxdaVan.Core {
 
         object OriginalObject { get; }
         IXtSpatialReferenceBridge SpatialReference { get; }
-        ArcGisHelpers.Units MapUnits { get; }
-        ArcGisHelpers.Units DistanceUnits { get; }
+        SoldeVik.Utils.AL.Units MapUnits { get; }
+        SoldeVik.Utils.AL.Units DistanceUnits { get; }
         bool HasGraphics { get; }
         bool HasSelectedGraphics { get; }
         double MapScale { get; }

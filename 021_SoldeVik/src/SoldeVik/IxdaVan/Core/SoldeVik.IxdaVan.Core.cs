@@ -18,7 +18,7 @@ using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.Utils;
-using SoldeVik.Utils.AO;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Utilities;
 using SoldeVik.IxdaVan.Utilities.ConvexHull;

@@ -4,7 +4,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using IxdaVan;
 
 namespace SoldeVik.IxdaVan.Core

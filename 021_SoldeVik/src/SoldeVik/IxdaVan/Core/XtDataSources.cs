@@ -147,7 +147,7 @@ namespace SoldeVik.IxdaVan.Core
                 // The descriptor reports Table only when the wrapped table is an IStandaloneTable
                 // that passes the validity check; otherwise it is null.
                 var table = (_standaloneTable != null ? _standaloneTable.OriginalObject : null) as IStandaloneTable;
-                return table != null && SoldeVik.Utils.ArcGisHelpers.TableChecker.IsTableValid(table, true)
+                return table != null && SoldeVik.Utils.AL.TableChecker.IsTableValid(table, true)
                            ? new XtDataSourceDescriptor { Type = XtDatasetType.Table }
                            : null;
             }
@@ -288,7 +288,7 @@ namespace SoldeVik.IxdaVan.Core
                 if (_layer == null) return null;
                 var tinLayer = _layer.OriginalObject as ITinLayer;
                 if (tinLayer == null) return null;
-                if (!SoldeVik.Utils.ArcGisHelpers.LayerChecker.IsLayerValid(tinLayer, true)) return null;
+                if (!SoldeVik.Utils.AL.LayerChecker.IsLayerValid(tinLayer, true)) return null;
                 // The type is derived from the TIN's dataset. A valid layer whose dataset is null
                 // gets no descriptor.
                 return tinLayer.Dataset == null ? null : new XtDataSourceDescriptor { Type = DatasetInfoHelper.GetDatasetType(tinLayer.Dataset) };
@@ -336,7 +336,7 @@ namespace SoldeVik.IxdaVan.Core
                 var tinLayer = _layer.OriginalObject as ITinLayer;
                 // This applies the same validity and null-dataset checks as DataSourceDescriptor,
                 // so info and descriptor are available or missing together.
-                if (tinLayer == null || !SoldeVik.Utils.ArcGisHelpers.LayerChecker.IsLayerValid(tinLayer, true) || tinLayer.Dataset == null) return null;
+                if (tinLayer == null || !SoldeVik.Utils.AL.LayerChecker.IsLayerValid(tinLayer, true) || tinLayer.Dataset == null) return null;
                 IEnumerable<Tuple<string, string>> info = new DatasetInfoHelper(tinLayer.Dataset).Info;
 
                 return info.ToDictionary(t => t.Item1, t => t.Item2);

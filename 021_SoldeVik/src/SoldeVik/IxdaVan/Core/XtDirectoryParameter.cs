@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.IO;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 

@@ -5,7 +5,7 @@ using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Properties;
 using SoldeVik.IxdaVan.Utilities;
 using SoldeVik.Utils.Configurator;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.Core
 {

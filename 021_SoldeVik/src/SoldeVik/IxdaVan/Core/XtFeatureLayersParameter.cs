@@ -8,13 +8,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using SoldeVik.IxdaVan.Core.Enums;
-using SoldeVik.IxdaVan.Core.Extensions;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Utilities;
-using SoldeVik.IxdaVan.Core.Utilities.XtAoUtilities;
 using SoldeVik.IxdaVan.Logging;
-using SoldeVik.IxdaVan.Utilities.XtExtensions;
-using SoldeVik.IxdaVan.Utilities.XtValuesConvertor;
 using IxdaVan;
 
 namespace SoldeVik.IxdaVan.Core

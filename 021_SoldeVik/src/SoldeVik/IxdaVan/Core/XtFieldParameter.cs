@@ -4,7 +4,7 @@ using ESRI.ArcGIS.Geodatabase;
 using System.Linq.Expressions;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.IxdaVan.Core.Geoprocessor;
+using SoldeVik.IxdaVan.Core.Geoprocessing;
 
 namespace SoldeVik.IxdaVan.Core
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.IxdaVan.Core.Geoprocessor;
+using SoldeVik.IxdaVan.Core.Geoprocessing;
 using ESRI.ArcGIS.Geodatabase;
 
 namespace SoldeVik.IxdaVan.Core

@@ -9,8 +9,8 @@ namespace SoldeVik.IxdaVan.Core
     using ESRI.ArcGIS.Geometry;
     using Enums;
     using Utilities;
-    using GpUtilities = Utilities.XtGpUtilities.GpUtilities;
-    using SoldeVik.Utils.ArcGisHelpers;
+    using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+    using SoldeVik.Utils.AL;
     using Geoprocessing;
 
     /// <summary>
@@ -87,6 +87,22 @@ namespace SoldeVik.IxdaVan.Core
         /// <summary>
         /// <see cref="IXtDataSourceParameter.HasSelectedObjects"/>
         /// </summary>
+        /// <summary>
+        /// Gets a reference to the underlying COM object.
+        /// </summary>
+        public object AoRef
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Gets the name of the dataset referenced by this parameter.
+        /// </summary>
+        public string DatasetName
+        {
+            get { return string.IsNullOrEmpty(DataSourcePath) ? null : System.IO.Path.GetFileName(DataSourcePath); }
+        }
+
         public bool HasSelectedObjects
         {
             get

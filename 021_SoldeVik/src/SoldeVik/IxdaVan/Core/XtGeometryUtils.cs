@@ -584,7 +584,7 @@ namespace SoldeVik.IxdaVan.Core
         {
             ISpatialReference pSpatialRef;
             int pCodeMethod;
-            SoldeVik.Utils.ArcGisHelpers.SpatialReference.CreateFactory().CreateESRISpatialReference(spatialRef, out pSpatialRef, out pCodeMethod);
+            SoldeVik.Utils.AL.SpatialReference.CreateFactory().CreateESRISpatialReference(spatialRef, out pSpatialRef, out pCodeMethod);
             return pSpatialRef;
         }
 

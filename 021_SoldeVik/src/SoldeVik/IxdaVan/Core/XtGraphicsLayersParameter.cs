@@ -5,7 +5,7 @@ namespace SoldeVik.IxdaVan.Core
     using System.Linq;
     using SoldeVik.Utils.Configurator;
     using SoldeVik.IxdaVan.Core.Geoprocessing;
-    using SoldeVik.Utils.ArcGisHelpers;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Core.Properties;
     using System.Linq.Expressions;
 

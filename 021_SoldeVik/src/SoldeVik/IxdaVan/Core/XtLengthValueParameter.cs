@@ -7,7 +7,7 @@ namespace SoldeVik.IxdaVan.Core
     using ESRI.ArcGIS.Geodatabase;
     using ESRI.ArcGIS.Geoprocessing;
 
-    using SoldeVik.Utils.ArcGisHelpers;
+    using SoldeVik.Utils.AL;
     using SoldeVik.Utils.Configurator;
     using SoldeVik.IxdaVan.Core.Geoprocessing;
 
@@ -211,7 +211,7 @@ namespace SoldeVik.IxdaVan.Core
         }
 
         /// <summary>
-        /// Gets or sets the units via the <see cref="SoldeVik.Utils.ArcGisHelpers.Units"/> enum.
+        /// Gets or sets the units via the <see cref="SoldeVik.Utils.AL.Units"/> enum.
         /// </summary>
         public Units XtUnits
         {

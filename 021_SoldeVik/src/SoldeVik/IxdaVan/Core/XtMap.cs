@@ -136,12 +136,12 @@ namespace SoldeVik.IxdaVan.Core
             get { return XtSpatialReference.Create(_bridge.SpatialReference); }
         }
 
-        public ArcGisHelpers.Units MapUnits
+        public SoldeVik.Utils.AL.Units MapUnits
         {
             get { return _bridge.MapUnits; }
         }
 
-        public ArcGisHelpers.Units DistanceUnits
+        public SoldeVik.Utils.AL.Units DistanceUnits
         {
             get { return _bridge.DistanceUnits; }
         }

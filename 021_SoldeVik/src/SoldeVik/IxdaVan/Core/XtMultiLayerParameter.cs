@@ -297,6 +297,16 @@ namespace SoldeVik.IxdaVan.Core
             return gpValue;
         }
 
+        public bool CanBeDisplayed(IXtTocItem item)
+        {
+            if (item != null && item.HasSubItems)
+            {
+                return item.SubItems.Any(CanBeDisplayed);
+            }
+
+            return CanBeSelected(item);
+        }
+
         public bool CanBeSelected(IXtTocItem item)
         {
             try

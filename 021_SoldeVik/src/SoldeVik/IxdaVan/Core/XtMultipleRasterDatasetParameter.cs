@@ -7,9 +7,7 @@ using System.Collections.Generic;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.IxdaVan.Core.Parameters;
 using SoldeVik.IxdaVan.Core.Utilities;
-using SoldeVik.IxdaVan.Core.XtData.Datasets.RasterLayer;
 using SoldeVik.IxdaVan.Logging;
 // ReSharper disable once CheckNamespace
 

@@ -111,6 +111,21 @@ namespace SoldeVik.IxdaVan.Core
             }
         }
 
+        public void RemoveFields(string[] fieldNames)
+        {
+            if (Fields == null)
+            {
+                return;
+            }
+
+            var removed = new HashSet<string>(fieldNames);
+            List<IXtField> kept = Fields.Where(f => !removed.Contains(f.Name)).ToList();
+            if (kept.Count != Fields.Count())
+            {
+                Fields = kept;
+            }
+        }
+
         public void SetDefaultParameters()
         {
             if (GpParameter.SetDefaultParameters())

@@ -10,7 +10,7 @@ namespace SoldeVik.IxdaVan.Core
   using SoldeVik.IxdaVan.Core.Enums;
   using SoldeVik.IxdaVan.Core.Geoprocessing;
   using SoldeVik.IxdaVan.Core.Utilities;
-  using GpUtilities = SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities.GpUtilities;
+  using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 
   /// <summary>
   /// Special parameter for Table.

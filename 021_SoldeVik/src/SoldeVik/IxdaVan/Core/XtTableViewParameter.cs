@@ -14,7 +14,7 @@ namespace SoldeVik.IxdaVan.Core
     using SoldeVik.IxdaVan.Core.Geoprocessing;
     using SoldeVik.IxdaVan.Core.Properties;
     using SoldeVik.IxdaVan.Core.Utilities;
-    using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+    using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
     using SoldeVik.IxdaVan.Logging;
     using SoldeVik.IxdaVan.Utilities;
     using IxdaVan;

@@ -6,7 +6,7 @@ namespace SoldeVik.IxdaVan.Core
   using System.IO;
   using ESRI.ArcGIS.Catalog;
   using ESRI.ArcGIS.Geodatabase;
-  using SoldeVik.Utils.ArcGisHelpers;
+  using SoldeVik.Utils.AL;
   using SoldeVik.IxdaVan.Core.Enums;
   using SoldeVik.IxdaVan.Core.Geoprocessing;
 

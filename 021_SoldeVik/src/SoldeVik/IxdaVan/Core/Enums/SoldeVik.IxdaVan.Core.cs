@@ -857,10 +857,10 @@ namespace IxdaVan {
     }
 
     /// <summary>
-    /// A default or newly declared TaggedValue has Kind == Phase.Start and a null Payload, so a
+    /// A default or newly declared PhaseValue has Kind == Phase.Start and a null Payload, so a
     /// Start kind alone does not show that the value was set.
     /// </summary>
-    internal struct TaggedValue {
+    internal struct PhaseValue {
         
         public Phase Kind;
         

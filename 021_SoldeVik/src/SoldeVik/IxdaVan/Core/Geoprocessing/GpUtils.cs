@@ -12,7 +12,7 @@ using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.DataSourcesRaster;
 using SoldeVik.IxdaVan.Core.Utilities;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.Core.Geoprocessing
 {
@@ -590,7 +590,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
 			if (null == fields)
 				return -1;
 
-			return SoldeVik.Utils.ArcGisHelpers.FieldExtensionMethods.FindFieldByType(fields, fieldType, 0);
+			return SoldeVik.Utils.AL.FieldExtensionMethods.FindFieldByType(fields, fieldType, 0);
 		}
 
 

@@ -69,7 +69,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
                 v.Value = v.Value * squareMetersPerUnit[v.Units];
                 v.Units = esriAreaUnits.esriSquareMeters;
             }
-            var w = ArcGisHelpers.UnitConverter.ConvertUnits(Math.Sqrt(v.Value), linearUnitsForArea[v.Units], (ISpatialReferenceInfo)targetSpatialReference);
+            var w = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(Math.Sqrt(v.Value), linearUnitsForArea[v.Units], (ISpatialReferenceInfo)targetSpatialReference);
             return w * w;
         }
 

@@ -2,8 +2,8 @@ using System;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
-using SoldeVik.Utils.ArcGisHelpers;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using SoldeVik.Utils.AL;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 
 namespace SoldeVik.IxdaVan.Core.Geoprocessing
 {

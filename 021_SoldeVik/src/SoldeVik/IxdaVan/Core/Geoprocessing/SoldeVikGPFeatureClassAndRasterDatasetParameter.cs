@@ -1,7 +1,7 @@
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
-using GpUtilities = SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities.GpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 
 namespace SoldeVik.IxdaVan.Core.Geoprocessing
 {

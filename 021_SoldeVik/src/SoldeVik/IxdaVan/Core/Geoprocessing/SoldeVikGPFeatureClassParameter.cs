@@ -3,9 +3,9 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using System.IO;
-using ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using ESRI.ArcGIS.Carto;
 using SoldeVik.IxdaVan.Utilities;
 

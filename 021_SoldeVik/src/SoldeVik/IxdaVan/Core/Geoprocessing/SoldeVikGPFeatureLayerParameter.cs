@@ -7,10 +7,9 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing {
 	using ESRI.ArcGIS.Geodatabase;
 	using ESRI.ArcGIS.Geometry;
 	using ESRI.ArcGIS.Geoprocessing;
-	using SoldeVik.IxdaVan.Core.Interfaces.Geoprocessing;
-	using SoldeVik.IxdaVan.Core.Logging;
+	using SoldeVik.IxdaVan.Logging;
 	using SoldeVik.IxdaVan.Core.Utilities;
-	using GpUtilities = SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities.GpUtilities;
+	using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 
     using System.Windows;
 

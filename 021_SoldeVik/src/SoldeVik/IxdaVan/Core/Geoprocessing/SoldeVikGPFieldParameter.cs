@@ -1,7 +1,6 @@
 namespace SoldeVik.IxdaVan.Core.Geoprocessing {
 	using ESRI.ArcGIS.Geodatabase;
 	using ESRI.ArcGIS.Geoprocessing;
-	using SoldeVik.IxdaVan.Core.Interfaces.Geoprocessing;
 	using System.Diagnostics.CodeAnalysis;
 
     /// <summary>Geoprocessing field parameter custom control.</summary>

@@ -3,8 +3,8 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.esriSystem;
-using SoldeVik.Utils.ArcGisHelpers;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using SoldeVik.Utils.AL;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using IMap = ESRI.ArcGIS.Carto.IMap;
 
 namespace SoldeVik.IxdaVan.Core.Geoprocessing

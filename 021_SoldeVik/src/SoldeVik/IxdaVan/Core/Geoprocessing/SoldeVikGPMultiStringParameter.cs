@@ -4,7 +4,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
     using ESRI.ArcGIS.Geodatabase;
     using ESRI.ArcGIS.Geoprocessing;
     using ESRI.ArcGIS.esriSystem;
-    using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+    using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 
     public sealed class SoldeVikGPMultiStringParameter : SoldeVikGPParameterBase
     {

@@ -7,7 +7,7 @@ using ESRI.ArcGIS.Carto;
 using SoldeVik.IxdaVan.Core.Utilities;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geometry;
-using GpUtilities = SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities.GpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 
 namespace SoldeVik.IxdaVan.Core.Geoprocessing
 {

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Utils;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 
 namespace SoldeVik.IxdaVan.Core.Geoprocessing
 {
@@ -75,7 +75,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
                     .Select(x => multiValue.get_Value(x))
                     .Where(x => (x != null) && !x.IsEmpty())
                     .Select(x => GpUtils.ExtractFeatureLayer(x))
-                    .Where(layer => (layer != null) && ArcGisHelpers.LayerChecker.IsFeatureLayerValid(layer, true))
+                    .Where(layer => (layer != null) && SoldeVik.Utils.AL.LayerChecker.IsFeatureLayerValid(layer, true))
                     .Distinct();
             }
         }

@@ -62,7 +62,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
                 // are removed, so the result can be shorter than LayersCount.
                 return gpValues.Where(x => x != null && !x.IsEmpty())
                         .Select(x => x.ExtractLayer())
-                        .Where(layer => layer != null && SoldeVik.Utils.ArcGisHelpers.LayerChecker.IsLayerValid(layer, true))
+                        .Where(layer => layer != null && SoldeVik.Utils.AL.LayerChecker.IsLayerValid(layer, true))
                         .Distinct().ToArray();
             }
         }

@@ -2,7 +2,7 @@ using System;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.Carto;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using ESRI.ArcGIS.esriSystem;
 
 namespace SoldeVik.IxdaVan.Core.Geoprocessing
@@ -120,7 +120,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
 					}
 					if (name is IFileName)
 					{
-						return SoldeVik.Utils.ArcGisHelpers.Rasters.OpenFileWorkspace(workspacePath) as IWorkspace;
+						return SoldeVik.Utils.AL.Rasters.OpenFileWorkspace(workspacePath) as IWorkspace;
 					}
 				}
 				catch (Exception)

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Utilities;
 

@@ -124,7 +124,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
                 else if (nameObject is IFileName)
                 {
                     IFileName fileName = nameObject as IFileName;
-                    IWorkspaceFactory shapefileWorkspaceFactory = SoldeVik.Utils.ArcGisHelpers.WorkspaceExtensions.GetShapefileWorkspaceFactory();
+                    IWorkspaceFactory shapefileWorkspaceFactory = SoldeVik.Utils.AL.WorkspaceExtensions.GetShapefileWorkspaceFactory();
                     if (shapefileWorkspaceFactory.IsWorkspace(fileName.Path))
                     {
                         FileNamesClass directoryNames = new FileNamesClass();
@@ -162,7 +162,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
             IDataset openedDataset = SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities.GpUtilities.OpenDataset(inputValue);
             if (openedDataset == null)
             {
-                IWorkspaceFactory shapefileWorkspaceFactory = SoldeVik.Utils.ArcGisHelpers.WorkspaceExtensions.GetShapefileWorkspaceFactory();
+                IWorkspaceFactory shapefileWorkspaceFactory = SoldeVik.Utils.AL.WorkspaceExtensions.GetShapefileWorkspaceFactory();
                 string location = inputValue.GetAsText();
                 if (shapefileWorkspaceFactory.IsWorkspace(location))
                 {

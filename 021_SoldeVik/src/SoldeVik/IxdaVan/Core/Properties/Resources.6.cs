@@ -121,5 +121,36 @@ namespace SoldeVik.IxdaVan.Core.Properties
                 return ResourceManager.GetString(global::IxdaVan.StringLookup.GetMessage("", 58526), resourceCulture);
             }
         }
+        public static string XtFieldValidationErrorType_SqlReservedWord_Description
+        {
+            get
+            {
+                return ResourceManager.GetString("XtFieldValidationErrorType_SqlReservedWord_Description", resourceCulture);
+            }
+        }
+
+        public static string XtFieldValidationErrorType_InvalidNameLength_Description
+        {
+            get
+            {
+                return ResourceManager.GetString("XtFieldValidationErrorType_InvalidNameLength_Description", resourceCulture);
+            }
+        }
+
+        public static string XtFieldValidationErrorType_InvalidCharacter_Description
+        {
+            get
+            {
+                return ResourceManager.GetString("XtFieldValidationErrorType_InvalidCharacter_Description", resourceCulture);
+            }
+        }
+
+        public static string XtFieldValidationErrorType_DuplicatedName_Description
+        {
+            get
+            {
+                return ResourceManager.GetString("XtFieldValidationErrorType_DuplicatedName_Description", resourceCulture);
+            }
+        }
     }
 }

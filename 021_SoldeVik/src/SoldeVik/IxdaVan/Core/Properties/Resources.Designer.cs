@@ -12,7 +12,7 @@ namespace SoldeVik.IxdaVan.Core.Properties {
     // with the /str option, or rebuild your VS project.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public class Resources {
+    public partial class Resources {
 
         private static global::System.Resources.ResourceManager cachedResourceManager;
 

@@ -13,7 +13,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.esriSystem;
 
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.Core.Utilities
 {

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Utilities;
 using IxdaVan;

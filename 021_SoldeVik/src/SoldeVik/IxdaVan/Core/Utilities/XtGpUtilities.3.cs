@@ -5,7 +5,7 @@ using System.Linq;
 using ESRI.ArcGIS.CatalogUI;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Framework;

@@ -10,7 +10,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
   using ESRI.ArcGIS.Geodatabase;
   using ESRI.ArcGIS.Geoprocessing;
 
-  using SoldeVik.Utils.ArcGisHelpers;
+  using SoldeVik.Utils.AL;
   using SoldeVik.Utils.Configurator.Configs;
   using SoldeVik.IxdaVan.Core.Geoprocessing;
   using SoldeVik.IxdaVan.Logging;
@@ -357,7 +357,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
             if (parsedWorkspace.IsSdeWorkspace())
             {
               // for SDE workspaces the output is placed into the application's default database
-              if (SoldeVik.Utils.ArcGisHelpers.ArcGisUtils.Application is IGxCatalogDefaultDatabase xApplication)
+              if (SoldeVik.Utils.AL.ArcGisUtils.Application is IGxCatalogDefaultDatabase xApplication)
               {
                 var dbPath = Path.GetDirectoryName(xApplication.DefaultDatabaseName.PathName);
                 var outputFileName = Path.GetFileName(resultValue.GetAsText());

@@ -10,9 +10,9 @@ using ESRI.ArcGIS.DataSourcesRaster;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geometry;
 
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 
-using SoldeVik.Utilities;
+using SoldeVik.IxdaVan.Utilities;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Core.Geoprocessing;

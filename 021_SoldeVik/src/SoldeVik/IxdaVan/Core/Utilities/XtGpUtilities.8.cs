@@ -9,7 +9,7 @@ using ESRI.ArcGIS.DataSourcesRaster;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Utilities;

@@ -12,7 +12,7 @@ using ESRI.ArcGIS.DataSourcesFile;
 using IGPTableView = ESRI.ArcGIS.Geoprocessing.IGPTableView;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Enums;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using System.IO;
 
 namespace SoldeVik.IxdaVan.Core.Utilities {

@@ -5,12 +5,12 @@ using System.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Properties;
 using SoldeVik.IxdaVan.Core.Utilities;
-using SoldeVik.IxdaVan.Utilities.FileExtensions;
+using static SoldeVik.IxdaVan.Utilities.FileExtensions;
 
 namespace SoldeVik.IxdaVan.Core.Validation
 {

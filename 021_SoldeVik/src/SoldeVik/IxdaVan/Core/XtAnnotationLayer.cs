@@ -1,0 +1,7 @@
+namespace SoldeVik.IxdaVan.Core
+{
+    public sealed class XtAnnotationLayer : XtBaseLayer
+    {
+        public XtAnnotationLayer(IXtLayerBridge layerBridge) : base(layerBridge) { }
+    }
+}

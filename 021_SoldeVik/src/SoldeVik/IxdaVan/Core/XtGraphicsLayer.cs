@@ -1,0 +1,7 @@
+namespace SoldeVik.IxdaVan.Core
+{
+    public sealed class XtGraphicsLayer : XtBaseLayer
+    {
+        public XtGraphicsLayer(IXtLayerBridge layerBridge) : base(layerBridge) { }
+    }
+}

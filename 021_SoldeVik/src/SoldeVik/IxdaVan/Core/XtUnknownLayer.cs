@@ -1,0 +1,7 @@
+namespace SoldeVik.IxdaVan.Core
+{
+    public sealed class XtUnknownLayer : XtBaseLayer
+    {
+        public XtUnknownLayer(IXtLayerBridge layerBridge) : base(layerBridge) { }
+    }
+}

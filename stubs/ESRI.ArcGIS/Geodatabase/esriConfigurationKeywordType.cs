@@ -1,0 +1,14 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.esriConfigurationKeywordType): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public enum esriConfigurationKeywordType
+    {
+        esriCKTGeneral,
+        esriCKTMosaic,
+        esriCKTNetwork,
+        esriCKTNetworkDataset,
+        esriCKTTerrain,
+        esriCKTTopology,
+        esriConfigurationKeywordGeneral,
+    }
+}

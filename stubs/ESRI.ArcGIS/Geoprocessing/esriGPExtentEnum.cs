@@ -1,0 +1,12 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.esriGPExtentEnum): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public enum esriGPExtentEnum
+    {
+        esriGPExtentDefault,
+        esriGPExtentEnvelope,
+        esriGPExtentIntersectionOfInputs,
+        esriGPExtentMinOf,
+        esriGPExtentValue,
+    }
+}

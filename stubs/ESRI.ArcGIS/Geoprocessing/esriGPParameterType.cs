@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.esriGPParameterType): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public enum esriGPParameterType
+    {
+        esriGPParameterTypeDerived,
+        esriGPParameterTypeOptional,
+        esriGPParameterTypeRequired,
+    }
+}
