@@ -59,7 +59,7 @@ namespace IxdaVan {
 		}
 
 		static GeoRssRing DeserializeGml(XElement element, GeoRssCoordinateSystem coordinateSystem) {
-			GeoRssLineGeometry line = GeoRssLineGeometry.Parse(element, GeoRssFeedFormat.GML, coordinateSystem);
+			GeoRssLineGeometry line = GeoRssLineGeometry.Deserialize(element, GeoRssFeedFormat.GML, coordinateSystem);
 
 			return
 				new GeoRssRing

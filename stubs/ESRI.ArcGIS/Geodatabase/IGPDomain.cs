@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IGPDomain
     {
+        IGPMessage MemberOf(IGPValue value);
     }
 }

@@ -3,5 +3,10 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IGPMessage
     {
+        esriGPMessageType Type { get; set; }
+        string Description { get; set; }
+        int ErrorCode { get; set; }
+        bool IsError();
+        bool IsWarning();
     }
 }

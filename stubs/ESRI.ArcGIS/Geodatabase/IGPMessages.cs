@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IGPMessages
     {
+        int Count { get; }
+        IGPMessage GetMessage(int index);
     }
 }

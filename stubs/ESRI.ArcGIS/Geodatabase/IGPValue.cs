@@ -3,5 +3,10 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IGPValue
     {
+        IGPDataType DataType { get; }
+        void Empty();
+        bool IsEmpty();
+        string GetAsText();
+        IGPMessage SetAsText(string text);
     }
 }

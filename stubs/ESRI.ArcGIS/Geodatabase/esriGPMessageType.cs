@@ -3,10 +3,17 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public enum esriGPMessageType
     {
-        esriGPMessageTypeEmpty,
-        esriGPMessageTypeError,
         esriGPMessageTypeInformative,
-        esriGPMessageTypeProcessStop,
+        esriGPMessageTypeDefinition,
+        esriGPMessageTypeStart,
+        esriGPMessageTypeStop,
         esriGPMessageTypeWarning,
+        esriGPMessageTypeError,
+        esriGPMessageTypeEmpty,
+        esriGPMessageTypeGDBError,
+        esriGPMessageTypeProcessDefinition,
+        esriGPMessageTypeProcessStart,
+        esriGPMessageTypeProcessStop,
+        esriGPMessageTypeAbort,
     }
 }

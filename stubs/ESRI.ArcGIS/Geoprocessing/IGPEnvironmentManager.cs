@@ -3,5 +3,10 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGPEnvironmentManager
     {
+        IGPEnvironmentManager Parent { get; }
+        void AddEnvironment(IGPEnvironment environment);
+        IGPEnvironment FindEnvironment(string name);
+        object GetEnvVariant(string name);
+        void RemoveEnvironment(string name);
     }
 }

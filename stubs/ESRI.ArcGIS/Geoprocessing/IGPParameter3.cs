@@ -1,7 +1,8 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IGPParameter3): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 namespace ESRI.ArcGIS.Geoprocessing
 {
-    public interface IGPParameter3
+    public interface IGPParameter3 : IGPParameter2
     {
+        IGPSchema Schema { get; }
     }
 }

@@ -3,8 +3,8 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public enum esriGPParameterType
     {
-        esriGPParameterTypeDerived,
-        esriGPParameterTypeOptional,
         esriGPParameterTypeRequired,
+        esriGPParameterTypeOptional,
+        esriGPParameterTypeDerived,
     }
 }

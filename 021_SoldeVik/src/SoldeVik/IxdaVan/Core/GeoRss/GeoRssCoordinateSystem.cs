@@ -81,7 +81,7 @@ namespace SoldeVik.IxdaVan.Core.GeoRss
         {
             switch (format)
             {
-                case GeoRssFeedFormat.Atom:
+                case GeoRssFeedFormat.GML:
                     return FindCoordinateSystem(element) ?? parentCoordinateSystem ?? Default;
 
                 default:
@@ -96,7 +96,7 @@ namespace SoldeVik.IxdaVan.Core.GeoRss
 
             switch (format)
             {
-                case GeoRssFeedFormat.Atom:
+                case GeoRssFeedFormat.GML:
                     element.SetAttributeValue(XName.Get(global::IxdaVan.StringLookup.GetMessage("", 58734)), string.Format(global::IxdaVan.StringLookup.GetMessage("", 60258), EpsgCode));
                     element.SetAttributeValue(XName.Get(global::IxdaVan.StringLookup.GetMessage("", 59933)), Dimension);
                     break;

@@ -233,9 +233,9 @@ namespace SoldeVik.IxdaVan.Core.GeoRss
         private readonly Dictionary<GeoRssElementKind, Func<XElement, GeoRssFeedFormat, GeoRssCoordinateSystem, GeoRssGeometry>> geometryFactories = new Dictionary<GeoRssElementKind, Func<XElement, GeoRssFeedFormat, GeoRssCoordinateSystem, GeoRssGeometry>>
 	    {
 	        { GeoRssElementKind.Point, GeoRssPoint.Deserialize },
-	        { GeoRssElementKind.Box, GeoRssLineGeometry.Parse },
-	        { GeoRssElementKind.Line, GeoRssPolygon.Parse },
-	        { GeoRssElementKind.Polygon, GeoRssBox.Parse },
+	        { GeoRssElementKind.Box, GeoRssBox.Parse },
+	        { GeoRssElementKind.Line, GeoRssLineGeometry.Deserialize },
+	        { GeoRssElementKind.Polygon, GeoRssPolygon.Parse },
 	        { GeoRssElementKind.Circle, GeoRssCircle.Parse }
 	    };
 

@@ -1,7 +1,0 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IGPCodedValueDomain): a plain interface or class written from the suite's and the start's calls; no GIS engine.
-namespace ESRI.ArcGIS.Geodatabase
-{
-    public interface IGPCodedValueDomain
-    {
-    }
-}

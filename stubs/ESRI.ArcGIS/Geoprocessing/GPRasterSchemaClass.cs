@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.GPRasterSchemaClass): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public class GPRasterSchemaClass : IGPRasterSchema
+    {
+        public bool CloneDependency { get; set; }
+    }
+}

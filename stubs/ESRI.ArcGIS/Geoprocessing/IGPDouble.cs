@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IGPDouble): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.Geodatabase;
+
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public interface IGPDouble : IGPValue
+    {
+        double Value { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IGPMultiValue): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.Geodatabase;
+
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public interface IGPMultiValue : IGPValue
+    {
+        IGPDataType MemberDataType { get; set; }
+        int Count { get; }
+        IGPValue get_Value(int index);
+        void AddValue(IGPValue value);
+        void Remove(int index);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IGPParameter2): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public interface IGPParameter2 : IGPParameter
+    {
+        bool Managed { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.IArray): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.esriSystem
+{
+    public interface IArray
+    {
+        int Count { get; }
+        IndexedProperty<int, object> Element { get; }
+        object get_Element(int index);
+        void Add(object unk);
+        void Insert(int index, object unk);
+        void Remove(int index);
+        void RemoveAll();
+    }
+}
