@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Framework;
 
@@ -22,6 +23,7 @@ namespace IxdaVan.Host
         public IDocument Document { get; }
         public int hWnd { get; set; }
         public string Name => "ArcMap";
+        public IAppDisplay Display => null;
 
         public IExtension FindExtensionByCLSID(UID extensionCLSID)
         {

@@ -1,7 +1,6 @@
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.esriSystem;
 
-using IxdaVan.Utilities.Environments;
 
 namespace SoldeVik.Utils.AL
 {

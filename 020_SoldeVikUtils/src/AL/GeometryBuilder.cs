@@ -10,7 +10,7 @@ namespace SoldeVik.Utils.AL
     /// <see cref="ESRI.ArcGIS.Geometry.IGeometry"/>-derived type that will be created by
     /// the builder.
     /// </typeparam>
-    public abstract class GeometryBuilder<T> where T : IGeometry
+    public abstract class GeometryBuilder<T> where T : class, IGeometry
     {
         protected T _geometry;
 

@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 using System.Security;
 using SoldeVik.Utils.Configurator.Configs;
+using SoldeVik.Utils.Properties;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;

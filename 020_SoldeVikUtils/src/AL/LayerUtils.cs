@@ -9,6 +9,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Utils;
+using SoldeVik.Utils.Properties;
 using SoldeVik.IxdaVan.Logging;
 
 namespace SoldeVik.Utils.AL
@@ -386,7 +387,7 @@ namespace SoldeVik.Utils.AL
 
             if (!LayerChecker.IsFeatureLayerValid(featureLayer, true))
             {
-                throw new ArgumentException(Resources.Resources.Layer_invalid_invalid_connection_properties_, nameof(featureLayer));
+                throw new ArgumentException(Resources.Layer_invalid_invalid_connection_properties_, nameof(featureLayer));
             }
 
             IDataset dataset = (IDataset)featureLayer.FeatureClass;
@@ -407,7 +408,7 @@ namespace SoldeVik.Utils.AL
 
             if (!layerIsValid)
             {
-                throw new ArgumentException(Resources.Resources.Layer_invalid_invalid_connection_properties_, nameof(featureLayer));
+                throw new ArgumentException(Resources.Layer_invalid_invalid_connection_properties_, nameof(featureLayer));
             }
 
             if (filter == null)
@@ -440,7 +441,7 @@ namespace SoldeVik.Utils.AL
 
             if (!(featureLayer is IRelationshipClassCollection))
             {
-                throw new ArgumentException(Resources.Resources.FeatureLayer_does_not_implement_the_IRelationshipCollection_interface, nameof(featureLayer));
+                throw new ArgumentException(Resources.FeatureLayer_does_not_implement_the_IRelationshipCollection_interface, nameof(featureLayer));
             }
 
             return RelationshipUtilities.GetRelates(relationshipCollection);
@@ -457,7 +458,7 @@ namespace SoldeVik.Utils.AL
 
             if (!(table is IRelationshipClassCollection))
             {
-                throw new ArgumentException(Resources.Resources.FeatureLayer_does_not_implement_the_IRelationshipCollection_interface, nameof(table));
+                throw new ArgumentException(Resources.FeatureLayer_does_not_implement_the_IRelationshipCollection_interface, nameof(table));
             }
 
             return RelationshipUtilities.GetRelates(relationshipCollection);
@@ -705,7 +706,7 @@ namespace SoldeVik.Utils.AL
 
             if (string.IsNullOrWhiteSpace(name))
             {
-                throw new ArgumentException(Resources.Resources.Selection_layer_name_cannot_be_empty);
+                throw new ArgumentException(Resources.Selection_layer_name_cannot_be_empty);
             }
 
             IGeoDatabaseBridge2 geoDatabaseBridge2 = (IGeoDatabaseBridge2)Activator.CreateInstance(Type.GetTypeFromCLSID(typeof(GeoDatabaseHelperClass).GUID));
@@ -728,7 +729,7 @@ namespace SoldeVik.Utils.AL
                 IFeatureLayerDefinition2 featureLayerDefinition2 = featureLayer as IFeatureLayerDefinition2;
                 if (featureLayerDefinition2 == null)
                 {
-                    throw new InvalidOperationException(Resources.Resources.FeatureLayer_does_not_implement_the_IFeatureLayerDefinition2_interface);
+                    throw new InvalidOperationException(Resources.FeatureLayer_does_not_implement_the_IFeatureLayerDefinition2_interface);
                 }
 
                 IFeatureLayer selectionFeatureLayer = featureLayerDefinition2.CreateSelectionLayer(name, true, string.Empty, string.Empty);
@@ -802,7 +803,7 @@ namespace SoldeVik.Utils.AL
             }
             catch (Exception ex)
             {
-                Logger.Error(ex, Resources.Resources.LayerSelection_Error);
+                Logger.Error(ex, Resources.LayerSelection_Error);
             }
         }
     }

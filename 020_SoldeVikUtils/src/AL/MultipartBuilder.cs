@@ -12,7 +12,7 @@ namespace SoldeVik.Utils.AL
     /// the builder.
     /// </typeparam>
     public abstract class MultipartBuilder<T> : GeometryBuilder<T>
-        where T : IGeometry
+        where T : class, IGeometry
     {
         public MultipartBuilder(ISpatialReference spatialReference = null)
             : base(null)

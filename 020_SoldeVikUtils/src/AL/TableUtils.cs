@@ -636,6 +636,24 @@ namespace SoldeVik.Utils.AL
     }
 
     /// <summary>
+    /// Shows a table window of the attribute table given; with <paramref name="showSelected" />, only its selected rows.
+    /// </summary>
+    /// <param name="application">An active <c>IApplication</c> object.</param>
+    /// <param name="attributeTable">The attribute table to show.</param>
+    /// <param name="showSelected">Whether the window shows only the selected rows.</param>
+    public static void ShowTableWindow(IApplication application, IAttributeTable attributeTable, bool showSelected)
+    {
+      ITableWindow tableWindow = new TableWindowClass()
+      {
+        Application = (object) application,
+        TableSelectionAction = esriTableSelectionActions.esriSelectionActionSelectRows,
+        Table = attributeTable.AttributeTable
+      };
+      tableWindow.ShowSelected = showSelected;
+      tableWindow.Show(true);
+    }
+
+    /// <summary>
     /// &lt;para /&gt;
     /// &lt;para&gt;Refreshes the grid view of the table or a list view window that's showing <paramref name="attributeTable" />.&lt;/para&gt;
     /// &lt;para /&gt;

@@ -217,9 +217,9 @@ namespace SoldeVik.Utils.Configurator
                             int compare = Comparer<Units>.Default.Compare(e.Value, f.Value);
                             if (compare != 0)
                             {
-                                if (e.Value == Units.esriUnknownUnits)
+                                if (e.Value == Units.Unknown)
                                     return -1;
-                                if (f.Value == Units.esriUnknownUnits)
+                                if (f.Value == Units.Unknown)
                                     return 1;
                                 return stringComparer.Compare(e.Text, f.Text);
                             }

@@ -79,6 +79,12 @@ namespace SoldeVik.Utils.Configurator {
             }
         }
         
+        public static string EnumConverterTypeMustBeEnum {
+            get {
+                return ResourceManager.GetString("EnumConverterTypeMustBeEnum", resourceCulture);
+            }
+        }
+        
         public static string Converter_ConvertFromError {
             get {
                 return ResourceManager.GetString("Converter_ConvertFromError", resourceCulture);

@@ -416,5 +416,253 @@ namespace SoldeVik.Utils.Properties {
                 return ResourceManager.GetString(global::IxdaVan.StringLookup.StringDecrypt("DUPLICATE_SELECTED_PART", 63074), resourceCulture);
             }
         }
+    
+        
+        internal static string ExTableNameCantBeEmpty {
+            get {
+                return ResourceManager.GetString("ExTableNameCantBeEmpty", resourceCulture);
+            }
+        }
+        
+        internal static string brj {
+            get {
+                return ResourceManager.GetString("brj", resourceCulture);
+            }
+        }
+        
+        internal static string ct {
+            get {
+                return ResourceManager.GetString("ct", resourceCulture);
+            }
+        }
+        
+        internal static string bR {
+            get {
+                return ResourceManager.GetString("bR", resourceCulture);
+            }
+        }
+        
+        internal static string bS {
+            get {
+                return ResourceManager.GetString("bS", resourceCulture);
+            }
+        }
+        
+        internal static string bT {
+            get {
+                return ResourceManager.GetString("bT", resourceCulture);
+            }
+        }
+        
+        internal static string bU {
+            get {
+                return ResourceManager.GetString("bU", resourceCulture);
+            }
+        }
+        
+        internal static string bW {
+            get {
+                return ResourceManager.GetString("bW", resourceCulture);
+            }
+        }
+        
+        internal static string bX {
+            get {
+                return ResourceManager.GetString("bX", resourceCulture);
+            }
+        }
+        
+        internal static string bY {
+            get {
+                return ResourceManager.GetString("bY", resourceCulture);
+            }
+        }
+        
+        internal static string bZ {
+            get {
+                return ResourceManager.GetString("bZ", resourceCulture);
+            }
+        }
+        
+        internal static string ca {
+            get {
+                return ResourceManager.GetString("ca", resourceCulture);
+            }
+        }
+        
+        internal static string cb {
+            get {
+                return ResourceManager.GetString("cb", resourceCulture);
+            }
+        }
+        
+        internal static string cc {
+            get {
+                return ResourceManager.GetString("cc", resourceCulture);
+            }
+        }
+        
+        internal static string cd {
+            get {
+                return ResourceManager.GetString("cd", resourceCulture);
+            }
+        }
+        
+        internal static string ce {
+            get {
+                return ResourceManager.GetString("ce", resourceCulture);
+            }
+        }
+        
+        internal static string cf {
+            get {
+                return ResourceManager.GetString("cf", resourceCulture);
+            }
+        }
+        
+        internal static string cg {
+            get {
+                return ResourceManager.GetString("cg", resourceCulture);
+            }
+        }
+        
+        internal static string ch {
+            get {
+                return ResourceManager.GetString("ch", resourceCulture);
+            }
+        }
+        
+        internal static string ci {
+            get {
+                return ResourceManager.GetString("ci", resourceCulture);
+            }
+        }
+        
+        internal static string ck {
+            get {
+                return ResourceManager.GetString("ck", resourceCulture);
+            }
+        }
+        
+        internal static string cl {
+            get {
+                return ResourceManager.GetString("cl", resourceCulture);
+            }
+        }
+        
+        internal static string cp {
+            get {
+                return ResourceManager.GetString("cp", resourceCulture);
+            }
+        }
+        
+        internal static string cq {
+            get {
+                return ResourceManager.GetString("cq", resourceCulture);
+            }
+        }
+        
+        internal static string cs {
+            get {
+                return ResourceManager.GetString("cs", resourceCulture);
+            }
+        }
+        
+        internal static string cu {
+            get {
+                return ResourceManager.GetString("cu", resourceCulture);
+            }
+        }
+        
+        internal static string cv {
+            get {
+                return ResourceManager.GetString("cv", resourceCulture);
+            }
+        }
+        
+        internal static string GeometryUtils_SimplifyOpNotAvailableExcMsg {
+            get {
+                return ResourceManager.GetString("GeometryUtils_SimplifyOpNotAvailableExcMsg", resourceCulture);
+            }
+        }
+        
+        internal static string GeometryUtils_GeomTypeNotSupportedExcMsg {
+            get {
+                return ResourceManager.GetString("GeometryUtils_GeomTypeNotSupportedExcMsg", resourceCulture);
+            }
+        }
+        
+        internal static string LayerUtils_InvalidFeatureLayerExcMsg {
+            get {
+                return ResourceManager.GetString("LayerUtils_InvalidFeatureLayerExcMsg", resourceCulture);
+            }
+        }
+        
+        internal static string LayerUtils_WhereClauseOpEncloser {
+            get {
+                return ResourceManager.GetString("LayerUtils_WhereClauseOpEncloser", resourceCulture);
+            }
+        }
+        
+        internal static string LayerUtils_WhereClauseCloseEncloser {
+            get {
+                return ResourceManager.GetString("LayerUtils_WhereClauseCloseEncloser", resourceCulture);
+            }
+        }
+        
+        internal static string GeometryUtils_IMpNotSupportPointCollectionExcMsg {
+            get {
+                return ResourceManager.GetString("GeometryUtils_IMpNotSupportPointCollectionExcMsg", resourceCulture);
+            }
+        }
+        
+        internal static string GeometryUtils_PNotSupportPointCollectionExcMsg {
+            get {
+                return ResourceManager.GetString("GeometryUtils_PNotSupportPointCollectionExcMsg", resourceCulture);
+            }
+        }
+        
+        internal static string GeometryUtils_PlNotSupportPointCollectionExcMsg {
+            get {
+                return ResourceManager.GetString("GeometryUtils_PlNotSupportPointCollectionExcMsg", resourceCulture);
+            }
+        }
+        
+        internal static string GeometryUtils_PcNotSupportPointCollectionExcMsg {
+            get {
+                return ResourceManager.GetString("GeometryUtils_PcNotSupportPointCollectionExcMsg", resourceCulture);
+            }
+        }
+    
+        
+        internal static string FeatureLayer_does_not_implement_the_IFeatureLayerDefinition2_interface {
+            get {
+                return ResourceManager.GetString("FeatureLayer_does_not_implement_the_IFeatureLayerDefinition2_interface", resourceCulture);
+            }
+        }
+        
+        internal static string FeatureLayer_does_not_implement_the_IRelationshipCollection_interface {
+            get {
+                return ResourceManager.GetString("FeatureLayer_does_not_implement_the_IRelationshipCollection_interface", resourceCulture);
+            }
+        }
+        
+        internal static string LayerSelection_Error {
+            get {
+                return ResourceManager.GetString("LayerSelection_Error", resourceCulture);
+            }
+        }
+        
+        internal static string Layer_invalid_invalid_connection_properties_ {
+            get {
+                return ResourceManager.GetString("Layer_invalid_invalid_connection_properties_", resourceCulture);
+            }
+        }
+        
+        internal static string Selection_layer_name_cannot_be_empty {
+            get {
+                return ResourceManager.GetString("Selection_layer_name_cannot_be_empty", resourceCulture);
+            }
+        }
     }
 }

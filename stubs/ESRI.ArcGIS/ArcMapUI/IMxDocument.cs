@@ -6,5 +6,15 @@ namespace ESRI.ArcGIS.ArcMapUI
     public interface IMxDocument
     {
         IMap FocusMap { get; set; }
+        IActiveView ActiveView { get; set; }
+        IActiveView ActivatedView { get; }
+        IContentsView CurrentContentsView { get; set; }
+        IMaps Maps { get; }
+        int ContentsViewCount { get; }
+        IContentsView get_ContentsView(int index);
+        object SelectedItem { get; }
+        ILayer SelectedLayer { get; }
+        void UpdateContents();
+        void AddLayer(ILayer layer);
     }
 }

@@ -5,5 +5,6 @@ namespace ESRI.ArcGIS.Carto
     {
         string Name { get; set; }
         bool Visible { get; set; }
+        bool Valid { get; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Carto.IMap): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.esriSystem;
+
 namespace ESRI.ArcGIS.Carto
 {
     public interface IMap
@@ -6,6 +8,10 @@ namespace ESRI.ArcGIS.Carto
         int LayerCount { get; }
         string Name { get; set; }
         void AddLayer(ILayer layer);
+        void DeleteLayer(ILayer layer);
         ILayer get_Layer(int index);
+        ICompositeGraphicsLayer BasicGraphicsLayer { get; }
+        IndexedProperty<UID, bool, IEnumLayer> Layers { get; }
+        IEnumLayer get_Layers(UID uid, bool recursive);
     }
 }

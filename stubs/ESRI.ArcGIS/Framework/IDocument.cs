@@ -5,5 +5,6 @@ namespace ESRI.ArcGIS.Framework
     {
         IApplication Parent { get; }
         string Title { get; set; }
+        ICommandBars CommandBars { get; }
     }
 }

@@ -321,7 +321,7 @@ namespace SoldeVik.Utils.Configurator.Configs {
 
     private T GetConfig<T>() where T : class {
       Type type = typeof (T);
-      if (typeof (Base.TopConfig).IsAssignableFrom(type)) {
+      if (!typeof (Base.TopConfig).IsAssignableFrom(type)) {
         string[] assemblyInfo;
         if (!m_configurations.TryGetValue(typeof (T), out assemblyInfo)) {
           throw new ApplicationException("HashTable of class-to-assembly/dll is incomplete");

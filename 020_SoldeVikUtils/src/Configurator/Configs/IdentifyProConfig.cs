@@ -3,7 +3,6 @@ using System.Drawing.Design;
 using System.Linq.Expressions;
 
 using SoldeVik.Utils.Configurator.ConfigManager;
-using SoldeVik.Utils.Configurator.EditorsLib.Editors;
 using SoldeVik.Utils.Configurator.Configs.Base;
 using SoldeVik.Utils.Configurator.Attributes;
 

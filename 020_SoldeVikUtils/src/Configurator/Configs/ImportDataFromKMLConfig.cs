@@ -3,10 +3,8 @@ using SoldeVik.Utils.Configurator.ConfigManager;
 using System.ComponentModel;
 using SoldeVik.Utils.Configurator.Attributes;
 using System.Linq.Expressions;
-using SoldeVik.Utils.Configurator.EditorsLib.Editors;
 using System.Drawing.Design;
 using SoldeVik.Utils.AL;
-using SoldeVik.Utils.Configurator.EditorsLib.Attributes;
 
 namespace SoldeVik.Utils.Configurator.Configs 
 {

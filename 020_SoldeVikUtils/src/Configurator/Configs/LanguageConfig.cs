@@ -28,7 +28,7 @@ namespace SoldeVik.Utils.Configurator.Configs
 		/// </summary>
 		static LanguageConfig()
 		{
-			var sample = new LanguageConfig(new RegistryConfigManager.RegistryConfigManager());
+			var sample = new LanguageConfig(new global::SoldeVik.Utils.Configurator.ConfigManager.RegistryConfigManager.RegistryConfigManager());
 			sample.LoadPropertes();
 			StartLanguage = sample;
 

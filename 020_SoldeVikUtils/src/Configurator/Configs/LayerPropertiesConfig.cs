@@ -24,6 +24,10 @@ namespace SoldeVik.Utils.Configurator.Configs
         /// </summary>
         public event EventHandler EnabledChanged;
 
+        internal LayerPropertiesConfig(IConfigManager cfgManager) : base(cfgManager)
+        {
+        }
+
         public override ConfigGroup Group
         {
             get { return ConfigGroup.Components; }

@@ -436,7 +436,7 @@ namespace SoldeVik.Utils.Configurator.Configs
                     }
                 },
                 {
-                    AggregationType.Average,
+                    AggregationType.Avg,
                     new Info<StatisticsConfig.StatisticConfig>()
                     {
                         ConfigValueNameSuffix = "average",
@@ -486,7 +486,7 @@ namespace SoldeVik.Utils.Configurator.Configs
                     }
                 },
                 {
-                    AggregationType.Blanks,
+                    AggregationType.Blank,
                     new Info<StatisticsConfig.StatisticConfig>()
                     {
                         ConfigValueNameSuffix = "blanks", Default = new StatisticConfig()
@@ -512,7 +512,7 @@ namespace SoldeVik.Utils.Configurator.Configs
                     }
                 },
                 {
-                    AggregationType.StandardDeviation,
+                    AggregationType.Deviation,
                     new Info<StatisticConfig>()
                     {
                         ConfigValueNameSuffix = "sd",
@@ -565,15 +565,15 @@ namespace SoldeVik.Utils.Configurator.Configs
                 {
                     new StatisticConfig(AggregationType.First),
                     new StatisticConfig(AggregationType.Last),
-                    new StatisticConfig(AggregationType.Blanks),
+                    new StatisticConfig(AggregationType.Blank),
                     new StatisticConfig(AggregationType.Sum),
                     new StatisticConfig(AggregationType.Count),
-                    new StatisticConfig(AggregationType.Average),
+                    new StatisticConfig(AggregationType.Avg),
                     new StatisticConfig(AggregationType.Min),
                     new StatisticConfig(AggregationType.Max),
                     new StatisticConfig(AggregationType.Range),
                     new StatisticConfig(AggregationType.Variance),
-                    new StatisticConfig(AggregationType.StandardDeviation),
+                    new StatisticConfig(AggregationType.Deviation),
                     new StatisticConfig(AggregationType.Duplicated)
                 };
             }

@@ -136,5 +136,16 @@ namespace SoldeVik.Utils.Configurator.PropertyDescriptors
                 OnValueChanged(component, new PropertyChangedEventArgs(Name));
             }
         }
+
+        /// <summary>
+        /// Indicates whether or not the value of the property should be serialized.
+        /// </summary>
+        /// <param name="component">The component to test for serialization.</param>
+        /// <returns>True if the value differs from the default value.</returns>
+        public override bool ShouldSerializeValue(object component)
+        {
+            var attribute = AttributeArray.OfType<DefaultValueAttribute>().FirstOrDefault();
+            return attribute != null && !Equals(Value, attribute.Value);
+        }
     }
 }

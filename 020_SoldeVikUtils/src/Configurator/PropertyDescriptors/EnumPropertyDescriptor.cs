@@ -4,7 +4,7 @@ namespace SoldeVik.Utils.Configurator.PropertyDescriptors
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq;
-    using IxdaVan;
+    using global::IxdaVan;
 
     /// <summary>
     /// Custom property descriptor for enums.

@@ -3,7 +3,7 @@ namespace SoldeVik.Utils.Configurator.PropertyDescriptors
     using System;
     using System.ComponentModel;
     using System.Linq;
-    using IxdaVan;
+    using global::IxdaVan;
 
     /// <summary>
     /// Describes an inner class property.

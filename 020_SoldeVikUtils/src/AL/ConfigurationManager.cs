@@ -1,0 +1,34 @@
+using System;
+using Microsoft.Win32;
+
+namespace SoldeVik.Utils.AL
+{
+    /// <summary>
+    /// Where the suite keeps its settings in the registry: a key per <see cref="ConfigurationType"/>.
+    /// </summary>
+    public static class ConfigurationManager
+    {
+        public static readonly string SOLDEVIK_GENERAL = SoldeVikConfiguration.Registry.SoldeVikGeneral;
+
+        public static RegistryKey OpenRegistrySubkey(RegistryKey root, ConfigurationType type, string name, bool writable)
+        {
+            string path = GetRegistryPath(type) + @"\" + name;
+            return writable ? root.CreateSubKey(path) : root.OpenSubKey(path);
+        }
+
+        private static string GetRegistryPath(ConfigurationType type)
+        {
+            switch (type)
+            {
+                case ConfigurationType.General:
+                    return SoldeVikConfiguration.Registry.SoldeVikGeneral;
+                case ConfigurationType.Components:
+                    return SoldeVikConfiguration.Registry.SoldeVikComponents;
+                case ConfigurationType.Gui:
+                    return SoldeVikConfiguration.Registry.SoldeVikGui;
+                default:
+                    return SoldeVikConfiguration.Registry.SoldeVikCurrentVersionRoot;
+            }
+        }
+    }
+}

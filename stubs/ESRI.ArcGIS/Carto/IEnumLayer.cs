@@ -1,0 +1,9 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Carto.IEnumLayer): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Carto
+{
+    public interface IEnumLayer
+    {
+        ILayer Next();
+        void Reset();
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Carto.IFieldInfoSet): a plain interface written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.Geodatabase;
+
+namespace ESRI.ArcGIS.Carto
+{
+    public interface IFieldInfoSet
+    {
+        int Count { get; }
+        string get_FieldName(int Index);
+        IFieldInfo Find(string FieldName);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Carto.IGraphicsContainer): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Carto
+{
+    public interface IGraphicsContainer
+    {
+        IElement Next();
+        void Reset();
+        void DeleteElement(IElement Element);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Carto.IGroupLayer): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Carto
+{
+    public interface IGroupLayer : ILayer
+    {
+        bool Expanded { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Catalog.IGxRemoteConnection): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Catalog
+{
+    public interface IGxRemoteConnection
+    {
+        void Connect();
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's API (ESRI.ArcGIS.DataSourcesFile.PlugInWorkspaceFactoryClass): a plain class written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.esriSystem;
+
+namespace ESRI.ArcGIS.DataSourcesFile
+{
+    public class PlugInWorkspaceFactoryClass : IWorkspaceFactory
+    {
+        public IWorkspace OpenFromFile(string fileName, int hWnd) { return default; }
+        public bool IsWorkspace(string fileName) { return default; }
+        public IWorkspaceName Create(string parentDirectory, string Name, IPropertySet ConnectionProperties, int hWnd) { return default; }
+        public UID GetClassID() { return default; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's API (ESRI.ArcGIS.DataSourcesGDB.AccessWorkspaceFactoryClass): a plain class written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.esriSystem;
+
+namespace ESRI.ArcGIS.DataSourcesGDB
+{
+    public class AccessWorkspaceFactoryClass : IWorkspaceFactory
+    {
+        public IWorkspace OpenFromFile(string fileName, int hWnd) { return default; }
+        public bool IsWorkspace(string fileName) { return default; }
+        public IWorkspaceName Create(string parentDirectory, string Name, IPropertySet ConnectionProperties, int hWnd) { return default; }
+        public UID GetClassID() { return default; }
+    }
+}

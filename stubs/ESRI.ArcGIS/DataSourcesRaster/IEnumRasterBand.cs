@@ -1,0 +1,9 @@
+// Stand-in for the host's API (ESRI.ArcGIS.DataSourcesRaster.IEnumRasterBand): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.DataSourcesRaster
+{
+    public interface IEnumRasterBand
+    {
+        IRasterBand Next();
+        void Reset();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.DataSourcesRaster.IRasterWorkspace): a plain interface written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.Geodatabase;
+
+namespace ESRI.ArcGIS.DataSourcesRaster
+{
+    public interface IRasterWorkspace
+    {
+        IRasterDataset OpenRasterDataset(string Name);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Display.IViewRefresh): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Display
+{
+    public interface IViewRefresh
+    {
+        bool Drawing { get; }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.FieldClass): a plain class written from the suite's calls; no GIS engine. Keeps what is set.
+using System;
+using ESRI.ArcGIS.esriSystem;
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public class FieldClass : IFieldEdit, IModelInfo, IClone
+    {
+        public string Name_2 { set { Name = value; } }
+        public string AliasName_2 { set { AliasName = value; } }
+        public esriFieldType Type_2 { set { Type = value; } }
+        public bool Required_2 { set { Required = value; } }
+        public bool Editable_2 { set { Editable = value; } }
+        public bool IsNullable_2 { set { IsNullable = value; } }
+        public int Length_2 { set { Length = value; } }
+        public IGeometryDef GeometryDef_2 { set { GeometryDef = value; } }
+        public IClone Clone() => (IClone)MemberwiseClone();
+        public string Name { get; set; }
+        public string AliasName { get; set; }
+        public esriFieldType Type { get; set; }
+        public bool Required { get; set; }
+        public bool Editable { get; set; }
+        public bool IsNullable { get; set; }
+        public object DefaultValue { get; set; }
+        public int Length { get; set; }
+        public int Precision { get; set; }
+        public int Scale { get; set; }
+        public IDomain Domain { get; set; }
+        public bool DomainFixed { get; set; }
+        public IGeometryDef GeometryDef { get; set; }
+        public string ModelName { get; set; }
+        public bool IsEqual(IClone other) { return default; }
+    }
+}

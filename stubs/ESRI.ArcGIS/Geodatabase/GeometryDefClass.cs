@@ -1,0 +1,16 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.GeometryDefClass): a plain class written from the suite's calls; no GIS engine. Keeps what is set.
+using ESRI.ArcGIS.Geometry;
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public class GeometryDefClass : IGeometryDefEdit
+    {
+        public esriGeometryType GeometryType_2 { set { GeometryType = value; } }
+        public bool HasZ_2 { set { HasZ = value; } }
+        public ISpatialReference SpatialReference_2 { set { SpatialReference = value; } }
+        public esriGeometryType GeometryType { get; set; }
+        public bool HasZ { get; set; }
+        public ISpatialReference SpatialReference { get; set; }
+        public bool HasM { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IEnumIndex): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public interface IEnumIndex
+    {
+        IIndex Next();
+        void Reset();
+    }
+}

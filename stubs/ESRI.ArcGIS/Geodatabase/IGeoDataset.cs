@@ -1,0 +1,11 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IGeoDataset): a plain interface written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.Geometry;
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public interface IGeoDataset
+    {
+        ISpatialReference SpatialReference { get; }
+        IEnvelope Extent { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.esriFeatureType): a plain enumeration written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public enum esriFeatureType
+    {
+        esriFTSimple = 1,
+        esriFTSimpleJunction = 7,
+        esriFTSimpleEdge = 8,
+        esriFTComplexJunction = 9,
+        esriFTComplexEdge = 10,
+        esriFTAnnotation = 11,
+        esriFTDimension = 13
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geometry.EnvelopeClass): a plain class written from the suite's calls; no GIS engine. Keeps its bounds.
+using ESRI.ArcGIS.esriSystem;
+
+namespace ESRI.ArcGIS.Geometry
+{
+    public class EnvelopeClass : IEnvelope, IArea, IZAware, IClone
+    {
+        public esriGeometryType GeometryType => esriGeometryType.esriGeometryEnvelope;
+        public bool IsEmpty => double.IsNaN(XMin) || double.IsNaN(YMin) || double.IsNaN(XMax) || double.IsNaN(YMax);
+        public double XMin { get; set; } = double.NaN;
+        public double YMin { get; set; } = double.NaN;
+        public double XMax { get; set; } = double.NaN;
+        public double YMax { get; set; } = double.NaN;
+        public double Width { get => XMax - XMin; set => XMax = XMin + value; }
+        public double Height { get => YMax - YMin; set => YMax = YMin + value; }
+        public void QueryCoords(out double XMin, out double YMin, out double XMax, out double YMax) { XMin = this.XMin; YMin = this.YMin; XMax = this.XMax; YMax = this.YMax; }
+        public void PutCoords(double XMin, double YMin, double XMax, double YMax) { this.XMin = XMin; this.YMin = YMin; this.XMax = XMax; this.YMax = YMax; }
+        public void SetEmpty() => PutCoords(double.NaN, double.NaN, double.NaN, double.NaN);
+        public IClone Clone() => (IClone)MemberwiseClone();
+        public double ZMin { get; set; }
+        public double ZMax { get; set; }
+        public void CenterAt(IPoint p) { }
+        public void Union(IEnvelope inEnvelope) { }
+        public void Expand(double dx, double dy, bool asRatio) { }
+        public IEnvelope Envelope { get; set; }
+        public ISpatialReference SpatialReference { get; set; }
+        public esriGeometryDimension Dimension { get; set; }
+        public void Project(ISpatialReference newReferenceSystem) { }
+        public IPoint Centroid { get; set; }
+        public IPoint LabelPoint { get; set; }
+        public bool ZAware { get; set; }
+        public bool ZSimple { get; set; }
+        public bool IsEqual(IClone other) { return default; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geometry.IGeometryCollection): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geometry
+{
+    public interface IGeometryCollection
+    {
+        int GeometryCount { get; }
+        IndexedProperty<int, IGeometry> Geometry { get; }
+        IGeometry get_Geometry(int Index);
+        void AddGeometry(IGeometry inGeometry, object before, object after);
+    }
+}

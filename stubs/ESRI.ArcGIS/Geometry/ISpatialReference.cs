@@ -1,0 +1,11 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geometry.ISpatialReference): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geometry
+{
+    public interface ISpatialReference
+    {
+        string Name { get; }
+        int FactoryCode { get; }
+        void GetDomain(out double XMin, out double XMax, out double YMin, out double YMax);
+        void IsPrecisionEqual(ISpatialReference otherSR, out bool IsPrecisionEqual);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geometry.IVerticalCoordinateSystem): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geometry
+{
+    public interface IVerticalCoordinateSystem
+    {
+        ILinearUnit CoordinateUnit { get; }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geometry.PointClass): a plain class written from the suite's calls; no GIS engine. Keeps its coordinates.
+using ESRI.ArcGIS.esriSystem;
+
+namespace ESRI.ArcGIS.Geometry
+{
+    public class PointClass : IPoint, IZAware, IMAware, IClone
+    {
+        public esriGeometryType GeometryType => esriGeometryType.esriGeometryPoint;
+        public bool IsEmpty => double.IsNaN(X) || double.IsNaN(Y);
+        public double X { get; set; } = double.NaN;
+        public double Y { get; set; } = double.NaN;
+        public void QueryCoords(out double X, out double Y) { X = this.X; Y = this.Y; }
+        public void PutCoords(double X, double Y) { this.X = X; this.Y = Y; }
+        public void SetEmpty() { X = double.NaN; Y = double.NaN; }
+        public IClone Clone() => (IClone)MemberwiseClone();
+        public double Z { get; set; }
+        public IEnvelope Envelope { get; set; }
+        public ISpatialReference SpatialReference { get; set; }
+        public esriGeometryDimension Dimension { get; set; }
+        public void Project(ISpatialReference newReferenceSystem) { }
+        public bool ZAware { get; set; }
+        public bool ZSimple { get; set; }
+        public bool MAware { get; set; }
+        public bool IsEqual(IClone other) { return default; }
+    }
+}

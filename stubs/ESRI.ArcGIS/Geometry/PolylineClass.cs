@@ -1,0 +1,53 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geometry.PolylineClass): a plain class written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.esriSystem;
+
+namespace ESRI.ArcGIS.Geometry
+{
+    public class PolylineClass : IPolyline, IPointCollection, ISegmentCollection, IGeometryCollection, IZAware, IMAware, ITopologicalOperator2, IRelationalOperator, IClone
+    {
+        public IPoint FromPoint { get; set; }
+        public IPoint ToPoint { get; set; }
+        public void QueryPoint(esriSegmentExtension extension, double distanceAlongCurve, bool asRatio, IPoint outPoint) { }
+        public void QueryPointAndDistance(esriSegmentExtension extension, IPoint inPoint, bool asRatio, IPoint outPoint, ref double distanceAlongCurve, ref double distanceFromCurve, ref bool bRightSide) { }
+        public esriGeometryType GeometryType { get; set; }
+        public IEnvelope Envelope { get; set; }
+        public bool IsEmpty { get; set; }
+        public ISpatialReference SpatialReference { get; set; }
+        public esriGeometryDimension Dimension { get; set; }
+        public void Project(ISpatialReference newReferenceSystem) { }
+        public void SetEmpty() { }
+        public int PointCount { get; set; }
+        public IndexedProperty<int, IPoint> Point => new IndexedProperty<int, IPoint>(i => default);
+        public IPoint get_Point(int i) { return default; }
+        public IEnumVertex EnumVertices { get; set; }
+        public void AddPoint(IPoint inPoint, object before, object after) { }
+        public int SegmentCount { get; set; }
+        public IndexedProperty<int, ISegment> Segment => new IndexedProperty<int, ISegment>(i => default);
+        public ISegment get_Segment(int Index) { return default; }
+        public void SetRectangle(IEnvelope inEnvelope) { }
+        public void HasNonLinearSegments(ref bool nonLinearSegments) { }
+        public void AddSegment(ISegment inSegment, ref object before, ref object after) { }
+        public int GeometryCount { get; set; }
+        public IndexedProperty<int, IGeometry> Geometry => new IndexedProperty<int, IGeometry>(i => default);
+        public IGeometry get_Geometry(int Index) { return default; }
+        public void AddGeometry(IGeometry inGeometry, object before, object after) { }
+        public bool ZAware { get; set; }
+        public bool ZSimple { get; set; }
+        public bool MAware { get; set; }
+        public bool IsKnownSimple { get; set; }
+        public IGeometry Boundary { get; set; }
+        public void ConstructUnion(IEnumGeometry geometries) { }
+        public IGeometry Intersect(IGeometry other, esriGeometryDimension resultDimension) { return default; }
+        public IGeometry Union(IGeometry other) { return default; }
+        public void Simplify() { }
+        public bool Disjoint(IGeometry other) { return default; }
+        public bool Crosses(IGeometry other) { return default; }
+        public bool Overlaps(IGeometry other) { return default; }
+        public bool Touches(IGeometry other) { return default; }
+        public bool Within(IGeometry other) { return default; }
+        public bool Contains(IGeometry other) { return default; }
+        public bool Equals(IGeometry other) { return default; }
+        public IClone Clone() { return default; }
+        public bool IsEqual(IClone other) { return default; }
+    }
+}

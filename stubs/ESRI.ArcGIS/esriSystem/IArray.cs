@@ -1,0 +1,11 @@
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.IArray): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.esriSystem
+{
+    public interface IArray
+    {
+        int Count { get; }
+        IndexedProperty<int, object> Element { get; }
+        object get_Element(int index);
+        void Add(object unk);
+    }
+}

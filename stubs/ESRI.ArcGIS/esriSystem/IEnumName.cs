@@ -1,0 +1,9 @@
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.IEnumName): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.esriSystem
+{
+    public interface IEnumName
+    {
+        IName Next();
+        void Reset();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.IEnumNameEdit): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.esriSystem
+{
+    public interface IEnumNameEdit
+    {
+        void Add(IName Name);
+    }
+}

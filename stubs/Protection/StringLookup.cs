@@ -1,0 +1,24 @@
+// Stand-in for the protection runtime's hidden-string look-up (IxdaVan.StringLookup): it decodes nothing and
+// returns the string's number as text, never the hidden text.
+using System.Globalization;
+
+namespace IxdaVan
+{
+    internal static class StringLookup
+    {
+        public static string blr(string encoded, int id)
+        {
+            return id.ToString(CultureInfo.InvariantCulture);
+        }
+
+        public static string Lookup(string encoded, int id)
+        {
+            return id.ToString(CultureInfo.InvariantCulture);
+        }
+
+        public static string StringDecrypt(string encoded, int id)
+        {
+            return id.ToString(CultureInfo.InvariantCulture);
+        }
+    }
+}
