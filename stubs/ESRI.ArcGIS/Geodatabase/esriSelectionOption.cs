@@ -3,8 +3,8 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public enum esriSelectionOption
     {
-        esriSelectionOptionEmpty,
-        esriSelectionOptionNormal,
-        esriSelectionOptionOnlyOne,
+        esriSelectionOptionNormal = 1,
+        esriSelectionOptionOnlyOne = 2,
+        esriSelectionOptionEmpty = 3,
     }
 }

@@ -3,8 +3,8 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public enum esriSelectionType
     {
-        esriSelectionTypeHybrid,
-        esriSelectionTypeIDSet,
-        esriSelectionTypeSnapshot,
+        esriSelectionTypeIDSet = 1,
+        esriSelectionTypeSnapshot = 2,
+        esriSelectionTypeHybrid = 3,
     }
 }
