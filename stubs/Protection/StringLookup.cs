@@ -16,6 +16,11 @@ namespace IxdaVan
             return id.ToString(CultureInfo.InvariantCulture);
         }
 
+        public static string GetMessage(string encoded, int id)
+        {
+            return id.ToString(CultureInfo.InvariantCulture);
+        }
+
         public static string StringDecrypt(string encoded, int id)
         {
             return id.ToString(CultureInfo.InvariantCulture);

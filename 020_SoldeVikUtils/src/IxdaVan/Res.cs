@@ -3,7 +3,7 @@ namespace IxdaVan
     /// <summary>
     /// Messages and names of the progress and drawing windows.
     /// </summary>
-    internal static class Res
+    internal static partial class Res
     {
         internal const string ProgressBarTextBoxWindow = "ProgressBarTextBoxWindow";
         internal const string ProgressWindowHelper_CurrentMustExist = "No progress window is shown.";

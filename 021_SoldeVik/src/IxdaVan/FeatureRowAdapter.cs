@@ -250,6 +250,11 @@ namespace IxdaVan
             this.SetValue(Index, Value);
         }
 
+        ESRI.ArcGIS.IndexedProperty<int, object> ESRI.ArcGIS.Geodatabase.IRowBuffer.Value
+        {
+            get { return new ESRI.ArcGIS.IndexedProperty<int, object>(this.GetValue, this.SetValue); }
+        }
+
         #endregion
 
         private ESRI.ArcGIS.Geodatabase.IFields fields;

@@ -3,7 +3,7 @@ namespace IxdaVan
     /// <summary>
     /// Looks up a GeoRSS text by its key in the part's resources; the key itself where they hold none.
     /// </summary>
-    internal static class Res
+    internal static partial class Res
     {
         public static string Get(string name)
         {

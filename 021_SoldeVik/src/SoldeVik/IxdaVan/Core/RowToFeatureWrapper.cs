@@ -191,6 +191,11 @@ namespace SoldeVik.IxdaVan.Core
             row.set_Value(Index, Value);
         }
 
+        ESRI.ArcGIS.IndexedProperty<int, object> IRowBuffer.Value
+        {
+            get { return new ESRI.ArcGIS.IndexedProperty<int, object>(row.get_Value, row.set_Value); }
+        }
+
         #endregion
     }
 }
