@@ -4,7 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 
-namespace SoldeVik.Utils
+namespace SoldeVik.Utils.Configurator
 {
     /// <summary>
     /// Reflection helpers of the configurator: property names from expressions, default values, setting values by name.
@@ -14,6 +14,35 @@ namespace SoldeVik.Utils
         public static string GetName<T>(Expression<Func<T>> expression)
         {
             return ((MemberExpression)expression.Body).Member.Name;
+        }
+
+        public static string GetPropertyName<TObject, TProperty>(Expression<Func<TObject, TProperty>> expression)
+        {
+            return ((MemberExpression)expression.Body).Member.Name;
+        }
+
+        /// <summary>
+        /// The display name that the enum member's attribute gives, else the member's name.
+        /// </summary>
+        public static string GetEnumDisplayName(Enum value)
+        {
+            var attribute = GetEnumAttribute<DisplayNameAttribute>(value);
+            return attribute == null ? value.ToString() : attribute.DisplayName;
+        }
+
+        /// <summary>
+        /// The description that the enum member's attribute gives, else the member's name.
+        /// </summary>
+        public static string GetEnumDescription(Enum value)
+        {
+            var attribute = GetEnumAttribute<DescriptionAttribute>(value);
+            return attribute == null ? value.ToString() : attribute.Description;
+        }
+
+        private static TAttribute GetEnumAttribute<TAttribute>(Enum value) where TAttribute : Attribute
+        {
+            FieldInfo field = value.GetType().GetField(value.ToString());
+            return field == null ? null : field.GetCustomAttributes(typeof(TAttribute), false).OfType<TAttribute>().FirstOrDefault();
         }
 
         public static PropertyInfo GetProperty<TObject, TProperty>(TObject sample, Expression<Func<TObject, TProperty>> expression)

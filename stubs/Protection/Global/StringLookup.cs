@@ -4,6 +4,11 @@ using System.Globalization;
 
 internal static class StringLookup
 {
+    public static string GetMessage(string encoded, int id)
+    {
+        return id.ToString(CultureInfo.InvariantCulture);
+    }
+
     public static string blr(string encoded, int id)
     {
         return id.ToString(CultureInfo.InvariantCulture);
