@@ -3,5 +3,10 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface ICodedValueDomain
     {
+        int CodeCount { get; }
+        void AddCode(object Value, string Name);
+        void DeleteCode(object Value);
+        string get_Name(int Index);
+        object get_Value(int Index);
     }
 }

@@ -3,5 +3,8 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IDETable
     {
+        IFields Fields { get; set; }
+        bool HasOID { get; set; }
+        string OIDFieldName { get; set; }
     }
 }

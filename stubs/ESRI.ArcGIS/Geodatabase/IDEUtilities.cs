@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IDEUtilities
     {
+        bool Exists(string catalogPath);
     }
 }

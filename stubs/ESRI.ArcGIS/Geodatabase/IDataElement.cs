@@ -3,5 +3,11 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IDataElement
     {
+        string CatalogPath { get; set; }
+        string Name { get; set; }
+        string GetBaseName();
+        string GetExtension();
+        string GetFile();
+        string GetPath();
     }
 }

@@ -3,6 +3,14 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IDomain
     {
-        string Name { get; }
+        string Name { get; set; }
+        string Description { get; set; }
+        int DomainID { get; }
+        esriFieldType FieldType { get; set; }
+        esriMergePolicyType MergePolicy { get; set; }
+        string Owner { get; set; }
+        esriSplitPolicyType SplitPolicy { get; set; }
+        esriDomainType Type { get; }
+        bool MemberOf(object value);
     }
 }

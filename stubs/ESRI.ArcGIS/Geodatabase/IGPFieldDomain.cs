@@ -3,5 +3,10 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IGPFieldDomain
     {
+        int Count { get; }
+        void AddExcludeField(string FieldName);
+        void AddType(esriFieldType Type);
+        void DeleteType(esriFieldType Type);
+        esriFieldType get_Type(int Index);
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IGPLayer
     {
+        IDataElement DataElement { get; set; }
     }
 }

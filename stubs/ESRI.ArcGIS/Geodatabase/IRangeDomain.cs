@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IRangeDomain
     {
+        object MaxValue { get; set; }
+        object MinValue { get; set; }
     }
 }

@@ -3,5 +3,11 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IWorkspaceDomains2
     {
+        IEnumDomain Domains { get; }
+        int AddDomain(IDomain Domain);
+        void AlterDomain(IDomain Domain);
+        void DeleteDomain(string DomainName);
+        bool get_CanDeleteDomain(string DomainName);
+        IDomain get_DomainByName(string DomainName);
     }
 }

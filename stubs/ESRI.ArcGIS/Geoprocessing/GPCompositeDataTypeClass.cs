@@ -15,5 +15,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         /// The value of the first of its types that takes the text.
         /// </summary>
         public override IGPValue CreateValue(string text) => _dataTypes.ConvertAll(t => t.CreateValue(text)).Find(v => v != null);
+        public int Count => _dataTypes.Count;
+        public IGPDataType get_DataType(int index) => _dataTypes[index];
     }
 }

@@ -27,5 +27,8 @@ namespace ESRI.ArcGIS.Geoprocessing
             }
             return message;
         }
+
+        public int Count => _domains.Count;
+        public IndexedProperty<int, IGPDomain> Domain => new IndexedProperty<int, IGPDomain>(get_Domain);
     }
 }

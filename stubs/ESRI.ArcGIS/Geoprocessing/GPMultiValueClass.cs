@@ -37,5 +37,9 @@ namespace ESRI.ArcGIS.Geoprocessing
             }
             return null;
         }
+
+        public IndexedProperty<int, IGPValue> Value => new IndexedProperty<int, IGPValue>(get_Value);
+        public void Insert(int index, IGPValue value) => _values.Insert(index, value);
+        public void RemoveValue(IGPValue value) => _values.Remove(value);
     }
 }

@@ -16,5 +16,7 @@ namespace ESRI.ArcGIS.Geoprocessing
             var value = new GPValueTableClass();
             return value.SetAsText(text) == null ? value : null;
         }
+
+        public IGPDataType get_DataType(int index) => _dataTypes[index];
     }
 }

@@ -6,5 +6,7 @@ namespace ESRI.ArcGIS.Geoprocessing
     public interface IGPCompositeDataType : IGPDataType
     {
         void AddDataType(IGPDataType dataType);
+        int Count { get; }
+        IGPDataType get_DataType(int index);
     }
 }

@@ -8,5 +8,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         void AddDomain(IGPDomain domain);
         void RemoveDomain(int index);
         IGPDomain get_Domain(int index);
+        int Count { get; }
+        IndexedProperty<int, IGPDomain> Domain { get; }
     }
 }

@@ -10,5 +10,8 @@ namespace ESRI.ArcGIS.Geoprocessing
         IGPValue get_Value(int index);
         void AddValue(IGPValue value);
         void Remove(int index);
+        IndexedProperty<int, IGPValue> Value { get; }
+        void Insert(int index, IGPValue value);
+        void RemoveValue(IGPValue value);
     }
 }

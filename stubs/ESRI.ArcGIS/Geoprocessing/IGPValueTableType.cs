@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.Geoprocessing
     public interface IGPValueTableType : IGPDataType
     {
         void AddDataType(IGPDataType dataType, string name, int width, IGPDomain domain);
+        IGPDataType get_DataType(int index);
     }
 }
