@@ -43,9 +43,9 @@ namespace SoldeVik.IxdaVan.Core.GeoRss
         {
             base.WriteAttributeExtensions(writer, version);
 
-            writer.WriteAttributeString(_xmlns, _xt, null, _xtNamespace);
-            writer.WriteAttributeString(_xmlns, _gml, null, _gmlNamespace);
-            writer.WriteAttributeString(_xmlns, _georss, null, _georssNamespace);
+            writer.WriteAttributeString(XmlNames.NamespaceNames.Prefixes.XmlnsPrefix, _xt, null, _xtNamespace);
+            writer.WriteAttributeString(XmlNames.NamespaceNames.Prefixes.XmlnsPrefix, _gml, null, _gmlNamespace);
+            writer.WriteAttributeString(XmlNames.NamespaceNames.Prefixes.XmlnsPrefix, _georss, null, _georssNamespace);
         }
 
         /// <summary>
@@ -304,7 +304,7 @@ namespace SoldeVik.IxdaVan.Core.GeoRss
         public static string GetFilePath(string feedName)
         {
             return Path.Combine(GeoRssConnections.GeoRssConnectionsFolderPath,
-                string.Format("{0}.{1}", feedName, ConnectionFileExtension));
+                string.Format("{0}.{1}", feedName, GeoRssConnections.ConnectionFileExtension));
         }
 
         /// <summary>
