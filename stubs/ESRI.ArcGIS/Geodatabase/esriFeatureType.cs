@@ -1,4 +1,4 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.esriFeatureType): a plain enumeration written from the suite's calls; no GIS engine.
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.esriFeatureType): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 namespace ESRI.ArcGIS.Geodatabase
 {
     public enum esriFeatureType
@@ -9,6 +9,8 @@ namespace ESRI.ArcGIS.Geodatabase
         esriFTComplexJunction = 9,
         esriFTComplexEdge = 10,
         esriFTAnnotation = 11,
-        esriFTDimension = 13
+        esriFTCoverageAnnotation = 12,
+        esriFTDimension = 13,
+        esriFTRasterCatalogItem = 14,
     }
 }

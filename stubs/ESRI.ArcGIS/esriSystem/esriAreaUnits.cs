@@ -1,8 +1,9 @@
-// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.esriAreaUnits): a plain enumeration written from the suite's calls; no GIS engine.
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.esriAreaUnits): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 namespace ESRI.ArcGIS.esriSystem
 {
     public enum esriAreaUnits
     {
+        esriUnknownArea = 0,
         esriUnknownAreaUnits = 0,
         esriSquareInches = 1,
         esriSquareFeet = 2,
@@ -16,6 +17,6 @@ namespace ESRI.ArcGIS.esriSystem
         esriAres = 10,
         esriHectares = 11,
         esriSquareKilometers = 12,
-        esriSquareInchesUS = 13
+        esriSquareInchesUS = 13,
     }
 }

@@ -46,11 +46,11 @@ namespace SoldeVik.IxdaVan.Core {
 
 		public static XtFieldValidationErrorType ToXtFieldErrorType( this esriFieldNameErrorType esriFieldErrorType ) {
 			switch( esriFieldErrorType ) {
-				case esriFieldNameErrorType.esriFieldNameDuplicated: return XtFieldValidationErrorType.DuplicatedName;
-				case esriFieldNameErrorType.esriFieldNameIllegalChars: return XtFieldValidationErrorType.InvalidCharacter;
-				case esriFieldNameErrorType.esriFieldNameInvalidLength: return XtFieldValidationErrorType.InvalidNameLength; 
-				case esriFieldNameErrorType.esriFieldNameNoError: return XtFieldValidationErrorType.NoError;
-				case esriFieldNameErrorType.esriFieldNameSQLReservedWord: return XtFieldValidationErrorType.SqlReservedWord;
+				case esriFieldNameErrorType.esriDuplicatedFieldName: return XtFieldValidationErrorType.DuplicatedName;
+				case esriFieldNameErrorType.esriInvalidCharacter: return XtFieldValidationErrorType.InvalidCharacter;
+				case esriFieldNameErrorType.esriInvalidFieldNameLength: return XtFieldValidationErrorType.InvalidNameLength; 
+				case esriFieldNameErrorType.esriNoFieldError: return XtFieldValidationErrorType.NoError;
+				case esriFieldNameErrorType.esriSQLReservedWord: return XtFieldValidationErrorType.SqlReservedWord;
 			}
 			throw new ArgumentException(nameof(esriFieldErrorType), $"Unsupported {nameof(esriFieldErrorType)} value");
 		}
@@ -58,11 +58,11 @@ namespace SoldeVik.IxdaVan.Core {
 		public static esriFieldNameErrorType ToEsriFieldErrorType(this XtFieldValidationErrorType xtFieldErrorType) {
 			switch (xtFieldErrorType) {
 				case XtFieldValidationErrorType.NoError:
-				case XtFieldValidationErrorType.Custom: return esriFieldNameErrorType.esriFieldNameNoError;
-				case XtFieldValidationErrorType.SqlReservedWord: return esriFieldNameErrorType.esriFieldNameSQLReservedWord;
-				case XtFieldValidationErrorType.InvalidNameLength: return esriFieldNameErrorType.esriFieldNameInvalidLength;
-				case XtFieldValidationErrorType.DuplicatedName: return esriFieldNameErrorType.esriFieldNameDuplicated;
-				case XtFieldValidationErrorType.InvalidCharacter: return esriFieldNameErrorType.esriFieldNameIllegalChars;
+				case XtFieldValidationErrorType.Custom: return esriFieldNameErrorType.esriNoFieldError;
+				case XtFieldValidationErrorType.SqlReservedWord: return esriFieldNameErrorType.esriSQLReservedWord;
+				case XtFieldValidationErrorType.InvalidNameLength: return esriFieldNameErrorType.esriInvalidFieldNameLength;
+				case XtFieldValidationErrorType.DuplicatedName: return esriFieldNameErrorType.esriDuplicatedFieldName;
+				case XtFieldValidationErrorType.InvalidCharacter: return esriFieldNameErrorType.esriInvalidCharacter;
 			}
 			throw new ArgumentException(nameof(xtFieldErrorType), $"Unsupported {nameof(xtFieldErrorType)} value");
 		}
