@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using Microsoft.Win32;
 
 namespace SoldeVik.Utils.AL
@@ -9,6 +11,14 @@ namespace SoldeVik.Utils.AL
     public static class ConfigurationManager
     {
         public static readonly string SOLDEVIK_GENERAL = SoldeVikConfiguration.Registry.SoldeVikGeneral;
+
+        /// <summary>
+        /// The culture that the suite's texts are shown in: the user interface culture in force.
+        /// </summary>
+        public static CultureInfo CurrentUiCulture
+        {
+            get { return Thread.CurrentThread.CurrentUICulture; }
+        }
 
         public static RegistryKey OpenRegistrySubkey(RegistryKey root, ConfigurationType type, string name, bool writable)
         {

@@ -1,12 +1,11 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IGPArealUnit): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 using ESRI.ArcGIS.Geodatabase;
-
 using ESRI.ArcGIS.esriSystem;
+
 namespace ESRI.ArcGIS.Geoprocessing
 {
-    public interface IGPArealUnit
+    public interface IGPArealUnit : IGPValue
     {
-        IGPDataType DataType { get; }
         esriAreaUnits Units { get; set; }
         double Value { get; set; }
     }

@@ -60,7 +60,7 @@ namespace SoldeVik.IxdaVan.Core
           break;
 
         default:
-          throw new InvalidEnumArgumentException(Code_Analysis.Code.Analysis.Resources.Critical_NotSupported, (int)fieldType, typeof(XtFieldType));
+          throw new InvalidEnumArgumentException(nameof(fieldType), (int)fieldType, typeof(XtFieldType));
       }
       return supertypes;
     }
@@ -121,7 +121,7 @@ namespace SoldeVik.IxdaVan.Core
           break;
 
         default:
-          throw new InvalidEnumArgumentException(Code_Analysis.Code.Analysis.Resources.Critical_NotSupported, (int)fieldType, typeof(XtFieldType));
+          throw new InvalidEnumArgumentException(nameof(fieldType), (int)fieldType, typeof(XtFieldType));
       }
       return subs;
     }
@@ -180,7 +180,7 @@ namespace SoldeVik.IxdaVan.Core
           break;
 
         default:
-          throw new InvalidEnumArgumentException(Code_Analysis.Code.Analysis.Resources.Critical_NotSupported, (int)fieldType, typeof(XtFieldType));
+          throw new InvalidEnumArgumentException(nameof(fieldType), (int)fieldType, typeof(XtFieldType));
       }
       return compatible;
     }
