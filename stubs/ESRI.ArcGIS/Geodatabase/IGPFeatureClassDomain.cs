@@ -3,7 +3,7 @@ using ESRI.ArcGIS.Geometry;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public interface IGPFeatureClassDomain
+    public interface IGPFeatureClassDomain : IGPDomain
     {
         int Count { get; }
         int FeatureTypeCount { get; }

@@ -241,7 +241,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities {
                         var fileDomain = domain as IGPFileDomain;
                         if (fileDomain != null && fileDomain.Count > 0) {
                             var fileType = (string) subtype.Value;
-                            return Enumerable.Range(0, fileDomain.Count).Any(i => fileDomain.get_FileType(i) == fileType);
+                            return Enumerable.Range(0, fileDomain.Count).Any(i => fileDomain.get_Type(i) == fileType);
                         }
                         break;
                 }
