@@ -27,7 +27,7 @@ using IxdaVan;
 
 namespace SoldeVik.IxdaVan.Core
 {
-    public static class Functions
+    public static partial class Functions
     {
         public static int Day(DateTime dt)
         {

@@ -1,0 +1,82 @@
+namespace SoldeVik.IxdaVan.Core
+{
+    public static partial class Functions
+    {
+        // The names that the expression builder lists and reads for its functions, operators and parameters.
+        public const string ABS = "ABS";
+        public const string ATAN = "ATAN";
+        public const string BINARY_MINUS = "BINARY_MINUS";
+        public const string BINARY_PLUS = "BINARY_PLUS";
+        public const string CONCAT = "CONCAT";
+        public const string CONVERT2DATE = "CONVERT2DATE";
+        public const string COS = "COS";
+        public const string DATE = "DATE";
+        public const string DAY = "DAY";
+        public const string DIVIDE = "DIVIDE";
+        public const string EXP = "EXP";
+        public const string FLOOR = "FLOOR";
+        public const string GETFULLYEAR = "GETFULLYEAR";
+        public const string GETLENGTH = "GETLENGTH";
+        public const string GETMONTH = "GETMONTH";
+        public const string LEFT = "LEFT";
+        public const string LEN = "LEN";
+        public const string LOG = "LOG";
+        public const string LRTIM = "LRTIM";
+        public const string MID = "MID";
+        public const string MONTH = "MONTH";
+        public const string MULTIPLY = "MULTIPLY";
+        public const string PARAM_DATE = "PARAM_DATE";
+        public const string PARAM_DATEFORMAT = "PARAM_DATEFORMAT";
+        public const string PARAM_END = "PARAM_END";
+        public const string PARAM_GEOMETRY = "PARAM_GEOMETRY";
+        public const string PARAM_MONTH = "PARAM_MONTH";
+        public const string PARAM_NUMBER = "PARAM_NUMBER";
+        public const string PARAM_START = "PARAM_START";
+        public const string PARAM_STRING = "PARAM_STRING";
+        public const string PARAM_YEAR = "PARAM_YEAR";
+        public const string PARSE_FLOAT = "PARSE_FLOAT";
+        public const string PY_ABS = "PY_ABS";
+        public const string PY_ATAN = "PY_ATAN";
+        public const string PY_COS = "PY_COS";
+        public const string PY_DATE = "PY_DATE";
+        public const string PY_DAY = "PY_DAY";
+        public const string PY_EXP = "PY_EXP";
+        public const string PY_FIRST_POINT = "PY_FIRST_POINT";
+        public const string PY_FLOOR = "PY_FLOOR";
+        public const string PY_LABEL_POINT = "PY_LABEL_POINT";
+        public const string PY_LAST_POINT = "PY_LAST_POINT";
+        public const string PY_LCASE = "PY_LCASE";
+        public const string PY_LEN = "PY_LEN";
+        public const string PY_LOG = "PY_LOG";
+        public const string PY_LTRIM = "PY_LTRIM";
+        public const string PY_MONTH = "PY_MONTH";
+        public const string PY_RTRIM = "PY_RTRIM";
+        public const string PY_SHAPE_AREA = "PY_SHAPE_AREA";
+        public const string PY_SHAPE_LENGTH = "PY_SHAPE_LENGTH";
+        public const string PY_SIN = "PY_SIN";
+        public const string PY_SQRT = "PY_SQRT";
+        public const string PY_STR2NUM = "PY_STR2NUM";
+        public const string PY_SUBSTRING = "PY_SUBSTRING";
+        public const string PY_TAN = "PY_TAN";
+        public const string PY_TODAY = "PY_TODAY";
+        public const string PY_TO_STRING = "PY_TO_STRING";
+        public const string PY_TRIM = "PY_TRIM";
+        public const string PY_UCASE = "PY_UCASE";
+        public const string PY_YEAR = "PY_YEAR";
+        public const string RIGHT = "RIGHT";
+        public const string RTRIM = "RTRIM";
+        public const string SIN = "SIN";
+        public const string SPACE = "SPACE";
+        public const string SQRT = "SQRT";
+        public const string STR2NUM = "STR2NUM";
+        public const string TAN = "TAN";
+        public const string TODAY = "TODAY";
+        public const string TOLOWERCASE = "TOLOWERCASE";
+        public const string TOUPPERCASE = "TOUPPERCASE";
+        public const string TO_STRING = "TO_STRING";
+        public const string TRIM = "TRIM";
+        public const string UCASE = "UCASE";
+        public const string UNARY_MINUS = "UNARY_MINUS";
+        public const string UNARY_PLUS = "UNARY_PLUS";
+    }
+}
