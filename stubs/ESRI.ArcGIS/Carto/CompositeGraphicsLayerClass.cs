@@ -9,5 +9,8 @@ namespace ESRI.ArcGIS.Carto
         public IElement Next() { return default; }
         public void Reset() { }
         public void DeleteElement(IElement Element) { }
+
+        public double MaximumScale { get; set; }
+        public double MinimumScale { get; set; }
     }
 }

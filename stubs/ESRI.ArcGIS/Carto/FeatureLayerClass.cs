@@ -29,5 +29,9 @@ namespace ESRI.ArcGIS.Carto
         public ITable DisplayTable { get; set; }
         public ISelectionSet DisplaySelectionSet { get; set; }
         public ICursor SearchDisplayTable(IQueryFilter pQueryFilter, bool Recycling) { return default; }
+
+        public string DisplayField { get; set; }
+        public double MaximumScale { get; set; }
+        public double MinimumScale { get; set; }
     }
 }

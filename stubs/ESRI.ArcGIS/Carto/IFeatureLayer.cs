@@ -8,5 +8,6 @@ namespace ESRI.ArcGIS.Carto
         IFeatureClass FeatureClass { get; set; }
         bool Selectable { get; set; }
         IFeatureCursor Search(IQueryFilter QueryFilter, bool Recycling);
+        string DisplayField { get; set; }
     }
 }

@@ -4,5 +4,8 @@ namespace ESRI.ArcGIS.Carto
     public interface IGroupLayer : ILayer
     {
         bool Expanded { get; set; }
+
+        void Add(ILayer Layer);
+        void Delete(ILayer Layer);
     }
 }

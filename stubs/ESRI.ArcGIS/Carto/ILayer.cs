@@ -6,5 +6,8 @@ namespace ESRI.ArcGIS.Carto
         string Name { get; set; }
         bool Visible { get; set; }
         bool Valid { get; }
+
+        double MaximumScale { get; set; }
+        double MinimumScale { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Carto.IMap): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 using ESRI.ArcGIS.esriSystem;
 
+using ESRI.ArcGIS.Geometry;
 namespace ESRI.ArcGIS.Carto
 {
     public interface IMap
@@ -13,5 +14,10 @@ namespace ESRI.ArcGIS.Carto
         ICompositeGraphicsLayer BasicGraphicsLayer { get; }
         IndexedProperty<UID, bool, IEnumLayer> Layers { get; }
         IEnumLayer get_Layers(UID uid, bool recursive);
+        string Description { get; set; }
+        esriUnits DistanceUnits { get; set; }
+        double MapScale { get; set; }
+        esriUnits MapUnits { get; }
+        ISpatialReference SpatialReference { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace ESRI.ArcGIS.Carto
         string Name { get; set; }
         ITable Table { get; set; }
         bool Valid { get; }
+
+        string DisplayField { get; set; }
     }
 }

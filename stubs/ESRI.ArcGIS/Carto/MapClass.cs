@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.esriSystem;
 
+using ESRI.ArcGIS.Geometry;
+
 namespace ESRI.ArcGIS.Carto
 {
     public class MapClass : IMap
@@ -24,5 +26,11 @@ namespace ESRI.ArcGIS.Carto
             var guid = uid?.Value?.ToString();
             return new EnumLayerClass(_layers.Where(l => guid == null || l.GetType().GetInterfaces().Any(i => string.Equals(i.GUID.ToString("B"), guid, StringComparison.OrdinalIgnoreCase))));
         }
+
+        public string Description { get; set; }
+        public esriUnits DistanceUnits { get; set; }
+        public double MapScale { get; set; }
+        public esriUnits MapUnits { get; set; }
+        public ISpatialReference SpatialReference { get; set; }
     }
 }

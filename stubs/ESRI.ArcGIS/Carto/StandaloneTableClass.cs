@@ -18,5 +18,7 @@ namespace ESRI.ArcGIS.Carto
         public IName FullName { get; set; }
         public bool CanDelete() { return default; }
         public void Delete() { }
+
+        public string DisplayField { get; set; }
     }
 }

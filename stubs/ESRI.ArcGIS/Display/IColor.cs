@@ -3,5 +3,9 @@ namespace ESRI.ArcGIS.Display
 {
     public interface IColor
     {
+        bool NullColor { get; set; }
+        int RGB { get; set; }
+        byte Transparency { get; set; }
+        bool UseWindowsDithering { get; set; }
     }
 }

@@ -3,5 +3,9 @@ namespace ESRI.ArcGIS.Display
 {
     public interface IRgbColor
     {
+        int Blue { get; set; }
+        int Green { get; set; }
+        int Red { get; set; }
+        new byte Transparency { get; set; }
     }
 }

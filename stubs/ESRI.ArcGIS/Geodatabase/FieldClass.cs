@@ -30,5 +30,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public IGeometryDef GeometryDef { get; set; }
         public string ModelName { get; set; }
         public bool IsEqual(IClone other) { return default; }
+
+        public bool IsIdentical(IClone other) => ReferenceEquals(this, other);
     }
 }

@@ -23,5 +23,8 @@ namespace ESRI.ArcGIS.Geodatabase
             return clone;
         }
         public bool IsEqual(IClone other) { return default; }
+
+        public int FindFieldByAliasName(string Name) => _fields.FindIndex(f => f.AliasName == Name);
+        public bool IsIdentical(IClone other) => ReferenceEquals(this, other);
     }
 }

@@ -12,5 +12,9 @@ namespace ESRI.ArcGIS.Geodatabase
         public bool HasZ { get; set; }
         public ISpatialReference SpatialReference { get; set; }
         public bool HasM { get; set; }
+
+        public int AvgNumPoints { get; set; }
+        public int GridCount { get; set; }
+        public double get_GridSize(int Index) { return default(double); }
     }
 }

@@ -9,5 +9,6 @@ namespace ESRI.ArcGIS.Geodatabase
         void AddField(IField Field);
         void DeleteField(IField Field);
         void AddIndex(IIndex Index);
+        bool HasOID { get; }
     }
 }

@@ -3,5 +3,10 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IConfigurationKeyword
     {
+        string Comments { get; }
+        IEnumConfigurationParameter ConfigurationParameters { get; }
+        string Description { get; }
+        esriConfigurationKeywordType KeywordType { get; }
+        string Name { get; }
     }
 }

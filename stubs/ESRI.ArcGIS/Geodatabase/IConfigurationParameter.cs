@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IConfigurationParameter
     {
+        string ConfigurationString { get; set; }
+        string Name { get; set; }
     }
 }

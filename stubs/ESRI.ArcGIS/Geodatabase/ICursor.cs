@@ -4,5 +4,11 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface ICursor
     {
         IRow NextRow();
+        IFields Fields { get; }
+        void DeleteRow();
+        int FindField(string Name);
+        void Flush();
+        object InsertRow(IRowBuffer buffer);
+        void UpdateRow(IRow Row);
     }
 }

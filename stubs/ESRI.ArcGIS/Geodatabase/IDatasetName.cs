@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.Geodatabase
         esriDatasetType Type { get; }
         IWorkspaceName WorkspaceName { get; set; }
         IEnumDatasetName SubsetNames { get; }
+
+        bool IsExcelDataset { get; }
     }
 }

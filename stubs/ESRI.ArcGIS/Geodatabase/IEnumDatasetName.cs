@@ -5,5 +5,6 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         IDatasetName Next();
         void Reset();
+        bool NameExists(string Name);
     }
 }

@@ -10,5 +10,8 @@ namespace ESRI.ArcGIS.Geodatabase
         IWorkspace Workspace { get; }
         IEnumDataset Subsets { get; }
         IFeatureClass CreateFeatureClass(string Name, IFields Fields, UID CLSID, UID EXTCLSID, esriFeatureType FeatureType, string ShapeFieldName, string ConfigKeyword);
+        string Category { get; }
+        IPropertySet PropertySet { get; }
+        esriDatasetType Type { get; }
     }
 }

@@ -4,5 +4,7 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IFieldInfo
     {
         string Alias { get; set; }
+
+        bool Visible { get; set; }
     }
 }

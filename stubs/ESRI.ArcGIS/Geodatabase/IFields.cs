@@ -7,5 +7,6 @@ namespace ESRI.ArcGIS.Geodatabase
         IndexedProperty<int, IField> Field { get; }
         IField get_Field(int Index);
         int FindField(string Name);
+        int FindFieldByAliasName(string Name);
     }
 }

@@ -9,5 +9,9 @@ namespace ESRI.ArcGIS.Geodatabase
         bool HasZ { get; }
         bool HasM { get; }
         ISpatialReference SpatialReference { get; }
+
+        int AvgNumPoints { get; }
+        int GridCount { get; }
+        double get_GridSize(int Index);
     }
 }

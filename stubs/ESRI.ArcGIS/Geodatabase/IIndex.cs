@@ -3,5 +3,9 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IIndex
     {
+        IFields Fields { get; }
+        bool IsAscending { get; }
+        bool IsUnique { get; }
+        string Name { get; }
     }
 }

@@ -5,5 +5,7 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         int IndexCount { get; }
         IEnumIndex FindIndexesByFieldName(string FieldName);
+        void FindIndex(string Name, out int Index);
+        IIndex get_Index(int Index);
     }
 }

@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IRasterDataset
     {
         IRaster CreateDefaultRaster();
+        string CompleteName { get; }
     }
 }

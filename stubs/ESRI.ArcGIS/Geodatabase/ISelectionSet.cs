@@ -11,5 +11,9 @@ namespace ESRI.ArcGIS.Geodatabase
         void Combine(ISelectionSet otherSet, esriSetOperation setOp, out ISelectionSet resultSet);
         void AddList(int Count, ref int OIDList);
         ISelectionSet Select(IQueryFilter QueryFilter, esriSelectionType selType, esriSelectionOption selOption, IWorkspace selectionContainer);
+        ITable Target { get; }
+        void Add(int OID);
+        void MakePermanent();
+        void Refresh();
     }
 }

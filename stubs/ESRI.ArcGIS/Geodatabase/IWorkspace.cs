@@ -15,5 +15,8 @@ namespace ESRI.ArcGIS.Geodatabase
         IndexedProperty<esriDatasetType, IEnumDataset> Datasets { get; }
         IEnumDataset get_Datasets(esriDatasetType DatasetType);
         bool Exists();
+        bool IsDirectory();
+        bool NameExists(esriDatasetType Type, string Name);
+        void ExecuteSQL(string sqlStmt);
     }
 }

@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.Geodatabase
         IPropertySet ConnectionProperties { get; }
         IWorkspaceFactory WorkspaceFactory { get; }
         esriWorkspaceType Type { get; }
+
+        string WorkspaceFactoryProgID { get; set; }
     }
 }

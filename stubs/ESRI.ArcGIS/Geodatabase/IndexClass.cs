@@ -4,5 +4,9 @@ namespace ESRI.ArcGIS.Geodatabase
     public class IndexClass : IIndex, IIndexEdit
     {
         public IFields Fields { get; set; }
+
+        public bool IsAscending { get; set; }
+        public bool IsUnique { get; set; }
+        public string Name { get; set; }
     }
 }

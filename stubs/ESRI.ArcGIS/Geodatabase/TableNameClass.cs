@@ -10,5 +10,8 @@ namespace ESRI.ArcGIS.Geodatabase
         public IWorkspaceName WorkspaceName { get; set; }
         public IEnumDatasetName SubsetNames { get; set; }
         public object Open() { return default; }
+
+        public bool IsExcelDataset { get; set; }
+        public string NameString { get; set; }
     }
 }

@@ -31,5 +31,10 @@ namespace ESRI.ArcGIS.Geometry
         public bool ZAware { get; set; }
         public bool ZSimple { get; set; }
         public bool IsEqual(IClone other) { return default; }
+
+        public double Area => IsEmpty ? 0 : Width * Height;
+        public void QueryCentroid(IPoint Center) { Center.X = (XMin + XMax) / 2; Center.Y = (YMin + YMax) / 2; }
+        public void QueryLabelPoint(IPoint LabelPoint) => QueryCentroid(LabelPoint);
+        public bool IsIdentical(IClone other) => ReferenceEquals(this, other);
     }
 }

@@ -5,5 +5,9 @@ namespace ESRI.ArcGIS.Geometry
     {
         IPoint Centroid { get; }
         IPoint LabelPoint { get; }
+
+        double Area { get; }
+        void QueryCentroid(IPoint Center);
+        void QueryLabelPoint(IPoint LabelPoint);
     }
 }

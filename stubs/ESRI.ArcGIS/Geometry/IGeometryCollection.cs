@@ -7,5 +7,7 @@ namespace ESRI.ArcGIS.Geometry
         IndexedProperty<int, IGeometry> Geometry { get; }
         IGeometry get_Geometry(int Index);
         void AddGeometry(IGeometry inGeometry, object before, object after);
+        void GeometriesChanged();
+        void RemoveGeometries(int Index, int count);
     }
 }

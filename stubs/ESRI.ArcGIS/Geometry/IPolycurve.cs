@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface IPolycurve : ICurve
     {
+        void Densify(double maxSegmentLength, double maxDeviation);
     }
 }

@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface IRing : ICurve
     {
+        bool IsExterior { get; }
+        void ReverseOrientation();
     }
 }

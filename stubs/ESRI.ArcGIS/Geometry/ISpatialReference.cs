@@ -7,5 +7,8 @@ namespace ESRI.ArcGIS.Geometry
         int FactoryCode { get; }
         void GetDomain(out double XMin, out double XMax, out double YMin, out double YMax);
         void IsPrecisionEqual(ISpatialReference otherSR, out bool IsPrecisionEqual);
+        string Abbreviation { get; }
+        string Alias { get; }
+        string Remarks { get; }
     }
 }

@@ -22,5 +22,7 @@ namespace ESRI.ArcGIS.Geometry
         public bool ZSimple { get; set; }
         public bool MAware { get; set; }
         public bool IsEqual(IClone other) { return default; }
+
+        public bool IsIdentical(IClone other) { return default(bool); }
     }
 }

@@ -54,5 +54,25 @@ namespace ESRI.ArcGIS.Geometry
         public bool Equals(IGeometry other) { return default; }
         public IClone Clone() { return default; }
         public bool IsEqual(IClone other) { return default; }
+
+        public void Densify(double maxSegmentLength, double maxDeviation) { }
+        public bool IsClosed { get; set; }
+        public double Length { get; set; }
+        public void GeoNormalize() { }
+        public void GeoNormalizeFromLongitude(double Longitude) { }
+        public void GetSubcurve(double fromDistance, double toDistance, bool asRatio, out ICurve outSubcurve) { outSubcurve = default(ICurve); }
+        public void QueryEnvelope(IEnvelope outEnvelope) { }
+        public void QueryFromPoint(IPoint from) { }
+        public void QueryNormal(esriSegmentExtension extension, double distanceAlongCurve, bool asRatio, double Length, ILine normal) { }
+        public void QueryTangent(esriSegmentExtension extension, double distanceAlongCurve, bool asRatio, double Length, ILine tangent) { }
+        public void QueryToPoint(IPoint to) { }
+        public void ReverseOrientation() { }
+        public void SnapToSpatialReference() { }
+        public double Area { get; set; }
+        public void QueryCentroid(IPoint Center) { }
+        public void QueryLabelPoint(IPoint LabelPoint) { }
+        public void GeometriesChanged() { }
+        public void RemoveGeometries(int Index, int count) { }
+        public bool IsIdentical(IClone other) { return default(bool); }
     }
 }

@@ -13,5 +13,10 @@ namespace ESRI.ArcGIS.Geometry
         public void ExportToESRISpatialReference(out string str, out int cBytesWrote) { str = default; cBytesWrote = default; }
         public IClone Clone() { return default; }
         public bool IsEqual(IClone other) { return default; }
+
+        public string Abbreviation { get; set; }
+        public string Alias { get; set; }
+        public string Remarks { get; set; }
+        public bool IsIdentical(IClone other) { return default(bool); }
     }
 }

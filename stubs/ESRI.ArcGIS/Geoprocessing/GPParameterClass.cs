@@ -34,5 +34,6 @@ namespace ESRI.ArcGIS.Geoprocessing
 
         public IClone Clone() => (IClone)MemberwiseClone();
         public bool IsEqual(IClone other) => ReferenceEquals(this, other);
+        public bool IsIdentical(IClone other) { return default(bool); }
     }
 }

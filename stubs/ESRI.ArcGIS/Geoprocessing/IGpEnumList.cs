@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGpEnumList
     {
+        string Next();
+        void Reset();
     }
 }

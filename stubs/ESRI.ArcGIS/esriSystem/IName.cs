@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.esriSystem
     public interface IName
     {
         object Open();
+        string NameString { get; set; }
     }
 }

@@ -5,5 +5,11 @@ namespace ESRI.ArcGIS.esriSystem
     {
         object GetProperty(string Name);
         void SetProperty(string Name, object Value);
+        int Count { get; }
+        void GetAllProperties(out object names, out object values);
+        void GetProperties(object names, out object values);
+        bool IsEqual(IPropertySet PropertySet);
+        void RemoveProperty(string Name);
+        void SetProperties(object names, object values);
     }
 }

@@ -4,5 +4,9 @@ namespace ESRI.ArcGIS.esriSystem
     public interface IUID
     {
         object Value { get; set; }
+
+        int SubType { get; set; }
+        bool Compare(UID otherID);
+        void Generate();
     }
 }

@@ -9,5 +9,6 @@ namespace ESRI.ArcGIS.esriSystem
         /// <summary>Whether <paramref name="otherID"/> names the same class and subtype.</summary>
         public bool Compare(UID otherID) => otherID != null && SubType == otherID.SubType &&
             string.Equals(Value?.ToString(), otherID.Value?.ToString(), System.StringComparison.OrdinalIgnoreCase);
+        public void Generate() { }
     }
 }

@@ -4,6 +4,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
+using SoldeVik.IxdaVan.Core.Properties;
 
 namespace SoldeVik.IxdaVan.Core
 {

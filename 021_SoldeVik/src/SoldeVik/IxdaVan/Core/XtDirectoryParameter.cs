@@ -8,6 +8,7 @@ using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
+using SoldeVik.IxdaVan.Core.Properties;
 
 namespace SoldeVik.IxdaVan.Core
 {

@@ -4,6 +4,7 @@ using System.Linq.Expressions;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.Utils;
 using SoldeVik.Utils.Configurator;
+using SoldeVik.IxdaVan.Core.Properties;
 
 namespace SoldeVik.IxdaVan.Core
 {

@@ -92,6 +92,26 @@ namespace SoldeVik.IxdaVan.Core.Properties
             get { return ResourceManager.GetString("XtSprtialReferenceInfoRadiansPerUnitLabel", resourceCulture); }
         }
 
+        public static string MapRasterBandToAttributeBoxTitleTemplate
+        {
+            get { return ResourceManager.GetString("MapRasterBandToAttributeBoxTitleTemplate", resourceCulture); }
+        }
+
+        public static string FolderFilterName
+        {
+            get { return ResourceManager.GetString("FolderFilterName", resourceCulture); }
+        }
+
+        public static string XtParameterDescriptionNoEditingTypeIsAvailableDesc
+        {
+            get { return ResourceManager.GetString("XtParameterDescriptionNoEditingTypeIsAvailableDesc", resourceCulture); }
+        }
+
+        public static string XtParameterDescriptionNoEditingTypeIsAvailable
+        {
+            get { return ResourceManager.GetString("XtParameterDescriptionNoEditingTypeIsAvailable", resourceCulture); }
+        }
+
         /// <summary>
         ///   Texts of the exceptions and messages that the GeoRSS geometries raise.
         /// </summary>
