@@ -1,7 +1,6 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IGPCodedValueDomain): a plain interface or class written from the suite's and the start's calls; no GIS engine.
-using ESRI.ArcGIS.Geodatabase;
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IGPCodedValueDomain): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 
-namespace ESRI.ArcGIS.Geoprocessing
+namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IGPCodedValueDomain : IGPDomain
     {

@@ -1,8 +1,8 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.GPCodedValueDomainClass): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.GPCodedValueDomainClass): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 using System.Collections.Generic;
-using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geoprocessing;
 
-namespace ESRI.ArcGIS.Geoprocessing
+namespace ESRI.ArcGIS.Geodatabase
 {
     public class GPCodedValueDomainClass : IGPCodedValueDomain
     {

@@ -1,0 +1,26 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.DEFeatureClassClass): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Geoprocessing;
+using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Catalog;
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public class DEFeatureClassClass : IDEFeatureClass, IDEDataset
+    {
+        public esriFeatureType FeatureType { get; set; }
+        public bool HasM { get; set; }
+        public bool HasSpatialIndex { get; set; }
+        public bool HasZ { get; set; }
+        public string ShapeFieldName { get; set; }
+        public esriGeometryType ShapeType { get; set; }
+        public string CatalogPath { get; set; }
+        public string Name { get; set; }
+        public string GetBaseName() { return default(string); }
+        public string GetExtension() { return default(string); }
+        public string GetFile() { return default(string); }
+        public string GetPath() { return default(string); }
+    }
+}

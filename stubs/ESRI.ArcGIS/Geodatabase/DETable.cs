@@ -1,0 +1,23 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.DETable): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Geoprocessing;
+using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Catalog;
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public class DETable : IDETable, IDEDataset
+    {
+        public IFields Fields { get; set; }
+        public bool HasOID { get; set; }
+        public string OIDFieldName { get; set; }
+        public string CatalogPath { get; set; }
+        public string Name { get; set; }
+        public string GetBaseName() { return default(string); }
+        public string GetExtension() { return default(string); }
+        public string GetFile() { return default(string); }
+        public string GetPath() { return default(string); }
+    }
+}

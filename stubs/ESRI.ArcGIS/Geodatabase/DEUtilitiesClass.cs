@@ -1,0 +1,15 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.DEUtilitiesClass): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Geoprocessing;
+using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Catalog;
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public class DEUtilitiesClass : IDEUtilities
+    {
+        public bool Exists(string catalogPath) { return default(bool); }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IGPRasterLayerType): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Catalog;
+
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public interface IGPRasterLayerType : IGPDataType
+    {
+    }
+}

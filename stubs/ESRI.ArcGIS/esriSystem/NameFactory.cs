@@ -1,0 +1,16 @@
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.NameFactory): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Geoprocessing;
+using ESRI.ArcGIS.Catalog;
+
+namespace ESRI.ArcGIS.esriSystem
+{
+    public class NameFactory : INameFactory
+    {
+        public object PackageNames(IEnumName names) { return default(object); }
+        public IEnumName UnpackageNames(ref object data) { return default(IEnumName); }
+    }
+}

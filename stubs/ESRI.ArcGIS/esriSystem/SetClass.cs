@@ -1,0 +1,17 @@
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.SetClass): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Geoprocessing;
+using ESRI.ArcGIS.Catalog;
+
+namespace ESRI.ArcGIS.esriSystem
+{
+    public class SetClass : ISet
+    {
+        public int Count { get; set; }
+        public object Next() { return default(object); }
+        public void Reset() { }
+    }
+}
