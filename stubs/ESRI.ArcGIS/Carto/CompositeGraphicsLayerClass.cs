@@ -12,5 +12,7 @@ namespace ESRI.ArcGIS.Carto
 
         public double MaximumScale { get; set; }
         public double MinimumScale { get; set; }
+
+        public IGraphicsLayer FindLayer(string Name) { return default(IGraphicsLayer); }
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IAnnotationExpressionEngine
     {
+        void SetCode(string Code, string FunctionName);
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface ICodedValueAttributes
     {
+        bool UseCodedValue { get; set; }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IDocumentDatasets
     {
+        IEnumDataset Datasets { get; }
     }
 }

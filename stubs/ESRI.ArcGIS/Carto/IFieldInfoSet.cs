@@ -8,5 +8,6 @@ namespace ESRI.ArcGIS.Carto
         int Count { get; }
         string get_FieldName(int Index);
         IFieldInfo Find(string FieldName);
+        int FieldCount { get; }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface ILayerEffects
     {
+        short Transparency { get; set; }
     }
 }

@@ -6,9 +6,11 @@ using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Catalog;
 
+using ESRI.ArcGIS.DataSourcesRaster;
 namespace ESRI.ArcGIS.Carto
 {
     public interface IMosaicLayer : ILayer
     {
+        void CreateFromMosaicDataset(IMosaicDataset mosaicDataset);
     }
 }

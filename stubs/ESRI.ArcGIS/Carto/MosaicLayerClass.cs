@@ -6,6 +6,8 @@ using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Catalog;
 
+using ESRI.ArcGIS.DataSourcesRaster;
+
 namespace ESRI.ArcGIS.Carto
 {
     public class MosaicLayerClass : IMosaicLayer
@@ -15,5 +17,7 @@ namespace ESRI.ArcGIS.Carto
         public bool Valid { get; set; }
         public double MaximumScale { get; set; }
         public double MinimumScale { get; set; }
+
+        public void CreateFromMosaicDataset(IMosaicDataset mosaicDataset) { }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Catalog
 {
     public interface IGxCatalogDefaultDatabase
     {
+        string DefaultDatabaseName { get; set; }
     }
 }

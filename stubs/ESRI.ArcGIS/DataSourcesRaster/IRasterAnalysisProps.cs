@@ -11,5 +11,6 @@ namespace ESRI.ArcGIS.DataSourcesRaster
 {
     public interface IRasterAnalysisProps
     {
+        IRasterDataset RasterDataset { get; }
     }
 }

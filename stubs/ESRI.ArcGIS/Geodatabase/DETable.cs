@@ -19,5 +19,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public string GetExtension() { return default(string); }
         public string GetFile() { return default(string); }
         public string GetPath() { return default(string); }
+
+        public esriDatasetType DatasetType { get; set; }
     }
 }

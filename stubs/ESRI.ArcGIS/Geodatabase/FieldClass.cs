@@ -32,5 +32,6 @@ namespace ESRI.ArcGIS.Geodatabase
         public bool IsEqual(IClone other) { return default; }
 
         public bool IsIdentical(IClone other) => ReferenceEquals(this, other);
+        public void Assign(IClone src) { }
     }
 }

@@ -26,5 +26,6 @@ namespace ESRI.ArcGIS.Geodatabase
 
         public int FindFieldByAliasName(string Name) => _fields.FindIndex(f => f.AliasName == Name);
         public bool IsIdentical(IClone other) => ReferenceEquals(this, other);
+        public void Assign(IClone src) { }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IDEDataset : IDataElement
     {
+        esriDatasetType DatasetType { get; set; }
     }
 }

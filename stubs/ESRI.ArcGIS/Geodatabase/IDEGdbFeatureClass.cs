@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IDEGdbFeatureClass : IDEFeatureClass
     {
+        string AreaFieldName { get; set; }
+        string LengthFieldName { get; set; }
     }
 }

@@ -10,5 +10,8 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IDEGdbTable : IDETable
     {
+        int DefaultSubtypeCode { get; set; }
+        string SubtypeFieldName { get; set; }
+        IArray Subtypes { get; set; }
     }
 }

@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IDEGeoDataset
     {
+        IEnvelope Extent { get; set; }
+        ISpatialReference SpatialReference { get; set; }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IField2 : IField
     {
+        IRasterDef RasterDef { get; }
     }
 }

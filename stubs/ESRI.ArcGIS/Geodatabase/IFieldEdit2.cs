@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IFieldEdit2 : IFieldEdit
     {
+        new IRasterDef RasterDef { get; set; }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IWorkspaceConfiguration
     {
+        IEnumConfigurationKeyword ConfigurationKeywords { get; }
     }
 }

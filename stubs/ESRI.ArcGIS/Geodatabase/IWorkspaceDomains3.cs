@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IWorkspaceDomains3 : IWorkspaceDomains2
     {
+        void AlterDomainWithName(IDomain Domain, string oldDomainName);
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IWorkspaceName2 : IWorkspaceName
     {
+        string ConnectionString { get; set; }
     }
 }

@@ -36,5 +36,6 @@ namespace ESRI.ArcGIS.Geometry
         public void QueryCentroid(IPoint Center) { Center.X = (XMin + XMax) / 2; Center.Y = (YMin + YMax) / 2; }
         public void QueryLabelPoint(IPoint LabelPoint) => QueryCentroid(LabelPoint);
         public bool IsIdentical(IClone other) => ReferenceEquals(this, other);
+        public void Assign(IClone src) { }
     }
 }

@@ -7,5 +7,7 @@ namespace ESRI.ArcGIS.Geometry
     {
         public void AddGeometries(IGeometryCollection pGeometryCollection, ref IGeometry[] newGeometries) { }
         public void CreateEmptyGeometryByType(esriGeometryType Type, out IGeometry outGeometry) { outGeometry = default; }
+
+        public IGeometry CreateGeometryFromEnumerator(IEnumGeometry Geometries) { return default(IGeometry); }
     }
 }

@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface ICompareCoordinateSystems
     {
+        bool IsEqualLeftLongitude(ISpatialReference other, bool compareVCS);
+        bool IsEqualNoVCS(ISpatialReference other);
     }
 }

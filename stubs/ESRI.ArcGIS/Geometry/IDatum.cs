@@ -4,5 +4,7 @@ namespace ESRI.ArcGIS.Geometry
     public interface IDatum
     {
         ISpheroid Spheroid { get; }
+
+        string Name { get; }
     }
 }

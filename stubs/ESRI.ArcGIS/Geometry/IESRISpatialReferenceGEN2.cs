@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface IESRISpatialReferenceGEN2
     {
+        void ExportToESRISpatialReference2(out string str, out int cBytes);
     }
 }

@@ -5,5 +5,7 @@ namespace ESRI.ArcGIS.Geometry
     {
         IAngularUnit CoordinateUnit { get; }
         IDatum Datum { get; }
+
+        IPrimeMeridian PrimeMeridian { get; }
     }
 }

@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.Geometry
     public interface IGeometryFactory
     {
         void CreateEmptyGeometryByType(esriGeometryType Type, out IGeometry outGeometry);
+        IGeometry CreateGeometryFromEnumerator(IEnumGeometry Geometries);
     }
 }

@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface IGeometryFactory2 : IGeometryFactory
     {
+        void CreateGeometryFromWkbVariant(object wkb, out IGeometry outGeometry, out int numBytesRead);
+        object CreateWkbVariantFromGeometry(IGeometry inGeometry);
     }
 }

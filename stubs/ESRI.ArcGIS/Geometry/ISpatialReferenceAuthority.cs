@@ -10,5 +10,8 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface ISpatialReferenceAuthority
     {
+        string AuthorityName { get; }
+        int Code { get; }
+        string Version { get; }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface ISpatialReferenceResolution
     {
+        double get_XYResolution(bool bStandardUnits);
     }
 }

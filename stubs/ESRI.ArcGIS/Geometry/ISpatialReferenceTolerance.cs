@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface ISpatialReferenceTolerance
     {
+        double XYTolerance { get; set; }
+        esriSRToleranceEnum XYToleranceValid { get; }
     }
 }

@@ -39,5 +39,7 @@ namespace ESRI.ArcGIS.Geometry
         public void ReverseOrientation() { }
         public void SnapToSpatialReference() { }
         public bool IsIdentical(IClone other) { return default(bool); }
+
+        public void Assign(IClone src) { }
     }
 }

@@ -24,5 +24,7 @@ namespace ESRI.ArcGIS.Geometry
         public bool IsEqual(IClone other) { return default; }
 
         public bool IsIdentical(IClone other) { return default(bool); }
+
+        public void Assign(IClone src) { }
     }
 }

@@ -66,5 +66,7 @@ namespace ESRI.ArcGIS.Geometry
         public void GeometriesChanged() { }
         public void RemoveGeometries(int Index, int count) { }
         public bool IsIdentical(IClone other) { return default(bool); }
+
+        public void Assign(IClone src) { }
     }
 }

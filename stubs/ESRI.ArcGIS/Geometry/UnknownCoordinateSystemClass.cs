@@ -18,5 +18,7 @@ namespace ESRI.ArcGIS.Geometry
         public string Alias { get; set; }
         public string Remarks { get; set; }
         public bool IsIdentical(IClone other) { return default(bool); }
+
+        public void Assign(IClone src) { }
     }
 }

@@ -16,5 +16,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         public bool IsEmpty() { return default(bool); }
         public string GetAsText() { return default(string); }
         public IGPMessage SetAsText(string text) { return default(IGPMessage); }
+
+        public IDEFeatureClass DEFeatureClass { get; set; }
     }
 }

@@ -35,5 +35,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         public IClone Clone() => (IClone)MemberwiseClone();
         public bool IsEqual(IClone other) => ReferenceEquals(this, other);
         public bool IsIdentical(IClone other) { return default(bool); }
+
+        public void Assign(IClone src) { }
     }
 }

@@ -60,5 +60,7 @@ namespace ESRI.ArcGIS.Geoprocessing
             }
             return null;
         }
+
+        public void AddDataType(IGPDataType dataType) { }
     }
 }

@@ -11,5 +11,8 @@ namespace ESRI.ArcGIS.Geoprocessing
     public class GPWorkspaceDomainClass : IGPWorkspaceDomain
     {
         public IGPMessage MemberOf(IGPValue value) { return default(IGPMessage); }
+
+        public void AddType(esriWorkspaceType Type) { }
+        public void DeleteType(esriWorkspaceType Type) { }
     }
 }

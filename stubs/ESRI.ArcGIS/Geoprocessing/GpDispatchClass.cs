@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public class GpDispatchClass : IGPComHelper
     {
+        public IGPEnvironmentManager EnvironmentManager { get; set; }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGPCoordinateSystem : IGPValue
     {
+        ISpatialReference SpatialReference { get; set; }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGPFeatureLayer : IGPLayer
     {
+        IDEFeatureClass DEFeatureClass { get; set; }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGPValueExpression
     {
+        IGPValue ResolveValue(IGPVariableManager variableManager);
     }
 }

@@ -13,5 +13,6 @@ namespace ESRI.ArcGIS.Geoprocessing
         void AddRecord(IArray record);
         void InsertRecord(int row, IArray record);
         void RemoveRecord(int row);
+        void AddDataType(IGPDataType dataType);
     }
 }

@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGPWorkspaceDomain : IGPDomain
     {
+        void AddType(esriWorkspaceType Type);
+        void DeleteType(esriWorkspaceType Type);
     }
 }

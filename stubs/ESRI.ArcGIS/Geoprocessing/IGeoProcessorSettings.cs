@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGeoProcessorSettings
     {
+        bool AddOutputsToMap { get; set; }
+        bool OverwriteOutput { get; set; }
     }
 }

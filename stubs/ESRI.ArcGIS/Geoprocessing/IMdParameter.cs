@@ -10,5 +10,8 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IMdParameter
     {
+        bool Derived { get; }
+        bool Valid { get; }
+        void Validate();
     }
 }

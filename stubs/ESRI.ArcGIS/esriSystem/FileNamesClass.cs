@@ -10,5 +10,8 @@ namespace ESRI.ArcGIS.esriSystem
 {
     public class FileNamesClass : IFileNames
     {
+        public void LoadFromPath(string Path) { }
+        public string Next() { return default(string); }
+        public void Reset() { }
     }
 }

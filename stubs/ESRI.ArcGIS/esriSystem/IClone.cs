@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.esriSystem
         IClone Clone();
         bool IsEqual(IClone other);
         bool IsIdentical(IClone other);
+        void Assign(IClone src);
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.esriSystem
 {
     public interface IFileName
     {
+        string Path { get; set; }
     }
 }

@@ -10,5 +10,8 @@ namespace ESRI.ArcGIS.esriSystem
 {
     public interface IFileNames
     {
+        void LoadFromPath(string Path);
+        string Next();
+        void Reset();
     }
 }

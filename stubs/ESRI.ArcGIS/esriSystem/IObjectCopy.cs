@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.esriSystem
 {
     public interface IObjectCopy
     {
+        object Copy(object pInObject);
     }
 }

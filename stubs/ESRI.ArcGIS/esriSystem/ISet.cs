@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.esriSystem
         int Count { get; }
         object Next();
         void Reset();
+        void Add(object unk);
     }
 }

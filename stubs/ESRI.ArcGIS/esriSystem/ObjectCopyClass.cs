@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.esriSystem
 {
     public class ObjectCopyClass : IObjectCopy
     {
+        public object Copy(object pInObject) { return default(object); }
     }
 }

@@ -13,5 +13,7 @@ namespace ESRI.ArcGIS.esriSystem
         public int Count { get; set; }
         public object Next() { return default(object); }
         public void Reset() { }
+
+        public void Add(object unk) { }
     }
 }

@@ -1,0 +1,9 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IEnumConfigurationKeyword): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public interface IEnumConfigurationKeyword
+    {
+        IConfigurationKeyword Next();
+        void Reset();
+    }
+}
