@@ -4,5 +4,7 @@ namespace ESRI.ArcGIS.Carto
     public interface IGraphicsContainerSelect
     {
         bool ElementSelected(IElement Element);
+        int ElementSelectionCount { get; }
+        IEnumElement SelectedElements { get; }
     }
 }

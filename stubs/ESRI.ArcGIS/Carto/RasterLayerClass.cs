@@ -15,5 +15,9 @@ namespace ESRI.ArcGIS.Carto
         public bool Valid { get; set; }
         public double MaximumScale { get; set; }
         public double MinimumScale { get; set; }
+
+        public int BandCount { get; set; }
+        public string FilePath { get; set; }
+        public IRaster Raster { get; set; }
     }
 }

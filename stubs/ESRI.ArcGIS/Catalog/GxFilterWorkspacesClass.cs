@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Catalog
 {
     public class GxFilterWorkspacesClass : IGxObjectFilter
     {
+        public string Name { get; set; }
     }
 }

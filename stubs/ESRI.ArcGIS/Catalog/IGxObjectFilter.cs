@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Catalog
 {
     public interface IGxObjectFilter
     {
+        string Name { get; }
     }
 }

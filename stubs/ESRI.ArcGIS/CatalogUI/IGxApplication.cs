@@ -7,5 +7,7 @@ namespace ESRI.ArcGIS.CatalogUI
     {
         IGxSelection Selection { get; }
         IGxObject SelectedObject { get; }
+
+        IGxCatalog Catalog { get; }
     }
 }

@@ -10,5 +10,7 @@ namespace ESRI.ArcGIS.DataSourcesOleDB
         public bool IsWorkspace(string fileName) { return default; }
         public IWorkspaceName Create(string parentDirectory, string Name, IPropertySet ConnectionProperties, int hWnd) { return default; }
         public UID GetClassID() { return default; }
+
+        public IWorkspaceName GetWorkspaceName(string parentDirectory, string fileName) { return default(IWorkspaceName); }
     }
 }

@@ -6,5 +6,15 @@ namespace ESRI.ArcGIS.DataSourcesRaster
     public interface IRasterBand
     {
         IRasterDataset RasterDataset { get; }
+
+        ITable AttributeTable { get; }
+        string Bandname { get; }
+        bool CanCopy();
+        void ComputeStatsAndHist();
+        bool DirectlyOpened { get; }
+        void HasColormap(out bool HasColormap);
+        void HasStatistics(out bool HasStatistics);
+        void HasTable(out bool HasTable);
+        IRasterStatistics Statistics { get; }
     }
 }

@@ -4,5 +4,9 @@ namespace ESRI.ArcGIS.DataSourcesRaster
     public interface IRasterBandCollection
     {
         IEnumRasterBand Bands { get; }
+
+        int Count { get; }
+        IRasterBand Item(int Index);
+        IRasterBand get_BandByName(string Name);
     }
 }

@@ -5,5 +5,6 @@ namespace ESRI.ArcGIS.DataSourcesRaster
 {
     public class RasterFormatJP2FilterClass : IGxObjectFilter
     {
+        public string Name { get; set; }
     }
 }

@@ -5,5 +5,6 @@ namespace ESRI.ArcGIS.DataSourcesRaster
 {
     public class RasterFormatSDEFilterClass : IGxObjectFilter
     {
+        public string Name { get; set; }
     }
 }

@@ -4,5 +4,7 @@ namespace ESRI.ArcGIS.Geodatabase
     public class GeoDatabaseHelperClass : IGeoDatabaseBridge2
     {
         public void AddList(ISelectionSet pSelSet, ref int[] oidList) { }
+
+        public void RemoveList(ISelectionSet selectionSet, ref int[] OIDList) { }
     }
 }

@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IGeoDatabaseBridge2
     {
         void AddList(ISelectionSet pSelSet, ref int[] oidList);
+        void RemoveList(ISelectionSet selectionSet, ref int[] OIDList);
     }
 }

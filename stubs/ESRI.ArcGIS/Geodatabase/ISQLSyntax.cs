@@ -8,5 +8,6 @@ namespace ESRI.ArcGIS.Geodatabase
         void ParseTableName(string FullName, out string dbName, out string ownerName, out string TableName);
         string QualifyTableName(string dbName, string ownerName, string TableName);
         string GetSpecialCharacter(esriSQLSpecialCharacters sqlSC);
+        string GetInvalidCharacters();
     }
 }

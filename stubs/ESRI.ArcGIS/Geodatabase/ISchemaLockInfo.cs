@@ -5,5 +5,7 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         string TableName { get; }
         string UserName { get; }
+
+        esriSchemaLock SchemaLockType { get; }
     }
 }

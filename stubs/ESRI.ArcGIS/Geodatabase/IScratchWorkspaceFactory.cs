@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IScratchWorkspaceFactory
     {
         IWorkspace CreateNewScratchWorkspace();
+        IWorkspace DefaultScratchWorkspace { get; }
     }
 }

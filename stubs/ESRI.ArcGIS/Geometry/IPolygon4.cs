@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.Geometry
         IGeometryBag ExteriorRingBag { get; }
         int get_InteriorRingCount(IRing exteriorRing);
         IGeometryBag get_InteriorRingBag(IRing exteriorRing);
+        IGeometryBag ConnectedComponentBag { get; }
     }
 }

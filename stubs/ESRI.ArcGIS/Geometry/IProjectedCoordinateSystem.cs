@@ -5,5 +5,11 @@ namespace ESRI.ArcGIS.Geometry
     {
         ILinearUnit CoordinateUnit { get; }
         IGeographicCoordinateSystem GeographicCoordinateSystem { get; }
+
+        double FalseEasting { get; set; }
+        double FalseNorthing { get; set; }
+        IProjection Projection { get; }
+        double StandardParallel1 { get; set; }
+        double get_CentralMeridian(bool inDegrees);
     }
 }

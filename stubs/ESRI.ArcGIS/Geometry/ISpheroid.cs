@@ -4,5 +4,9 @@ namespace ESRI.ArcGIS.Geometry
     public interface ISpheroid
     {
         double SemiMajorAxis { get; }
+
+        double Flattening { get; }
+        string Name { get; }
+        double SemiMinorAxis { get; }
     }
 }

@@ -76,5 +76,7 @@ namespace ESRI.ArcGIS.Geometry
         public bool IsIdentical(IClone other) { return default(bool); }
 
         public void Assign(IClone src) { }
+
+        public IGeometryBag ConnectedComponentBag { get; set; }
     }
 }

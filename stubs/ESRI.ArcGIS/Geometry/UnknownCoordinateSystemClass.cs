@@ -20,5 +20,9 @@ namespace ESRI.ArcGIS.Geometry
         public bool IsIdentical(IClone other) { return default(bool); }
 
         public void Assign(IClone src) { }
+
+        public void SetDefaultMResolution() { }
+        public void SetDefaultXYResolution() { }
+        public void SetDefaultZResolution() { }
     }
 }
