@@ -277,7 +277,7 @@ namespace SoldeVik.Utils.AL
 		/// </remarks>
 		/// <exception cref="ArgumentNullException">workspace</exception>
 		/// <exception cref="ArgumentNullException">name</exception>
-		public static string CorrectDatasetName(IWorkspace workspace, string name, bool unqualifyName = true)
+		public static string CorrectDatasetName(this IWorkspace workspace, string name, bool unqualifyName = true)
 		{
 			if (workspace == null)
 				throw new ArgumentNullException(global::IxdaVan.StringLookup.blr("", 58287));

@@ -1185,7 +1185,7 @@ namespace SoldeVik.Utils.AL
         /// <summary>
         /// Indicates that field is valid for FGDB and PGDB
         /// </summary>
-        public static bool IsLocalGdbFieldNameValid(string fieldName)
+        public static bool IsLocalGdbFieldNameValid(this string fieldName)
         {
             return
                 !LocalGdbReservedFieldNames.Contains(fieldName, StringComparer.OrdinalIgnoreCase) &&
@@ -1236,7 +1236,7 @@ namespace SoldeVik.Utils.AL
         /// <summary>
         /// Indicates that field is valid for SDE
         /// </summary>
-        public static bool IsSdeFieldNameValid(string fieldName)
+        public static bool IsSdeFieldNameValid(this string fieldName)
         {
             return
                 !SdeReservedFieldNames.Contains(fieldName, StringComparer.OrdinalIgnoreCase) &&

@@ -481,7 +481,7 @@ namespace SoldeVik.Utils.AL
 			return null;
 		}
 
-		public static IWorkspace OpenWorkspace(string path)
+		public static IWorkspace OpenWorkspace(this string path)
 		{
 			if (string.IsNullOrEmpty(path)) throw new ArgumentNullException("path");
 

@@ -10,6 +10,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public class AnnotationVBScriptEngineClass : IAnnotationExpressionEngine
     {
-        public void SetCode(string Code, string FunctionName) { }
+        public IAnnotationExpressionParser SetCode(string Code, string FunctionName) { return default(IAnnotationExpressionParser); }
     }
 }

@@ -5,7 +5,7 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Carto
 {
-    public class FeatureLayerClass : IGeoFeatureLayer, IFeatureLayer2, IDataLayer, IFeatureSelection, IFeatureLayerDefinition2, ILayerFields, IDisplayTable
+    public class FeatureLayerClass : IGeoFeatureLayer, IFeatureLayer2, IDataLayer, IFeatureSelection, IFeatureLayerDefinition2, ILayerFields, IDisplayTable, IAttributeTable
     {
         public bool DisplayAnnotation { get; set; }
         public IFeatureClass DisplayFeatureClass { get; set; }
@@ -33,5 +33,9 @@ namespace ESRI.ArcGIS.Carto
         public string DisplayField { get; set; }
         public double MaximumScale { get; set; }
         public double MinimumScale { get; set; }
+
+        public IndexedProperty<int, IField> Field => null;
+        public IndexedProperty<int, IFieldInfo> FieldInfo => null;
+        public ITable AttributeTable { get; set; }
     }
 }

@@ -3,6 +3,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IAnnotationExpressionEngine
     {
-        void SetCode(string Code, string FunctionName);
+        IAnnotationExpressionParser SetCode(string Code, string FunctionName);
     }
 }

@@ -6,8 +6,10 @@ namespace ESRI.ArcGIS.Carto
     public interface IFieldInfoSet
     {
         int Count { get; }
-        string get_FieldName(int Index);
+        IndexedProperty<int, string> FieldName { get; }
         IFieldInfo Find(string FieldName);
         int FieldCount { get; }
+
+        string get_FieldName(int Index);
     }
 }

@@ -6,8 +6,10 @@ namespace ESRI.ArcGIS.Carto
     public interface ILayerFields
     {
         int FieldCount { get; }
+        IndexedProperty<int, IField> Field { get; }
+        IndexedProperty<int, IFieldInfo> FieldInfo { get; }
+        int FindField(string FieldName);
         IField get_Field(int Index);
         IFieldInfo get_FieldInfo(int Index);
-        int FindField(string FieldName);
     }
 }

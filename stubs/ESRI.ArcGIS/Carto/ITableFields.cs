@@ -5,6 +5,9 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface ITableFields : ILayerFields
     {
+        IndexedProperty<int, IField> Field { get; }
+        IndexedProperty<int, IFieldInfo> FieldInfo { get; }
+
         IField get_Field(int Index);
         IFieldInfo get_FieldInfo(int Index);
     }

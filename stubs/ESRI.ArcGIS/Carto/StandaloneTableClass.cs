@@ -5,7 +5,7 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Carto
 {
-    public class StandaloneTableClass : IStandaloneTable, IDataset
+    public class StandaloneTableClass : IStandaloneTable, IDataset, IAttributeTable
     {
         public string Name { get; set; }
         public ITable Table { get; set; }
@@ -20,5 +20,7 @@ namespace ESRI.ArcGIS.Carto
         public void Delete() { }
 
         public string DisplayField { get; set; }
+
+        public ITable AttributeTable { get; set; }
     }
 }

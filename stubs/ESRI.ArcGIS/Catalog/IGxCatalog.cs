@@ -3,6 +3,6 @@ namespace ESRI.ArcGIS.Catalog
 {
     public interface IGxCatalog
     {
-        string ConstructFullName(IGxObject parent, string childName);
+        string ConstructFullName(IGxObject pObject);
     }
 }

@@ -12,5 +12,7 @@ namespace ESRI.ArcGIS.DataSourcesFile
         public UID GetClassID() { return default; }
 
         public IWorkspaceName GetWorkspaceName(string parentDirectory, string fileName) { return default(IWorkspaceName); }
+
+        public IWorkspaceName GetWorkspaceName(string parentDirectory, IFileNames fileNames) { return default(IWorkspaceName); }
     }
 }

@@ -11,7 +11,7 @@ namespace ESRI.ArcGIS.DataSourcesRaster
         string Bandname { get; }
         bool CanCopy();
         void ComputeStatsAndHist();
-        bool DirectlyOpened { get; }
+        bool DirectlyOpened { get; set; }
         void HasColormap(out bool HasColormap);
         void HasStatistics(out bool HasStatistics);
         void HasTable(out bool HasTable);

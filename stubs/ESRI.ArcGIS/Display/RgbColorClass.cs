@@ -14,5 +14,9 @@ namespace ESRI.ArcGIS.Display
         public int Green { get; set; }
         public int Red { get; set; }
         public byte Transparency { get; set; }
+
+        public bool NullColor { get; set; }
+        public int RGB { get; set; }
+        public bool UseWindowsDithering { get; set; }
     }
 }

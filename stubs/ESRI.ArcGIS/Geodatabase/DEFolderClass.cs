@@ -16,5 +16,11 @@ namespace ESRI.ArcGIS.Geodatabase
         public string GetExtension() { return default(string); }
         public string GetFile() { return default(string); }
         public string GetPath() { return default(string); }
+
+        public IGPDataType DataType { get; set; }
+        public void Empty() { }
+        public bool IsEmpty() { return default(bool); }
+        public string GetAsText() { return default(string); }
+        public IGPMessage SetAsText(string text) { return default(IGPMessage); }
     }
 }

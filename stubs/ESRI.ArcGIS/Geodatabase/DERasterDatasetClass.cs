@@ -18,5 +18,11 @@ namespace ESRI.ArcGIS.Geodatabase
         public string GetPath() { return default(string); }
 
         public esriDatasetType DatasetType { get; set; }
+
+        public IGPDataType DataType { get; set; }
+        public void Empty() { }
+        public bool IsEmpty() { return default(bool); }
+        public string GetAsText() { return default(string); }
+        public IGPMessage SetAsText(string text) { return default(IGPMessage); }
     }
 }

@@ -11,5 +11,7 @@ namespace ESRI.ArcGIS.Geodatabase
     public class DEUtilitiesClass : IDEUtilities
     {
         public bool Exists(string catalogPath) { return default(bool); }
+
+        public void Delete(IDataElement dataElement) { }
     }
 }

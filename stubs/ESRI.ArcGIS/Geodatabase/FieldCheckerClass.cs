@@ -1,7 +1,7 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.FieldCheckerClass): a plain class written from the suite's calls; no GIS engine.
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public class FieldCheckerClass : IFieldChecker
+    public class FieldCheckerClass : IFieldChecker, FieldChecker
     {
         public IWorkspace InputWorkspace { get; set; }
         public IWorkspace ValidateWorkspace { get; set; }

@@ -4,7 +4,7 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public class FieldClass : IFieldEdit, IModelInfo, IClone
+    public class FieldClass : IFieldEdit, IModelInfo, IClone, IGPValue
     {
         public string Name_2 { set { Name = value; } }
         public string AliasName_2 { set { AliasName = value; } }
@@ -33,5 +33,11 @@ namespace ESRI.ArcGIS.Geodatabase
 
         public bool IsIdentical(IClone other) => ReferenceEquals(this, other);
         public void Assign(IClone src) { }
+
+        public IGPDataType DataType { get; set; }
+        public void Empty() { }
+        public bool IsEmpty() { return default(bool); }
+        public string GetAsText() { return default(string); }
+        public IGPMessage SetAsText(string text) { return default(IGPMessage); }
     }
 }

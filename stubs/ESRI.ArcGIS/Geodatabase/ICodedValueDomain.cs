@@ -1,7 +1,7 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.ICodedValueDomain): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public interface ICodedValueDomain
+    public interface ICodedValueDomain : IDomain
     {
         int CodeCount { get; }
         void AddCode(object Value, string Name);

@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IDEUtilities
     {
         bool Exists(string catalogPath);
+        void Delete(IDataElement dataElement);
     }
 }

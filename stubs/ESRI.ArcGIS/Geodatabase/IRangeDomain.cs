@@ -1,7 +1,7 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IRangeDomain): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public interface IRangeDomain
+    public interface IRangeDomain : IDomain
     {
         object MaxValue { get; set; }
         object MinValue { get; set; }

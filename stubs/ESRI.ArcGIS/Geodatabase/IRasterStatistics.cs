@@ -4,15 +4,15 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IRasterStatistics
     {
         object IgnoredValues { get; set; }
-        bool IsValid { get; }
-        double Maximum { get; }
-        double Mean { get; }
-        double Median { get; }
-        double Minimum { get; }
-        double Mode { get; }
+        bool IsValid { get; set; }
+        double Maximum { get; set; }
+        double Mean { get; set; }
+        double Median { get; set; }
+        double Minimum { get; set; }
+        double Mode { get; set; }
         void Recalculate();
         int SkipFactorX { get; set; }
         int SkipFactorY { get; set; }
-        double StandardDeviation { get; }
+        double StandardDeviation { get; set; }
     }
 }

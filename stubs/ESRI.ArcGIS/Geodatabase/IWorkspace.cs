@@ -19,7 +19,6 @@ namespace ESRI.ArcGIS.Geodatabase
         bool NameExists(esriDatasetType Type, string Name);
         void ExecuteSQL(string sqlStmt);
         string GetQualifiedDatasetName(string Name);
-        string CorrectDatasetName(string Name);
         void GetDatabaseAndUser(string Name, out string database, out string user);
     }
 }

@@ -9,6 +9,6 @@ namespace ESRI.ArcGIS.Geodatabase
         bool IsWorkspace(string fileName);
         IWorkspaceName Create(string parentDirectory, string Name, IPropertySet ConnectionProperties, int hWnd);
         UID GetClassID();
-        IWorkspaceName GetWorkspaceName(string parentDirectory, string fileName);
+        IWorkspaceName GetWorkspaceName(string parentDirectory, IFileNames fileNames);
     }
 }

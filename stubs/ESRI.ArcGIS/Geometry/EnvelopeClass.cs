@@ -37,5 +37,7 @@ namespace ESRI.ArcGIS.Geometry
         public void QueryLabelPoint(IPoint LabelPoint) => QueryCentroid(LabelPoint);
         public bool IsIdentical(IClone other) => ReferenceEquals(this, other);
         public void Assign(IClone src) { }
+
+        public void Intersect(IEnvelope inEnvelope) { }
     }
 }

@@ -16,5 +16,6 @@ namespace ESRI.ArcGIS.Geometry
         void CenterAt(IPoint p);
         void Union(IEnvelope inEnvelope);
         void Expand(double dx, double dy, bool asRatio);
+        void Intersect(IEnvelope inEnvelope);
     }
 }

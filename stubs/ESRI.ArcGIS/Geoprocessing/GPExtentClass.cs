@@ -17,5 +17,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         public IGPMessage SetAsText(string text) { return default(IGPMessage); }
 
         public void SetExtent(esriGPExtentEnum extentType, ref IEnvelope envelope, ref object layer) { }
+
+        public void SetExtent(esriGPExtentEnum extentType, ref object extent, ref object layer) { }
     }
 }

@@ -10,6 +10,6 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGPExtent : IGPValue
     {
-        void SetExtent(esriGPExtentEnum extentType, ref IEnvelope envelope, ref object layer);
+        void SetExtent(esriGPExtentEnum extentType, ref object extent, ref object layer);
     }
 }

@@ -6,6 +6,8 @@ using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Catalog;
 
+using ESRI.ArcGIS.DataSourcesFile;
+
 namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGPFeatureLayer : IGPLayer

@@ -3,7 +3,7 @@ using ESRI.ArcGIS.Geodatabase;
 
 namespace ESRI.ArcGIS.Geoprocessing
 {
-    public interface IGPTableView
+    public interface IGPTableView : IGPValue
     {
         IDETable DETable { get; }
         IGPFieldInfo FieldInfo { get; }

@@ -4,6 +4,8 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 
+using ESRI.ArcGIS.DataSourcesFile;
+
 namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGPUtilities3

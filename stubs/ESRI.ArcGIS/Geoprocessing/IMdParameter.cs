@@ -12,6 +12,6 @@ namespace ESRI.ArcGIS.Geoprocessing
     {
         bool Derived { get; }
         bool Valid { get; }
-        void Validate();
+        IGPMessage Validate();
     }
 }

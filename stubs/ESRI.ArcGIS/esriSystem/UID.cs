@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace ESRI.ArcGIS.esriSystem
 {
     [ComImport, Guid("78FF7FA1-FB2F-11D1-94A2-080009EEBECB"), CoClass(typeof(UIDClass))]
-    public interface UID
+    public interface UID : IUID
     {
         bool Compare(UID otherID);
         int SubType { get; set; }

@@ -73,7 +73,7 @@ namespace SoldeVik.IxdaVan.Core
             if (layer != null)
                 return new XtFeatureLayerSource(gpValue, XtAoFactory.Instance.ConstructLayer(layer));
 
-            ITinLayer tinLayer = gpValue.ExtractTinLayer();
+            ITinLayer tinLayer = XtGpUtilities.ExtractTinLayer(gpValue);
             if (tinLayer != null)
                 return new XtTinLayerSource(gpValue, XtAoFactory.Instance.ConstructLayer(tinLayer));
 
@@ -271,7 +271,7 @@ namespace SoldeVik.IxdaVan.Core
             // The layer stays null for a missing or empty value or when no TIN layer is present,
             // and every getter then returns null or zero.
             if (_gpValue == null || _gpValue.IsEmpty()) return;
-            var tinLayer = _gpValue.ExtractTinLayer();
+            var tinLayer = XtGpUtilities.ExtractTinLayer(_gpValue);
             if (tinLayer == null) return;
             _layer = XtAoFactory.Instance.ConstructLayer(tinLayer);
         }

@@ -147,7 +147,7 @@ namespace SoldeVik.IxdaVan.Core
             get
             {
                 var gpParam = GpParameter.GpParameter;
-                return ((IGPParameter3)gpParam).Value.DatasetExist();
+                return XtGpUtilities.DatasetExist(((IGPParameter3)gpParam).Value);
             }
         }
         

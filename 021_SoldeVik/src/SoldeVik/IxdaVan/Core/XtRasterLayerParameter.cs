@@ -224,7 +224,7 @@ namespace SoldeVik.IxdaVan.Core
 
             // Reads the band from the parameter's current value, which for the single-band case is
             // the stripped value set just above.
-            raster = GpParameter.GpValue.ExtractRasterBand();
+            raster = ExtractRasterBand(GpParameter.GpValue);
 
             // On failure the original text is restored before returning null, so a failed lookup
             // never leaves the parameter pointing at the stripped path.
@@ -290,7 +290,7 @@ namespace SoldeVik.IxdaVan.Core
             IGPValue gpValue;
 
             gpValue = GpParameter.GpValue;
-            rasterBand = gpValue.ExtractRasterBand();
+            rasterBand = ExtractRasterBand(gpValue);
 
             if (rasterBand == null)
             {
@@ -414,7 +414,7 @@ namespace SoldeVik.IxdaVan.Core
                     // Any internal layer registered under the same text is removed before the
                     // value is corrected to refer to the chosen map layer.
                     GpUtilities.RemoveInternalLayer(gpValue.GetAsText());
-                    gpValue.CorrectMapLayerGpValue(value.OriginalObject as ILayer);
+                    CorrectMapLayerGpValue(gpValue, value.OriginalObject as ILayer);
                     GpParameter.GpValue = gpValue;
                 }
                 else

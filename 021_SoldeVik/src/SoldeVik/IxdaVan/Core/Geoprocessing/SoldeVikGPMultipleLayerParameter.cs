@@ -61,7 +61,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
                 // Empty members and layers that fail the validity check are dropped and duplicates
                 // are removed, so the result can be shorter than LayersCount.
                 return gpValues.Where(x => x != null && !x.IsEmpty())
-                        .Select(x => x.ExtractLayer())
+                        .Select(x => GpUtils.ExtractLayer(x))
                         .Where(layer => layer != null && SoldeVik.Utils.AL.LayerChecker.IsLayerValid(layer, true))
                         .Distinct().ToArray();
             }

@@ -101,7 +101,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
                     IGPValue gpValue = rasters.GetValue(i, 0);
                     if (gpValue.IsEmpty())
                         continue;
-                    var layer = gpValue.ExtractRasterLayer() as IRasterLayer;
+                    var layer = GpUtils.ExtractRasterLayer(gpValue) as IRasterLayer;
                     if (layer != null)
                         layers.Add(layer);
                 }
@@ -165,7 +165,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
 
                     IRasterDataset rasterDataset;
 
-                    rasterDataset = gpValue.ExtractRasterDataset();
+                    rasterDataset = GpUtils.ExtractRasterDataset(gpValue);
                     rasterDatasets.Add(rasterDataset);
                 }
                 return rasterDatasets;

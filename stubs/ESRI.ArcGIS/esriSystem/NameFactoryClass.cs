@@ -1,7 +1,5 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.NameFactoryClass): a plain class written from the suite's calls; no GIS engine.
-using ESRI.ArcGIS.esriSystem;
-
-namespace ESRI.ArcGIS.Geodatabase
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.NameFactoryClass): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.esriSystem
 {
     public class NameFactoryClass : INameFactory
     {

@@ -1,8 +1,0 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IGPLayer): a plain interface or class written from the suite's and the start's calls; no GIS engine.
-namespace ESRI.ArcGIS.Geodatabase
-{
-    public interface IGPLayer
-    {
-        IDataElement DataElement { get; set; }
-    }
-}
