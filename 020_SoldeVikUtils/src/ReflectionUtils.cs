@@ -39,6 +39,16 @@ namespace SoldeVik.Utils.Configurator
             return attribute == null ? value.ToString() : attribute.Description;
         }
 
+        public static string GetEnumDisplayName<TEnum>(TEnum value) where TEnum : struct
+        {
+            return GetEnumDisplayName((Enum)(object)value);
+        }
+
+        public static string GetEnumDescription<TEnum>(TEnum value) where TEnum : struct
+        {
+            return GetEnumDescription((Enum)(object)value);
+        }
+
         private static TAttribute GetEnumAttribute<TAttribute>(Enum value) where TAttribute : Attribute
         {
             FieldInfo field = value.GetType().GetField(value.ToString());

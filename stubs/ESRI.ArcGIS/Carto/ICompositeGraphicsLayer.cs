@@ -1,7 +1,7 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Carto.ICompositeGraphicsLayer): a plain interface written from the suite's calls; no GIS engine.
 namespace ESRI.ArcGIS.Carto
 {
-    public interface ICompositeGraphicsLayer
+    public interface ICompositeGraphicsLayer : IGraphicsLayer
     {
         IGraphicsLayer FindLayer(string Name);
     }

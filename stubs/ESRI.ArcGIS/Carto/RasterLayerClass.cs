@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Catalog;
 
 namespace ESRI.ArcGIS.Carto
 {
-    public class RasterLayerClass : IRasterLayer
+    public class RasterLayerClass : IRasterLayer, RasterLayer
     {
         public string Name { get; set; }
         public bool Visible { get; set; }

@@ -10,6 +10,6 @@ namespace ESRI.ArcGIS.Catalog
 {
     public interface IGxCatalogDefaultDatabase
     {
-        string DefaultDatabaseName { get; set; }
+        IWorkspaceName DefaultDatabaseName { get; set; }
     }
 }

@@ -13,5 +13,8 @@ namespace ESRI.ArcGIS.Geodatabase
         public bool Exists(string catalogPath) { return default(bool); }
 
         public void Delete(IDataElement dataElement) { }
+
+        public bool Exists(IGPValue dataElement) { return default(bool); }
+        public void Delete(IGPValue dataElement) { }
     }
 }

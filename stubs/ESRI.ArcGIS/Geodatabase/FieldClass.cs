@@ -4,7 +4,7 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public class FieldClass : IFieldEdit, IModelInfo, IClone, IGPValue
+    public class FieldClass : IFieldEdit, IModelInfo, IClone, IGPValue, IFieldEdit2
     {
         public string Name_2 { set { Name = value; } }
         public string AliasName_2 { set { AliasName = value; } }
@@ -39,5 +39,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public bool IsEmpty() { return default(bool); }
         public string GetAsText() { return default(string); }
         public IGPMessage SetAsText(string text) { return default(IGPMessage); }
+
+        public IRasterDef RasterDef { get; set; }
     }
 }

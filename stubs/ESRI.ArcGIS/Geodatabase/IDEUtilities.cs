@@ -3,7 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IDEUtilities
     {
-        bool Exists(string catalogPath);
-        void Delete(IDataElement dataElement);
+        bool Exists(IGPValue dataElement);
+        void Delete(IGPValue dataElement);
     }
 }

@@ -11,6 +11,6 @@ namespace ESRI.ArcGIS.Geodatabase
         IWorkspaceName WorkspaceName { get; set; }
         IEnumDatasetName SubsetNames { get; }
 
-        bool IsExcelDataset { get; }
+        bool IsExcelDataset();
     }
 }

@@ -5,7 +5,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IEnumSpatialReferenceInfo
     {
-        ISpatialReferenceInfo Next(out int SpatialReferenceID);
+        ISpatialReference Next(out int SpatialReferenceID);
         void Reset();
     }
 }

@@ -3,7 +3,7 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public interface IFeatureDataset
+    public interface IFeatureDataset : IDataset
     {
         string Name { get; }
         string BrowseName { get; set; }

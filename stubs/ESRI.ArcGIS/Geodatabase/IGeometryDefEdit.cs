@@ -11,5 +11,7 @@ namespace ESRI.ArcGIS.Geodatabase
         esriGeometryType GeometryType_2 { set; }
         bool HasZ_2 { set; }
         ISpatialReference SpatialReference_2 { set; }
+
+        new bool HasM { get; set; }
     }
 }

@@ -11,7 +11,8 @@ namespace ESRI.ArcGIS.Geodatabase
         public IEnumDatasetName SubsetNames { get; set; }
         public object Open() { return default; }
 
-        public bool IsExcelDataset { get; set; }
         public string NameString { get; set; }
+
+        public bool IsExcelDataset() { return default(bool); }
     }
 }

@@ -23,5 +23,7 @@ namespace ESRI.ArcGIS.Geometry
         public esriGeometryDimension Dimension { get; set; }
         public void Project(ISpatialReference newReferenceSystem) { }
         public void SetEmpty() { }
+
+        public void AddGeometry(IGeometry inGeometry, ref object before, ref object after) => AddGeometry(inGeometry, before, after);
     }
 }

@@ -9,5 +9,6 @@ namespace ESRI.ArcGIS.Geometry
         void AddGeometry(IGeometry inGeometry, object before, object after);
         void GeometriesChanged();
         void RemoveGeometries(int Index, int count);
+        void AddGeometry(IGeometry inGeometry, ref object before, ref object after);
     }
 }

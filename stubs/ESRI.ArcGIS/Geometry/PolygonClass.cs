@@ -78,5 +78,7 @@ namespace ESRI.ArcGIS.Geometry
         public void Assign(IClone src) { }
 
         public IGeometryBag ConnectedComponentBag { get; set; }
+
+        public void AddGeometry(IGeometry inGeometry, ref object before, ref object after) => AddGeometry(inGeometry, before, after);
     }
 }

@@ -68,5 +68,7 @@ namespace ESRI.ArcGIS.Geometry
         public bool IsIdentical(IClone other) { return default(bool); }
 
         public void Assign(IClone src) { }
+
+        public void AddGeometry(IGeometry inGeometry, ref object before, ref object after) => AddGeometry(inGeometry, before, after);
     }
 }

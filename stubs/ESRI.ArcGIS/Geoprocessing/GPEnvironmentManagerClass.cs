@@ -15,7 +15,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         /// </summary>
         public IGPEnvironment FindEnvironment(string name) => _environments.Find(e => e.Name == name) ?? Parent?.FindEnvironment(name);
 
-        public object GetEnvVariant(string name) => FindEnvironment(name)?.Value?.GetAsText();
-        public void RemoveEnvironment(string name) => _environments.RemoveAll(e => e.Name == name);
+        public object GetEnvVariant(IGPEnvironment environment) => FindEnvironment(environment.Name)?.Value?.GetAsText();
+        public void RemoveEnvironment(IGPEnvironment environment) => _environments.RemoveAll(e => e.Name == environment.Name);
     }
 }

@@ -11,5 +11,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         public esriFeatureType FeatureType { get; set; }
         public esriGeometryType GeometryType { get; set; }
         public esriGPSchemaGeometryType GeometryTypeRule { get; set; }
+
+        public bool GenerateOutputCatalogPath { get; set; }
     }
 }

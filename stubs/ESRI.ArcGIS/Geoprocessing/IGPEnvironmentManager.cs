@@ -6,7 +6,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         IGPEnvironmentManager Parent { get; }
         void AddEnvironment(IGPEnvironment environment);
         IGPEnvironment FindEnvironment(string name);
-        object GetEnvVariant(string name);
-        void RemoveEnvironment(string name);
+        object GetEnvVariant(IGPEnvironment environment);
+        void RemoveEnvironment(IGPEnvironment environment);
     }
 }

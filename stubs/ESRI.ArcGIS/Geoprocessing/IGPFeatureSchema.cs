@@ -9,5 +9,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         esriFeatureType FeatureType { get; set; }
         esriGeometryType GeometryType { get; set; }
         esriGPSchemaGeometryType GeometryTypeRule { get; set; }
+
+        bool GenerateOutputCatalogPath { get; set; }
     }
 }

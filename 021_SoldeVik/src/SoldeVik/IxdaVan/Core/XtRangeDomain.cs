@@ -119,7 +119,7 @@ namespace SoldeVik.IxdaVan.Core
         {
             switch (mergePolicy)
             {
-                case XtDomainMergePolicy.Default:
+                case XtDomainMergePolicy.AreaWeighted:
                 case XtDomainMergePolicy.SumValues:
                     // Summing and the default merge do not apply to dates.
                     return FieldType != XtFieldType.Date;
@@ -134,7 +134,7 @@ namespace SoldeVik.IxdaVan.Core
         {
             switch (splitPolicy)
             {
-                case XtDomainSplitPolicy.Default:
+                case XtDomainSplitPolicy.Duplicate:
                     // The default split is refused for dates; geometry ratio and default value
                     // splits work for every type.
                     return FieldType != XtFieldType.Date;

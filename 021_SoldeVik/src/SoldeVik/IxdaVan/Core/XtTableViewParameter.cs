@@ -578,7 +578,7 @@ namespace SoldeVik.IxdaVan.Core
             {
                 return false;
             }
-            if (base.Direction == XtParameterDirection.Derived)
+            if (base.ParamType == XtParameterType.Derived)
             {
                 return true;
             }

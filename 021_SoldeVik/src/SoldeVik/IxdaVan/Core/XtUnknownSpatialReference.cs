@@ -14,7 +14,7 @@ namespace SoldeVik.IxdaVan.Core
 		public XtUnknownSpatialReference(IXtSpatialReferenceBridge spatialReferenceBridge)
 			: base(spatialReferenceBridge)
 		{
-			if (spatialReferenceBridge.SpatialReferenceType != XtSpatialReferenceType.UnknownCoordinateSystem)
+			if (spatialReferenceBridge.SpatialReferenceType != XtSpatialReferenceType.Unknown)
 				throw new ArgumentException(Properties.Resources.ExceptionMessageUnknownSpatialReference,
 					Properties.Resources.ExceptionMessageUnknownSpatialReferenceParamName);
 		}

@@ -291,7 +291,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
 
         private static void addKey(IGPValueTable keysValueTable, KeyType key, string fieldName)
         {
-            var record = new ESRI.ArcGIS.esriSystem.Array();
+            var record = new ESRI.ArcGIS.esriSystem.ArrayClass();
             record.Add(new GPStringClass() { Value = key.ToString() });
             record.Add(new GPStringClass() { Value = fieldName });
 

@@ -347,10 +347,9 @@ namespace SoldeVik.IxdaVan.Core.Utilities
             {
                 var types = new[]
                 {
-                    GxTableType.FileGdbWorkspaceType,
-                    GxTableType.ShapefileWorkspaceType,
-                    GxTableType.SdeWorkspaceType,
-                    GxTableType.InMemoryWorkspaceType
+                    GxTableType.GxFGDBTableType,
+                    GxTableType.GxShapefileTableType,
+                    GxTableType.GxSDETableType
                 };
 
                 for (var i = 0; i < types.Length; i++)
