@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Geoprocessor
 {
     public class Geoprocessor
     {
+        public object GetEnvironmentValue(string environmentName) => null;
     }
 }

@@ -292,7 +292,7 @@ namespace SoldeVik.IxdaVan.Core
 
         public bool CanUseSelectedObjects( XtGpEnvManager gpEnvManager )
         {
-            var environmentSkipped = gpEnvManager.GetEnvironmentSkipStatus( "SoldeVikEnableSelection", Name );
+            var environmentSkipped = Utilities.XtGpUtilities.GetEnvironmentSkipStatus( gpEnvManager, "SoldeVikEnableSelection", Name );
 
             return !environmentSkipped;
         }

@@ -353,7 +353,7 @@ namespace SoldeVik.IxdaVan.Core
         /// <param name="gpEnvManager"> Geoprocessing environments manager </param>
         public bool CanUseSelectedObjects(XtGpEnvManager gpEnvManager)
         {
-            return !gpEnvManager.GetEnvironmentSkipStatus(XtGPEnvironments.EnforceCoincidentInputVectors.ParameterName, Name);
+            return !Utilities.XtGpUtilities.GetEnvironmentSkipStatus(gpEnvManager, "EnforceCoincidentInputVectors", Name);
         }
 
         #endregion

@@ -265,7 +265,7 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing {
 
         private void Check(esriGPParameterDirection direction){
             if (Direction != direction){
-                throw new NotSupportedException(LoggingStringResources.MessageInputOnlySupportedDirection);
+                throw new NotSupportedException(Properties.Resources.MessageInputOnlySupportedDirection);
             }
         }
 

@@ -57,16 +57,6 @@ namespace SoldeVik.IxdaVan.Core.Properties
             get { return ResourceManager.GetString("Expression_ExpressionType_Blob", resourceCulture); }
         }
 
-        public static string OUTPUT_DBF_EXT
-        {
-            get { return ResourceManager.GetString("OUTPUT_DBF_EXT", resourceCulture); }
-        }
-
-        public static string OUTPUT_SHP_EXT
-        {
-            get { return ResourceManager.GetString("OUTPUT_SHP_EXT", resourceCulture); }
-        }
-
         public static string SelectedObjectsEnvironmentName
         {
             get { return ResourceManager.GetString("SelectedObjectsEnvironmentName", resourceCulture); }
@@ -110,6 +100,11 @@ namespace SoldeVik.IxdaVan.Core.Properties
         public static string XtParameterDescriptionNoEditingTypeIsAvailable
         {
             get { return ResourceManager.GetString("XtParameterDescriptionNoEditingTypeIsAvailable", resourceCulture); }
+        }
+
+        public static string MessageInputOnlySupportedDirection
+        {
+            get { return ResourceManager.GetString("MessageInputOnlySupportedDirection", resourceCulture); }
         }
 
         /// <summary>

@@ -57,6 +57,30 @@ namespace SoldeVik.IxdaVan.Core.Utilities
             }
         }
 
+        /// <summary>
+        /// The field names, data type names and messages that the geoprocessing helpers use.
+        /// </summary>
+        public GPResourceStrings ResourceStrings { get; } = new GPResourceStrings();
+
+        public sealed class GPResourceStrings
+        {
+            public string TableFieldShape => "Shape";
+            public string TableFieldFID => "FID";
+            public string TableFieldOID => "OBJECTID";
+            public string GpDataTypeMosaicDataset_0 => "DEMosaicDataset";
+            public string Exception_gpValueDoesNotExistMessage => "The geoprocessing value does not exist.";
+            public string Exception_FeatureClassIsNull => "The feature class is null.";
+            public string Exception_NullSourceFieldMessage => "The source field is null.";
+        }
+
+        /// <summary>
+        /// Whether a geometry type of a domain takes the given type: the same type, or any.
+        /// </summary>
+        public bool HasType(esriGeometryType domainType, esriGeometryType type)
+        {
+            return domainType == type || domainType == esriGeometryType.esriGeometryAny;
+        }
+
         #region Old Gp Msg Utils
 
         /// <summary>

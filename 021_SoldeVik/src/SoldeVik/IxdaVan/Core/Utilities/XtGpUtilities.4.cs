@@ -137,11 +137,11 @@ namespace SoldeVik.IxdaVan.Core.Utilities
           {
             if (desiredGeoDatasetType is IDEFeatureClassType)
             {
-              persistentOutputFileExtension = Properties.Resources.OUTPUT_SHP_EXT;
+              persistentOutputFileExtension = FileExtensions.Shp;
             }
             else if (desiredGeoDatasetType is IDETableType)
             {
-              persistentOutputFileExtension = Properties.Resources.OUTPUT_DBF_EXT;
+              persistentOutputFileExtension = FileExtensions.Dbf;
             }
             else if (desiredGeoDatasetType is IDEFileType && parsedWorkspace != null && parsedWorkspace.IsSdeWorkspace() == false)
             {

@@ -38,7 +38,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
             }
 
             if ((outParam.GpParameter.Altered ||
-                 !Configs.Configs.Instance.Behavior.GenerateDefaultOutputValue) &&
+                 !SoldeVik.Utils.Configurator.Configs.Configs.Instance.Behavior.GenerateDefaultOutputValue) &&
                 !forceGenerate)
             {
                 return;

@@ -142,7 +142,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
                     if (gpName != null && ((IDatasetName)gpName).WorkspaceName.Type != esriWorkspaceType.esriFileSystemWorkspace)
                         return;
 
-                    expExt = FileExtensions.ShapefileExtension;
+                    expExt = FileExtensions.Shp;
                 }
                 else if (dataType is IDETableType)
                 {
@@ -152,7 +152,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
                         if (gpName != null && gpName.WorkspaceName.Type != esriWorkspaceType.esriFileSystemWorkspace)
                             return;
 
-                        expExt = FileExtensions.DbaseTableExtension;
+                        expExt = FileExtensions.Dbf;
                     }
                 }
                 else if (dataType is IDEFileType)
@@ -208,16 +208,16 @@ namespace SoldeVik.IxdaVan.Core.Utilities
                         if (workspace.IsShapefileWorkspace())
                         {
                             string tmpExt = Path.GetExtension(path);
-                            if (FileExtensions.Equals(tmpExt, FileExtensions.ShapefileExtension) ||
-                                FileExtensions.Equals(tmpExt, FileExtensions.DbaseTableExtension))
+                            if (FileExtensions.Equals(tmpExt, FileExtensions.Shp) ||
+                                FileExtensions.Equals(tmpExt, FileExtensions.Dbf))
                             {
-                                if (outputDatasetType.Value == XtDatasetType.FeatureClass && FileExtensions.Equals(tmpExt, FileExtensions.DbaseTableExtension))
-                                    expExt = FileExtensions.ShapefileExtension;
-                                else if (outputDatasetType.Value == XtDatasetType.Table && FileExtensions.Equals(tmpExt, FileExtensions.ShapefileExtension))
-                                    expExt = FileExtensions.DbaseTableExtension;
+                                if (outputDatasetType.Value == XtDatasetType.FeatureClass && FileExtensions.Equals(tmpExt, FileExtensions.Dbf))
+                                    expExt = FileExtensions.Shp;
+                                else if (outputDatasetType.Value == XtDatasetType.Table && FileExtensions.Equals(tmpExt, FileExtensions.Shp))
+                                    expExt = FileExtensions.Dbf;
                             }
                             else
-                                expExt = outputDatasetType.Value == XtDatasetType.FeatureClass ? FileExtensions.ShapefileExtension : FileExtensions.DbaseTableExtension;
+                                expExt = outputDatasetType.Value == XtDatasetType.FeatureClass ? FileExtensions.Shp : FileExtensions.Dbf;
                         }
                     }
                 }

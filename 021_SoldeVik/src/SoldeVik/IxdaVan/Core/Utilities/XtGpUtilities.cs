@@ -83,7 +83,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities {
 
         public static bool IsPathLengthValid(string path) {
             if (path == null)
-                throw new ArgumentNullException(MessageResources.PathMayNotBeNull);
+                throw new ArgumentNullException(nameof(path));
 
             if (path.Length > 259)
                 return false;
