@@ -17,6 +17,7 @@ using SoldeVik.Utils.Configurator;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Utilities;
+using SoldeVik.IxdaVan.Core.Threading;
 using SoldeVik.IxdaVan.Logging;
 namespace IxdaVan
 {
@@ -1076,6 +1077,33 @@ namespace IxdaVan
                     yield return domain;
                 }
             }
+        }
+        /// <summary>
+        /// The tables and feature classes of the workspace whose fields use the domain, each with those fields.
+        /// </summary>
+        private IEnumerable<Dataset> DoFindUsageImpl(XtDomain domain, IXtMahappCancelTracker tracker)
+        {
+            var result = new List<Dataset>();
+            IXtWorkspace workspace = Workspace;
+            var ws = workspace == null || workspace.Bridge == null ? null : workspace.Bridge.Workspace as IWorkspace;
+            string domainName;
+            EnsureDomainsUptodate();
+            if (ws == null || !_domains.TryGetValue(domain, out domainName))
+                return result;
+            foreach (IDatasetName datasetName in EnumerateDatasetNames(ws.get_DatasetNames(esriDatasetType.esriDTAny), tracker))
+            {
+                var table = ((IName)datasetName).Open() as ITable;
+                if (table == null)
+                    continue;
+                IFields fields = table.Fields;
+                var dataset = new Dataset { Name = datasetName.Name };
+                foreach (IField field in Enumerable.Range(0, fields.FieldCount).Select(fields.get_Field)
+                    .Where(f => f.Domain != null && f.Domain.Name == domainName))
+                    dataset.Fields.Add(new Field { Name = field.Name });
+                if (dataset.Fields.Count > 0)
+                    result.Add(dataset);
+            }
+            return result;
         }
         private static IEnumerable<IDatasetName> EnumerateDatasetNames(IEnumDatasetName datasetNames, IXtMahappCancelTracker tracker)
         {

@@ -8,5 +8,7 @@ namespace ESRI.ArcGIS.Carto
         int BandCount { get; }
         string FilePath { get; }
         IRaster Raster { get; }
+
+        void CreateFromDataset(IRasterDataset rasterDataset);
     }
 }

@@ -19,5 +19,7 @@ namespace ESRI.ArcGIS.Carto
         public int BandCount { get; set; }
         public string FilePath { get; set; }
         public IRaster Raster { get; set; }
+
+        public void CreateFromDataset(IRasterDataset rasterDataset) { }
     }
 }

@@ -453,7 +453,7 @@ namespace SoldeVik.IxdaVan.Core
                 return false;
             }
 
-            return this.GpParameter.GpParameter.IsDataSourceInDomain( dataSourceDescriptor.Subtypes );
+            return Utilities.XtGpUtilities.IsDataSourceInDomain( this.GpParameter.GpParameter, dataSourceDescriptor.Subtypes );
         }
 
         public bool DataSourceExists

@@ -276,6 +276,25 @@ namespace SoldeVik.IxdaVan.Core
 
         public XtPoint LabelPoint { get { return _polygon.LabelPoint; } }
 
+        /// <summary>
+        /// Makes this polygon the rectangle that bounds the geometry.
+        /// </summary>
+        public void SetRectangle(IXtGeometry geometry)
+        {
+            IXtGeometryBridge bounds = geometry.Bridge;
+            ExteriorRing = new XtRing
+            {
+                Points = new[]
+                {
+                    new XtPoint { X = bounds.XMin, Y = bounds.YMin },
+                    new XtPoint { X = bounds.XMin, Y = bounds.YMax },
+                    new XtPoint { X = bounds.XMax, Y = bounds.YMax },
+                    new XtPoint { X = bounds.XMax, Y = bounds.YMin },
+                    new XtPoint { X = bounds.XMin, Y = bounds.YMin },
+                }
+            };
+        }
+
 
         //=====================================================================
         public void QueryCentroid(XtPoint Center) { Center = _polygon.Centroid; }

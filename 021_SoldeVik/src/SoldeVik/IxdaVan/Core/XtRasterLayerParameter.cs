@@ -78,7 +78,7 @@ namespace SoldeVik.IxdaVan.Core
 
                 // Notifies every property derived from the value so the bound UI refreshes each
                 // one.
-                OnPropertyChanged(ParameterPropertyNames.Lyr.Layer);
+                OnPropertyChanged(ParameterPropertyNames.LayerName.Layer);
                 OnPropertyChanged(ParameterPropertyNames.Parameter.ValueAsText);
                 OnPropertyChanged(ParameterPropertyNames.Parameter.DisplayValue);
                 OnPropertyChanged(ParameterPropertyNames.DataSource.DataSourcePath);
@@ -423,7 +423,7 @@ namespace SoldeVik.IxdaVan.Core
                 }
 
                 GpParameter.Altered = true;
-                OnPropertyChanged(ParameterPropertyNames.Lyr.Layer);
+                OnPropertyChanged(ParameterPropertyNames.LayerName.Layer);
                 OnPropertyChanged(ParameterPropertyNames.Parameter.ValueAsText);
                 OnPropertyChanged(ParameterPropertyNames.Parameter.DisplayValue);
             }

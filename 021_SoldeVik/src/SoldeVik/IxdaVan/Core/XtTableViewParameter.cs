@@ -211,6 +211,14 @@ namespace SoldeVik.IxdaVan.Core
             return this.CanBeSelected(item);
         }
 
+        /// <summary>
+        /// A table view is made of a table, a standalone table or a feature layer.
+        /// </summary>
+        private bool IsAppropriateObject(object obj)
+        {
+            return obj is ITable || obj is IStandaloneTable || obj is IFeatureLayer;
+        }
+
         public bool CanBeSelected(IXtTocItem item)
         {
             IXtStandaloneTable table = item as IXtStandaloneTable;

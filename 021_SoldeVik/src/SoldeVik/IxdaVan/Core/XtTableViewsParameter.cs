@@ -167,7 +167,7 @@ namespace SoldeVik.IxdaVan.Core
                 var gpValue = new GPMultiValueClass { MemberDataType = new DETableTypeClass() };
                 foreach (var table in value)
                 {
-                    var tableValue = table.OriginalObject.MakeGPValueFromObject();
+                    var tableValue = Utilities.XtGpUtilities.GpUtilities.MakeGPValueFromObject(table.OriginalObject);
                     gpValue.AddValue(tableValue);
                     GpUtilities.RemoveInternalTable(tableValue.GetAsText());
                 }
@@ -193,7 +193,7 @@ namespace SoldeVik.IxdaVan.Core
                 gpResult = GpUtilities.CreateParameterValue(string.Empty, GpParameter.DataType, GpParameter.Direction);
             else
             {
-                gpResult = table.OriginalObject.MakeGPValueFromObject();
+                gpResult = Utilities.XtGpUtilities.GpUtilities.MakeGPValueFromObject(table.OriginalObject);
                 GpUtilities.RemoveInternalTable(gpResult.GetAsText());
                 if (table.OriginalObject is ILayer)
                     XtGpUtilities.CorrectMapLayerGpValue(gpResult, table.OriginalObject as ILayer);
@@ -219,9 +219,9 @@ namespace SoldeVik.IxdaVan.Core
 
             GpParameter.HasBeenValidated = false;
 
-            OnPropertyChanged(ParameterPropertyNames.Parameter.DisplayValue.FormatString(ParameterId));
-            OnPropertyChanged(ParameterPropertyNames.Parameter.ValueAsText.FormatString(ParameterId));
-            OnPropertyChanged(ParameterPropertyNames.Tabs.Tables.FormatString(ParameterId));
+            OnPropertyChanged(ParameterPropertyNames.Parameter.DisplayValue);
+            OnPropertyChanged(ParameterPropertyNames.Parameter.ValueAsText);
+            OnPropertyChanged(ParameterPropertyNames.Tabs.Tables);
         }
 
         public IXtFields GetFields(int i)

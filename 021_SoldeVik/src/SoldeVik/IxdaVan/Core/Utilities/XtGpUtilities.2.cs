@@ -252,7 +252,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
                         
                         if (targetWorkspace.Type == esriWorkspaceType.esriFileSystemWorkspace)
                         {
-                            return FileSystemNameChecker.ValidateRasterName(targetWorkspace.PathName, sourceName, out _);
+                            return FileSystemNameChecker.ValidateFileName(targetWorkspace.PathName, sourceName, out _);
                         }
                     }
 
