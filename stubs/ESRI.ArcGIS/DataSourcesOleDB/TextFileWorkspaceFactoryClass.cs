@@ -1,14 +1,17 @@
-// Stand-in for the host's API (ESRI.ArcGIS.DataSourcesOleDB.TextFileWorkspaceFactoryClass): a plain class written from the suite's calls; no GIS engine.
+// Stand-in for the host's API (ESRI.ArcGIS.DataSourcesOleDB.TextFileWorkspaceFactoryClass): a plain class written from the suite's calls; no GIS engine. Opens workspaces by path; its class id names it.
+using System;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.esriSystem;
+using System.Runtime.InteropServices;
 
 namespace ESRI.ArcGIS.DataSourcesOleDB
 {
+    [Guid("9B65FA12-5FA7-5520-BC0E-D95EC24C9D07")]
     public class TextFileWorkspaceFactoryClass : IWorkspaceFactory
     {
-        public IWorkspace OpenFromFile(string fileName, int hWnd) { return default; }
+        public IWorkspace OpenFromFile(string fileName, int hWnd) => new WorkspaceClass(fileName, this, esriWorkspaceType.esriFileSystemWorkspace);
+        public UID GetClassID() => new UIDClass { Value = GetType().GUID.ToString("B") };
         public bool IsWorkspace(string fileName) { return default; }
         public IWorkspaceName Create(string parentDirectory, string Name, IPropertySet ConnectionProperties, int hWnd) { return default; }
-        public UID GetClassID() { return default; }
     }
 }

@@ -618,7 +618,7 @@ namespace SoldeVik.Utils.Configurator.ConfigManager.RegistryConfigManager
             var valueConverter = ConverterFactory.CreateConverter(type);
             try
             {
-                var path = Path.Combine(Registry.CurrentUser.Name, finalConfigString);
+                var path = Registry.CurrentUser.Name + @"\" + finalConfigString;
                 if (valueConverter != null)
                 {
                     var registryValue = valueConverter.ToRegistryValue(value);
@@ -717,7 +717,7 @@ namespace SoldeVik.Utils.Configurator.ConfigManager.RegistryConfigManager
                 if ((registryValue == null))
                 {
                     //check Local Machine, too.
-                    var correctedName = finalSubKey.Name.Remove(0, finalSubKey.Name.IndexOf(Path.DirectorySeparatorChar) + 1);
+                    var correctedName = finalSubKey.Name.Remove(0, finalSubKey.Name.IndexOf('\\') + 1);
                     using (var localMachineSubkey = Registry.LocalMachine.OpenSubKey(correctedName))
                     {
                         registryValue = getFinalValue(localMachineSubkey, keyName);
