@@ -1,5 +1,5 @@
 using System;
-using PelneLio.Mining.LeastSquares;
+using static PelneLio.Mining.LeastSquares;
 using PelneLio.Transformation;
 using Bravania.Matrices;
 using Bravania.Util;
@@ -9,7 +9,7 @@ namespace PelneLio.Approximation {
   /// Describes a model by its coefficient count per function, its default reduction and its
   /// workspace factory.
   /// </summary>
-  public interface IApproximatorInfo: IInfo {
+  public partial interface IApproximatorInfo: IInfo {
     /// <summary>The number of coefficients for an approximator of this type</summary>
     /// <returns>Number of required coefficients per a one approximated vector-function to provide
     /// unique approximation of all approximated vector-functions simultaneously</returns>

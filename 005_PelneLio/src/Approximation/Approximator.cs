@@ -25,7 +25,7 @@ namespace PelneLio.Approximation {
   /// </remarks>
   /// <seealso cref="IReduction"/>
   [Serializable]
-  public class Approximator : ICloneable, Util.IRealFunction, Util.IRealSurface {
+  public class Approximator : ICloneable, Bravania.Util.IRealFunction, Bravania.Util.IRealSurface {
     ///<summary>The approximator data</summary>
     private IApproximatorInfo info;
 
@@ -199,7 +199,7 @@ namespace PelneLio.Approximation {
       get {
         // Uses the same stepping as Pos: vector i starts at i * vectorStep, and its components
         // follow componentStep apart.
-        return new RealDataVectors(data, 0, componentStep, vectorStep, info.DataSize, count);
+        return new RealDataVectors((RealArray)data, 0, componentStep, vectorStep, info.DataSize, count);
       }
     }
 

@@ -51,7 +51,7 @@ namespace PelneLio.Approximation
       {
         // A part that no component maps to gets a reduction of reduced dimension zero. The indices
         // are filled in by the second pass below.
-        reductions[i] = new CompoundReduction(null, dimension, pos[i]);
+        reductions[i] = new CompoundReduction((Indexer)null, dimension, pos[i]);
       }
       // Now prepare indexers of each reduction and clear pos
       pos.Clear();

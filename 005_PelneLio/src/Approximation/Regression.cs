@@ -1,5 +1,5 @@
 using System;
-using PelneLio.Mining.LeastSquares;
+using static PelneLio.Mining.LeastSquares;
 using PelneLio.Transformation;
 using Bravania.Matrices;
 using Bravania.Matrices.Solvers;

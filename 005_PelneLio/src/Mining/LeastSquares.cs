@@ -3,6 +3,7 @@ using System.Collections;
 using Bravania.Matrices;
 using Bravania.Matrices.Solvers;
 using Bravania.Util;
+using Matrices = Bravania.Matrices;
 
 namespace PelneLio.Mining
 {
@@ -326,7 +327,7 @@ namespace PelneLio.Mining
 			/// </summary>
 			public void ApplyConstraints(DenseMatrix matrix, double reductionAccuracy)
 			{
-				RealTransformer transformer = new Matrices.Solvers.RotationSolver();
+				RealTransformer transformer = new Matrices.Solvers.ReflectionSolver();
 				transformer.ReductionAccuracy = reductionAccuracy;
 				PrepareConstraints(matrix, transformer);
 			}

@@ -3,8 +3,6 @@
 using System;
 using System.Collections;
 using System.Threading;
-using PelneLio.Mining.Geometry2D;
-using PelneLio.Mining.Links;
 using Bravania.Util;
 
 #endregion

@@ -2,7 +2,6 @@
 
 using System;
 using Bravania.Util;
-using Bravania.Util.Arithmetics;
 
 #endregion
 

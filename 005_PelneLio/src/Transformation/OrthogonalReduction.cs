@@ -1,5 +1,5 @@
 using System;
-using PelneLio.Mining.LeastSquares;
+using static PelneLio.Mining.LeastSquares;
 using Bravania.Util;
 
 namespace PelneLio.Transformation {
@@ -83,7 +83,7 @@ namespace PelneLio.Transformation {
         reduction.ReducePoint(v.Pointer(), (double[])((RealArray)row.Body).Data, row.StartIndex);
         fitter.ProcessRow();
       }
-      Solution solution = fitter.Fit();
+      Mining.LeastSquares solution = fitter.Fit();
       OrthonormalBase nullspace = solution.NullSpace;
       // With no degenerate directions the original reduction is returned unchanged.
       if(nullspace.Count == 0) return reduction;

@@ -1,7 +1,7 @@
 #region Using directives
 
 using System;
-using Bravania.Util; using Bravania.Util.Arithmetics;
+using Bravania.Util;
 
 #endregion
 

@@ -477,7 +477,7 @@ namespace LanviLin.Analytic {
             public Fitter(AnalyticSplineInfo info) : base(info.BaseCount, info.BaseCount) {
                 this.info = info;
                 solver = new Bravania.Matrices.Solvers.GreenSolver(
-                    new Bravania.Matrices.Solvers.SymSolver(), new Bravania.Matrices.Solvers.EliminationSolver());
+                    new Bravania.Matrices.Solvers.SymSolver(), new Bravania.Matrices.Solvers.ReflectionSolver());
             }
             public override IApproximatorInfo Info { get { return info; } }
             private Workspace Workspace { get { if (workspace == null) workspace = (Workspace)info.NewWorkspace(info.DefaultReduction); return workspace; } }

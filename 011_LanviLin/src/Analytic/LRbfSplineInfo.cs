@@ -101,7 +101,7 @@ namespace LanviLin.Analytic {
                 }
 
                 int pos, j;
-                double[] a=matrix.Entries.Data;
+                double[] a=(double[])matrix.Entries.Data;
                 int step=matrix.ColumnStep, rowStep=matrix.RowStep;
 
                 PointOperator d;

@@ -118,7 +118,7 @@ namespace LanviLin.Analytic {
                 if (matrix == null) {
                     matrix=new DenseMatrix(b, b+info.KernelCount);
                 }
-                double[] d=matrix.Entries.Data;
+                double[] d=(double[])matrix.Entries.Data;
                 int step=matrix.ColumnStep, rowStep=matrix.RowStep;
 
                 for (int i=0; i<b; i++) {

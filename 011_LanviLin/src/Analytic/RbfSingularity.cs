@@ -1,7 +1,6 @@
 using System;
 using PelneLio;
 using PelneLio.Approximation;
-using PelneLio.Domain;
 using PelneLio.Transformation;
 using Bravania.Util;
 

@@ -160,7 +160,7 @@ namespace LanviLin.Analytic {
 				if(matrix == null)
 					matrix = new DenseMatrix(bs, bs+info.KernelCount);
 					
-				double[] data = matrix.Entries.Data;
+				double[] data = (double[])matrix.Entries.Data;
 				
 				int ks = matrix.ColumnStep, rs = matrix.RowStep;
 				

@@ -363,7 +363,7 @@ namespace LanviLin.Polynomial
 				if (target.Body is DoubleArray)
 				{
 					target.EnsureLength(count);
-					CalculateData(source, ((DoubleArray)target.Body).Data,
+					CalculateData(source, (double[])((DoubleArray)target.Body).Data,
 						target.StartIndex, target.IncrementStep, lambda);
 				}
 				else

@@ -141,7 +141,7 @@ namespace LanviLin.Polynomial
             double[] data = spl.Data, derData = der.Data;
             int step = spl.ComponentStep, derStep = der.ComponentStep;
             for (int pos = 0; pos < count; pos++)
-                info.CalculateDerivative(data, spl.Pos(pos), step, derData, der.Pos(pos), derStep);
+                info.CalculateDerivative(data, spl.Pos(pos, 0), step, derData, der.Pos(pos, 0), derStep);
             return der;
         }
 
@@ -192,7 +192,7 @@ namespace LanviLin.Polynomial
             int step = spl.ComponentStep, intgStep = intg.ComponentStep;
             for (int pos = 0; pos < count; pos++)
             {
-                info.CalculateAntiderivative(data, spl.Pos(pos), step, intgData, intg.Pos(pos), intgStep, a0.Value);
+                info.CalculateAntiderivative(data, spl.Pos(pos, 0), step, intgData, intg.Pos(pos, 0), intgStep, a0.Value);
                 // The pointer moves on after each component, so each component takes its own
                 // constant.
                 a0.Next();
@@ -612,9 +612,12 @@ namespace LanviLin.Polynomial
             {
                 BandedMatrix H = MatrixH;
                 if (matrix == null)
-                    matrix = new SymBandedMatrix(H.NRows, H.BandWidth - ((Info.BaseOrder % 2 == 0 && weightMultiple == 0) ? 1 : 0));
+                    matrix = new SymBandedMatrix(H.NRows, H.BandWidth - ((Info.BaseOrder % 2 == 0 && weightMultiple == 0) ? 1 : 0), Info.Mesh.Uniform);
                 else
+                {
                     matrix.Entries.Clear();
+                    matrix.Reuse(Info.Mesh.Uniform);
+                }
 
                 if (matrixMultiple != 0)
                     PrepareA(matrix, mode);
@@ -664,7 +667,7 @@ namespace LanviLin.Polynomial
                     b[j] = m;
                     m *= (double)(j - order) / (j + 1);
                 }
-                B = new BandedMatrix(b, mesh.Count - order, order + 1);
+                B = new BandedMatrix(b, mesh.Count - order, order + 1, true);
                 if (Info.BaseOrder % 2 == 0)
                     H = B;
                 else
@@ -676,7 +679,7 @@ namespace LanviLin.Polynomial
                     double[] a = new double[order];
                     for (j = 0; j < order; j++)
                         a[j] = step * (bk += b[j]);
-                    H = new BandedMatrix(a, mesh.Count - order, order);
+                    H = new BandedMatrix(a, mesh.Count - order, order, true);
                 }
             }
 
@@ -689,7 +692,7 @@ namespace LanviLin.Polynomial
                 if (order == 1)
                 {
                     a = new double[] { -1, 1 };
-                    B = new BandedMatrix(a, count - 1, bandWidth);
+                    B = new BandedMatrix(a, count - 1, bandWidth, true);
                 }
                 else
                 {

@@ -24,7 +24,7 @@ namespace Bravania.Matrices.Solvers {
 
 		public GeneralGreenSolver() : base(false) {
 			solver = new CrautSolver();
-			transformer = new EliminationSolver();
+			transformer = new ReflectionSolver();
 		}
 
 		/// <summary>

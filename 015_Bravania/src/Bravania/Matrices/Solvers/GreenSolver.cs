@@ -18,7 +18,7 @@ namespace Bravania.Matrices.Solvers
         public GreenSolver() : base(false)
         {
             solver = new CrautSolver();
-            transformer = new EliminationSolver();
+            transformer = new ReflectionSolver();
         }
 
         public GreenSolver(RealDenseSolver solver, 

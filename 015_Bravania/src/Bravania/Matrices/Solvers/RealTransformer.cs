@@ -10,7 +10,7 @@ namespace Bravania.Matrices.Solvers
     /// a transformation matrix and to solve linear inverse problems coupled
     /// with the factorized transformation matrix.
     /// </summary>
-    public interface IRealTransformer: IRealSolver
+    public partial interface IRealTransformer: IRealSolver
     {
         
         /// <summary>
