@@ -2,6 +2,7 @@ using System;
 using PelneLio;
 using PelneLio.Mining;
 using PelneLio.Preparation;
+using PelneLio.Transformation;
 using Xunit;
 
 namespace IxdaVan.Tests.Numeric
@@ -26,6 +27,38 @@ namespace IxdaVan.Tests.Numeric
             Assert.Equal(2.0, line[1], 10);
             Assert.Equal(Math.Sqrt(0.02), fit.FittingErrors[0], 10);
             Assert.Throws<ArgumentException>(() => new LeastSquares.Fitter(-1, 1));
+        }
+
+        [Fact]
+        public void ConstrainedFitKeepsTheConstraint()
+        {
+            // The constraint row (1, 0 | 1) fixes the intercept at 1; the slope is then sum x(y - 1) / sum x^2.
+            var fitter = new LeastSquares.Fitter(2, 1);
+            fitter.ApplyConstraints(new Bravania.Matrices.DenseMatrix(new double[] { 1, 0, 1 }, 1, 3), 0);
+            double[] xs = { 0, 1, 2 }, ys = { 0.9, 3.1, 5.0 };
+            for (int i = 0; i < 3; i++)
+            {
+                RealVector row = fitter.NextRow();
+                row[0] = 1; row[1] = xs[i]; row[2] = ys[i];
+                fitter.ProcessRow();
+            }
+            RealVector line = fitter.Fit().Solutions.Vector(0);
+            Assert.Equal(1.0, line[0], 10);
+            Assert.Equal(2.02, line[1], 10);
+            Assert.Throws<ArgumentException>(() => new LeastSquares.Fitter(2, 1).ApplyConstraints(new Bravania.Matrices.DenseMatrix(1, 4), 0));
+        }
+
+        [Fact]
+        public void OrthogonalReductionDropsTheDegenerateDirection()
+        {
+            // Points on the diagonal: after centring on (1, 1) and scaling by 1/2, the direction
+            // (1, -1) carries nothing and is projected out, so (1, 3) -> (0, 1) -> (0.5, 0.5).
+            var points = new RealVectors(new double[] { 0, 0, 1, 1, 2, 2 }, 2, 3);
+            IReduction r = OrthogonalReduction.Build(points, UniscaleReduction.Build(points), 1e-9);
+            var p = new double[2];
+            r.ReducePoint(new RealPointer(new double[] { 1, 3 }), p, 0);
+            Assert.Equal(0.5, p[0], 9);
+            Assert.Equal(0.5, p[1], 9);
         }
 
         [Fact]

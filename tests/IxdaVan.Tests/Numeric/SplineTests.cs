@@ -24,6 +24,16 @@ namespace IxdaVan.Tests.Numeric
             }
         }
 
+        [Fact]
+        public void RadialSplineInterpolatesScatteredNodes()
+        {
+            var nodes = new RealVectors(new double[] { 0, 0, 4, 0, 0, 3, 4, 3, 1, 2, 3, 1 }, 2, 6);
+            var mesh = ReducedMesh.Build(nodes, UniscaleReduction.Build(nodes), 0);
+            Spline s = AnalyticSplineInfo.CreateSpline(new RbfSplineInfo(2, mesh), new RealVector(new double[] { 1, 9, 4, 0, 5, 2 }));
+            Assert.Equal(5, s.Value(1, 2), 8);
+            Assert.Equal(0, s.Value(4, 3), 8);
+        }
+
         // The layer interpolator's path: nodes reduced to a unit box, classified, filtered of
         // outliers, then a radial-basis or multilinear regression over the kept nodes.
         [Fact]
