@@ -10,8 +10,6 @@ namespace CyraRex
         public SourceNotFoundException(string path)
             : base(string.Format("Source {0} doesn't exist.", path))
         {
-            Path = path;
         }
-        public string Path { get; private set; }
     }
 }
