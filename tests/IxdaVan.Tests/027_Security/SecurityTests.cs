@@ -8,6 +8,7 @@ using Xunit;
 
 namespace IxdaVan.Tests.Security
 {
+    [Collection("WinForms")]
     public class SecurityTests
     {
         [Fact]
