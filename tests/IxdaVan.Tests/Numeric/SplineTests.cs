@@ -21,6 +21,7 @@ namespace IxdaVan.Tests.Numeric
             {
                 Assert.Equal(4.0, s.Value(1.5), 8);
                 Assert.Equal(9.0, s.Value(4.0), 8);
+                Assert.Equal(2.0, PolynomialSplineInfo.CreateDerivative(s).Value(2.5), 8);
             }
         }
 
