@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using App.Inflate;
 
 namespace App.Holders
 {
@@ -519,7 +520,7 @@ namespace App.Holders
 					storedSize += this.bitWriter.PaddingBits - 3;
 				}
 				int dynamicSize = DeflateTables.ComputeEncodedSize(literalLengths, literalCounts) + DeflateTables.ComputeEncodedSize(distanceLengths, distanceCounts) + extraBitCount;
-				int fixedSize = DeflateTables.EstimateSize(literalLengths, distanceLengths) + extraBitCount;
+				int fixedSize = DeflateTables.EstimateSize(literalCounts, distanceCounts) + extraBitCount;
 				// Dynamic codes are chosen only when they beat both other estimates even after the
 				// tree cost is added. The tree cost is computed only when that comparison is still
 				// open.
@@ -1263,9 +1264,9 @@ namespace App.Holders
 			/// </summary>
 			internal int byteCount;
 
-			internal SymbolList symbols = new SymbolList();
+			internal IntList symbols = new IntList();
 
-			internal SymbolList extraBits = new SymbolList();
+			internal IntList extraBits = new IntList();
 
 			public SymbolBlock()
 			{

@@ -107,7 +107,7 @@ public Guid GlobalId { get; }
         /// <summary>
         /// Looks up a license field by numeric id; the result is untyped, so callers must cast it.
         /// </summary>
-        public object this[int id] { [DebuggerHidden] get; }
+        public object this[int id] { [DebuggerHidden] get { try { return inf.GetAttribute(id); } catch { return null; } } }
 
         public string User { [DebuggerHidden] get; }
 
@@ -150,6 +150,16 @@ public Guid GlobalId { get; }
 
 
         public string LicenseCode { get; }
+
+        /// <summary>
+        /// Ends the listening for duplicate licenses and stops the timer.
+        /// </summary>
+        public void Dispose()
+        {
+            end = true;
+            if (timer != null)
+                timer.Dispose();
+        }
 
     }
 

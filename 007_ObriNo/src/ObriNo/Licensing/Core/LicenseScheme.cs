@@ -24,7 +24,7 @@ get;
 
 public object this[int id] {
 
-get;
+get { return store.GetItem(id); }
 
 }
 
