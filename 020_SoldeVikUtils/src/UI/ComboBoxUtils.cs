@@ -7,7 +7,7 @@ using System.Drawing;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Carto;
 using SoldeVik.Utils.AL;
-using SoldeVik.IxdaVan.UI.WinFormsControls.SmartComboBox;
+using SoldeVik.IxdaVan.UI.WinFormsControls;
 
 namespace SoldeVik.Utils.UI
 {
@@ -28,7 +28,7 @@ namespace SoldeVik.Utils.UI
             try
             {
                 foreach (var layer in map.GetLayers(filterByUid, true, filterPredicate))
-                    comboBox.Items.Add(new ComboBoxItem<ILayer>(layer, layer.Name, ImageUtils.GetSmallImage(layer)));
+                    comboBox.Items.Add(new SmartComboBox.ComboBoxItem<ILayer>(layer, layer.Name, ImageUtils.GetSmallImage(layer)));
             }
             finally
             {
@@ -61,7 +61,7 @@ namespace SoldeVik.Utils.UI
 
                             for (var baseT = t; baseT != null && baseT != typeof(object); baseT = baseT.BaseType)
                             {
-                                if (!baseT.IsGenericType || baseT.GetGenericTypeDefinition() != typeof(ComboBoxItem<>)) continue;
+                                if (!baseT.IsGenericType || baseT.GetGenericTypeDefinition() != typeof(SmartComboBox.ComboBoxItem<>)) continue;
 
                                 isComboBoxItem = true;
                                 break;

@@ -1,6 +1,9 @@
 using System;
+using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Win32;
+using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Utils.Configurator.Configs.Base;
 using Xunit;
@@ -37,6 +40,18 @@ namespace IxdaVan.Tests.SoldeVikUtils
             Assert.True(loaded.ExportDomainDescriptions);
             Assert.Equal(TextEncoding.UTF8, loaded.TextEncoding);
             Assert.False(loaded.OpenFileAfterCreation);
+        }
+
+        [Fact]
+        public void AValueEditedInTheConfiguratorsGridReachesTheConfig()
+        {
+            var config = Load<ExportTable2TextConfig>();
+            var properties = new PropertyDescriptorCollection(config.GetWrappedProperties().ToArray());
+            var grid = new DynamicObject<ExportTable2TextConfig>(config, properties);
+
+            properties["OpenFileAfterCreation"].SetValue(grid, true);
+
+            Assert.True(config.OpenFileAfterCreation);
         }
 
         [Fact]
