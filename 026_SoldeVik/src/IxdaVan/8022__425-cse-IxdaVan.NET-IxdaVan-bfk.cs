@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

@@ -54,7 +54,7 @@ namespace IxdaVan
 				return value;
 			}
 			selection.Reset();
-			IGxObject gxObject = SoldeVik.Utils.Localization2.EnumExtensionMethods.AsEnumerable(selection).Take(1).FirstOrDefault();
+			IGxObject gxObject = SoldeVik.Utils.AL.EnumExtensionMethods.AsEnumerable(selection).Take(1).FirstOrDefault();
 			if (gxObject == null)
 			{
 				return value;
@@ -78,7 +78,7 @@ namespace IxdaVan
 			}
 			else if (dataset != null)
 			{
-				ILayer layer = SoldeVik.Utils.Localization2.EnumExtensionMethods.AsEnumerable(new LayerFactoryHelperClass().CreateLayersFromName(dataset.DatasetName as IName)).FirstOrDefault();
+				ILayer layer = SoldeVik.Utils.AL.EnumExtensionMethods.AsEnumerable(new LayerFactoryHelperClass().CreateLayersFromName(dataset.DatasetName as IName)).FirstOrDefault();
 				iMapLayers.InsertLayerInGroup(groupLayer, layer, true, 0);
 				context.OnComponentChanged();
 			}

@@ -165,7 +165,7 @@ namespace IxdaVan
         private readonly string[] KnownSubKeys = new string[] { ChangeCount, MultiselectChangeCount };
 
         //------------------------------------------------------------------------------------------
-        protected override String BasePath { get { return SoldeVik.Utils.Localization2.ConfigurationManager.SoldeVikLayerPropertiesStatistics; } }
+        protected override String BasePath { get { return SoldeVik.Utils.AL.ConfigurationManager.SoldeVikLayerPropertiesStatistics; } }
 
         //------------------------------------------------------------------------------------------
         public override string[] GetKnownKeys()
@@ -183,7 +183,7 @@ namespace IxdaVan
         private readonly string[] KnownSubKeys = new string[] { RaisedNumberKey };
 
         //------------------------------------------------------------------------------------------
-        protected override String BasePath { get { return SoldeVik.Utils.Localization2.ConfigurationManager.SoldeVikCommandsStatistics; } }
+        protected override String BasePath { get { return SoldeVik.Utils.AL.ConfigurationManager.SoldeVikCommandsStatistics; } }
 
         //------------------------------------------------------------------------------------------
         public override string[] GetKnownKeys()

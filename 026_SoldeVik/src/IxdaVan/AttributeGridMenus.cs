@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using SoldeVik.AttributeInfo.Independent;
 using SoldeVik.AttributeInfo.Presenter.ActionsImpl;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.UI.Images;
 using ObriNo.Licensing.Core;

@@ -18,7 +18,7 @@ using SoldeVik.AttributeInfo.UI.DockableWindow;
 using SoldeVik.Common.Licensing.License;
 using SoldeVik.Common.UI;
 using SoldeVik.Utils;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs.Interfaces;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Statistics;

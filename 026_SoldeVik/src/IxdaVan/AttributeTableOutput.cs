@@ -68,7 +68,7 @@ namespace IxdaVan
         shapeType = ((ESRI.ArcGIS.Geodatabase.IFeatureClass)((ESRI.ArcGIS.Geodatabase.IFeature)featureBuffer).Class).ShapeType;
       if (geometryFactory == null)
       {
-        geometryFactory = (ESRI.ArcGIS.Geometry.IGeometryFactory)SoldeVik.Utils.Localization2.GeometryUtils.GetGeometryEnvironment();
+        geometryFactory = (ESRI.ArcGIS.Geometry.IGeometryFactory)SoldeVik.Utils.AL.GeometryUtils.GetGeometryEnvironment();
       }
 
       ESRI.ArcGIS.Geometry.IGeometry geometry = default(ESRI.ArcGIS.Geometry.IGeometry);
@@ -151,8 +151,8 @@ namespace IxdaVan
           RowBuffer = table.CreateRowBuffer();
           if ((featureClass = table as ESRI.ArcGIS.Geodatabase.IFeatureClass) != null)
           {
-            hasZ = SoldeVik.Utils.Localization2.FeatureClassUtils.GetHasZ(featureClass);
-            hasM = SoldeVik.Utils.Localization2.FeatureClassUtils.GetHasM(featureClass);
+            hasZ = SoldeVik.Utils.AL.FeatureClassUtils.GetHasZ(featureClass);
+            hasM = SoldeVik.Utils.AL.FeatureClassUtils.GetHasM(featureClass);
             operation = output.Operation;
           }
         }

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using SoldeVik.AttributeInfo.Independent.Enums;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Utils.Configurator.Configs.Interfaces;
 

@@ -2,7 +2,7 @@ using System;
 using ESRI.ArcGIS.Catalog;
 
 using SoldeVik.Common.UI.GxObjectFilters.Base;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

@@ -6,7 +6,7 @@ namespace IxdaVan
     using System.Linq;
     using SoldeVik.Common;
     using SoldeVik.Common.Converters;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Core;
     using ESRI.ArcGIS.Geodatabase;
     using SoldeVik.IxdaVan.Logging;

@@ -4,7 +4,7 @@ using System.Text;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.IxdaVan.Logging;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 using SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM;
 using ESRI.ArcGIS.Framework;

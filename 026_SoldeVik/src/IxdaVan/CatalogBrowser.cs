@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using ESRI.ArcGIS.Catalog;
 using SoldeVik.Common.UI;
 using SoldeVik.Common.UI.GxObjectFilters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Tools;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.IxdaVan.Utilities;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

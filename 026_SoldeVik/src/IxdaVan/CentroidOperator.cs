@@ -8,7 +8,7 @@ namespace IxdaVan
     using System.Collections.Generic;
     using System.Linq;
     using SoldeVik.Common.Converters;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Core.Enums;
 
     /// <summary>

@@ -10,10 +10,10 @@ using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Tools;
-using ArcGisUtils = SoldeVik.Utils.Localization2.ArcGisUtils;
-using FeatureClassUtils = SoldeVik.Utils.Localization2.FeatureClassUtils;
+using ArcGisUtils = SoldeVik.Utils.AL.ArcGisUtils;
+using FeatureClassUtils = SoldeVik.Utils.AL.FeatureClassUtils;
 using GpUtilities = SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities.GpUtilities;
-using LayerUtils = SoldeVik.Utils.Localization2.LayerUtils;
+using LayerUtils = SoldeVik.Utils.AL.LayerUtils;
 using Log = SoldeVik.IxdaVan.Logging.Logger;
 
 namespace IxdaVan

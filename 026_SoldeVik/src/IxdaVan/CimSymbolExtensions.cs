@@ -7,7 +7,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Logging;

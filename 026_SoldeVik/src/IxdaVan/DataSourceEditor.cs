@@ -74,7 +74,7 @@ namespace IxdaVan
 					return value;
 				}
 				enumGxObject.Reset();
-				IGxDataset igxdataset = SoldeVik.Utils.Localization2.EnumExtensionMethods.AsEnumerable(enumGxObject).Take(1).OfType<IGxDataset>().FirstOrDefault<IGxDataset>();
+				IGxDataset igxdataset = SoldeVik.Utils.AL.EnumExtensionMethods.AsEnumerable(enumGxObject).Take(1).OfType<IGxDataset>().FirstOrDefault<IGxDataset>();
 				if (igxdataset == null)
 				{
 					continue;

@@ -22,36 +22,36 @@ namespace IxdaVan
                 bool isFileSystem = workspaceType == ESRI.ArcGIS.Geodatabase.esriWorkspaceType.esriFileSystemWorkspace;
                 bool isLocalDatabase = workspaceType == ESRI.ArcGIS.Geodatabase.esriWorkspaceType.esriLocalDatabaseWorkspace;
                 bool isRemoteDatabase = workspaceType == ESRI.ArcGIS.Geodatabase.esriWorkspaceType.esriRemoteDatabaseWorkspace;
-                if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsRasterWorkspace(workspace))
+                if (SoldeVik.Utils.AL.WorkspaceExtensions.IsRasterWorkspace(workspace))
                 {
                     if (isFileSystem)
                         return new BriteTra.LayerProperties.Properties.DataSource.RasterFileSourceProperty(dataset);
                     if (isLocalDatabase)
                         return new BriteTra.LayerProperties.Properties.DataSource.RasterLocalDatabaseDataSourceProperty(dataset);
                 }
-                if (isFileSystem && SoldeVik.Utils.Localization2.WorkspaceExtensions.IsInMemoryWorkspace(workspace))
+                if (isFileSystem && SoldeVik.Utils.AL.WorkspaceExtensions.IsInMemoryWorkspace(workspace))
                     return new BriteTra.LayerProperties.Properties.DataSource.RasterFileSourceProperty(dataset);
-                if (isLocalDatabase && SoldeVik.Utils.Localization2.WorkspaceExtensions.IsFileGdbWorkspace(workspace))
+                if (isLocalDatabase && SoldeVik.Utils.AL.WorkspaceExtensions.IsFileGdbWorkspace(workspace))
                     return new BriteTra.LayerProperties.Properties.DataSource.RasterFileSourceProperty(dataset);
-                if (isLocalDatabase && SoldeVik.Utils.Localization2.WorkspaceExtensions.IsPersonalGdbWorkspace(workspace))
+                if (isLocalDatabase && SoldeVik.Utils.AL.WorkspaceExtensions.IsPersonalGdbWorkspace(workspace))
                     return new BriteTra.LayerProperties.Properties.DataSource.RasterLocalDatabaseDataSourceProperty(dataset);
-                if (isRemoteDatabase && SoldeVik.Utils.Localization2.WorkspaceExtensions.IsSdeWorkspace(workspace))
+                if (isRemoteDatabase && SoldeVik.Utils.AL.WorkspaceExtensions.IsSdeWorkspace(workspace))
                     return new BriteTra.LayerProperties.Properties.DataSource.RasterSdeDataSourceProperty(dataset);
                 return new BriteTra.LayerProperties.Properties.DataSource.BaseDataSourceProperty(dataset);
             }
-            if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsSdeWorkspace(workspace))
+            if (SoldeVik.Utils.AL.WorkspaceExtensions.IsSdeWorkspace(workspace))
                 return new BriteTra.LayerProperties.Properties.DataSource.SdeDataSourceProperty(dataset);
-            if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsInMemoryWorkspace(workspace))
+            if (SoldeVik.Utils.AL.WorkspaceExtensions.IsInMemoryWorkspace(workspace))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileGdbSourceProperty(dataset);
-            if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsFileGdbWorkspace(workspace))
+            if (SoldeVik.Utils.AL.WorkspaceExtensions.IsFileGdbWorkspace(workspace))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileGdbSourceProperty(dataset);
-            if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsPersonalGdbWorkspace(workspace))
+            if (SoldeVik.Utils.AL.WorkspaceExtensions.IsPersonalGdbWorkspace(workspace))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileGdbSourceProperty(dataset);
-            if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsShapefileWorkspace(workspace))
+            if (SoldeVik.Utils.AL.WorkspaceExtensions.IsShapefileWorkspace(workspace))
                 return new BriteTra.LayerProperties.Properties.DataSource.ShapefileDataSourceProperty(dataset);
-            if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsCADWorkspace(workspace))
+            if (SoldeVik.Utils.AL.WorkspaceExtensions.IsCADWorkspace(workspace))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileDataSourceProperty(dataset);
-            if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsSDCWorkspace(workspace))
+            if (SoldeVik.Utils.AL.WorkspaceExtensions.IsSDCWorkspace(workspace))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileDataSourceProperty(dataset);
             return new BriteTra.LayerProperties.Properties.DataSource.BaseDataSourceProperty(dataset);
         }
@@ -68,34 +68,34 @@ namespace IxdaVan
                 bool isFileSystem = workspaceType == ESRI.ArcGIS.Geodatabase.esriWorkspaceType.esriFileSystemWorkspace;
                 bool isLocalDatabase = workspaceType == ESRI.ArcGIS.Geodatabase.esriWorkspaceType.esriLocalDatabaseWorkspace;
                 bool isRemoteDatabase = workspaceType == ESRI.ArcGIS.Geodatabase.esriWorkspaceType.esriRemoteDatabaseWorkspace;
-                if (factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetRasterWorkspaceFactory())
+                if (factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetRasterWorkspaceFactory())
                 {
                     if (isFileSystem)
                         return new BriteTra.LayerProperties.Properties.DataSource.RasterFileSourceProperty(datasetName);
                     if (isLocalDatabase)
                         return new BriteTra.LayerProperties.Properties.DataSource.RasterLocalDatabaseDataSourceProperty(datasetName);
                 }
-                if (isRemoteDatabase && factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetSdeWorkspaceFactory())
+                if (isRemoteDatabase && factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetSdeWorkspaceFactory())
                     return new BriteTra.LayerProperties.Properties.DataSource.RasterSdeDataSourceProperty(datasetName);
-                if (isLocalDatabase && factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetFileGdbWorkspaceFactory())
+                if (isLocalDatabase && factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetFileGdbWorkspaceFactory())
                     return new BriteTra.LayerProperties.Properties.DataSource.RasterFileSourceProperty(datasetName);
-                if (isLocalDatabase && factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetPersonalGdbWorkspaceFactory())
+                if (isLocalDatabase && factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetPersonalGdbWorkspaceFactory())
                     return new BriteTra.LayerProperties.Properties.DataSource.RasterLocalDatabaseDataSourceProperty(datasetName);
                 return new BriteTra.LayerProperties.Properties.DataSource.BaseDataSourceProperty(datasetName);
             }
-            if ((factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetSdeWorkspaceFactory()))
+            if ((factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetSdeWorkspaceFactory()))
                 return new BriteTra.LayerProperties.Properties.DataSource.SdeDataSourceProperty(datasetName);
-            if ((factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetInMemoryWorkspaceFactory()))
+            if ((factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetInMemoryWorkspaceFactory()))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileGdbSourceProperty(datasetName);
-            if ((factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetFileGdbWorkspaceFactory()))
+            if ((factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetFileGdbWorkspaceFactory()))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileGdbSourceProperty(datasetName);
-            if ((factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetPersonalGdbWorkspaceFactory()))
+            if ((factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetPersonalGdbWorkspaceFactory()))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileGdbSourceProperty(datasetName);
-            if ((factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetShapefileWorkspaceFactory()))
+            if ((factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetShapefileWorkspaceFactory()))
                 return new BriteTra.LayerProperties.Properties.DataSource.ShapefileDataSourceProperty(datasetName);
-            if ((factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetCADWorkspaceFactory()))
+            if ((factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetCADWorkspaceFactory()))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileDataSourceProperty(datasetName);
-            if ((factory == SoldeVik.Utils.Localization2.WorkspaceExtensions.GetSdcWorkspaceFactory()))
+            if ((factory == SoldeVik.Utils.AL.WorkspaceExtensions.GetSdcWorkspaceFactory()))
                 return new BriteTra.LayerProperties.Properties.DataSource.FileDataSourceProperty(datasetName);
             return new BriteTra.LayerProperties.Properties.DataSource.BaseDataSourceProperty(datasetName);
         }

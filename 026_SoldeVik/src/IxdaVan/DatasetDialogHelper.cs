@@ -3,7 +3,7 @@ using ESRI.ArcGIS.Catalog;
 using System.Linq;
 using SoldeVik.AttributeInfo.Properties;
 using SoldeVik.Common.UI;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

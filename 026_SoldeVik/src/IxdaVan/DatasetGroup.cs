@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.DataSourcesRaster;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Utilities;
 using BriteTra.Executors;
 

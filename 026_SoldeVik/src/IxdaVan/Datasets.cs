@@ -1,6 +1,6 @@
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Tools;

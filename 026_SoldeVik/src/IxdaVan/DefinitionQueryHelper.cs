@@ -11,8 +11,8 @@ using ESRI.ArcGIS.SystemUI;
 using SoldeVik.Common.UI;
 using BriteTra.DefinitionQuery;
 using BriteTra.Resources;
-using ArcGisUtils = SoldeVik.Utils.Localization2.ArcGisUtils;
-using LayerUtils = SoldeVik.Utils.Localization2.LayerUtils;
+using ArcGisUtils = SoldeVik.Utils.AL.ArcGisUtils;
+using LayerUtils = SoldeVik.Utils.AL.LayerUtils;
 
 namespace IxdaVan
 {

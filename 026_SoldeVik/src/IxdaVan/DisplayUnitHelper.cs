@@ -4,7 +4,7 @@ using System.Linq;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.IxdaVan.Tools.IdentifyPro.Attributes;
 using SoldeVik.IxdaVan.Tools.IdentifyPro.Location;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.Utils.Configurator;
 

@@ -20,7 +20,7 @@ namespace IxdaVan
             ESRI.ArcGIS.Geodatabase.IEnumDomain domainEnum = (domains != null) ? domains.Domains : null;
             if (domainEnum != null)
             {
-                System.Collections.Generic.IEnumerator<IDomain> enumerator = SoldeVik.Utils.Localization2.EnumExtensionMethods.AsEnumerable(domainEnum).GetEnumerator();
+                System.Collections.Generic.IEnumerator<IDomain> enumerator = SoldeVik.Utils.AL.EnumExtensionMethods.AsEnumerable(domainEnum).GetEnumerator();
                 try
                 {
                     while (enumerator.MoveNext())

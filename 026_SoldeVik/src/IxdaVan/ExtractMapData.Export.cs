@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 using SoldeVik.Utils.Configurator.Configs;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using BriteTra.ExtractMap;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Carto;

@@ -17,7 +17,7 @@ namespace IxdaVan
     using SoldeVik.IxdaVan.Logging;
     using BriteTra.ExtractMap;
     using BriteTra.Resources;
-    using Localization2 = SoldeVik.Utils.Localization2;
+    using Localization2 = SoldeVik.Utils.AL;
     using ExtractionAreaType = SoldeVik.Utils.Configurator.Configs.ExtractionAreaType;
 
     /// <summary>

@@ -24,7 +24,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Output;
 using ObriNo.Licensing.Core;
-using AL = SoldeVik.Utils.Localization2;
+using AL = SoldeVik.Utils.AL;
 using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
 using Diag = System.Diagnostics;
 

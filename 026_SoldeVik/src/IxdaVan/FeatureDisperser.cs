@@ -7,7 +7,7 @@ namespace IxdaVan
 	using ESRI.ArcGIS.Geometry;
 	using ESRI.ArcGIS.Geodatabase;
 	using SoldeVik.Common.Converters;
-	using SoldeVik.Utils.Localization2;
+	using SoldeVik.Utils.AL;
 	using SoldeVik.Utils.Configurator.Configs;
 	using SoldeVik.IxdaVan.Core;
 	using SoldeVik.IxdaVan.Tools.Interactive;

@@ -10,7 +10,7 @@ using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Framework;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
@@ -63,7 +63,7 @@ namespace IxdaVan
                 IGeometry boundary = null;
                 if (!isFullExtent)
                 {
-                    boundary = SoldeVik.Utils.Localization2.GeometryUtils.CloneAndProject(base.Model.BoundaryGeometry, ((IGeoDataset)sourceLayer).SpatialReference);
+                    boundary = SoldeVik.Utils.AL.GeometryUtils.CloneAndProject(base.Model.BoundaryGeometry, ((IGeoDataset)sourceLayer).SpatialReference);
                     filter.Geometry = boundary;
                     filter.GeometryField = featureClass.ShapeFieldName;
                     if (!base.Model.IsClipFeatures && featureClass.ShapeType == ESRI.ArcGIS.Geometry.esriGeometryType.esriGeometryPolygon)
@@ -123,18 +123,18 @@ namespace IxdaVan
             IFeatureDataset featureDataset = null;
             if (featureClass1.FeatureDataset != null && base.Model.OutputFormat != GxTableType.FeatureClasses)
                 featureDataset = this.GetOrCacheFeatureDataset(((IDataset)featureClass1).Workspace as IFeatureWorkspace, (IFeatureWorkspace)base.Workspace, featureClass1.FeatureDataset, Datasets);
-            int geometryFieldIndex = SoldeVik.Utils.Localization2.FieldExtensionMethods.FindFieldByType(fields, esriFieldType.esriFieldTypeGeometry, 0);
+            int geometryFieldIndex = SoldeVik.Utils.AL.FieldExtensionMethods.FindFieldByType(fields, esriFieldType.esriFieldTypeGeometry, 0);
             IGeometryDef geometryDef1 = fields.get_Field(geometryFieldIndex).GeometryDef;
             if (geometryDef1 != null)
             {
                 ISpatialReference spatialReference1 = geometryDef1.SpatialReference;
-                if (spatialReference1 != null && !SoldeVik.Utils.Localization2.SpatialReference.IsHighPrecisionSpatialReference(spatialReference1) && SoldeVik.Utils.Localization2.WorkspaceExtensions.SupportsHighPrecision(base.Workspace))
+                if (spatialReference1 != null && !SoldeVik.Utils.AL.SpatialReference.IsHighPrecisionSpatialReference(spatialReference1) && SoldeVik.Utils.AL.WorkspaceExtensions.SupportsHighPrecision(base.Workspace))
                 {
-                    ((IGeometryDefEdit)geometryDef1).SpatialReference_2 = SoldeVik.Utils.Localization2.SpatialReference.ConvertSpatialReferenceFromLowToHighPrecision(spatialReference1, -1, 0, 0);
+                    ((IGeometryDefEdit)geometryDef1).SpatialReference_2 = SoldeVik.Utils.AL.SpatialReference.ConvertSpatialReferenceFromLowToHighPrecision(spatialReference1, -1, 0, 0);
                 }
             }
 
-            IAnnotationLayer annotationLayer1 = SoldeVik.Utils.Localization2.FeatureClassUtils.CreateAnnotationLayer((IAnnotationLayer)sourceLayer, outputName, base.Workspace, featureDataset, geometryDef1);
+            IAnnotationLayer annotationLayer1 = SoldeVik.Utils.AL.FeatureClassUtils.CreateAnnotationLayer((IAnnotationLayer)sourceLayer, outputName, base.Workspace, featureDataset, geometryDef1);
             
             if (annotationLayer1 == null)
             {
@@ -158,7 +158,7 @@ namespace IxdaVan
             ISpatialFilter spatialFilter = new SpatialFilterClass();
             if (!isFullExtent)
             {
-                geometry = SoldeVik.Utils.Localization2.GeometryUtils.CloneAndProject(base.Model.BoundaryGeometry, ((IGeoDataset)annotationLayer).SpatialReference);
+                geometry = SoldeVik.Utils.AL.GeometryUtils.CloneAndProject(base.Model.BoundaryGeometry, ((IGeoDataset)annotationLayer).SpatialReference);
                 spatialFilter.Geometry = geometry;
                 spatialFilter.GeometryField = featureClass2.ShapeFieldName;
                 if (!base.Model.IsClipFeatures && featureClass2.ShapeType == ESRI.ArcGIS.Geometry.esriGeometryType.esriGeometryPolygon)
@@ -215,9 +215,9 @@ namespace IxdaVan
             }
             if (base.Model.OutputFormat == GxTableType.FeatureClasses)
             {
-                if (base.Model.CreateSpatialIndex == CreateSpatialIndexType.Yes || base.Model.CreateSpatialIndex == CreateSpatialIndexType.SameAsSource && SoldeVik.Utils.Localization2.FeatureClassUtils.HasSpatialIndex(featureClass1))
+                if (base.Model.CreateSpatialIndex == CreateSpatialIndexType.Yes || base.Model.CreateSpatialIndex == CreateSpatialIndexType.SameAsSource && SoldeVik.Utils.AL.FeatureClassUtils.HasSpatialIndex(featureClass1))
                 {
-                    SoldeVik.Utils.Localization2.FeatureClassUtils.CreateSpatialIndex(featureClass2);
+                    SoldeVik.Utils.AL.FeatureClassUtils.CreateSpatialIndex(featureClass2);
                 }
             }
 
@@ -434,7 +434,7 @@ namespace IxdaVan
         {
             if (workspace == null)
                 return;
-            SoldeVik.Utils.Localization2.DatasetUtils.RemoveDatasetForcibly(workspace, esriDatasetType.esriDTFeatureClass, name);
+            SoldeVik.Utils.AL.DatasetUtils.RemoveDatasetForcibly(workspace, esriDatasetType.esriDTFeatureClass, name);
         }
     }
 }

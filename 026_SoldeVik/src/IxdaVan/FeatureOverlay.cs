@@ -9,7 +9,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Utils.Configurator.Configs.Interfaces;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
 
 namespace IxdaVan
 {

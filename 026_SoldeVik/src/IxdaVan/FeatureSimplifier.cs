@@ -9,7 +9,7 @@ namespace IxdaVan {
 	using ESRI.ArcGIS.Geometry;
 
 	using SoldeVik.Common.Converters;
-	using SoldeVik.Utils.Localization2;
+	using SoldeVik.Utils.AL;
 	using SoldeVik.IxdaVan.Core;
 	using SoldeVik.IxdaVan.Core.Enums;
 

@@ -11,7 +11,7 @@ using SoldeVik.Common.Converters;
 using SoldeVik.Common.Properties;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Core.Enums;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
 
 namespace IxdaVan
 {

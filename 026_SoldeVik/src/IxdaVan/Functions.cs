@@ -186,7 +186,7 @@ namespace IxdaVan
                 throw new ArgumentException(StringLookup.Decrypt("", 63439));
             }
 
-            this.layer = SoldeVik.Utils.Localization2.TableUtils.ToAttributeTable((ITable)featureClass) as IFeatureLayer;
+            this.layer = SoldeVik.Utils.AL.TableUtils.ToAttributeTable((ITable)featureClass) as IFeatureLayer;
             this.columnName = columnName;
             this.columnIndex = num;
             this.ignoreSelection = false;

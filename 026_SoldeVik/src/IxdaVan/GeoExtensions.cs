@@ -7,7 +7,7 @@ namespace IxdaVan
     using ESRI.ArcGIS.Geodatabase;
     using ESRI.ArcGIS.Geometry;
     using ESRI.ArcGIS.Carto;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using System.Collections.Generic;
 
     internal static class GeoExtensions

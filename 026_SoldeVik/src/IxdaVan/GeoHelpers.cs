@@ -7,7 +7,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.IxdaVan.Tools.Many2One;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using BriteTra.Resources;
 
 namespace IxdaVan

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using SoldeVik.Algorithms.Core;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;

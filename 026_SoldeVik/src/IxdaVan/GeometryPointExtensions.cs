@@ -4,7 +4,7 @@ namespace IxdaVan
     using System.Linq;
     using ESRI.ArcGIS.Geodatabase;
     using ESRI.ArcGIS.Geometry;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Tools;
 
     internal static class GeometryPointExtensions

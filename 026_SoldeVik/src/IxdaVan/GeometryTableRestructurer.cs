@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 
 
@@ -74,9 +74,9 @@ namespace IxdaVan
 				esriUnits bufferUnits = converter.BufferUnits;
 				if (bufferDistance > 0 && bufferUnits >= esriUnits.esriUnknownUnits && bufferUnits < esriUnits.esriUnitsLast)
 				{
-					this.projectedSpatialReference = WithXYTolerance(this.projectedSpatialReference, (bufferUnits != esriUnits.esriUnknownUnits ? SoldeVik.Utils.Localization2.UnitConverter.ConvertUnits(bufferDistance, bufferUnits, (ISpatialReferenceInfo)this.projectedSpatialReference) : bufferDistance));
+					this.projectedSpatialReference = WithXYTolerance(this.projectedSpatialReference, (bufferUnits != esriUnits.esriUnknownUnits ? SoldeVik.Utils.AL.UnitConverter.ConvertUnits(bufferDistance, bufferUnits, (ISpatialReferenceInfo)this.projectedSpatialReference) : bufferDistance));
 					this._spatialReference = this.projectedSpatialReference;
-					this.fallbackSpatialReference = WithXYTolerance(this.fallbackSpatialReference, SoldeVik.Utils.Localization2.UnitConverter.ConvertUnits(bufferDistance, bufferUnits, (ISpatialReferenceInfo)this.fallbackSpatialReference));
+					this.fallbackSpatialReference = WithXYTolerance(this.fallbackSpatialReference, SoldeVik.Utils.AL.UnitConverter.ConvertUnits(bufferDistance, bufferUnits, (ISpatialReferenceInfo)this.fallbackSpatialReference));
 				}
 				IGeometry geometry = GeometryUtils.CloneAndProject<IGeometry>(converter.selectedGeometry, this.projectedSpatialReference);
 				AttributeTableProcessor.SimplifyGeometry(geometry as ITopologicalOperator, true);

@@ -94,7 +94,7 @@ namespace IxdaVan
 
             variantArray = CreateParameterArray(xtParameters);
 
-            string toolboxName = SoldeVik.Utils.Localization2.ConfigurationManager.SoldeVikToolboxName;
+            string toolboxName = SoldeVik.Utils.AL.ConfigurationManager.SoldeVikToolboxName;
             string gpName = xtTool.GpName + toolboxName;
 
             this.ValidateTool(gpName, variantArray);
@@ -415,7 +415,7 @@ namespace IxdaVan
 
                 if (!p.Enabled)
                 {
-                    v = SoldeVik.Utils.Localization2.UI.TempChecked;
+                    v = SoldeVik.Utils.AL.UI.TempChecked;
                 }
 
                 else if (p is IXtDataSourceParameter)
@@ -468,8 +468,8 @@ namespace IxdaVan
 
         private void EnsureToolboxAdded()
         {
-            string toolboxName = SoldeVik.Utils.Localization2.ConfigurationManager.SoldeVikToolboxName;
-            IGpEnumList enumList = _geoprocessor.ListTools(SoldeVik.Utils.Localization2.ConfigurationManager.SoldeVikToolboxAliasName + "." + toolboxName);
+            string toolboxName = SoldeVik.Utils.AL.ConfigurationManager.SoldeVikToolboxName;
+            IGpEnumList enumList = _geoprocessor.ListTools(SoldeVik.Utils.AL.ConfigurationManager.SoldeVikToolboxAliasName + "." + toolboxName);
 
             bool toolboxAdded = false;
 
@@ -481,7 +481,7 @@ namespace IxdaVan
             
             if (!toolboxAdded)
             {
-                string pyt = Path.Combine(SoldeVik.Utils.Localization2.ConfigurationManager.AppDirectory, toolboxName + ".pyt");
+                string pyt = Path.Combine(SoldeVik.Utils.AL.ConfigurationManager.AppDirectory, toolboxName + ".pyt");
                 if (File.Exists(pyt))
                 {
                     _geoprocessor.AddToolbox(pyt);
@@ -507,7 +507,7 @@ namespace IxdaVan
         {
             try
             {
-                Version arcGisVersion = SoldeVik.Utils.Localization2.ArcGisUtils.ArcGisVersion;
+                Version arcGisVersion = SoldeVik.Utils.AL.ArcGisUtils.ArcGisVersion;
                 
                 string regPath = string.Format(@"Software\ESRI\ArcGISPro\Geoprocessing\{0}.{1}\Options", arcGisVersion.Major, arcGisVersion.Minor);
 

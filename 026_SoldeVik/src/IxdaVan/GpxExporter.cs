@@ -4,7 +4,7 @@ using System.Linq;
 using SoldeVik.Common.Converters;
 using SoldeVik.Common.Licensing;
 using SoldeVik.GPX;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Utilities;
 using SoldeVik.IxdaVan.Tools.Properties;

@@ -11,7 +11,7 @@ namespace IxdaVan
    using SoldeVik.IxdaVan.Core.Enums;
 
    using SoldeVik.GPX;
-   using SoldeVik.Utils.Localization2;
+   using SoldeVik.Utils.AL;
 
    internal static class GpxFieldIndexMapper
    {

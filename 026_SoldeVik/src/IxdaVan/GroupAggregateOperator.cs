@@ -17,7 +17,7 @@ namespace IxdaVan
         {
             _cutOffOptions = cutOffOptions;
             // Checked once here, because the output dataset is the same for every cursor.
-            _isShapefile = SoldeVik.Utils.Localization2.TableUtils.IsShapefileDataset(GetOutputDataset());
+            _isShapefile = SoldeVik.Utils.AL.TableUtils.IsShapefileDataset(GetOutputDataset());
         }
 
         protected override AttributeTableProcessor.RowOperator MakeOperator(ICursor inputCursor)

@@ -46,7 +46,7 @@ namespace IxdaVan
         {
             if (searchChildren)
             {
-                var child = SoldeVik.Utils.Localization2.GxObjectUtils.FindChild(location, name);
+                var child = SoldeVik.Utils.AL.GxObjectUtils.FindChild(location, name);
                 if (child != null)
                 {
                     location = child;
@@ -202,7 +202,7 @@ namespace IxdaVan
                 bool invalidName = false;
                 try
                 {
-                    Name = SoldeVik.Utils.Localization2.DatasetUtils.GetUnqualifiedDatasetName(ws, fileName);
+                    Name = SoldeVik.Utils.AL.DatasetUtils.GetUnqualifiedDatasetName(ws, fileName);
                 }
                 catch (System.Runtime.InteropServices.COMException)
                 {
@@ -216,7 +216,7 @@ namespace IxdaVan
                     return false;
                 }
 
-                name = SoldeVik.Utils.Localization2.DatasetUtils.GetQualifiedDatasetName(ws, fileName);
+                name = SoldeVik.Utils.AL.DatasetUtils.GetQualifiedDatasetName(ws, fileName);
             }
 
             DisplayPath = MakeDisplayPath(FinalLocation, name);

@@ -10,7 +10,7 @@ namespace IxdaVan
         {
             if (searchChildren)
             {
-                var child = SoldeVik.Utils.Localization2.GxObjectUtils.FindChild(location, name);
+                var child = SoldeVik.Utils.AL.GxObjectUtils.FindChild(location, name);
                 if (child != null)
                 {
                     location = child;

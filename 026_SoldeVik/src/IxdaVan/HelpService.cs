@@ -5,7 +5,7 @@ namespace IxdaVan
     using System.IO;
     using SoldeVik.IxdaVan.Logging;
     using System.Collections.Generic;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.Common.Extensions;
     using SoldeVik.Common.UI;
     using System.Globalization;
@@ -284,8 +284,8 @@ namespace IxdaVan
 
         public void ShowHelpTopicById(Control parentForm, int helpId)
         {
-            var useNewHelp = SoldeVik.Utils.Localization2.ConfigurationManager.GetInt32ConfigPropertyValue(
-                SoldeVik.Utils.Localization2.ConfigurationType.PerUserAndSystemWide,
+            var useNewHelp = SoldeVik.Utils.AL.ConfigurationManager.GetInt32ConfigPropertyValue(
+                SoldeVik.Utils.AL.ConfigurationType.PerUserAndSystemWide,
                 StringLookup.Decrypt("", 59546),
                 StringLookup.Decrypt("", 59880),
                 1) != 0;

@@ -1,5 +1,5 @@
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using BriteTra.Executors.Kml.ImportFromKml;
 
 namespace IxdaVan

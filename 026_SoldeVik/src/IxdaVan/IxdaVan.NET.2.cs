@@ -147,7 +147,7 @@ namespace IxdaVan
             ESRI.ArcGIS.Geodatabase.IFeatureClass inputFeatureClass = GeoHelpers.GetFeatureClass(Parameters.InputLayer);
             ESRI.ArcGIS.Geodatabase.IFields inputFields = inputFeatureClass.Fields;
             ESRI.ArcGIS.Geodatabase.IWorkspace workspace = Parameters.OutputStorage.Workspace;
-            SoldeVik.Utils.Localization2.GxTableType tableType = Parameters.OutputStorage.TableType;
+            SoldeVik.Utils.AL.GxTableType tableType = Parameters.OutputStorage.TableType;
             string featureClassName = Parameters.OutputStorage.FeatureClassName;
             System.Collections.Generic.List<System.Int32> groupFieldIndexes = new System.Collections.Generic.List<System.Int32>();
             if (Parameters.UseGroup)
@@ -160,12 +160,12 @@ namespace IxdaVan
             ESRI.ArcGIS.Geometry.ISpatialReference spatialReference = Parameters.OutputStorage.Dataset.Type != ESRI.ArcGIS.Geodatabase.esriDatasetType.esriDTFeatureDataset ? GeoHelpers.GetSpatialReference(inputFeatureClass as ESRI.ArcGIS.Geodatabase.IDataset) : GeoHelpers.GetSpatialReference(Parameters.OutputStorage.Dataset);
             System.Collections.Generic.IList<System.Int32> fieldMapping;
             ESRI.ArcGIS.Geodatabase.IFields outputFields = BuildOutputFields(inputFields, groupFieldIndexes, GeometryType, spatialReference, out fieldMapping);
-            correctedFieldNames = SoldeVik.Utils.Localization2.DatasetUtils.CorrectFieldNames(((ESRI.ArcGIS.Geodatabase.IDataset)(Parameters.InputLayer.FeatureClass)).Workspace, workspace, tableType, ref outputFields).AsReadOnly();
-            if (SoldeVik.Utils.Localization2.DatasetUtils.NameExists(workspace, ESRI.ArcGIS.Geodatabase.esriDatasetType.esriDTFeatureClass, featureClassName))
+            correctedFieldNames = SoldeVik.Utils.AL.DatasetUtils.CorrectFieldNames(((ESRI.ArcGIS.Geodatabase.IDataset)(Parameters.InputLayer.FeatureClass)).Workspace, workspace, tableType, ref outputFields).AsReadOnly();
+            if (SoldeVik.Utils.AL.DatasetUtils.NameExists(workspace, ESRI.ArcGIS.Geodatabase.esriDatasetType.esriDTFeatureClass, featureClassName))
             {
-                SoldeVik.Utils.Localization2.DatasetUtils.RemoveDatasetForcibly(workspace, ESRI.ArcGIS.Geodatabase.esriDatasetType.esriDTFeatureClass, featureClassName);
+                SoldeVik.Utils.AL.DatasetUtils.RemoveDatasetForcibly(workspace, ESRI.ArcGIS.Geodatabase.esriDatasetType.esriDTFeatureClass, featureClassName);
             }
-            ESRI.ArcGIS.Geodatabase.IFeatureClass outputFeatureClass = SoldeVik.Utils.Localization2.FeatureClassUtils.CreateFeatureClass(Parameters.OutputStorage.Dataset, featureClassName, spatialReference, ESRI.ArcGIS.Geodatabase.esriFeatureType.esriFTSimple, GeometryType, outputFields, true);
+            ESRI.ArcGIS.Geodatabase.IFeatureClass outputFeatureClass = SoldeVik.Utils.AL.FeatureClassUtils.CreateFeatureClass(Parameters.OutputStorage.Dataset, featureClassName, spatialReference, ESRI.ArcGIS.Geodatabase.esriFeatureType.esriFTSimple, GeometryType, outputFields, true);
             UpdateFieldMapping(outputFields, outputFeatureClass.Fields, ref fieldMapping);
             ESRI.ArcGIS.Geodatabase.IField orderField = ((Parameters.UseOrder) ? inputFields.get_Field(inputFields.FindField(Parameters.OrderFieldName)) : null);
             if (Parameters.Tolerance.HasValue)
@@ -180,9 +180,9 @@ namespace IxdaVan
                 OutputSpatialReference = spatialReference
             };
             ConvertFeatures(outputFeatureClass, converterData).Run(trackCancel, (ESRI.ArcGIS.Geodatabase.IGPMessages)null);
-            if (Parameters.CreateSpatialIndex && tableType == SoldeVik.Utils.Localization2.GxTableType.FeatureClass)
+            if (Parameters.CreateSpatialIndex && tableType == SoldeVik.Utils.AL.GxTableType.FeatureClass)
             {
-                SoldeVik.Utils.Localization2.FeatureClassUtils.CreateSpatialIndex(outputFeatureClass);
+                SoldeVik.Utils.AL.FeatureClassUtils.CreateSpatialIndex(outputFeatureClass);
             }
             return outputFeatureClass;
         }
@@ -194,8 +194,8 @@ namespace IxdaVan
                 return null;
             }
             ESRI.ArcGIS.Geodatabase.IFieldsEdit fields = new ESRI.ArcGIS.Geodatabase.FieldsClass();
-            int oidIndex = SoldeVik.Utils.Localization2.FieldExtensionMethods.FindFieldByType(sourceFields, ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeOID, 0);
-            int shapeIndex = SoldeVik.Utils.Localization2.FieldExtensionMethods.FindFieldByType(sourceFields, ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeGeometry, 0);
+            int oidIndex = SoldeVik.Utils.AL.FieldExtensionMethods.FindFieldByType(sourceFields, ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeOID, 0);
+            int shapeIndex = SoldeVik.Utils.AL.FieldExtensionMethods.FindFieldByType(sourceFields, ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeGeometry, 0);
             ESRI.ArcGIS.Geodatabase.IFieldEdit field;
             if (oidIndex < 0)
             {
@@ -267,7 +267,7 @@ namespace IxdaVan
         }
         protected virtual void UpdateFieldMapping(ESRI.ArcGIS.Geodatabase.IFields sourceFields, ESRI.ArcGIS.Geodatabase.IFields targetFields, ref System.Collections.Generic.IList<System.Int32> fieldMapping)
         {
-            SoldeVik.Utils.Localization2.FieldExtensionMethods.UpdateFieldMappingEx(sourceFields, targetFields, Parameters.OutputStorage.Workspace as ESRI.ArcGIS.Geodatabase.ISQLSyntax, fieldMapping);
+            SoldeVik.Utils.AL.FieldExtensionMethods.UpdateFieldMappingEx(sourceFields, targetFields, Parameters.OutputStorage.Workspace as ESRI.ArcGIS.Geodatabase.ISQLSyntax, fieldMapping);
         }
     }
     sealed class GeometryAccumulator2 : IGeometryCollector
@@ -292,7 +292,7 @@ namespace IxdaVan
         }
         public ESRI.ArcGIS.Geometry.IGeometry GetGeometry(bool flag)
         {
-            ESRI.ArcGIS.Geometry.IGeometry result = SoldeVik.Utils.Localization2.GeometryUtils.CreateEmptyGeometry(this.geometryType, (ESRI.ArcGIS.Geometry.ISpatialReference)null);
+            ESRI.ArcGIS.Geometry.IGeometry result = SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(this.geometryType, (ESRI.ArcGIS.Geometry.ISpatialReference)null);
             if (!System.Linq.Enumerable.Any(this.geometries))
             {
                 return result;
@@ -318,7 +318,7 @@ namespace IxdaVan
             }
             catch
             {
-                result = SoldeVik.Utils.Localization2.GeometryUtils.CreateEmptyGeometry(this.geometryType, (ESRI.ArcGIS.Geometry.ISpatialReference)null);
+                result = SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(this.geometryType, (ESRI.ArcGIS.Geometry.ISpatialReference)null);
                 foreach (ESRI.ArcGIS.Geometry.IGeometry geometry in this.geometries)
                 {
                     result = ((ESRI.ArcGIS.Geometry.ITopologicalOperator)(result)).Union(geometry);

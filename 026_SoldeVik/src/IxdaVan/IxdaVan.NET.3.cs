@@ -11,7 +11,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.GeoDatabaseExtensions;
 using ESRI.ArcGIS.Geodatabase;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 
 
@@ -105,7 +105,7 @@ namespace IxdaVan
         {
             IDatasetName datasetName = locator.FindDatasetUnfiltered(path);
             if (datasetName != null)
-                return SoldeVik.Utils.Localization2.DatasetUtils.GetUnqualifiedDatasetName(WorkspaceExtensions.OpenWorkspace(datasetName.WorkspaceName.PathName), datasetName.Name);
+                return SoldeVik.Utils.AL.DatasetUtils.GetUnqualifiedDatasetName(WorkspaceExtensions.OpenWorkspace(datasetName.WorkspaceName.PathName), datasetName.Name);
 
             var fileName = System.IO.Path.GetFileName(path);
             if (fileName.EndsWith(".shp", StringComparison.OrdinalIgnoreCase) ||
@@ -137,7 +137,7 @@ namespace IxdaVan
                 var workspaceName = datasetName as IWorkspaceName;
                 if (workspaceName != null)
                 {
-                    var sdcFactUid = SoldeVik.Utils.Localization2.WorkspaceExtensions.GetSdcWorkspaceFactory().GetClassID();
+                    var sdcFactUid = SoldeVik.Utils.AL.WorkspaceExtensions.GetSdcWorkspaceFactory().GetClassID();
 
                     if (workspaceName.WorkspaceFactory.GetClassID().Compare(sdcFactUid))
                         return File.Exists(workspaceName.PathName) || Directory.Exists(workspaceName.PathName);
@@ -658,7 +658,7 @@ namespace IxdaVan
             return pathName[length - 2] == ':';
         }
 
-        private static readonly UID _shapefileWorkspaceFactoryUid = SoldeVik.Utils.Localization2.WorkspaceExtensions.GetShapefileWorkspaceFactory().GetClassID();
+        private static readonly UID _shapefileWorkspaceFactoryUid = SoldeVik.Utils.AL.WorkspaceExtensions.GetShapefileWorkspaceFactory().GetClassID();
 
         public static readonly char[] PathSeparators = { System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar };
 

@@ -68,7 +68,7 @@ namespace IxdaVan
         }
         internal KmlFeatureImporter(esriGeometryType geometryType, string name, KmlImportOptions options, ISpatialReference esriSpatialReference, PictureMarkerFactory predefinedStyles)
         {
-            var isBeingEdited = SoldeVik.Utils.Localization2.DatasetUtils.IsBeingEdited(options.OutputStorage);
+            var isBeingEdited = SoldeVik.Utils.AL.DatasetUtils.IsBeingEdited(options.OutputStorage);
             if (isBeingEdited)
                 throw new ApplicationException("msgaccmsgboxreltr</");
             var originalName = name;
@@ -164,8 +164,8 @@ namespace IxdaVan
             XtGpUtilities.CheckFeatureClass(System.IO.Path.Combine(workspace.PathName, absTableName), out finalPath);
 
             absTableName = System.IO.Path.GetFileName(finalPath); // Reloaded name
-            SoldeVik.Utils.Localization2.DatasetUtils.RemoveDatasetForcibly(workspace, esriDatasetType.esriDTFeatureDataset, absTableName);
-            FeatureClass = SoldeVik.Utils.Localization2.FeatureClassUtils.CreateFeatureClass(options.OutputStorage, absTableName, esriSpatialReference, esriFeatureType.esriFTSimple, geometryType, outputFields, true);
+            SoldeVik.Utils.AL.DatasetUtils.RemoveDatasetForcibly(workspace, esriDatasetType.esriDTFeatureDataset, absTableName);
+            FeatureClass = SoldeVik.Utils.AL.FeatureClassUtils.CreateFeatureClass(options.OutputStorage, absTableName, esriSpatialReference, esriFeatureType.esriFTSimple, geometryType, outputFields, true);
 
             foreach (var field in attributes)
             {

@@ -4,7 +4,7 @@ using System.Linq;
 
 using ESRI.ArcGIS.Geodatabase;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 using BriteTra.Executors.Kml.ImportFromKml;
 

@@ -47,7 +47,7 @@ namespace IxdaVan
         public KmlImporter(BriteTra.Executors.Kml.ImportFromKml.KmlImportOptions options)
         {
             this.options = options;
-            spatialReference = SoldeVik.Utils.Localization2.SpatialReferences.WGS84;
+            spatialReference = SoldeVik.Utils.AL.SpatialReferences.WGS84;
             // Output goes to WGS84, and it is switched to high precision only when the output
             // workspace reports support. Features and the data frame must share this reference for
             // the spatial tests to work.
@@ -60,7 +60,7 @@ namespace IxdaVan
             {
                 // The data frame is projected into the output reference once, and the projected
                 // copy replaces the one in options.
-                var g = SoldeVik.Utils.Localization2.GeometryUtils.CloneAndProject(options.DataFrame, spatialReference);
+                var g = SoldeVik.Utils.AL.GeometryUtils.CloneAndProject(options.DataFrame, spatialReference);
                 options.DataFrame = g;
             }
 
@@ -270,11 +270,11 @@ namespace IxdaVan
 
                 // Missing content imports nothing but still yields an empty root layer.
                 ImportFeatures(content != null ? content.Features : null, rootGroupLayer, ih);
-                if (options.CreateSpatialIndex && options.TableType == SoldeVik.Utils.Localization2.GxTableType.FeatureClass)
+                if (options.CreateSpatialIndex && options.TableType == SoldeVik.Utils.AL.GxTableType.FeatureClass)
                 {
                     foreach (var item in importers)
                     {
-                        SoldeVik.Utils.Localization2.FeatureClassUtils.CreateSpatialIndex(item.FeatureClass);
+                        SoldeVik.Utils.AL.FeatureClassUtils.CreateSpatialIndex(item.FeatureClass);
                     }
                 }
 
@@ -414,7 +414,7 @@ namespace IxdaVan
                 {
                     // Geometry is simplified before symbol lookup and insert, so the type checks
                     // below see the simplified shape.
-                    geometry = SoldeVik.Utils.Localization2.GeometryUtils.Simplify(geometry);
+                    geometry = SoldeVik.Utils.AL.GeometryUtils.Simplify(geometry);
                     var symbolBinding = FindSymbol(currentStyle, sharedStyle, geometry, target.PrimaryPlacemarks);
                     var labelBinding = FindLabel(currentStyle, sharedStyle, target.SecondaryPlacemarks);
                     var values = AttributeValueResolver.ReadFeatureValues(target.Attributes, placemark, shape);
@@ -1268,7 +1268,7 @@ namespace IxdaVan
             var result = false;
             if (workspace != null)
             {
-                SoldeVik.Utils.Localization2.WorkspaceExtensions.TryGetSupportsHighPrecisionStorage(workspace, out result);
+                SoldeVik.Utils.AL.WorkspaceExtensions.TryGetSupportsHighPrecisionStorage(workspace, out result);
             }
 
             return result;
@@ -1281,7 +1281,7 @@ namespace IxdaVan
             // returned unchanged.
             if (precisionSupport != null && !precisionSupport.IsHighPrecision)
             {
-                if (SoldeVik.Utils.Localization2.SpatialReference.CreateFactory() is ISpatialReferenceFactory3 factory)
+                if (SoldeVik.Utils.AL.SpatialReference.CreateFactory() is ISpatialReferenceFactory3 factory)
                 {
                     // Passing -1 with zeros asks the factory for default high-precision resolution
                     // and domain values.

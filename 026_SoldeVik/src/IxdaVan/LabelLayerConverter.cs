@@ -11,7 +11,7 @@ using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.IxdaVan.Logging;
-using Localization2 = SoldeVik.Utils.Localization2;
+using Localization2 = SoldeVik.Utils.AL;
 using ESRI.ArcGIS.Editor;
 
 namespace IxdaVan

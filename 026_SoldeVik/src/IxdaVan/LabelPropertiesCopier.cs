@@ -62,7 +62,7 @@ namespace IxdaVan
 			{
 				if ((a as IGeoFeatureLayer) != null)
 				{
-					return SoldeVik.Utils.Localization2.LayerUtils.GetShapeType(a as IFeatureLayer) != esriGeometryType.esriGeometryNull;
+					return SoldeVik.Utils.AL.LayerUtils.GetShapeType(a as IFeatureLayer) != esriGeometryType.esriGeometryNull;
 				}
 			}
 			return false;
@@ -146,7 +146,7 @@ namespace IxdaVan
 			IGeoFeatureLayer geoFeatureLayer = a as IGeoFeatureLayer;
 			if (geoFeatureLayer != null)
 			{
-				this.geometryType = SoldeVik.Utils.Localization2.LayerUtils.GetShapeType(geoFeatureLayer);
+				this.geometryType = SoldeVik.Utils.AL.LayerUtils.GetShapeType(geoFeatureLayer);
 				b.SetProperty("GEOMETRY_TYPE", (int)this.geometryType);
 				this.displayAnnotation = geoFeatureLayer.DisplayAnnotation;
 				b.SetProperty("DISPLAY_ANNOTATION", this.displayAnnotation);

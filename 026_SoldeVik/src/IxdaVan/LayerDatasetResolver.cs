@@ -5,7 +5,7 @@ using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.esriSystem;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using BriteTra.Executors;
 

@@ -5,7 +5,7 @@ namespace IxdaVan
 	using ESRI.ArcGIS.ArcMapUI;
 	using ESRI.ArcGIS.Carto;
 	using ESRI.ArcGIS.Geodatabase;
-	using SoldeVik.Utils.Localization2;
+	using SoldeVik.Utils.AL;
 	using SoldeVik.IxdaVan.Core;
 
 	internal static class LayerExtensions

@@ -9,7 +9,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {
@@ -435,11 +435,11 @@ namespace IxdaVan
 
             var newDatasetName = Model.IsProjectOutputData ? Model.OutputSpatialReference : ((IGeoDataset)dataset).SpatialReference;
 
-            if (!SoldeVik.Utils.Localization2.SpatialReference.IsHighPrecisionSpatialReference(newDatasetName))
+            if (!SoldeVik.Utils.AL.SpatialReference.IsHighPrecisionSpatialReference(newDatasetName))
             {
                 if (WorkspaceExtensions.SupportsHighPrecision(toWorkspace as IWorkspace))
                 {
-                    newDatasetName = SoldeVik.Utils.Localization2.SpatialReference.ConvertSpatialReferenceFromLowToHighPrecision(newDatasetName, -1, 0, 0);
+                    newDatasetName = SoldeVik.Utils.AL.SpatialReference.ConvertSpatialReferenceFromLowToHighPrecision(newDatasetName, -1, 0, 0);
                 }
             }
             IFeatureDataset newDataset;

@@ -5,7 +5,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.Converters;
-using XT = SoldeVik.Utils.Localization2;
+using XT = SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

@@ -110,12 +110,12 @@ namespace IxdaVan
 			ILayer layer = a as ILayer;
 			if (layer != null)
 			{
-				return SoldeVik.Utils.Localization2.LayerChecker.IsLayerValid(layer, forApplyPropertiesTool: true);
+				return SoldeVik.Utils.AL.LayerChecker.IsLayerValid(layer, forApplyPropertiesTool: true);
 			}
 			IStandaloneTable table = a as IStandaloneTable;
 			if (table != null)
 			{
-				return SoldeVik.Utils.Localization2.TableChecker.IsTableValid(table, forApplyPropertiesTool: true);
+				return SoldeVik.Utils.AL.TableChecker.IsTableValid(table, forApplyPropertiesTool: true);
 			}
 			return false;
 		}

@@ -5,7 +5,7 @@ using SoldeVik.Common.Licensing;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Utilities;
 using License = SoldeVik.Common.Licensing.License;
-using ConfigurationManager = SoldeVik.Utils.Localization2.ConfigurationManager;
+using ConfigurationManager = SoldeVik.Utils.AL.ConfigurationManager;
 using ObriNo.Licensing.Core;
 
 namespace IxdaVan

@@ -5,7 +5,7 @@ using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Schematic;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

@@ -9,7 +9,7 @@ using ESRI.ArcGIS.CatalogUI;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Framework;
 using Microsoft.Win32;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using System.IO;
 using System.Xml;

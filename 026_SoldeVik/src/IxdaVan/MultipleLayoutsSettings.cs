@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Win32;
-using ConfigStore = SoldeVik.Utils.Localization2;
+using ConfigStore = SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

@@ -17,7 +17,7 @@ using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.esriSystem;
 using BriteTra.DatasetAssociations;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using Marshal = System.Runtime.InteropServices.Marshal;
 

@@ -272,7 +272,7 @@ namespace IxdaVan
                     null);
 
             ESRI.ArcGIS.Geodatabase.ISelectionSet sourceSelectionSet =
-                SoldeVik.Utils.Localization2.TableUtils.GetSelectionSet(this.SourceTable);
+                SoldeVik.Utils.AL.TableUtils.GetSelectionSet(this.SourceTable);
 
             // For a joined table, the selection must come from the base table so that its object
             // IDs match this feature class.

@@ -9,7 +9,7 @@ using SoldeVik.Algorithms.ArcGIS;
 using SoldeVik.Algorithms.Core;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Tools.Near;
 using Environment = System.Environment;

@@ -60,15 +60,15 @@ namespace IxdaVan
             IWorkspace workspace = (IWorkspace) this.m_Context.Workspace;
             // The output name is trimmed and corrected for the workspace. Any existing table with
             // that name is deleted first, so its data is lost.
-            string tableName = SoldeVik.Utils.Localization2.DatasetUtils.CorrectDatasetName(workspace, this.m_Context.OutputName.Trim(), true);
-            if (SoldeVik.Utils.Localization2.DatasetUtils.NameExists(workspace, esriDatasetType.esriDTTable, tableName))
+            string tableName = SoldeVik.Utils.AL.DatasetUtils.CorrectDatasetName(workspace, this.m_Context.OutputName.Trim(), true);
+            if (SoldeVik.Utils.AL.DatasetUtils.NameExists(workspace, esriDatasetType.esriDTTable, tableName))
             {
-                SoldeVik.Utils.Localization2.DatasetUtils.RemoveDatasetForcibly(workspace, esriDatasetType.esriDTTable, tableName);
+                SoldeVik.Utils.AL.DatasetUtils.RemoveDatasetForcibly(workspace, esriDatasetType.esriDTTable, tableName);
             }
             // Starts from the fields every object class requires, then appends the result columns.
             IFields fields = new ObjectClassDescriptionClass().RequiredFields;
             this.AddOutputFields(fields);
-            this.m_OutputTable = SoldeVik.Utils.Localization2.TableUtils.CreateTable(workspace, tableName, fields, "");
+            this.m_OutputTable = SoldeVik.Utils.AL.TableUtils.CreateTable(workspace, tableName, fields, "");
         }
 
         /// <summary>

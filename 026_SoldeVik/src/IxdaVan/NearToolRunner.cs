@@ -238,7 +238,7 @@ namespace IxdaVan
                 field.Editable_2 = true;
                 field.Type_2 = fieldType;
                 field.Length_2 = fieldLength;
-                SoldeVik.Utils.Localization2.TableUtils.AddField((IClass) attributeTable, (IField) field);
+                SoldeVik.Utils.AL.TableUtils.AddField((IClass) attributeTable, (IField) field);
                 // After adding, the plain name is looked up first and the qualified name second.
                 // This can still return -1 if neither name matches.
                 index = attributeTable.Fields.FindField(fieldName);

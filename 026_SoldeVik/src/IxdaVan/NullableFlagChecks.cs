@@ -26,7 +26,7 @@ namespace IxdaVan
 
         public static bool IsEditInProgress()
         {
-            var editor = SoldeVik.Utils.Localization2.ArcGisUtils.FindEditorExtension(null);
+            var editor = SoldeVik.Utils.AL.ArcGisUtils.FindEditorExtension(null);
             return (editor.EditState != esriEditState.esriStateNotEditing);
         }
     }

@@ -55,7 +55,7 @@ namespace IxdaVan
             if (m_ptscount == 0)
                 return m_ptscount;
             //提取出图形数据集
-            IGeometryBridge2 ipGB2 = (IGeometryBridge2)SoldeVik.Utils.Localization2.GeometryUtils.GetGeometryEnvironment();
+            IGeometryBridge2 ipGB2 = (IGeometryBridge2)SoldeVik.Utils.AL.GeometryUtils.GetGeometryEnvironment();
             WKSPoint[] ptarr = new WKSPoint[m_ptscount];
             ipGB2.QueryWKSPoints(ptc, 0, ref ptarr);
             ptf_inds = new int[m_ptscount];

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SoldeVik.Algorithms.ArcGIS;
 using SoldeVik.Algorithms.Core;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Tools.AlignPolygons;
 

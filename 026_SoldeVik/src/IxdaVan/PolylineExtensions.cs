@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

@@ -11,7 +11,7 @@ using ObriNo.Licensing.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Tools.Properties;
 using SoldeVik.IxdaVan.Tools.SplitPolylines;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Common.Converters;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 
 
@@ -79,8 +79,8 @@ namespace IxdaVan
 					return false;
 				}
 				double metersPerUnit = (a.SpatialReference == null || a.SpatialReference.ZCoordinateUnit == null ? 1 : a.SpatialReference.ZCoordinateUnit.MetersPerUnit);
-				dz1 = SoldeVik.Utils.Localization2.UnitConverter.ConvertUnits(dz1 * metersPerUnit, esriUnits.esriMeters, (ISpatialReferenceInfo)a.SpatialReference);
-				dz2 = SoldeVik.Utils.Localization2.UnitConverter.ConvertUnits(dz2 * metersPerUnit, esriUnits.esriMeters, (ISpatialReferenceInfo)a.SpatialReference);
+				dz1 = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(dz1 * metersPerUnit, esriUnits.esriMeters, (ISpatialReferenceInfo)a.SpatialReference);
+				dz2 = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(dz2 * metersPerUnit, esriUnits.esriMeters, (ISpatialReferenceInfo)a.SpatialReference);
 				if (dz1 == 0)
 				{
 					sameDirection = true;

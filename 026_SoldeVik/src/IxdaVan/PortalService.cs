@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Tools.GoTo;
 using SoldeVik.IxdaVan.Tools.GoTo.ArcGISOnline;
 

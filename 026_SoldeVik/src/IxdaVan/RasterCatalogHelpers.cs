@@ -89,7 +89,7 @@ namespace IxdaVan
                 while ((feature = featureCursor.NextFeature()) != null)
                 {
                     IGeometry intersection = (feature.Shape as ITopologicalOperator).Intersect(clipPolygon, esriGeometryDimension.esriGeometry2Dimension);
-                    if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(intersection))
+                    if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(intersection))
                     {
                         featureCursor.DeleteFeature();
                     }
@@ -322,7 +322,7 @@ namespace IxdaVan
 
             IPolygon polygon = new PolygonClass() { SpatialReference = env.SpatialReference };
 
-            ((IGeometryBridge2)SoldeVik.Utils.Localization2.GeometryUtils.GetGeometryEnvironment()).AddGeometries(polygon as IGeometryCollection, ref geometries);
+            ((IGeometryBridge2)SoldeVik.Utils.AL.GeometryUtils.GetGeometryEnvironment()).AddGeometries(polygon as IGeometryCollection, ref geometries);
 
             if (((IArea)polygon).Area < 0d)
             {

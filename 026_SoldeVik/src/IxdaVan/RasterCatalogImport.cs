@@ -1,5 +1,5 @@
 using ESRI.ArcGIS.esriSystem;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using System;
 using System.Collections.Generic;
 using Executors = BriteTra.Executors;

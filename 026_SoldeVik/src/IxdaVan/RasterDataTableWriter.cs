@@ -5,7 +5,7 @@ using System.Linq;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using BriteTra.Executors.Kml.ImportFromKml;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 
 namespace IxdaVan

@@ -73,7 +73,7 @@ namespace IxdaVan
 				raster.Name = rasterLayer.Name;
 			}
 
-			if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsFileGdbWorkspace(extractedWorkspace))
+			if (SoldeVik.Utils.AL.WorkspaceExtensions.IsFileGdbWorkspace(extractedWorkspace))
 				ComputeStatistics(extractedDataset as ESRI.ArcGIS.Geodatabase.ISaveAs);
 
 			return raster;
@@ -97,7 +97,7 @@ namespace IxdaVan
 			}
 
 			var inputDataset = ((ESRI.ArcGIS.Carto.IDataLayer2)layer).DataSourceName.Open() as ESRI.ArcGIS.Geodatabase.IRasterDataset;
-			if (SoldeVik.Utils.Localization2.Rasters.IsRasterCSValid((inputDataset as ESRI.ArcGIS.Geodatabase.IGeoDataset).SpatialReference) == false)
+			if (SoldeVik.Utils.AL.Rasters.IsRasterCSValid((inputDataset as ESRI.ArcGIS.Geodatabase.IGeoDataset).SpatialReference) == false)
 				return null;
 
 			if (dataSourceTable.Contains(System.IO.Path.DirectorySeparatorChar))
@@ -128,11 +128,11 @@ namespace IxdaVan
 					extractedName = StringLookup.Decrypt("", 57473) + extractedName;
 			}
 
-			extractedName = SoldeVik.Utils.Localization2.Rasters.CorrectRasterDatasetName(workspace, extractedName);
+			extractedName = SoldeVik.Utils.AL.Rasters.CorrectRasterDatasetName(workspace, extractedName);
 			extractedName = this.MakeUniqueTableName(extractedName);
 
 			var gpGeometry = Model.BoundaryGeometry;
-			var extent = (gpGeometry == null) ? null : SoldeVik.Utils.Localization2.GeometryUtils.CloneAndProject(gpGeometry, ((ESRI.ArcGIS.Geodatabase.IGeoDataset)layer).SpatialReference);
+			var extent = (gpGeometry == null) ? null : SoldeVik.Utils.AL.GeometryUtils.CloneAndProject(gpGeometry, ((ESRI.ArcGIS.Geodatabase.IGeoDataset)layer).SpatialReference);
 
 			if (layer is ESRI.ArcGIS.Carto.IImageServerLayer)
 			{
@@ -144,8 +144,8 @@ namespace IxdaVan
 					rasterProps.Extent = extent.Envelope;
 				rasterProps.Width = 0;
 				rasterProps.Height = 0;
-				var scratchFGDB = SoldeVik.Utils.Localization2.WorkspaceExtensions.GetFileGdbScratchWorkspaceFactory().CreateNewScratchWorkspace();
-				inputDataset = (SoldeVik.Utils.Localization2.Rasters.Save((ESRI.ArcGIS.Geodatabase.ISaveAs)isRaster, extractedName, scratchFGDB, StringLookup.Decrypt("", 63029), true)) as ESRI.ArcGIS.Geodatabase.IRasterDataset;
+				var scratchFGDB = SoldeVik.Utils.AL.WorkspaceExtensions.GetFileGdbScratchWorkspaceFactory().CreateNewScratchWorkspace();
+				inputDataset = (SoldeVik.Utils.AL.Rasters.Save((ESRI.ArcGIS.Geodatabase.ISaveAs)isRaster, extractedName, scratchFGDB, StringLookup.Decrypt("", 63029), true)) as ESRI.ArcGIS.Geodatabase.IRasterDataset;
 			}
 
 			var transformationOp = new ESRI.ArcGIS.GeoAnalyst.RasterTransformationOpClass();
@@ -178,7 +178,7 @@ namespace IxdaVan
 
 			var outputName = extractedName;
 			var outputFormat = inputDataset.Format;
-			SoldeVik.Utils.Localization2.Rasters.DeleteRasterDatasetIfExist(workspace, outputName, outputFormat);
+			SoldeVik.Utils.AL.Rasters.DeleteRasterDatasetIfExist(workspace, outputName, outputFormat);
 
 			if (savedTransformedRaster.CanSaveAs(outputFormat))
 			{
@@ -187,10 +187,10 @@ namespace IxdaVan
 					CopyNoData(raster as ESRI.ArcGIS.DataSourcesRaster.IRasterProps, savedTransformedRaster as ESRI.ArcGIS.DataSourcesRaster.IRasterProps);
 					if (workspace.Type == esriWorkspaceType.esriFileSystemWorkspace)
 					{
-						if (SoldeVik.Utils.Localization2.Rasters.mapFormatToExt.Any(pair => pair.Key.Equals(outputFormat)))
+						if (SoldeVik.Utils.AL.Rasters.mapFormatToExt.Any(pair => pair.Key.Equals(outputFormat)))
 						{
 							if (System.IO.Path.HasExtension(outputName) == false)
-								outputName += SoldeVik.Utils.Localization2.Rasters.mapFormatToExt[outputFormat];
+								outputName += SoldeVik.Utils.AL.Rasters.mapFormatToExt[outputFormat];
 						}
 					}
 					extractedDataset = (ESRI.ArcGIS.Geodatabase.IRasterDataset)savedTransformedRaster.SaveAs(outputName, workspace, outputFormat);
@@ -200,11 +200,11 @@ namespace IxdaVan
 					var fallbackFormat = StringLookup.Decrypt("", 62358);
 					if (savedTransformedRaster.CanSaveAs(fallbackFormat))
 					{
-						SoldeVik.Utils.Localization2.Rasters.DeleteRasterDatasetIfExist(workspace, outputName, fallbackFormat);
+						SoldeVik.Utils.AL.Rasters.DeleteRasterDatasetIfExist(workspace, outputName, fallbackFormat);
 						if (workspace.Type == esriWorkspaceType.esriFileSystemWorkspace)
 						{
 							if (System.IO.Path.HasExtension(outputName) == false)
-								outputName += SoldeVik.Utils.Localization2.Rasters.mapFormatToExt[fallbackFormat];
+								outputName += SoldeVik.Utils.AL.Rasters.mapFormatToExt[fallbackFormat];
 						}
 						extractedDataset = (ESRI.ArcGIS.Geodatabase.IRasterDataset)savedTransformedRaster.SaveAs(outputName, workspace, fallbackFormat);
 					}
@@ -216,7 +216,7 @@ namespace IxdaVan
 			var conversionOp = new ESRI.ArcGIS.GeoAnalyst.RasterConversionOpClass();
 			var analysisEnvironment = conversionOp as ESRI.ArcGIS.GeoAnalyst.IRasterAnalysisEnvironment;
 			var conversionFormat = StringLookup.Decrypt("", 62358);
-			SoldeVik.Utils.Localization2.Rasters.DeleteRasterDatasetIfExist(workspace, outputName, conversionFormat);
+			SoldeVik.Utils.AL.Rasters.DeleteRasterDatasetIfExist(workspace, outputName, conversionFormat);
 
 			var workspaceType = workspace.Type;
 			if (workspaceType == esriWorkspaceType.esriFileSystemWorkspace)
@@ -350,7 +350,7 @@ namespace IxdaVan
         ESRI.ArcGIS.Geodatabase.IRasterWorkspace2 CreateRasterWorkspace(
             string scratchFolderPath, string scratchWorkspaceName)
         {
-            var ftp = SoldeVik.Utils.Localization2.WorkspaceExtensions.GetRasterWorkspaceFactory().Create(
+            var ftp = SoldeVik.Utils.AL.WorkspaceExtensions.GetRasterWorkspaceFactory().Create(
                 scratchFolderPath, scratchWorkspaceName, null, Application != null ? Application.hWnd : 0) as ESRI.ArcGIS.esriSystem.IName;
             if (ftp == null)
                 return null;

@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.GeoDatabaseUI;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.AttributeInfo.Properties;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 
 namespace IxdaVan

@@ -15,7 +15,7 @@ namespace IxdaVan
     protected override void OnSourceAssigned()
     {
       index = 0;
-      geometries = SoldeVik.Utils.Localization2.GeometryUtils.AsEnumerable(Source)
+      geometries = SoldeVik.Utils.AL.GeometryUtils.AsEnumerable(Source)
         .ToList();
     }
     protected override IGeometry ReadNextCore()

@@ -10,7 +10,7 @@ using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Tools.FeatureReport.Template;
 using SoldeVik.Utils;
 using SoldeVik.Utils.AOHelpers;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 
 // ReSharper disable CheckNamespace

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.AttributeInfo.Independent.Entities;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.AttributeInfo.Presenter.Auxiliary;

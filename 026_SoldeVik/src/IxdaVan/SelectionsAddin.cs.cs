@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
@@ -54,7 +54,7 @@ namespace IxdaVan
             UIDClass classId = new UIDClass();
             classId.Value = typeof(SelectionsManagerExtension).GUID.ToString();
 
-            var sme = SoldeVik.Utils.Localization2.ArcGisUtils.Application.FindExtensionByCLSID(classId) as SelectionsManagerExtension;
+            var sme = SoldeVik.Utils.AL.ArcGisUtils.Application.FindExtensionByCLSID(classId) as SelectionsManagerExtension;
             if (sme == null)
             {
                 Logger.Info("No SelectionsManagerExtension found... Could this mean it hasn't loaded yet?");

@@ -5,7 +5,7 @@ using log4net;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Editor;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

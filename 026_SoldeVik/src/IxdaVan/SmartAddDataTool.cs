@@ -13,7 +13,7 @@ using ESRI.ArcGIS.SystemUI;
 using System.Windows.Forms;
 using SoldeVik.Common;
 using SoldeVik.Common.Licensing.License;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs.Interfaces;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.UI.WinFormsControls;

@@ -24,7 +24,7 @@ namespace IxdaVan
 
                 string imageSourceFormat = xu.Lookup(xuextras.amte, 59503);
                 string language;
-                var uiLanguage = SoldeVik.Utils.Localization2.ConfigurationManager.CurrentUiCulture.TwoLetterISOLanguageName;
+                var uiLanguage = SoldeVik.Utils.AL.ConfigurationManager.CurrentUiCulture.TwoLetterISOLanguageName;
                 language = uiLanguage;
                 int fallback;
                 if (language != xu.Lookup(xuextras.amte, 62083))

@@ -15,9 +15,9 @@ using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Tools.Properties;
 using BriteTra.Resources;
 using ObriNo.Licensing.Core;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
-using LayerUtils = SoldeVik.Utils.Localization2.LayerUtils;
-using WorkspaceExtensions = SoldeVik.Utils.Localization2.WorkspaceExtensions;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
+using LayerUtils = SoldeVik.Utils.AL.LayerUtils;
+using WorkspaceExtensions = SoldeVik.Utils.AL.WorkspaceExtensions;
 
 namespace IxdaVan
 {

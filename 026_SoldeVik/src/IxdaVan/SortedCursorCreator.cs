@@ -246,11 +246,11 @@ namespace IxdaVan
             private int Compare(IGeometry x, IGeometry y)
             {
                 // store empty geometries at the end
-                if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(x))
+                if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(x))
                 {
-                    return SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(y) ? 0 : (reverseLength ? -1 : 1);
+                    return SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(y) ? 0 : (reverseLength ? -1 : 1);
                 }
-                if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(y))
+                if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(y))
                 {
                     return (reverseLength) ? 1 : -1;
                 }

@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.Common;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Common.Converters;
 using SoldeVik.IxdaVan.Tools.SortFeatures;
 using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;

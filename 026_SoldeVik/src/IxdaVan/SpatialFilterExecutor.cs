@@ -50,13 +50,13 @@ namespace IxdaVan
 
       // Without an extent the filter and projected envelope stay null, so the restructurer gets no
       // spatial limit and receives null for both.
-      if (!SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty((IGeometry)this.Extent))
+      if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty((IGeometry)this.Extent))
       {
         string shapeFieldName = this.InputFeatureLayer.FeatureClass.ShapeFieldName;
 
         // The extent is projected into the output spatial reference so the filter geometry and the
         // envelope handed on share the output coordinates.
-        extentProjected = SoldeVik.Utils.Localization2.GeometryUtils.CloneAndProject<IEnvelope>(this.Extent, this.OutputSpatialReference);
+        extentProjected = SoldeVik.Utils.AL.GeometryUtils.CloneAndProject<IEnvelope>(this.Extent, this.OutputSpatialReference);
 
         filter = new SpatialFilterClass
         {

@@ -5,7 +5,7 @@ using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Tools.Properties;

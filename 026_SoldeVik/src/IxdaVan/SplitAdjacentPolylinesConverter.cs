@@ -7,7 +7,7 @@ using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using SoldeVik.Common.Properties;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 
 namespace IxdaVan

@@ -114,7 +114,7 @@ namespace IxdaVan
                 var selSetURI = table.SelectionSetURI;
                 CIMBinaryReference refs = (binaryReferenceProvider == null) ? null : binaryReferenceProvider.GetByUri(selSetURI);
                 int[] selSet = refs == null ? null : BinaryReferenceExtensions.ParseIntArray(refs);
-                SoldeVik.Utils.Localization2.LayerUtils.SetSelection(tableSelection, selSet);
+                SoldeVik.Utils.AL.LayerUtils.SetSelection(tableSelection, selSet);
 
                 iTable.ApplyTime((ICIMTime)table);
             }

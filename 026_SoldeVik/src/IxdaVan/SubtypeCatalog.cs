@@ -1,6 +1,6 @@
 using System.Linq;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Tools.IdentifyPro.Attributes;
 
 namespace IxdaVan

@@ -4,7 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Logging;

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using BriteTra.Resources;
 
 namespace IxdaVan
@@ -140,7 +140,7 @@ namespace IxdaVan
                     }
                     var polygon = MakePolygon(feature.OID, vertexIndex);
                     if(polygon == null) continue;
-                    if(!SoldeVik.Utils.Localization2.SpatialReference.IsNullOrUnknown(sr))
+                    if(!SoldeVik.Utils.AL.SpatialReference.IsNullOrUnknown(sr))
                         polygon.Project(sr);
                     WriteShape(polygon);
                     Cursor.InsertRow(RowBuffer);

@@ -5,7 +5,7 @@ using System.IO;
 using IxdaVan;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Tools;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

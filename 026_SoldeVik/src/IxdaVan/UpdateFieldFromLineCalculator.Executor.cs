@@ -270,7 +270,7 @@ namespace IxdaVan
 
             private Nullable<double> GetAngle(ESRI.ArcGIS.Geometry.IGeometry geometry)
             {
-                if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(geometry)
+                if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(geometry)
                     || this._lineClass == null || this.TargetSpatialReference == null || this._quadTree == null)
                     return null;
 
@@ -283,7 +283,7 @@ namespace IxdaVan
                 SoldeVik.Algorithms.ArcGIS.VpPoint closestPoint = null;
                 ESRI.ArcGIS.Geometry.IGeometry line = this.FindNearestLine(geometry, startPoint, out closestPoint, out segmentIndex, out distance);
 
-                if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(line))
+                if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(line))
                     return null;
                 if (!(line is ESRI.ArcGIS.Geometry.IPointCollection))
                     return null;
@@ -379,7 +379,7 @@ namespace IxdaVan
                     var candidate = candidates[j];
                     var line = this.GetLineGeometry(candidate.Ordinal);
 
-                    if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(line) == false && line is ESRI.ArcGIS.Geometry.Polyline)
+                    if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(line) == false && line is ESRI.ArcGIS.Geometry.Polyline)
                     {
                         var disjoint = true;
                         // If Disjoint throws, the line is treated as disjoint and measured by
@@ -452,7 +452,7 @@ namespace IxdaVan
                     {
                         var line = this.GetLineGeometry(candidate.Ordinal);
 
-                        if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(line) == false && line is ESRI.ArcGIS.Geometry.Polyline)
+                        if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(line) == false && line is ESRI.ArcGIS.Geometry.Polyline)
                         {
                             var projected = this._distance.ToVpPoint(line, false);
 
@@ -579,7 +579,7 @@ namespace IxdaVan
                 field.Name_2 = name;
                 field.Editable_2 = true;
                 field.Type_2 = ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeDouble;
-                SoldeVik.Utils.Localization2.TableUtils.AddField((ESRI.ArcGIS.Geodatabase.IClass)table, (ESRI.ArcGIS.Geodatabase.IField)field);
+                SoldeVik.Utils.AL.TableUtils.AddField((ESRI.ArcGIS.Geodatabase.IClass)table, (ESRI.ArcGIS.Geodatabase.IField)field);
                 index = table.FindField(name);
 
                 if (index < 0)
@@ -620,13 +620,13 @@ namespace IxdaVan
                 ESRI.ArcGIS.Geometry.IEnvelope envelope = new ESRI.ArcGIS.Geometry.EnvelopeClass();
                 // When the layer has a selection, only the selected lines are indexed and can be
                 // matched.
-                bool hasSelection = SoldeVik.Utils.Localization2.LayerUtils.HasSelection(layer);
+                bool hasSelection = SoldeVik.Utils.AL.LayerUtils.HasSelection(layer);
 
-                foreach (var feature in SoldeVik.Utils.Localization2.LayerUtils.GetFeatures(layer, null, hasSelection, true))
+                foreach (var feature in SoldeVik.Utils.AL.LayerUtils.GetFeatures(layer, null, hasSelection, true))
                 {
                     ESRI.ArcGIS.Geometry.IGeometry shape = feature.Shape;
 
-                    if (!SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(shape))
+                    if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(shape))
                     {
                         shape.QueryEnvelope(envelope);
 

@@ -2,7 +2,7 @@ namespace IxdaVan
 {
     using ESRI.ArcGIS.Geometry;
     using System.Collections.Generic;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Core.Enums;
 
     /// <summary>

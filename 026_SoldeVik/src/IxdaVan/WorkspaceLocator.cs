@@ -5,7 +5,7 @@ using System.Linq;
 using System.Management;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

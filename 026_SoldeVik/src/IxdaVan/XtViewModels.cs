@@ -46,7 +46,7 @@ namespace IxdaVan
     using System.Windows.Documents;
     using System.Windows.Xps.Packaging;
     using SoldeVik.IxdaVan.Logging;
-    using ConfigurationManager = SoldeVik.Utils.Localization2.ConfigurationManager;
+    using ConfigurationManager = SoldeVik.Utils.AL.ConfigurationManager;
 
     internal sealed class HelpRtfProvider
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using System.ComponentModel;
 using SoldeVik.IxdaVan.Logging;
 using ESRI.ArcGIS.esriSystem;

@@ -10,7 +10,7 @@ namespace IxdaVan
     using ESRI.ArcGIS.Geometry;
     using SoldeVik.Common.Converters;
     using SoldeVik.Utils.Configurator.Configs;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using BriteTra.ExtractMap;
     using BriteTra.Resources;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.Converters;
-using static SoldeVik.Utils.Localization2;
+using static SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.Converters;
 using SoldeVik.IxdaVan.Core.Enums;
-using static SoldeVik.Utils.Localization2;
+using static SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

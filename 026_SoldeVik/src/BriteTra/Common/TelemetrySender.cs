@@ -26,7 +26,7 @@ namespace BriteTra.Common
             string productLabelId = null;
             try
             {
-                productLabelId = SoldeVik.Utils.Localization2.ConfigurationManager.GetStringConfigPropertyValue(SoldeVik.Utils.Localization2.ConfigurationType.Mxd, string.Empty, IxdaVan.StringLookup.Decrypt("", 58560), string.Empty);
+                productLabelId = SoldeVik.Utils.AL.ConfigurationManager.GetStringConfigPropertyValue(SoldeVik.Utils.AL.ConfigurationType.Mxd, string.Empty, IxdaVan.StringLookup.Decrypt("", 58560), string.Empty);
             }
             catch (Exception ex)
             {
@@ -46,7 +46,7 @@ namespace BriteTra.Common
                     string productLabelId = string.Empty;
                     try
                     {
-                        productLabelId = SoldeVik.Utils.Localization2.ConfigurationManager.GetStringConfigPropertyValue(SoldeVik.Utils.Localization2.ConfigurationType.Mxd, string.Empty, IxdaVan.StringLookup.Decrypt("", 58560), string.Empty);
+                        productLabelId = SoldeVik.Utils.AL.ConfigurationManager.GetStringConfigPropertyValue(SoldeVik.Utils.AL.ConfigurationType.Mxd, string.Empty, IxdaVan.StringLookup.Decrypt("", 58560), string.Empty);
                     }
                     catch
                     {

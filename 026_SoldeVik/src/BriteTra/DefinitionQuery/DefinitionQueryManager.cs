@@ -16,7 +16,7 @@ using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.EventManagers;
 using SoldeVik.Common.Extensions;
 using SoldeVik.Common.UI;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using BriteTra.Resources;
 using BriteTra.UI.Dialogs;

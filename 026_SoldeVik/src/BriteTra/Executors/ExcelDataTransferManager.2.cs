@@ -100,7 +100,7 @@ namespace BriteTra.Executors
                     Fields fields = rs.Fields;
                     ws.UsedRange.Locked = false;
                     var joinedView = srcTable as IDisplayRelationshipClass;
-                    bool hasJoins = (joinedView != null) && SoldeVik.Utils.Localization2.LayerUtils.HasJoins(joinedView);
+                    bool hasJoins = (joinedView != null) && SoldeVik.Utils.AL.LayerUtils.HasJoins(joinedView);
                     string usedFieldWarningPrefix = ((IDataset)new LayerDatasetWrapper(srcTable).Table2).Name + _StringSeparator;
                     Microsoft.Office.Interop.Excel.Range headerRange = lo.HeaderRowRange;
                     Microsoft.Office.Interop.Excel.Range dataRange = lo.DataBodyRange ?? lo.InsertRowRange;

@@ -102,7 +102,7 @@ namespace BriteTra.Executors
 
             var tableName = GetTableName(table);
             var listObject = wsh.ListObjects[tableName];
-            excludedFieldNames = global::SoldeVik.Utils.Localization2.TableUtils.GetReadOnlyFieldNames(table);
+            excludedFieldNames = global::SoldeVik.Utils.AL.TableUtils.GetReadOnlyFieldNames(table);
             var manager = new LayerDatasetWrapper(table);
             var featureTable = manager.Table2;
             var geometryField = featureTable.Fields;
@@ -138,7 +138,7 @@ namespace BriteTra.Executors
 
                     this.rowIdsByTable.TryGetValue(table, out var oids);
                     var compatibleOIDs = oids?.ToArray() ?? new int[0];
-                    var hasJoins = table is IDisplayRelationshipClass displayRelationshipClass && global::SoldeVik.Utils.Localization2.LayerUtils.HasJoins(displayRelationshipClass);
+                    var hasJoins = table is IDisplayRelationshipClass displayRelationshipClass && global::SoldeVik.Utils.AL.LayerUtils.HasJoins(displayRelationshipClass);
                     var selectionSet = hasJoins ?
                         featureTable.Select(null, esriSelectionType.esriSelectionTypeIDSet, esriSelectionOption.esriSelectionOptionEmpty, null) :
                         manager.SelectRows(esriSelectionType.esriSelectionTypeIDSet, esriSelectionOption.esriSelectionOptionEmpty, null);
@@ -250,7 +250,7 @@ namespace BriteTra.Executors
                                 row2 = featureTable.CreateRow();
                                 if (row2 is IFeature feature)
                                 {
-                                    feature.Shape = global::SoldeVik.Utils.Localization2.GeometryUtils.Clone(shape);
+                                    feature.Shape = global::SoldeVik.Utils.AL.GeometryUtils.Clone(shape);
                                 }
                                 this.ApplyFieldDefaults(row2, fieldValues);
                             }

@@ -130,7 +130,7 @@ namespace BriteTra.Executors
         {
             if (fc == null) return null;
 
-            var result = SoldeVik.Utils.Localization2.GeometryUtils.CreateEmptyGeometry(fc.ShapeType, ((IGeoDataset)fc).SpatialReference);
+            var result = SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(fc.ShapeType, ((IGeoDataset)fc).SpatialReference);
 
             int fieldIndex = fc.FindField(fc.ShapeFieldName);
             var gd = fc.Fields.get_Field(fieldIndex).GeometryDef;

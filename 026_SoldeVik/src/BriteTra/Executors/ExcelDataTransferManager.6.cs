@@ -22,8 +22,8 @@ namespace BriteTra.Executors
 
     using IxdaVan;
 
-    using LayerUtils = SoldeVik.Utils.Localization2.LayerUtils;
-    using TableUtils = SoldeVik.Utils.Localization2.TableUtils;
+    using LayerUtils = SoldeVik.Utils.AL.LayerUtils;
+    using TableUtils = SoldeVik.Utils.AL.TableUtils;
 
     using Excel = Microsoft.Office.Interop.Excel;
 

@@ -85,7 +85,7 @@ namespace BriteTra.Executors
             {
                 if (cachedInstance == null)
                 {
-                    var mxd = SoldeVik.Utils.Localization2.ArcGisUtils.ArcMapDocument;
+                    var mxd = SoldeVik.Utils.AL.ArcGisUtils.ArcMapDocument;
                     if (mxd != null)
                     {
                         cachedInstance = new ExcelDataTransferManager(mxd);

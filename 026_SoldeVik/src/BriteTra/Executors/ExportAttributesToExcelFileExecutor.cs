@@ -276,13 +276,13 @@ namespace BriteTra.Executors
 			var objectClass = table.AttributeTable as IObjectClass;
 			if (objectClass == null) return Enumerable.Empty<IAttributeTable>();
 
-			var relatedObjectClasses = SoldeVik.Utils.Localization2.RelationshipUtilities.GetRelatedClasses(objectClass);
+			var relatedObjectClasses = SoldeVik.Utils.AL.RelationshipUtilities.GetRelatedClasses(objectClass);
 
 			var relationshipCollection = table as IRelationshipClassCollection;
 			if (relationshipCollection != null)
 			{
 				relatedObjectClasses = relatedObjectClasses
-					.Union(SoldeVik.Utils.Localization2.RelationshipUtilities.GetRelatedClasses(SoldeVik.Utils.Localization2.RelationshipUtilities.GetRelates(relationshipCollection),
+					.Union(SoldeVik.Utils.AL.RelationshipUtilities.GetRelatedClasses(SoldeVik.Utils.AL.RelationshipUtilities.GetRelates(relationshipCollection),
 						objectClass));
 			}
 

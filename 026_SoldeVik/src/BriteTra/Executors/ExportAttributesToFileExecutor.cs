@@ -10,7 +10,7 @@ using ESRI.ArcGIS.esriSystem;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Logging;

@@ -15,7 +15,7 @@ namespace BriteTra.ExtractMap
 
         private bool _addDataToCurrentMap;
 
-        private SoldeVik.Utils.Localization2.GxTableType _outputFormat;
+        private SoldeVik.Utils.AL.GxTableType _outputFormat;
         private SoldeVik.Utils.Configurator.Configs.CreateSpatialIndexType _createSpatialIndex;
         private SoldeVik.Utils.Configurator.Configs.ExtractionAreaType _extractionArea;
         private SoldeVik.Utils.Configurator.Configs.ExtractionSourceType _extractionSource;
@@ -47,7 +47,7 @@ namespace BriteTra.ExtractMap
         /// <summary>
                     /// Gets or sets a type of output dataset.
         /// </summary>
-        public SoldeVik.Utils.Localization2.GxTableType OutputFormat
+        public SoldeVik.Utils.AL.GxTableType OutputFormat
         {
             get { return this._outputFormat; }
             set { this._outputFormat = value; }

@@ -13,7 +13,7 @@ using ESRI.ArcGIS.ADF;
 using SoldeVik.Utils;
 using SoldeVik.Utils.Configurator.Configs;
 using ESRI.ArcGIS.esriSystem;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using BriteTra.Common;
 using IxdaVan;
 using BriteTra.DatasetAssociations;

@@ -16,7 +16,7 @@ using IxdaVan;
 using BriteTra.Common;
 using BriteTra.Resources;
 using SoldeVik.Utils;
-using WorkspaceConnectionProperty = SoldeVik.Utils.Localization2.WorkspaceConnectionProperty;
+using WorkspaceConnectionProperty = SoldeVik.Utils.AL.WorkspaceConnectionProperty;
 
 namespace BriteTra.ExtractMap
 {

@@ -7,7 +7,7 @@ using System.Windows.Data;
 using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
-using ProConnectionString = SoldeVik.Utils.Localization2.WorkspaceConnectionProperty;
+using ProConnectionString = SoldeVik.Utils.AL.WorkspaceConnectionProperty;
 
 namespace BriteTra.ExtractMap
 {

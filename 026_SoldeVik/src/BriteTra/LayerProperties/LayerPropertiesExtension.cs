@@ -9,7 +9,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Framework;
 using SoldeVik.Common.EventManagers;
 using SoldeVik.Common.Extensions;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Utils.Configurator.Configs.Base;
 using SoldeVik.IxdaVan.Logging;
@@ -179,7 +179,7 @@ namespace BriteTra.LayerProperties
     /// </summary>
     public void UpdateDockableWindow()
     {
-      var d = SoldeVik.Utils.Localization2.ArcGisUtils.FindDockableWindow(this.Application, IxdaVan.ComIdentifiers.ResourceLabels.LayerPropertiesDockableWindow);
+      var d = SoldeVik.Utils.AL.ArcGisUtils.FindDockableWindow(this.Application, IxdaVan.ComIdentifiers.ResourceLabels.LayerPropertiesDockableWindow);
       if (d == null)
         return;
 
@@ -361,7 +361,7 @@ namespace BriteTra.LayerProperties
       get
       {
         if (this.dockableWindowCache == null)
-          this.dockableWindowCache = SoldeVik.Utils.Localization2.ArcGisUtils.FindDockableWindow(this.Application, IxdaVan.ComIdentifiers.ResourceLabels.LayerPropertiesDockableWindow);
+          this.dockableWindowCache = SoldeVik.Utils.AL.ArcGisUtils.FindDockableWindow(this.Application, IxdaVan.ComIdentifiers.ResourceLabels.LayerPropertiesDockableWindow);
         return this.dockableWindowCache;
       }
     }

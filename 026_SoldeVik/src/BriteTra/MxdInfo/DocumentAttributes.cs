@@ -726,7 +726,7 @@ namespace BriteTra.MxdInfo
                 Enum.GetValues(typeof(esriUnits)).Cast<esriUnits>()
                     .Where(u => u != esriUnits.esriUnitsLast)
                     .Select(
-                        u => new KeyValuePair<string, object>(SoldeVik.Utils.Localization2.UnitConverter.GetName(u), u)
+                        u => new KeyValuePair<string, object>(SoldeVik.Utils.AL.UnitConverter.GetName(u), u)
                     )
                 );
 

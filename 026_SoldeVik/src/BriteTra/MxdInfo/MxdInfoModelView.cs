@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Framework;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using IxdaVan;
 using IxdaVan.Utilities;

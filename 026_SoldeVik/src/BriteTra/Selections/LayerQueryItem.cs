@@ -48,7 +48,7 @@ namespace BriteTra.Selections {
                     foreach (ILayer draggedLayer in DragLayers2SelectionWrapper.GetEsriLayersFromStream((MemoryStream)DraggedLayers)) {
 
                         LayerSelectionsExtension wrapper = SelectionHelpers.GetLayerSelectionsExtension(draggedLayer);
-                        ILayer docLayer = SelectionHelpers.FindLayerByName((IMxDocument)SoldeVik.Utils.Localization2.ArcGisUtils.Application.Document, wrapper.LayerUID);
+                        ILayer docLayer = SelectionHelpers.FindLayerByName((IMxDocument)SoldeVik.Utils.AL.ArcGisUtils.Application.Document, wrapper.LayerUID);
                         if (docLayer != null && docLayer is IFeatureSelection featureSelection) {
                             if (featureSelection.SelectionSet.Count > 0) {
                                 effect = DragDropEffects.Copy;
@@ -165,7 +165,7 @@ namespace BriteTra.Selections {
 
             for (IFeature features = featureCursor?.NextFeature(); features != null; features = featureCursor.NextFeature()) {
                 IGeometry shape = features.Shape;
-                if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(shape)) {
+                if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(shape)) {
                     continue;
                 }
                 IEnvelope two = shape.Envelope;

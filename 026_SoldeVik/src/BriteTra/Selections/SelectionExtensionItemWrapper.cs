@@ -13,7 +13,7 @@ using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.Licensing.License;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using BriteTra.UI.Common.DragAndDrop;
 using BriteTra.UI.Controls;

@@ -9,7 +9,7 @@ namespace BriteTra.Selections
     using System.Diagnostics;
     using System.Linq;
     using System.Runtime.InteropServices;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Logging;
 
     [ComVisible(true)]

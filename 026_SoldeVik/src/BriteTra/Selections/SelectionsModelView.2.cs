@@ -26,8 +26,8 @@ namespace BriteTra.Selections
                             if (this._mxDocument != null && this._mxDocument.ActiveView != null && SoldeVik.Common.Licensing.License.TimeLimitedLicense.Check(false, false) && _ixdaVanExtensionHelper.Enabled)
                             {
                                 IEnvelope env = param is LayerQueryItem ? ((LayerQueryItem)param).GetExtent() : (IEnvelope)null;
-                                if (!SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty((IGeometry)env))
-                                    SoldeVik.Utils.Localization2.ActiveViewExtensions.PanTo(this._mxDocument.ActiveView, env);
+                                if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty((IGeometry)env))
+                                    SoldeVik.Utils.AL.ActiveViewExtensions.PanTo(this._mxDocument.ActiveView, env);
                             }
                         }
                         catch (Exception ex)
@@ -54,8 +54,8 @@ namespace BriteTra.Selections
                             if (this._mxDocument != null && this._mxDocument.ActiveView != null && SoldeVik.Common.Licensing.License.TimeLimitedLicense.Check(false, false) && _ixdaVanExtensionHelper.Enabled)
                             {
                                 IEnvelope env = param is SelectionExtensionItemWrapper ? ((SelectionExtensionItemWrapper)param).GetExtent() : (IEnvelope)null;
-                                if (!SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty((IGeometry)env))
-                                    SoldeVik.Utils.Localization2.ActiveViewExtensions.PanTo(this._mxDocument.ActiveView, env);
+                                if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty((IGeometry)env))
+                                    SoldeVik.Utils.AL.ActiveViewExtensions.PanTo(this._mxDocument.ActiveView, env);
                             }
                         }
                         catch (Exception ex)
@@ -77,9 +77,9 @@ namespace BriteTra.Selections
                 if (!SoldeVik.Common.Licensing.License.TimeLimitedLicense.Check(false, false) || !_ixdaVanExtensionHelper.Enabled || (this._mxDocument == null || this._mxDocument.ActiveView == null) || (enumerable == null || enumerable.Count<object>() == 0))
                     return;
                 IEnvelope extent = this.GetItemsExtent(enumerable);
-                if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty((IGeometry)extent))
+                if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty((IGeometry)extent))
                     return;
-                SoldeVik.Utils.Localization2.ActiveViewExtensions.PanTo(this._mxDocument.ActiveView, extent);
+                SoldeVik.Utils.AL.ActiveViewExtensions.PanTo(this._mxDocument.ActiveView, extent);
             }
             catch (Exception ex)
             {
@@ -101,8 +101,8 @@ namespace BriteTra.Selections
                             if (this._mxDocument != null && this._mxDocument.ActiveView != null && (SoldeVik.Common.Licensing.License.TimeLimitedLicense.Check(false, false) && _ixdaVanExtensionHelper.Enabled))
                             {
                                 IEnvelope envelope = (param as LayerQueryItem).GetExtent();
-                                if (!SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty((IGeometry)envelope))
-                                    SoldeVik.Utils.Localization2.ActiveViewExtensions.ZoomTo(this._mxDocument.ActiveView, envelope, true);
+                                if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty((IGeometry)envelope))
+                                    SoldeVik.Utils.AL.ActiveViewExtensions.ZoomTo(this._mxDocument.ActiveView, envelope, true);
                             }
                         }
                         catch (Exception ex)
@@ -129,8 +129,8 @@ namespace BriteTra.Selections
                             if (this._mxDocument != null && this._mxDocument.ActiveView != null && (SoldeVik.Common.Licensing.License.TimeLimitedLicense.Check(false, false) && _ixdaVanExtensionHelper.Enabled))
                             {
                                 IEnvelope envelope = (param as SelectionExtensionItemWrapper).GetExtent();
-                                if (!SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty((IGeometry)envelope))
-                                    SoldeVik.Utils.Localization2.ActiveViewExtensions.ZoomTo(this._mxDocument.ActiveView, envelope, true);
+                                if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty((IGeometry)envelope))
+                                    SoldeVik.Utils.AL.ActiveViewExtensions.ZoomTo(this._mxDocument.ActiveView, envelope, true);
                             }
                         }
                         catch (Exception ex)
@@ -152,9 +152,9 @@ namespace BriteTra.Selections
                 if (!SoldeVik.Common.Licensing.License.TimeLimitedLicense.Check(false, false) || !_ixdaVanExtensionHelper.Enabled || (this._mxDocument == null || this._mxDocument.ActiveView == null) || (enumerable == null || enumerable.Count<object>() == 0))
                     return;
                 IEnvelope extent = this.GetItemsExtent(enumerable);
-                if (SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty((IGeometry)extent))
+                if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty((IGeometry)extent))
                     return;
-                SoldeVik.Utils.Localization2.ActiveViewExtensions.ZoomTo(this._mxDocument.ActiveView, extent, true);
+                SoldeVik.Utils.AL.ActiveViewExtensions.ZoomTo(this._mxDocument.ActiveView, extent, true);
             }
             catch (Exception ex)
             {

@@ -12,7 +12,7 @@ using ESRI.ArcGIS.GeoDatabaseUI;
 using BriteTra.Common;
 using SoldeVik.Common.UI;
 using SoldeVik.IxdaVan.Logging;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using IxdaVan;
 using License = SoldeVik.Common.Licensing.License;
 using Resource=BriteTra.Resources.Resource;

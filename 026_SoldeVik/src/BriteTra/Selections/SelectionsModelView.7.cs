@@ -13,7 +13,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.Common.Extensions;
 using SoldeVik.Common.Licensing;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using IxdaVan;
 using BriteTra.Common;

@@ -18,8 +18,8 @@ using IxdaVan;
 using BriteTra.Core.Utils;
 using BriteTra.UI.WinFormsControls.TreeList;
 using BriteTra.UI.Common.DragAndDrop;
-using ArcGisUtils = SoldeVik.Utils.Localization2.ArcGisUtils;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
+using ArcGisUtils = SoldeVik.Utils.AL.ArcGisUtils;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
 
 namespace BriteTra.Selections
 {

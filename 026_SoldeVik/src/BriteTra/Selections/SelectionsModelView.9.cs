@@ -17,7 +17,7 @@ namespace BriteTra.Selections
     using SoldeVik.IxdaVan.Logging;
     using SoldeVik.Common.Licensing;
     using IxdaVan;
-    using EnumExtensionMethods = SoldeVik.Utils.Localization2.EnumExtensionMethods;
+    using EnumExtensionMethods = SoldeVik.Utils.AL.EnumExtensionMethods;
     using MessageBox = System.Windows.Forms.MessageBox;
 
     internal sealed partial class SelectionsModelView : DependencyObject, IDisposable, System.ComponentModel.INotifyPropertyChanged, IDragSource2, IDropTarget2

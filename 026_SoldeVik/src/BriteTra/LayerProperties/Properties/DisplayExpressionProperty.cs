@@ -15,10 +15,10 @@ using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Statistics;
 using IxdaVan;
 using BriteTra.LayerProperties.TypeDescriptors;
-using ArcGisUtils = SoldeVik.Utils.Localization2.ArcGisUtils;
-using LayerChecker = SoldeVik.Utils.Localization2.LayerChecker;
-using FeatureClassUtils = SoldeVik.Utils.Localization2.FeatureClassUtils;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
+using ArcGisUtils = SoldeVik.Utils.AL.ArcGisUtils;
+using LayerChecker = SoldeVik.Utils.AL.LayerChecker;
+using FeatureClassUtils = SoldeVik.Utils.AL.FeatureClassUtils;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
 
 namespace BriteTra.LayerProperties.Properties
 {

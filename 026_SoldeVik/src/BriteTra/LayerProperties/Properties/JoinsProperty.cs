@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Attributes;
 using SoldeVik.IxdaVan.Logging;
 using IxdaVan;

@@ -10,7 +10,7 @@ namespace BriteTra.LayerProperties.Properties
    using ESRI.ArcGIS.esriSystem;
    using ESRI.ArcGIS.Framework;
    using SoldeVik.Utils.Configurator.Attributes;
-   using SoldeVik.Utils.Localization2;
+   using SoldeVik.Utils.AL;
    using SoldeVik.IxdaVan.Logging;
    using SoldeVik.IxdaVan.Statistics;
    using IxdaVan;

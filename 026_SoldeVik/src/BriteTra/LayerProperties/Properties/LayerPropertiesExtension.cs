@@ -71,7 +71,7 @@ namespace BriteTra.LayerProperties.Properties {
 
   using ESRI.ArcGIS.DataSourcesRaster;
 
-  using SoldeVik.Utils.Localization2;
+  using SoldeVik.Utils.AL;
 
   using BriteTra.LayerProperties.TypeConverters;
   using BriteTra.LayerProperties.TypeDescriptors;
@@ -117,7 +117,7 @@ namespace IxdaVan {
 
   using ESRI.ArcGIS.Carto;
 
-  using SoldeVik.Utils.Localization2;
+  using SoldeVik.Utils.AL;
   using SoldeVik.IxdaVan.Logging;
 
   using BriteTra.LayerProperties;

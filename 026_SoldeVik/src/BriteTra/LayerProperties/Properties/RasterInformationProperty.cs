@@ -121,7 +121,7 @@ namespace BriteTra.LayerProperties.Properties
         [DisplayNameLocalizable(typeof(LayerPropertiesResources), "RasterInformation_SourceType_DisplayName")]
         public string SourceType
         {
-            get { return Raster2 == null ? string.Empty : GetSourceTypeInfo(Raster2.RasterDataset, SoldeVik.Utils.Localization2.Rasters.AsEnumerable(((IRasterBandCollection)Raster).Bands).First()); }
+            get { return Raster2 == null ? string.Empty : GetSourceTypeInfo(Raster2.RasterDataset, SoldeVik.Utils.AL.Rasters.AsEnumerable(((IRasterBandCollection)Raster).Bands).First()); }
         }
 
 
@@ -161,7 +161,7 @@ namespace BriteTra.LayerProperties.Properties
             {
                 if (Raster == null)
                     return string.Empty;
-                return SoldeVik.Utils.Localization2.Rasters.AsEnumerable(((IRasterBandCollection)Raster).Bands).First().Colormap == null ? IxdaVan.StringLookup.Decrypt("", 57823) : IxdaVan.StringLookup.Decrypt("", 60389);
+                return SoldeVik.Utils.AL.Rasters.AsEnumerable(((IRasterBandCollection)Raster).Bands).First().Colormap == null ? IxdaVan.StringLookup.Decrypt("", 57823) : IxdaVan.StringLookup.Decrypt("", 60389);
             }
         }
         #endregion

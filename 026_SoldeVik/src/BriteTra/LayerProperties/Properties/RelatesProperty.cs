@@ -5,7 +5,7 @@ using System.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.Utils.Configurator.Attributes;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using IxdaVan;
 using BriteTra.LayerProperties.TypeConverters;

@@ -14,7 +14,7 @@ namespace BriteTra.LayerProperties.PropertySources
     using SoldeVik.Utils.Configurator;
     using SoldeVik.Utils.Configurator.Attributes;
     using SoldeVik.Utils.Configurator.Configs;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Statistics.Abstractions;
     using SoldeVik.IxdaVan.Statistics;
     using SoldeVik.IxdaVan.Statistics.Services;

@@ -5,7 +5,7 @@ using System.Drawing.Design;
 using System.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Attributes;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Statistics;

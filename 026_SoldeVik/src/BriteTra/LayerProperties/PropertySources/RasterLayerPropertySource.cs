@@ -20,7 +20,7 @@ using BriteTra.LayerProperties.Properties.DataSource;
 using BriteTra.LayerProperties.TypeConverters;
 using BriteTra.LayerProperties.TypeDescriptors;
 using IxdaVan;
-using LayerChecker = SoldeVik.Utils.Localization2.LayerChecker;
+using LayerChecker = SoldeVik.Utils.AL.LayerChecker;
 
 namespace BriteTra.LayerProperties.PropertySources
 {

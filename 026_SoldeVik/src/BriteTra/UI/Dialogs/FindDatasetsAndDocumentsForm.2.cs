@@ -6,7 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using SoldeVik.Common.UI;
 using SoldeVik.Utils;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.UI;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Logging;

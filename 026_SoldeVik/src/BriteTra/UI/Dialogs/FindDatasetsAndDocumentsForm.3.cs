@@ -270,7 +270,7 @@ namespace BriteTra.UI.Dialogs
             else if (e.Data.GetDataPresent(Resource.Windows_DragDrop_ArcCatalogItems))
             {
                 var bytes = (MemoryStream)e.Data.GetData(Resource.Windows_DragDrop_ArcCatalogItems);
-                foreach (var candidate in SoldeVik.Utils.Localization2.NameUtils.AsEnumerable(SoldeVik.Utils.Localization2.NameUtils.GetNames(bytes.ToArray())))
+                foreach (var candidate in SoldeVik.Utils.AL.NameUtils.AsEnumerable(SoldeVik.Utils.AL.NameUtils.GetNames(bytes.ToArray())))
                 {
                     if (candidate == null) continue;
                     try

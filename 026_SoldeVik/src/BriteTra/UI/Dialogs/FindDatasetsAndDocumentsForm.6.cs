@@ -13,7 +13,7 @@ using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Statistics;
 using IxdaVan;
 using BriteTra.Resources;
-using NameUtils = SoldeVik.Utils.Localization2.NameUtils;
+using NameUtils = SoldeVik.Utils.AL.NameUtils;
 
 namespace BriteTra.UI.Dialogs
 {

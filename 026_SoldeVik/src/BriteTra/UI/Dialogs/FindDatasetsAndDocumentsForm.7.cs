@@ -14,7 +14,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.SystemUI;
 using SoldeVik.Common.AL;
 using SoldeVik.Common.UI;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs.Interfaces;
 using SoldeVik.Utils.UI;
 using SoldeVik.IxdaVan.Logging;

@@ -189,7 +189,7 @@ namespace BriteTra.UI.Dialogs
             /// <param name="fileExists">if set to <c>false</c> the item is shown greyed out.</param>
             internal override void SaveDocumentBytes(byte[] namePtrBytes, BriteTra.DatasetAssociations.DocumentInfo doc, bool fileExists)
             {
-                IName n = SoldeVik.Utils.Localization2.NameUtils.AsEnumerable(SoldeVik.Utils.Localization2.NameUtils.GetNames(namePtrBytes)).FirstOrDefault();
+                IName n = SoldeVik.Utils.AL.NameUtils.AsEnumerable(SoldeVik.Utils.AL.NameUtils.GetNames(namePtrBytes)).FirstOrDefault();
                 var str = string.Empty;
                 try
                 {

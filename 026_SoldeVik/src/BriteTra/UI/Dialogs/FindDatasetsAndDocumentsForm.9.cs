@@ -9,7 +9,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.CatalogUI;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.Common.UI;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.UI;
 using Resource = BriteTra.Resources.Resource;
 using System.Text.RegularExpressions;

@@ -58,8 +58,8 @@ namespace BriteTra.UI.Dialogs
 				}
 				else if (e.Data.GetDataPresent(Constants.DRAG_N_DROP.CATALOG_SEL_FORMAT_NAME))
 				{
-					foreach (var selectedCatalogName in SoldeVik.Utils.Localization2.NameUtils.AsEnumerable(
-																SoldeVik.Utils.Localization2.NameUtils.GetNames((
+					foreach (var selectedCatalogName in SoldeVik.Utils.AL.NameUtils.AsEnumerable(
+																SoldeVik.Utils.AL.NameUtils.GetNames((
 																	   (MemoryStream)
 																	   e.Data.GetData(Constants.DRAG_N_DROP.
 																						  CATALOG_SEL_FORMAT_NAME)

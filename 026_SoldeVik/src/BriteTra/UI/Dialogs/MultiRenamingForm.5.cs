@@ -58,7 +58,7 @@ namespace BriteTra.UI.Dialogs
             for (int i = 0; i < count; i++)
             {
                 var layer = objectStream.LoadObject(ref layerGuid, null) as ILayer;
-                if (layer == null || !SoldeVik.Utils.Localization2.LayerChecker.IsLayerValid(layer, true))
+                if (layer == null || !SoldeVik.Utils.AL.LayerChecker.IsLayerValid(layer, true))
                     continue;
 
                 var directLayer = layer as IDataLayer;

@@ -7,7 +7,7 @@ using System.Drawing.Design;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 using IxdaVan;

@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Framework;
 using MetadataEditor.AL.Data.HistoryData;
 using MetadataEditor.Common.AL;
 using MetadataEditor.UI.Forms;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace MetadataEditor.Toolbar.Extensions
 {
@@ -194,7 +194,7 @@ namespace MetadataEditor.Toolbar.Extensions
             return new System.Collections.Generic.List<ILayer>(
                 map.GetLayers(null, true, (lyr) =>
                 {
-                    if (SoldeVik.Utils.Localization2.LayerChecker.IsLayerValid(lyr, true))
+                    if (SoldeVik.Utils.AL.LayerChecker.IsLayerValid(lyr, true))
                     {
                         return ((lyr as IFeatureLayer) != null || (lyr as IDataLayer) != null);
                     }

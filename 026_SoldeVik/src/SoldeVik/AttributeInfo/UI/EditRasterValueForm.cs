@@ -16,7 +16,7 @@ using ESRI.ArcGIS.esriSystem;
 using SoldeVik.Common.UI;
 using SoldeVik.Utils;
 using SoldeVik.IxdaVan.Logging;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.UI;
 using IxdaVan;
 using SoldeVik.AttributeInfo.Properties;

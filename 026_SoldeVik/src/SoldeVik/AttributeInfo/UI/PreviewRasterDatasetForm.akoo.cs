@@ -362,7 +362,7 @@ namespace SoldeVik.AttributeInfo.UI
             {
                 try
                 {
-                    image = SoldeVik.Utils.Localization2.Rasters.ToImage(rasterDataset, clientRectangle, rasterEnvelope);
+                    image = SoldeVik.Utils.AL.Rasters.ToImage(rasterDataset, clientRectangle, rasterEnvelope);
                 }
                 catch (ArgumentException exception)
                 {

@@ -5,7 +5,7 @@ using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.Common.Properties;
 using SoldeVik.Utils;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 
 namespace SoldeVik.Common.AL

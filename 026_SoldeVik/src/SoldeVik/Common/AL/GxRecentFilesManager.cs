@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ESRI.ArcGIS.Catalog;
 using SoldeVik.Utils;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.ConfigManager;
 using SoldeVik.Utils.Configurator.ConfigManager.RegistryConfigManager;
 

@@ -4,7 +4,7 @@ using System.Threading;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.CatalogUI;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.Common.AL
 {

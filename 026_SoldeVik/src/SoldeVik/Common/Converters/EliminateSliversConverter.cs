@@ -7,7 +7,7 @@ using SoldeVik.IxdaVan.Core.Enums;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
 
 namespace SoldeVik.Common.Converters {
     public sealed class EliminateSliversConverter : Multipart2SinglepartConverter {

@@ -1,7 +1,7 @@
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using XT = SoldeVik.Utils.Localization2;
+using XT = SoldeVik.Utils.AL;
 using IxdaVan;
 using SoldeVik.IxdaVan.Core.Enums;
 

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Catalog;
 using ADODB;
 using System.Reflection;
 using System.Windows;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using System.Windows.Forms;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.Geodatabase;
@@ -298,7 +298,7 @@ namespace SoldeVik.Common.Extensions
             var application = Application;
             if (application == null)
                 return;
-            var workspaceFactory = global::SoldeVik.Utils.Localization2.WorkspaceExtensions.GetToolBoxWorkspaceFactory();
+            var workspaceFactory = global::SoldeVik.Utils.AL.WorkspaceExtensions.GetToolBoxWorkspaceFactory();
             var toolboxesPath = GetSavedToolboxesPath();
             var toolboxWorkspace = (IToolboxWorkspace)workspaceFactory.OpenFromFile(toolboxesPath, 0);
             IGPToolbox toolbox;

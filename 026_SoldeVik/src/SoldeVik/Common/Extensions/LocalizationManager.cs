@@ -9,7 +9,7 @@ using ESRI.ArcGIS.Framework;
 using SoldeVik.Utils;
 using SoldeVik.IxdaVan.Logging;
 using AssemblyProductAttribute = System.Reflection.AssemblyProductAttribute;
-using ConfigurationManager = SoldeVik.Utils.Localization2.ConfigurationManager;
+using ConfigurationManager = SoldeVik.Utils.AL.ConfigurationManager;
 
 namespace SoldeVik.Common.Extensions
 {

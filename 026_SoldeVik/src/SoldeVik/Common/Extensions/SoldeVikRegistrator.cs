@@ -82,13 +82,13 @@ namespace SoldeVik.Common.Extensions
 
 		private static bool showToolbars
 		{
-			get { return SoldeVik.Utils.Localization2.ConfigurationManager.GetBooleanConfigPropertyValue(
-				 SoldeVik.Utils.Localization2.ConfigurationType.MachineBasedConfiguration,
+			get { return SoldeVik.Utils.AL.ConfigurationManager.GetBooleanConfigPropertyValue(
+				 SoldeVik.Utils.AL.ConfigurationType.MachineBasedConfiguration,
 				 "", ShowToolbarConfigProperty, false); }
 			set
 			{
-				SoldeVik.Utils.Localization2.ConfigurationManager.SetBooleanConfigPropertyValue(
-				 SoldeVik.Utils.Localization2.ConfigurationType.MachineBasedConfiguration,
+				SoldeVik.Utils.AL.ConfigurationManager.SetBooleanConfigPropertyValue(
+				 SoldeVik.Utils.AL.ConfigurationType.MachineBasedConfiguration,
 				 "", ShowToolbarConfigProperty, value);
 			}
 		}

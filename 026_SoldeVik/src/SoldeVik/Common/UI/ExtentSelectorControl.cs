@@ -7,8 +7,8 @@ using System.Windows.Forms;
 using ESRI.ArcGIS.CatalogUI;
 using ESRI.ArcGIS.Geometry;
 
-using LayerUtils = SoldeVik.Utils.Localization2.LayerUtils;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
+using LayerUtils = SoldeVik.Utils.AL.LayerUtils;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 
 namespace SoldeVik.Common.UI

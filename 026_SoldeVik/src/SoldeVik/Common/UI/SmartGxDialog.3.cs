@@ -15,7 +15,7 @@ using SoldeVik.Utils.UI;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 using IxdaVan;
-using GxObjectUtils = SoldeVik.Utils.Localization2.GxObjectUtils;
+using GxObjectUtils = SoldeVik.Utils.AL.GxObjectUtils;
 using Path = System.IO.Path;
 
 namespace SoldeVik.Common.UI

@@ -400,7 +400,7 @@ namespace SoldeVik.Common.UI
 
 		private IGxObject NavigateToPath(string path)
 		{
-			IGxObject gxObject = SoldeVik.Utils.Localization2.GxObjectUtils.FindChild(rootObject, path);
+			IGxObject gxObject = SoldeVik.Utils.AL.GxObjectUtils.FindChild(rootObject, path);
 
 			if (gxObject != null)
 			{

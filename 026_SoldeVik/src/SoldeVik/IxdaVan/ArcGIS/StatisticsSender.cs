@@ -10,7 +10,7 @@ using Microsoft.Win32;
 using SoldeVik.Common.Extensions;
 using SoldeVik.Common.Licensing;
 using SoldeVik.Common.UI;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.UI.View;

@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using SoldeVik.Common.Licensing;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using IxdaVan;
 using BriteTra.Resources;

@@ -14,7 +14,7 @@ namespace SoldeVik.IxdaVan.Tools
     using SoldeVik.IxdaVan.Logging;
     using SoldeVik.IxdaVan.Converters;
     using License = SoldeVik.Common.Licensing.License;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.Common;
     using SoldeVik.Common.Converters;
     using SoldeVik.Common.Environment;

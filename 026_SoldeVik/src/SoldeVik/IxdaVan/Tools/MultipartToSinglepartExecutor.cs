@@ -13,7 +13,7 @@ namespace SoldeVik.IxdaVan.Tools
 
 	using ESRI.ArcGIS.Geometry;
 
-	using SoldeVik.Utils.Localization2;
+	using SoldeVik.Utils.AL;
 
 	using SoldeVik.Common.Converters;
 

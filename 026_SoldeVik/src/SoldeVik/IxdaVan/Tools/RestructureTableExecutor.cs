@@ -9,7 +9,7 @@ using ESRI.ArcGIS.esriSystem;
 using IxdaVan;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Tools.ModifyTable;
 using SoldeVik.Utils.Exceptions;

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Tools.Properties;
 using IxdaVan;
 using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;

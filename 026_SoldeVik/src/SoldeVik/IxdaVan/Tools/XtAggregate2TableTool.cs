@@ -15,7 +15,7 @@ using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.Tools.Aggregate;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using IxdaVan;
 
 #endregion

@@ -15,7 +15,7 @@ using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.Tools
 {
@@ -235,7 +235,7 @@ namespace SoldeVik.IxdaVan.Tools
             if (maxDistanceParameter.Value != null)
             {
                 var maxDistanceValue = maxDistanceParameter.Length.Value;
-                maxDistance = SoldeVik.Utils.Localization2.UnitConverter.ConvertUnits(maxDistanceValue, maxDistanceParameter.Units, outputSr);
+                maxDistance = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(maxDistanceValue, maxDistanceParameter.Units, outputSr);
             }
 
             AlignPolygonsExecutor exec = new AlignPolygonsExecutor

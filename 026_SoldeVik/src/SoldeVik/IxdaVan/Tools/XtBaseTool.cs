@@ -19,7 +19,7 @@ using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Utils;
 using Properties = SoldeVik.IxdaVan.Tools.Properties;
-using ConfigurationManager = SoldeVik.Utils.Localization2.ConfigurationManager;
+using ConfigurationManager = SoldeVik.Utils.AL.ConfigurationManager;
 
 namespace SoldeVik.IxdaVan.Tools
 {

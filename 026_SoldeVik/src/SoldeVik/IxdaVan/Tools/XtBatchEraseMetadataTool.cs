@@ -29,7 +29,7 @@ namespace SoldeVik.IxdaVan.Tools
                 foreach (IXtLayer layer in layers)
                 {
                     IDataset dataset = (layer.OriginalObject as IFeatureLayer)?.FeatureClass as IDataset;
-                    if (dataset != null && SoldeVik.Utils.Localization2.WorkspaceExtensions.IsPersonalGdbWorkspace(dataset.Workspace))
+                    if (dataset != null && SoldeVik.Utils.AL.WorkspaceExtensions.IsPersonalGdbWorkspace(dataset.Workspace))
                         return false;
                 }
             }

@@ -8,7 +8,7 @@ using SoldeVik.IxdaVan.Tools.Properties;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.IxdaVan.Tools.ContourFromGrid;
 using SoldeVik.Utils.Resources;

@@ -40,7 +40,7 @@ namespace SoldeVik.IxdaVan.Tools
                 for (int i = 0; i < layers.Length; i++)
                 {
                     var dataset = (layers[i].OriginalObject as IFeatureLayer).FeatureClass as IDataset;
-                    if (SoldeVik.Utils.Localization2.WorkspaceExtensions.IsPersonalGdbWorkspace(dataset.Workspace))
+                    if (SoldeVik.Utils.AL.WorkspaceExtensions.IsPersonalGdbWorkspace(dataset.Workspace))
                     {
                         _canBeExecutedInBackground = false;
                         return _canBeExecutedInBackground.Value;
@@ -54,7 +54,7 @@ namespace SoldeVik.IxdaVan.Tools
                 }
 
                 var outParam = parameters["output_multipoint_feature_class"].GpParameter as SoldeVikGPFeatureClassParameter;
-                _canBeExecutedInBackground = !SoldeVik.Utils.Localization2.WorkspaceExtensions.IsPersonalGdbWorkspace(outParam.Workspace);
+                _canBeExecutedInBackground = !SoldeVik.Utils.AL.WorkspaceExtensions.IsPersonalGdbWorkspace(outParam.Workspace);
             }
             catch { }
             return _canBeExecutedInBackground.GetValueOrDefault();
@@ -139,12 +139,12 @@ namespace SoldeVik.IxdaVan.Tools
 
                 for (int i = 0; i < featLayers.Length; i++)
                 {
-                    semiMajorAxis = SoldeVik.Utils.Localization2.GeometryUtils.GetSemiMajorAxis((featLayers[i].FeatureClass as IGeoDataset).SpatialReference);
+                    semiMajorAxis = SoldeVik.Utils.AL.GeometryUtils.GetSemiMajorAxis((featLayers[i].FeatureClass as IGeoDataset).SpatialReference);
                     if (!semiMajorAxis.HasValue)
                         continue;
 
                     // if validity error found, return this error string
-                    var convertUnits = SoldeVik.Utils.Localization2.UnitConverter.ConvertUnits(length, units, esriUnits.esriMeters);
+                    var convertUnits = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(length, units, esriUnits.esriMeters);
                     double? maxUnits = 2.0*semiMajorAxis;
                     if (convertUnits > maxUnits.GetValueOrDefault() && maxUnits.HasValue)
                         return Properties.Resources.LocalizedString492;
@@ -197,7 +197,7 @@ namespace SoldeVik.IxdaVan.Tools
                 InputLayers = featLayers,
                 OutputStorage = outputStorage,
                 AddToCurrentMap = true,
-                BufferSize = SoldeVik.Utils.Localization2.UnitConverter.ConvertUnits(bufferSize, unit, (ISpatialReferenceInfo)(featLayers[0].FeatureClass as IGeoDataset).SpatialReference)
+                BufferSize = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(bufferSize, unit, (ISpatialReferenceInfo)(featLayers[0].FeatureClass as IGeoDataset).SpatialReference)
             });
             convexHullHelper.ExecuteBuffer(tracker != null ? tracker.TrackCancel : null);
         }

@@ -19,7 +19,7 @@ using SoldeVik.IxdaVan.Tools.CreateIntersectionPoints;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
 using SoldeVik.IxdaVan.Utilities;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using IxdaVan;
 
 namespace SoldeVik.IxdaVan.Tools

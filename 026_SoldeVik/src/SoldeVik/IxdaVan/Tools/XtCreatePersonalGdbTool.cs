@@ -10,7 +10,7 @@ using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Properties;
-using WorkspaceExtensions = SoldeVik.Utils.Localization2.WorkspaceExtensions;
+using WorkspaceExtensions = SoldeVik.Utils.AL.WorkspaceExtensions;
 
 namespace SoldeVik.IxdaVan.Tools
 {

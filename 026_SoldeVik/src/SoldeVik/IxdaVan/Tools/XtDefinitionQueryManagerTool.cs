@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Tools.Customization;

@@ -7,7 +7,7 @@ using ESRI.ArcGIS.Carto;
 
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Base;
 using SoldeVik.IxdaVan.Core.Geoprocessing;

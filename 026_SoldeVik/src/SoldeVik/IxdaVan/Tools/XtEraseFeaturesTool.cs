@@ -7,7 +7,7 @@ namespace SoldeVik.IxdaVan.Tools
     using ESRI.ArcGIS.Geoprocessing;
     using ESRI.ArcGIS.Geodatabase;
 
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.Common.Converters;
     using SoldeVik.IxdaVan.Core;
     using SoldeVik.IxdaVan.Core.Geoprocessing;

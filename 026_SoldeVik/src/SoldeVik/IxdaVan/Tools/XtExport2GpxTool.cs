@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.Converters;
 using SoldeVik.GPX;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
@@ -18,7 +18,7 @@ using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
 using IxdaVan;
 using Resources = SoldeVik.IxdaVan.Core.Properties.Resources;
-using static SoldeVik.Utils.Localization2.GpxPluginDatasourceUtilities; 
+using static SoldeVik.Utils.AL.GpxPluginDatasourceUtilities; 
 
 namespace SoldeVik.IxdaVan.Tools
 {

@@ -9,7 +9,7 @@ using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Output;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Core;
@@ -58,7 +58,7 @@ namespace SoldeVik.IxdaVan.Tools
             get
             {
                 return Resources.ResourceManager.GetString(StringLookup.Decrypt("", 60411),
-                                                           SoldeVik.Utils.Localization2.ConfigurationManager.CurrentUiCulture);
+                                                           SoldeVik.Utils.AL.ConfigurationManager.CurrentUiCulture);
             }
         }
 

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils;
 using SoldeVik.Utils.Configurator;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;

@@ -12,7 +12,7 @@ using ESRI.ArcGIS.Geoprocessing;
 
 using Microsoft.Win32;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.Tools.Customization;

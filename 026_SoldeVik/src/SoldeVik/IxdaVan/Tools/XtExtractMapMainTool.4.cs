@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.Geoprocessor;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
@@ -19,7 +19,7 @@ using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik;
 using SoldeVik.IxdaVan.Core.Extensions;
-using ArcGISUtils = SoldeVik.Utils.Localization2.ArcGisUtils;
+using ArcGISUtils = SoldeVik.Utils.AL.ArcGisUtils;
 using SoldeVik.IxdaVan.Logging;
 using IxdaVan;
 

@@ -12,7 +12,7 @@ using ESRI.ArcGIS.Geoprocessor;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.DataSourcesRaster;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Common;
 
 using SoldeVik.IxdaVan.Core;

@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Geometry;
 using ExtractMap;
 using log4net;
 using SoldeVik;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;

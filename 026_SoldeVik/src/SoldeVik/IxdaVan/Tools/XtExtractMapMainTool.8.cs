@@ -88,7 +88,7 @@ namespace SoldeVik.IxdaVan.Tools
         {
             try
             {
-                if (dataFrameParam!=dataFrameParameter.ValueAsText||SoldeVik.Utils.Localization2.ArcGisUtils.ArcMapDocument == null)
+                if (dataFrameParam!=dataFrameParameter.ValueAsText||SoldeVik.Utils.AL.ArcGisUtils.ArcMapDocument == null)
                 {
                     _frameToMap.Clear();
                
@@ -247,7 +247,7 @@ namespace SoldeVik.IxdaVan.Tools
                 {
                     var currentLayer = iterator.Current;
                     var currentDataset = GetDataset(currentLayer);
-                    if (currentDataset == null || !SoldeVik.Utils.Localization2.TableUtils.IsSDEDataset(currentDataset))
+                    if (currentDataset == null || !SoldeVik.Utils.AL.TableUtils.IsSDEDataset(currentDataset))
                     {
                         continue;
                     }
@@ -272,7 +272,7 @@ namespace SoldeVik.IxdaVan.Tools
             var workspaceName = string.Empty;
             try
             {
-                var connectionProperties = SoldeVik.Utils.Localization2.WorkspaceConnectionProperty.GetConnectionProperties(workspace);
+                var connectionProperties = SoldeVik.Utils.AL.WorkspaceConnectionProperty.GetConnectionProperties(workspace);
                 workspaceName = connectionProperties.GetProperty("INSTANCE") as string;
             }
             catch (Exception exception)

@@ -8,7 +8,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using IxdaVan;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;

@@ -22,7 +22,7 @@ namespace SoldeVik.IxdaVan.Tools
 
     using global::SoldeVik.IxdaVan.Tools.Customization;
     using global::SoldeVik.IxdaVan.Utilities;
-    using global::SoldeVik.Utils.Localization2;
+    using global::SoldeVik.Utils.AL;
 
     using SoldeVik.IxdaVan.Core;
     using SoldeVik.IxdaVan.Core.Geoprocessing;

@@ -12,7 +12,7 @@ using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
-using FieldNameValidator = SoldeVik.Utils.Localization2.FieldNameValidator;
+using FieldNameValidator = SoldeVik.Utils.AL.FieldNameValidator;
 
 namespace SoldeVik.IxdaVan.Tools
 {

@@ -6,7 +6,7 @@ namespace SoldeVik.IxdaVan.Tools
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Core;
     using SoldeVik.IxdaVan.Core.Enums;
     using SoldeVik.IxdaVan.Core.Geoprocessing;

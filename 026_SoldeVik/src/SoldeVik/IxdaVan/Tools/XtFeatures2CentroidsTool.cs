@@ -12,7 +12,7 @@ using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Common.Converters;
 
 namespace SoldeVik.IxdaVan.Tools

@@ -3,7 +3,7 @@ using System.Resources;
 
 using ESRI.ArcGIS.Framework;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Utils.Configurator.Configs.Base;
 using SoldeVik.IxdaVan.Tools.Customization;

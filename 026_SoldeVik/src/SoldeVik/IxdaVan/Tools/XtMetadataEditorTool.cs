@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Utils.Configurator.Configs.Interfaces;

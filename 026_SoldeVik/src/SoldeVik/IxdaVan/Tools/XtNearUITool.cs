@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing.Design;
 using System.Linq;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Attributes;
 using SoldeVik.IxdaVan.Core.Enums;

@@ -25,8 +25,8 @@ namespace SoldeVik.IxdaVan.Tools
 
         public sealed class UnitsConfig
         {
-            [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableProperty(SoldeVik.Utils.Localization2.DisplayLengthUnits.FieldValue, DontSortValues = true)]
-            public SoldeVik.Utils.Localization2.DisplayLengthUnits DisplayUnits { get; set; }
+            [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableProperty(SoldeVik.Utils.AL.DisplayLengthUnits.FieldValue, DontSortValues = true)]
+            public SoldeVik.Utils.AL.DisplayLengthUnits DisplayUnits { get; set; }
 
             [SoldeVik.IxdaVan.Tools.Customization.XtCustomizableProperty(SoldeVik.IxdaVan.Core.Enums.SpatialReferenceSource.Layer, DontSortValues = true)]
             public SoldeVik.IxdaVan.Core.Enums.SpatialReferenceSource SpatialReferenceSource { get; set; }
@@ -45,7 +45,7 @@ namespace SoldeVik.IxdaVan.Tools
                     var sr = Units.SpatialReference;
                     return sr != null ? (ESRI.ArcGIS.Geometry.ISpatialReference)sr.Bridge.OriginalObject : null;
                 case SoldeVik.IxdaVan.Core.Enums.SpatialReferenceSource.Document:
-                    var mxDoc = SoldeVik.Utils.Localization2.ArcGisUtils.Application.Document as IMxDocument;
+                    var mxDoc = SoldeVik.Utils.AL.ArcGisUtils.Application.Document as IMxDocument;
                     if (mxDoc == null) return null;
                     var map = mxDoc.FocusMap;
                     if (map == null) return null;
@@ -57,7 +57,7 @@ namespace SoldeVik.IxdaVan.Tools
 
         public System.Tuple<string, System.Collections.Generic.IEnumerable<ESRI.ArcGIS.Carto.IFeatureLayer>> Validate(System.Collections.Generic.IEnumerable<ESRI.ArcGIS.Carto.IFeatureLayer> layers)
         {
-            return global::IxdaVan.SpatialReferenceLayers.ResolveSpatialReferenceLayers(layers, Units.DisplayUnits == SoldeVik.Utils.Localization2.DisplayLengthUnits.FieldValue, Units.SpatialReferenceSource, Units.SpatialReference);
+            return global::IxdaVan.SpatialReferenceLayers.ResolveSpatialReferenceLayers(layers, Units.DisplayUnits == SoldeVik.Utils.AL.DisplayLengthUnits.FieldValue, Units.SpatialReferenceSource, Units.SpatialReference);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace SoldeVik.IxdaVan.Tools
 	using SoldeVik.IxdaVan.Tools.Properties;
 	using SoldeVik.IxdaVan.Tools.SmoothPolygons;
 	using SoldeVik.Common.Converters;
-	using SoldeVik.Utils.Localization2;
+	using SoldeVik.Utils.AL;
 	using GpToolRunner = global::IxdaVan.GpToolRunner;
 	using ParameterStatistics = global::IxdaVan.ParameterStatistics;
 	using StatisticsRegistry = global::IxdaVan.StatisticsRegistry;

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geoprocessing;
 using System.Collections.Generic;
 using System.Linq;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.ColumnMapping;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;

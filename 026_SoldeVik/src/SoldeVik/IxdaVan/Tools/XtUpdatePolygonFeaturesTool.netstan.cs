@@ -10,7 +10,7 @@ using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Core.Enums;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils;
 
 namespace SoldeVik.IxdaVan.Tools

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using IxdaVan;
 

@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Geodatabase;
 using IxdaVan;
 using System.Diagnostics;
 using SoldeVik.Utils.Configurator.Attributes;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils;
 using System.Windows.Forms;
 using SoldeVik.Utils.Runtime;

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using ESRI.ArcGIS.Geodatabase;
 using IxdaVan;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Attributes;
 
 namespace BriteTra.LayerProperties.Properties.DataSource

@@ -1,5 +1,5 @@
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Attributes;
 
 namespace BriteTra.LayerProperties.Properties.DataSource

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Attributes;
 
 namespace BriteTra.LayerProperties.Properties.DataSource

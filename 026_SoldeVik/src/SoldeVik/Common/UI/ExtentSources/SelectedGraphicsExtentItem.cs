@@ -5,7 +5,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;
 
 using SoldeVik.Common.UI.ExtentSources.Base;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 using IxdaVan;
 

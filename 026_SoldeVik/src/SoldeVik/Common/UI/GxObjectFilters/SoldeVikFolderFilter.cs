@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using ESRI.ArcGIS.Catalog;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.Common.UI.GxObjectFilters
 {

@@ -16,7 +16,7 @@ using MetadataEditor.Toolbar;
 using ESRI.ArcGIS.esriSystem;
 using MetadataEditor.Toolbar.Extensions;
 using SoldeVik.Utils.UI;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.ArcGIS.Commands
 {

@@ -125,7 +125,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands {
 		protected override Boolean IsFeatureLayerAcceptable(IFeatureLayer featureLayer) {
 			if (featureLayer == null)
 				return false;
-			if (!SoldeVik.Utils.Localization2.LayerChecker.IsLayerValid(featureLayer, true))
+			if (!SoldeVik.Utils.AL.LayerChecker.IsLayerValid(featureLayer, true))
 				return false;
 			var featureClass = GetFeatureClass(featureLayer);
 			if (featureClass == null)
@@ -229,7 +229,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands {
 		protected override Boolean IsFeatureLayerAcceptable( IFeatureLayer featureLayer ) {
 			if (featureLayer == null)
 				return false;
-			if (SoldeVik.Utils.Localization2.LayerChecker.IsLayerValid(featureLayer, true))
+			if (SoldeVik.Utils.AL.LayerChecker.IsLayerValid(featureLayer, true))
 				return GetFeatureClass(featureLayer) != null;
 			return false;
 		}

@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Framework;
 using IxdaVan;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Utilities.WorkspaceUtils;
 using SoldeVik.IxdaVan.Statistics;

@@ -7,7 +7,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.ArcMapUI;
 using SoldeVik.Utils;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.UI.Images;
 using SoldeVik.IxdaVan.Statistics;

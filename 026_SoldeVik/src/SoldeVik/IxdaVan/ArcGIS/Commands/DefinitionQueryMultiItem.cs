@@ -3,7 +3,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
 	using System;
 	using System.Runtime.InteropServices;
 	using System.Windows.Forms;
-	using SoldeVik.Utils.Localization2;
+	using SoldeVik.Utils.AL;
 	using SoldeVik.IxdaVan.Core;
 	using SoldeVik.IxdaVan.Core.Utilities;
 	using SoldeVik.IxdaVan.Statistics;

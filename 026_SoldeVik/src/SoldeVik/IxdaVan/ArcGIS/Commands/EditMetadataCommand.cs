@@ -13,7 +13,7 @@ using MetadataEditor.Common.AL;
 using MetadataEditor.Toolbar;
 using MetadataEditor.Toolbar.Extensions;
 using MetadataEditor.UI.Forms;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.UI;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Statistics;

@@ -95,7 +95,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
         {
             try
             {
-                var registryKeyPath = SoldeVik.Utils.Localization2.ConfigurationManager.SoldeVikComponents + @"\Tools";
+                var registryKeyPath = SoldeVik.Utils.AL.ConfigurationManager.SoldeVikComponents + @"\Tools";
                 using (var rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryKeyPath, true))
                 {
                     if (rk == null)

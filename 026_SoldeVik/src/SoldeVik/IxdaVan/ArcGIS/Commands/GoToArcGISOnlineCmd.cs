@@ -10,7 +10,7 @@ using SoldeVik.IxdaVan.Tools.GoTo;
 using SoldeVik.IxdaVan.UI.Images;
 using SoldeVik.IxdaVan.UI.View.ArcGISOnline;
 using SoldeVik.IxdaVan.UI.ViewModel.ArcGISOnline;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using IxdaVan;
 using BriteTra.Resources;
 

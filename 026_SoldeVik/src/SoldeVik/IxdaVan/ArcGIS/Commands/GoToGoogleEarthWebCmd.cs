@@ -7,7 +7,7 @@ using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;
 
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 using SoldeVik.IxdaVan.UI.Images;
 using SoldeVik.IxdaVan.MahApps.Metro;

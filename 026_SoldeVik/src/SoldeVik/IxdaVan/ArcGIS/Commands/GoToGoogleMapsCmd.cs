@@ -5,7 +5,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
     using System;
     using System.Runtime.InteropServices;
     using System.Text;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Tools.GoTo;
     using SoldeVik.IxdaVan.UI.Images;
     using BriteTra.Resources;

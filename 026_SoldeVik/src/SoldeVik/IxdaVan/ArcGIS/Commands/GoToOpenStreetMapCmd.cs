@@ -4,7 +4,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
     using System.Collections.Generic;
     using System.Runtime.InteropServices;
     using System.Text;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Tools.GoTo;
     using SoldeVik.IxdaVan.UI.Images;
     using BriteTra.Resources;

@@ -16,7 +16,7 @@ using SoldeVik.IxdaVan.Tools.IdentifyPro;
 using SoldeVik.IxdaVan.UI.Images;
 using SoldeVik.IxdaVan.UI.View;
 using SoldeVik.IxdaVan.UI.ViewModel;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using IxdaVan;
 
 namespace SoldeVik.IxdaVan.ArcGIS.Commands

@@ -7,7 +7,7 @@ using ESRI.ArcGIS.SystemUI;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Logging;

@@ -11,7 +11,7 @@ using BriteTra.Resources;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.Tools;
 using SoldeVik.Utils.UI;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.ArcGIS.Commands
 {

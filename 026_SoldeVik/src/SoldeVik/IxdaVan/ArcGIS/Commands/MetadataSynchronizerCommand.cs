@@ -7,7 +7,7 @@ using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Framework;
 using MetadataEditor.Toolbar;
 using MetadataEditor.Toolbar.Extensions;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.UI.Images;
 using IxdaVan;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Framework;
 using SoldeVik.MultipleLayouts.Extension;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.UI.Images;

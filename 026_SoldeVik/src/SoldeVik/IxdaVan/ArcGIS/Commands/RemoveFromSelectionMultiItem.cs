@@ -9,7 +9,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.Common.Licensing.License;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.Tools.SelectionsManager;
 using SoldeVik.IxdaVan.UI.Images;

@@ -22,7 +22,7 @@ using SoldeVik.IxdaVan.UI.Images;
 using SoldeVik.IxdaVan.UI.ViewModel;
 
 using SoldeVik.Utils;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 
 namespace SoldeVik.IxdaVan.ArcGIS.Commands

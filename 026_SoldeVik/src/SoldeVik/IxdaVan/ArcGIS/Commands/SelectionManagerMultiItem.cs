@@ -11,7 +11,7 @@ using ESRI.ArcGIS.CartoUI;
 using ESRI.ArcGIS.Geodatabase;
 using System.Windows;
 using SoldeVik.IxdaVan.Statistics;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Common.Licensing;
 using SoldeVik.IxdaVan.UI.View;
 using SoldeVik.IxdaVan.UI.ViewModel;

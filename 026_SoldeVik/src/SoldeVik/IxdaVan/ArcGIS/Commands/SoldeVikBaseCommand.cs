@@ -193,7 +193,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
                 if (_tags == null)
                 {
                     var key = _name.Replace(" ", "_");
-                    _tags = ArcCmdRes.ResourceManager.GetString(key + "_tags", SoldeVik.Utils.Localization2.ConfigurationManager.CurrentUiCulture);
+                    _tags = ArcCmdRes.ResourceManager.GetString(key + "_tags", SoldeVik.Utils.AL.ConfigurationManager.CurrentUiCulture);
                 }
                 return _tags;
             }
@@ -207,7 +207,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
 
         public string VideoLink
         {
-            get { return SoldeVik.IxdaVan.Tools.ToolVideoLinks.Resources.GetString(VideoId + "_url", SoldeVik.Utils.Localization2.ConfigurationManager.CurrentUiCulture); }
+            get { return SoldeVik.IxdaVan.Tools.ToolVideoLinks.Resources.GetString(VideoId + "_url", SoldeVik.Utils.AL.ConfigurationManager.CurrentUiCulture); }
         }
 
         protected IApplication Application

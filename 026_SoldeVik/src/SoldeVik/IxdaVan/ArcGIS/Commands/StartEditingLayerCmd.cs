@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Geodatabase;
 using Microsoft.Win32;
 using IxdaVan;
 using SoldeVik.Utils.Configurator.Configs;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.ArcGIS;
 using SoldeVik.IxdaVan.Commands.Base;
 using SoldeVik.IxdaVan.Core.Base;

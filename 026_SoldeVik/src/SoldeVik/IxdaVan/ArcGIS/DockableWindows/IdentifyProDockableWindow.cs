@@ -9,7 +9,7 @@ using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Framework;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.UI.ViewModel.IdentifyPro;

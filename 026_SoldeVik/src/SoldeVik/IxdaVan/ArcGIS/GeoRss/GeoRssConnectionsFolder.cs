@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.esriSystem;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.GeoRss;
 using SoldeVik.IxdaVan.Version;
 using IxdaVan;

@@ -4,7 +4,7 @@ using System.Windows.Interop;
 using SoldeVik.Common.Licensing;
 using SoldeVik.IxdaVan.UI.ViewModel.Utils;
 using SoldeVik.IxdaVan.UI.View;
-using WorkflowManager = SoldeVik.Utils.Localization2.ArcGisUtils;
+using WorkflowManager = SoldeVik.Utils.AL.ArcGisUtils;
 
 namespace SoldeVik.IxdaVan.ArcGIS.UI;
 

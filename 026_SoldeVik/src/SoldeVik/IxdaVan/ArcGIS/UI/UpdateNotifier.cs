@@ -9,7 +9,7 @@ using SoldeVik.IxdaVan.Tools;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.UI.ViewModel.Utils;
 using SoldeVik.IxdaVan.UI.View;
-using WorkflowManager = SoldeVik.Utils.Localization2.ArcGisUtils;
+using WorkflowManager = SoldeVik.Utils.AL.ArcGisUtils;
 
 namespace SoldeVik.IxdaVan.ArcGIS.UI;
 
@@ -38,7 +38,7 @@ public sealed class UpdateNotifier : IUpdateNotifier
             return result;
         }
 
-        string cultureName = SoldeVik.Utils.Localization2.ConfigurationManager.CurrentUiCulture.TwoLetterISOLanguageName;
+        string cultureName = SoldeVik.Utils.AL.ConfigurationManager.CurrentUiCulture.TwoLetterISOLanguageName;
 
         Uri whatsNewUri;
 

@@ -7,7 +7,7 @@ using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Geoprocessing;
 using IxdaVan;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Core;

@@ -9,7 +9,7 @@ using ESRI.ArcGIS.Carto;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using IxdaVan;
 using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
 
@@ -437,7 +437,7 @@ namespace SoldeVik.IxdaVan.Tools.Aggregate
 			if (workspace.NameExists(esriDatasetType.esriDTFeatureClass, name))
 				workspace.RemoveDatasetForcibly(esriDatasetType.esriDTFeatureClass, name);
 
-			return SoldeVik.Utils.Localization2.FeatureClassUtils.CreateFeatureClass(storage, name, spatialReference, esriFeatureType.esriFTSimple, esriGeometryType.esriGeometryPolygon, fields, true);
+			return SoldeVik.Utils.AL.FeatureClassUtils.CreateFeatureClass(storage, name, spatialReference, esriFeatureType.esriFTSimple, esriGeometryType.esriGeometryPolygon, fields, true);
 		}
 
 		static ITable CreateTable(object workspace, string name, IFields fields)
@@ -446,7 +446,7 @@ namespace SoldeVik.IxdaVan.Tools.Aggregate
 			if (ws.NameExists(esriDatasetType.esriDTTable, name))
 				ws.RemoveDatasetForcibly(esriDatasetType.esriDTTable, name);
 
-			return SoldeVik.Utils.Localization2.TableUtils.CreateTable(ws, name, fields, "");
+			return SoldeVik.Utils.AL.TableUtils.CreateTable(ws, name, fields, "");
 		}
 
 		#endregion

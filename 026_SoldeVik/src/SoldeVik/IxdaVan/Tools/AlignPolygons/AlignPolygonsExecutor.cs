@@ -8,12 +8,12 @@ using ESRI.ArcGIS.Geometry;
 using SoldeVik.Algorithms.ArcGIS;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Tools.Properties;
 using IxdaVan;
-using DB = SoldeVik.Utils.Localization2.DatasetUtils;
-using GeometryCF = SoldeVik.Utils.Localization2.GeometryUtils;
-using LayerGDB = SoldeVik.Utils.Localization2.LayerUtils;
+using DB = SoldeVik.Utils.AL.DatasetUtils;
+using GeometryCF = SoldeVik.Utils.AL.GeometryUtils;
+using LayerGDB = SoldeVik.Utils.AL.LayerUtils;
 using LicenseUtils = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
 using QuadTreeEx = SoldeVik.Algorithms.Core.QuadTree<IxdaVan.RectangleRecord>;
 
@@ -24,7 +24,7 @@ namespace SoldeVik.IxdaVan.Tools.AlignPolygons
     private Dictionary<int, IGeometry> _baselineGeometries = new Dictionary<int, IGeometry>();
     private Dictionary<Tuple<int, int>, double> _geometryZValues = new Dictionary<Tuple<int, int>, double>();
 
-    protected IGeometryBridge2 _geometryBridge = (IGeometryBridge2)SoldeVik.Utils.Localization2.GeometryUtils.GetGeometryEnvironment();
+    protected IGeometryBridge2 _geometryBridge = (IGeometryBridge2)SoldeVik.Utils.AL.GeometryUtils.GetGeometryEnvironment();
 
     private SpheroidDistance _distanceCalculator;
     private double _defaultEnvelopeSize;

@@ -3,7 +3,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Carto;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using System.Runtime.InteropServices;
 using SoldeVik.Common;
 using SoldeVik.IxdaVan.Core;

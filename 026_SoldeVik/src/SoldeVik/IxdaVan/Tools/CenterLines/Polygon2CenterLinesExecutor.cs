@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Tools.Properties;
 using ObriNo.Licensing.Core;
 using ESRI.ArcGIS.Carto;
@@ -184,7 +184,7 @@ namespace SoldeVik.IxdaVan.Tools.CenterLines
             #region Set track cancel parameters
 
             int _selectedCount, _totalCount;
-            SoldeVik.Utils.Localization2.LayerUtils.CountLayerFeatures(InputFeatureLayer, out _selectedCount, out _totalCount);
+            SoldeVik.Utils.AL.LayerUtils.CountLayerFeatures(InputFeatureLayer, out _selectedCount, out _totalCount);
             int _count = UseSelectedFeatures ? _selectedCount : _totalCount;
             trackCancelHelper.SetProgressorValues(0, _count, 1);
             trackCancelHelper.Message = string.Format(Resources.LocalizedText0311,
@@ -261,7 +261,7 @@ namespace SoldeVik.IxdaVan.Tools.CenterLines
             if (selectionOnly)
             {
                 ICursor _inputCursor;
-                SoldeVik.Utils.Localization2.LayerUtils.GetSelectionSet(featureLayer).Search(_qf, _recycling, out _inputCursor);
+                SoldeVik.Utils.AL.LayerUtils.GetSelectionSet(featureLayer).Search(_qf, _recycling, out _inputCursor);
                 _featureCursor = (IFeatureCursor) _inputCursor;
             }
             else

@@ -6,7 +6,7 @@ namespace SoldeVik.IxdaVan.Tools.ChangeDatasources {
     using ESRI.ArcGIS.Catalog;
     using ESRI.ArcGIS.Geodatabase;
     using ESRI.ArcGIS.esriSystem;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using SoldeVik.IxdaVan.Core;
     using SoldeVik.IxdaVan.Core.Utilities;
 

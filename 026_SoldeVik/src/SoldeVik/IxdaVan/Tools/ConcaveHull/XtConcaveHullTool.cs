@@ -8,7 +8,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using IxdaVan;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Utilities;

@@ -5,7 +5,7 @@ using IxdaVan;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using SoldeVik.Common.Licensing.License.TimeLimitedLicense;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using SoldeVik.Common.Licensing;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using BriteTra.Resources;
 

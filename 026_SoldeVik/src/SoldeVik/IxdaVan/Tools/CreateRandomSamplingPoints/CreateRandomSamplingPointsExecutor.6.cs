@@ -9,7 +9,7 @@ using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Utilities;
 using IxdaVan;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
 
 namespace SoldeVik.IxdaVan.Tools.CreateRandomSamplingPoints {
 	public sealed partial class CreateRandomSamplingPointsExecutor {

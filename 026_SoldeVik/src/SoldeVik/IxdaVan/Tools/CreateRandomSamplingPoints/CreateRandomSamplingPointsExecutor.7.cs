@@ -8,7 +8,7 @@ using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using SoldeVik.IxdaVan.Core.Enums;
 using IxdaVan;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
 
 namespace SoldeVik.IxdaVan.Tools.CreateRandomSamplingPoints
 {

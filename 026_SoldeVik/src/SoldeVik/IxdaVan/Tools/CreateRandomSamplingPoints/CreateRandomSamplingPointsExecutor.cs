@@ -7,7 +7,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.Common.Converters;
-using LayerChecker = SoldeVik.Utils.Localization2.LayerChecker;
+using LayerChecker = SoldeVik.Utils.AL.LayerChecker;
 using EditSession = IxdaVan.EditSession;
 
 namespace SoldeVik.IxdaVan.Tools.CreateRandomSamplingPoints

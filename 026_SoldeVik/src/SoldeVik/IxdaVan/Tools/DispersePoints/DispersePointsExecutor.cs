@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using SoldeVik.Common.Licensing.License;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using ObriNo.Licensing.Core;
 using IxdaVan;

@@ -8,7 +8,7 @@ using SoldeVik.Utils;
 using SoldeVik.IxdaVan.Tools.Properties;
 using SoldeVik.Common;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Common.Converters;
 using IxdaVan;
 using ObriNo.Licensing.Core;

@@ -12,7 +12,7 @@ using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.SystemUI;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Document;
 using SoldeVik.IxdaVan.Logging;
@@ -382,7 +382,7 @@ namespace SoldeVik.IxdaVan.Tools.FeatureReport
             try
             {
                 var geom = feature.ShapeCopy;
-                if (sr != null && !global::SoldeVik.Utils.Localization2.SpatialReference.IsNullOrUnknown(sr))
+                if (sr != null && !global::SoldeVik.Utils.AL.SpatialReference.IsNullOrUnknown(sr))
                 {
                     geom.Project(sr);
                 }

@@ -9,7 +9,7 @@ using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Tools.IdentifyPro;
 using SoldeVik.IxdaVan.Tools.IdentifyPro.Attributes;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using IxdaVan;
 

@@ -17,7 +17,7 @@ using System.Threading;
 using SoldeVik.Algorithms.Core;
 using SoldeVik.Algorithms.ArcGIS;
 using SoldeVik.Common.Licensing;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Utilities;
 using IxdaVan;

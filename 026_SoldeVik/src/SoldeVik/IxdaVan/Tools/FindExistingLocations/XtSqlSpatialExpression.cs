@@ -5,8 +5,8 @@ using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Utilities;
-using UnitConverter = SoldeVik.Utils.Localization2.UnitConverter;
-using Units = SoldeVik.Utils.Localization2.Units;
+using UnitConverter = SoldeVik.Utils.AL.UnitConverter;
+using Units = SoldeVik.Utils.AL.Units;
 
 namespace SoldeVik.IxdaVan.Tools.FindExistingLocations
 {

@@ -1,6 +1,6 @@
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.IxdaVan.Tools.IdentifyPro.Attributes;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.Tools.IdentifyPro
 {

@@ -5,7 +5,7 @@ using System.Runtime.ExceptionServices;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Tools.IdentifyPro.Attributes;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Tools.IdentifyPro.Attributes;
 
 

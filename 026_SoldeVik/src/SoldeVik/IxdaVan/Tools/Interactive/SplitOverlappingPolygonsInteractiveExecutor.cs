@@ -5,8 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxdaVan;
-using GeometryUtils = SoldeVik.Utils.Localization2.GeometryUtils;
-using LayerUtils = SoldeVik.Utils.Localization2.LayerUtils;
+using GeometryUtils = SoldeVik.Utils.AL.GeometryUtils;
+using LayerUtils = SoldeVik.Utils.AL.LayerUtils;
 
 namespace SoldeVik.IxdaVan.Tools.Interactive
 {

@@ -5,7 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using IxdaVan;
-using LayerUtils = SoldeVik.Utils.Localization2.LayerUtils;
+using LayerUtils = SoldeVik.Utils.AL.LayerUtils;
 
 namespace SoldeVik.IxdaVan.Tools.Interactive
 {

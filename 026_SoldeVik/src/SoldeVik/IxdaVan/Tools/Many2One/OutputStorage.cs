@@ -9,7 +9,7 @@ using ESRI.ArcGIS.DataSourcesRaster;
 
 using SoldeVik.Utils;
 using SoldeVik.Utils.Configurator;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.Tools.Many2One {
     ///<summary>Stores scattered info about an output file; supports single- and multi-file storage system of a specific

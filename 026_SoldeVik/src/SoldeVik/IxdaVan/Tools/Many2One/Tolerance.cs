@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 
 namespace SoldeVik.IxdaVan.Tools.Many2One {

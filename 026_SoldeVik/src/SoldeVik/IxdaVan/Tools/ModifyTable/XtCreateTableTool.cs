@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Common;
 using SoldeVik.Utils.Common.Assistant;
 using SoldeVik.Utils.Extensions.ExcelWrapper;

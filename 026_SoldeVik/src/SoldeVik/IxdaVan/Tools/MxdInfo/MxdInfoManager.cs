@@ -954,7 +954,7 @@ namespace SoldeVik.IxdaVan.Tools.MxdInfo
             if (ArcGisExtensions.IsCurrentDocument(mxdFilePath))
                 return;
 
-            SoldeVik.Utils.Localization2.ArcGisUtils.Application.OpenDocument(mxdFilePath);
+            SoldeVik.Utils.AL.ArcGisUtils.Application.OpenDocument(mxdFilePath);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using IxdaVan;
 using BriteTra.Resources;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
 
 namespace SoldeVik.IxdaVan.Tools.OutsideCenterLines

@@ -15,7 +15,7 @@ using System;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Properties;
 using SoldeVik.IxdaVan.Tools.Many2One;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using IxdaVan;
 
 namespace SoldeVik.IxdaVan.Tools.PointsToPolygons

@@ -14,7 +14,7 @@ namespace SoldeVik.IxdaVan.Tools.PointsToPolylines
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using SoldeVik.Utils.Localization2;
+    using SoldeVik.Utils.AL;
     using Many2One;
     using Properties;
 

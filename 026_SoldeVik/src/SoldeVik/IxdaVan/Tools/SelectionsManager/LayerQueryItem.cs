@@ -136,7 +136,7 @@ namespace SoldeVik.IxdaVan.Tools.SelectionsManager
             {
                 var shape = feature.Shape;
                 // Null or empty shapes are skipped so they add nothing to the extent.
-                if (!(shape != null && !SoldeVik.Utils.Localization2.GeometryUtils.IsNullOrEmpty(shape)))
+                if (!(shape != null && !SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(shape)))
                     continue;
 
                 var featEnv = shape.Envelope;

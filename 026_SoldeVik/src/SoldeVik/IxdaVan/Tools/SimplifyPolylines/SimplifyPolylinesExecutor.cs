@@ -9,7 +9,7 @@ using ESRI.ArcGIS.Geometry;
 
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using IxdaVan;
 

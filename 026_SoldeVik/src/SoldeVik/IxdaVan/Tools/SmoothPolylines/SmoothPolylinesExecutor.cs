@@ -9,7 +9,7 @@ using ESRI.ArcGIS.Geoprocessor;
 using ESRI.ArcGIS.SystemUI;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Utils;
 using SoldeVik.IxdaVan.Tools.Properties;

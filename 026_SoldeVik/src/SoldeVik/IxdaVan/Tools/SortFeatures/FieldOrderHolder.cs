@@ -6,7 +6,7 @@ using System.Linq;
 using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 
 namespace SoldeVik.IxdaVan.Tools.SortFeatures {

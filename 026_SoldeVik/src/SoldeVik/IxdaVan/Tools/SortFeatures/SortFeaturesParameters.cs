@@ -1,4 +1,4 @@
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using ESRI.ArcGIS.Geodatabase;
 
 namespace SoldeVik.IxdaVan.Tools.SortFeatures

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Logging;
 

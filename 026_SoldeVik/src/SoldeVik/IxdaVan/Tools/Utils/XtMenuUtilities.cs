@@ -4,7 +4,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.SystemUI;
 using ESRI.ArcGIS.esriSystem;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using ESRI.ArcGIS.Catalog;
 

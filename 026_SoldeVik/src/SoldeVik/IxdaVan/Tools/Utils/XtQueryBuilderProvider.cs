@@ -2,7 +2,7 @@ using System;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Logging;
 
@@ -71,7 +71,7 @@ namespace SoldeVik.IxdaVan.Tools.Utils
             }
             catch (Exception ex)
             {
-                Guid tableCLSID = SoldeVik.Utils.Localization2.UIDs.GetClassId((IPersist)featureLayer);
+                Guid tableCLSID = SoldeVik.Utils.AL.UIDs.GetClassId((IPersist)featureLayer);
                 Logger.Error(ex, "Error while opening the QueryDialog.", tableCLSID.ToString(global::IxdaVan.StringLookup.Decrypt("", 59038)));
             }
 

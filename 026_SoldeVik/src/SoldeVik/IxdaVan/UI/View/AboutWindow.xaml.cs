@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Navigation;
 using System.Windows.Threading;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.MahApps.Metro.Controls;
 using SoldeVik.IxdaVan.MahApps.Metro.Controls.Dialogs;

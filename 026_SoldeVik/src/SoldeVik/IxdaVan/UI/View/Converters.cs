@@ -10,7 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using GongSolutions.Wpf.DragDrop;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Tools.Properties;
 using SoldeVik.IxdaVan.UI.ViewModel.FindFeatures;

@@ -7,7 +7,7 @@ using SoldeVik.IxdaVan.Tools.IdentifyPro;
 using SoldeVik.IxdaVan.UI.Common;
 using SoldeVik.IxdaVan.UI.Properties;
 using SoldeVik.IxdaVan.UI.ViewModel.IdentifyPro;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.UI.ViewModel
 {

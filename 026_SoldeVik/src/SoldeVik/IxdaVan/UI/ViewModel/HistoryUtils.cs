@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using System.Windows.Controls;
 using SoldeVik.IxdaVan.UI.ViewModel.Utils;
 

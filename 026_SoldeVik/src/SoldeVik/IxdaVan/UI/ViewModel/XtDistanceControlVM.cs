@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using SoldeVik.IxdaVan.Core;
-using Units = SoldeVik.Utils.Localization2.Units;
+using Units = SoldeVik.Utils.AL.Units;
 
 namespace SoldeVik.IxdaVan.UI.ViewModel
 {

@@ -10,7 +10,7 @@ using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Tools;
 using SoldeVik.IxdaVan.Tools.Properties;
 using SoldeVik.IxdaVan.UI.Images;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using ESRI.ArcGIS.Carto;
 using SoldeVik.IxdaVan.Statistics;
 using ESRI.ArcGIS.Framework;

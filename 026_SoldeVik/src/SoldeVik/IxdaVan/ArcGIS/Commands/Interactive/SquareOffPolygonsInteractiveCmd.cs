@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.SystemUI;
 using SoldeVik.IxdaVan.ArcGIS.Commands.Base;

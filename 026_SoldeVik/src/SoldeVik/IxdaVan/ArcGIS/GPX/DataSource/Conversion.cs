@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using IxdaVan;
 using SoldeVik.GPX;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using IGeoPoint = IxdaVan.IGeoPoint;
 using IPointCollection2 = IxdaVan.IPointCollection2;
 using ISegmentCollection2 = IxdaVan.ISegmentCollection2;

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using IxdaVan;
 using SoldeVik.GPX;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using QueryFilter = IxdaVan.QueryFilter;
 using IGeoPoint = IxdaVan.IGeoPoint;
 

@@ -10,7 +10,7 @@ using ESRI.ArcGIS.Geometry;
 using ObriNo.Licensing.Core;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.ArcGIS.Commands;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 
 namespace SoldeVik.IxdaVan.ArcGIS.GPX.DataSource
 {

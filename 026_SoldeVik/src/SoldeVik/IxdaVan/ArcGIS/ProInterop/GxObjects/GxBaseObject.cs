@@ -1,7 +1,7 @@
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.IxdaVan.Logging;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.ArcGIS.ProInterop;
 using System.IO;
 

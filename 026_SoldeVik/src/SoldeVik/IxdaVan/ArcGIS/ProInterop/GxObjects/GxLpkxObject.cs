@@ -3,7 +3,7 @@ using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.esriSystem;
 using System;
 using System.Runtime.InteropServices;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.ArcGIS.ProInterop.Menus;
 
 namespace SoldeVik.IxdaVan.ArcGIS.ProInterop.GxObjects

@@ -4,7 +4,7 @@ using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Framework;
 using SoldeVik.IxdaVan.Logging;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using System;
 using System.Runtime.InteropServices;
 using SoldeVik.IxdaVan.ArcGIS.ProInterop;

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Framework;
 using SoldeVik.IxdaVan.Logging;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.ArcGIS.ProInterop;
 using SoldeVik.Utils;
 using SoldeVik.IxdaVan.ArcGIS.ProInterop.Menus;

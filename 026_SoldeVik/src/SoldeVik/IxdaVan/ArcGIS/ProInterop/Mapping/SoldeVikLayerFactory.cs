@@ -3,7 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.Carto;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Common.Licensing.License;
 using System;
 using SoldeVik.IxdaVan.ArcGIS.ProInterop;

@@ -5,7 +5,7 @@ using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.CatalogUI;
 using ESRI.ArcGIS.Framework;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.ArcGIS.Commands;
 using SoldeVik.IxdaVan.ArcGIS.ProInterop;
 using SoldeVik.IxdaVan.ArcGIS.ProInterop.GxObjects;

@@ -1059,7 +1059,7 @@ namespace SoldeVik.IxdaVan.Tools.GoTo.ArcGISOnline
 
 		internal void ValidateBoundingBox()
 		{
-			if (BoundingBox != null && BoundingBox.SpatialReference != null && !SoldeVik.Utils.Localization2.SpatialReference.IsPrecisionEqual(BoundingBox.SpatialReference, SoldeVik.Utils.Localization2.SpatialReferences.WGS84))
+			if (BoundingBox != null && BoundingBox.SpatialReference != null && !SoldeVik.Utils.AL.SpatialReference.IsPrecisionEqual(BoundingBox.SpatialReference, SoldeVik.Utils.AL.SpatialReferences.WGS84))
 			{
 				throw new ArgumentException("The bounding box coordinates must use the WGS 1984 (WKID 4326) spatial reference.", nameof(BoundingBox));
 			}

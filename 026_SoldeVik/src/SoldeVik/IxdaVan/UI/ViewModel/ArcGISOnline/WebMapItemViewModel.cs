@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Statistics;
 
 namespace SoldeVik.IxdaVan.UI.ViewModel.ArcGISOnline

@@ -13,7 +13,7 @@ using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.FeatureReport;
 using SoldeVik.IxdaVan.UI.Common;
 using Template = SoldeVik.IxdaVan.Tools.FeatureReport.Template;
-using Units = SoldeVik.Utils.Localization2.Units;
+using Units = SoldeVik.Utils.AL.Units;
 
 namespace SoldeVik.IxdaVan.UI.ViewModel.FeatureReport
 {

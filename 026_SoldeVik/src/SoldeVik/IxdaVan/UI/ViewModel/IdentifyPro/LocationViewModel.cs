@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Tools.IdentifyPro.Location;
 using SoldeVik.IxdaVan.UI.Common;
@@ -230,7 +230,7 @@ namespace SoldeVik.IxdaVan.UI.ViewModel.IdentifyPro
                     global::IxdaVan.DisplayUnitHelper.FormatCoordinate(
                         _mapX,
                         _mapY,
-                        Units ?? default(SoldeVik.Utils.Localization2.Units),
+                        Units ?? default(SoldeVik.Utils.AL.Units),
                         SpatialReference,
                         SelectedUnitsType,
                         _selectedSpatialReference);

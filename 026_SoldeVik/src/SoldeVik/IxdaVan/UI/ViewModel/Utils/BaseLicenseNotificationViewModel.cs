@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Input;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.UI.Common;
 using SoldeVik.IxdaVan.UI.Properties;
 using SoldeVik.IxdaVan.UI.ViewModel.Utils;

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Input;
-using SoldeVik.Utils.Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.UI.Common;
 
 namespace SoldeVik.IxdaVan.UI.ViewModel.Utils
