@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
 using System.IO;
+using SoldeVik.IxdaVan.Utilities;
 
 namespace SoldeVik.Utils.AL
 {
@@ -80,7 +81,7 @@ namespace SoldeVik.Utils.AL
             string driverName = null;
             string extendedProperties = null;
 
-            if (filePath.EndsWith(FileExtensions.XlsExtension, StringComparison.InvariantCultureIgnoreCase))
+            if (filePath.EndsWith(FileExtensions.Xls, StringComparison.InvariantCultureIgnoreCase))
             {
                 if (AceIsAssociatedWithXlsx)
                 {
