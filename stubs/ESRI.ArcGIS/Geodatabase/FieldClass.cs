@@ -8,12 +8,6 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         public string Name_2 { set { Name = value; } }
         public string AliasName_2 { set { AliasName = value; } }
-        public esriFieldType Type_2 { set { Type = value; } }
-        public bool Required_2 { set { Required = value; } }
-        public bool Editable_2 { set { Editable = value; } }
-        public bool IsNullable_2 { set { IsNullable = value; } }
-        public int Length_2 { set { Length = value; } }
-        public IGeometryDef GeometryDef_2 { set { GeometryDef = value; } }
         public IClone Clone() => (IClone)MemberwiseClone();
         public string Name { get; set; }
         public string AliasName { get; set; }

@@ -5,9 +5,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public class GeometryDefClass : IGeometryDefEdit
     {
-        public esriGeometryType GeometryType_2 { set { GeometryType = value; } }
-        public bool HasZ_2 { set { HasZ = value; } }
-        public ISpatialReference SpatialReference_2 { set { SpatialReference = value; } }
         public esriGeometryType GeometryType { get; set; }
         public bool HasZ { get; set; }
         public ISpatialReference SpatialReference { get; set; }

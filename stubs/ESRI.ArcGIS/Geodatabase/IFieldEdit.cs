@@ -20,11 +20,5 @@ namespace ESRI.ArcGIS.Geodatabase
         new IGeometryDef GeometryDef { get; set; }
         string Name_2 { set; }
         string AliasName_2 { set; }
-        esriFieldType Type_2 { set; }
-        bool Required_2 { set; }
-        bool Editable_2 { set; }
-        bool IsNullable_2 { set; }
-        int Length_2 { set; }
-        IGeometryDef GeometryDef_2 { set; }
     }
 }

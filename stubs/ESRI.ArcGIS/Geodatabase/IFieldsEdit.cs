@@ -4,6 +4,5 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IFieldsEdit : IFields
     {
         void AddField(IField Field);
-        void set_Field(int Index, IField Field);
     }
 }

@@ -8,8 +8,5 @@ namespace ESRI.ArcGIS.Geodatabase
         new esriGeometryType GeometryType { get; set; }
         new bool HasZ { get; set; }
         new ISpatialReference SpatialReference { get; set; }
-        esriGeometryType GeometryType_2 { set; }
-        bool HasZ_2 { set; }
-        ISpatialReference SpatialReference_2 { set; }
     }
 }

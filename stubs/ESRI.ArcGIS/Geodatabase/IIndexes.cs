@@ -3,7 +3,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IIndexes
     {
-        int IndexCount { get; }
         IEnumIndex FindIndexesByFieldName(string FieldName);
     }
 }

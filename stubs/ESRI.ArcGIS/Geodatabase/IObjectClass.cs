@@ -5,6 +5,5 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         string AliasName { get; }
         IndexedProperty<esriRelRole, IEnumRelationshipClass> RelationshipClasses { get; }
-        IEnumRelationshipClass get_RelationshipClasses(esriRelRole role);
     }
 }

@@ -5,6 +5,5 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         IFields Fields { get; }
         IndexedProperty<int, object> Value { get; }
-        object get_Value(int Index);
     }
 }

@@ -13,7 +13,6 @@ namespace ESRI.ArcGIS.Geodatabase
         IndexedProperty<esriDatasetType, IEnumDatasetName> DatasetNames { get; }
         IEnumDatasetName get_DatasetNames(esriDatasetType DatasetType);
         IndexedProperty<esriDatasetType, IEnumDataset> Datasets { get; }
-        IEnumDataset get_Datasets(esriDatasetType DatasetType);
         bool Exists();
     }
 }

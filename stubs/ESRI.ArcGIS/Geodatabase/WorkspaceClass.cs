@@ -24,7 +24,6 @@ namespace ESRI.ArcGIS.Geodatabase
         public IndexedProperty<esriDatasetType, IEnumDatasetName> DatasetNames => new IndexedProperty<esriDatasetType, IEnumDatasetName>(i => default);
         public IEnumDatasetName get_DatasetNames(esriDatasetType DatasetType) { return default; }
         public IndexedProperty<esriDatasetType, IEnumDataset> Datasets => new IndexedProperty<esriDatasetType, IEnumDataset>(i => default);
-        public IEnumDataset get_Datasets(esriDatasetType DatasetType) { return default; }
         public string BrowseName { get; set; }
         public IEnumDataset Subsets { get; set; }
         public IPropertySet PropertySet { get; set; }

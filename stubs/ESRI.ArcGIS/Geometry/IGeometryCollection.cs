@@ -5,7 +5,6 @@ namespace ESRI.ArcGIS.Geometry
     {
         int GeometryCount { get; }
         IndexedProperty<int, IGeometry> Geometry { get; }
-        IGeometry get_Geometry(int Index);
         void AddGeometry(IGeometry inGeometry, object before, object after);
     }
 }

@@ -5,7 +5,6 @@ namespace ESRI.ArcGIS.Geometry
     {
         int SegmentCount { get; }
         IndexedProperty<int, ISegment> Segment { get; }
-        ISegment get_Segment(int Index);
         void SetRectangle(IEnvelope inEnvelope);
         void HasNonLinearSegments(ref bool nonLinearSegments);
         void AddSegment(ISegment inSegment, ref object before, ref object after);

@@ -28,13 +28,11 @@ namespace ESRI.ArcGIS.Geometry
         public void AddPoint(IPoint inPoint, object before, object after) { }
         public int SegmentCount { get; set; }
         public IndexedProperty<int, ISegment> Segment => new IndexedProperty<int, ISegment>(i => default);
-        public ISegment get_Segment(int Index) { return default; }
         public void SetRectangle(IEnvelope inEnvelope) { }
         public void HasNonLinearSegments(ref bool nonLinearSegments) { }
         public void AddSegment(ISegment inSegment, ref object before, ref object after) { }
         public int GeometryCount { get; set; }
         public IndexedProperty<int, IGeometry> Geometry => new IndexedProperty<int, IGeometry>(i => default);
-        public IGeometry get_Geometry(int Index) { return default; }
         public void AddGeometry(IGeometry inGeometry, object before, object after) { }
         public bool ZAware { get; set; }
         public bool ZSimple { get; set; }

@@ -5,7 +5,6 @@ namespace ESRI.ArcGIS.esriSystem
     {
         int Count { get; }
         IndexedProperty<int, object> Element { get; }
-        object get_Element(int index);
         void Add(object unk);
     }
 }
