@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using ObriNo.UI.Controls.WinAPI;
+using TEXTMETRIC = SoldeVik.IxdaVan.UI.WinFormsControls.WinAPI.TEXTMETRIC;
 
 namespace ObriNo.UI.Controls
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using SoldeVik.IxdaVan.UI.WinFormsControls;
 
 namespace ObriNo.UI.Controls
 {

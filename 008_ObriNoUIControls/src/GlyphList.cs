@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using ObriNo.UI.Controls.WinAPI;
+using SoldeVik.IxdaVan.UI.WinFormsControls.WinAPI;
 
 namespace ObriNo.UI.Controls
 {

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using ObriNo.UI.Controls.WinAPI;
+using SoldeVik.IxdaVan.UI.WinFormsControls.WinAPI;
 
 namespace ObriNo.UI.Controls {
     /// <summary>

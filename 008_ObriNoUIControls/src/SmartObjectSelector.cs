@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
 using System.ComponentModel;
+using SoldeVik.IxdaVan.UI.WinFormsControls;
 
 namespace ObriNo.UI.Controls
 {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SoldeVik.IxdaVan.UI.WinFormsControls.WinAPI;
+using ObriNo.UI.Controls;
 
 namespace SoldeVik.IxdaVan.UI.WinFormsControls
 {

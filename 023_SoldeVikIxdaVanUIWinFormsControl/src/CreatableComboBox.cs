@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using SoldeVik.IxdaVan.UI.WinFormsControls.Properties;
+using ObriNo.UI.Controls.Properties;
 
 namespace SoldeVik.IxdaVan.UI.WinFormsControls {
 

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
+using ObriNo.UI.Controls;
 
 namespace SoldeVik.IxdaVan.UI.WinFormsControls
 {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows.Forms;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
+using ObriNo.UI.Controls;
 
 namespace SoldeVik.IxdaVan.UI.WinFormsControls
 {

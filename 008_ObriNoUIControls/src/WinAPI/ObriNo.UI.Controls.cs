@@ -2,6 +2,7 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System;
 using System.Runtime.CompilerServices;
+using SoldeVik.IxdaVan.UI.WinFormsControls.WinAPI;
 
 // ReSharper Disable InconsistentNaming
 

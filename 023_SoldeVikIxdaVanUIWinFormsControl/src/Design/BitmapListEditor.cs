@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.IO;
 using System.Windows.Forms;
-using SoldeVik.IxdaVan.UI.WinFormsControls.Properties;
+using ObriNo.UI.Controls.Properties;
 
 namespace SoldeVik.IxdaVan.UI.WinFormsControls.Design
 {

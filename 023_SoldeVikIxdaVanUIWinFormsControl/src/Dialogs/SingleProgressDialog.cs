@@ -2,8 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using SoldeVik.IxdaVan.UI.WinFormsControls.Properties;
+using ObriNo.UI.Controls.Properties;
 using Microsoft.WindowsAPI.CodePack;
+using Windows7ProgressBar = ObriNo.UI.Controls.Windows7ProgressBar;
 
 namespace SoldeVik.IxdaVan.UI.WinFormsControls.Dialogs
 {

@@ -8,7 +8,7 @@ using System.Security.Permissions;
 
 namespace SoldeVik.IxdaVan.UI.WinFormsControls.WinAPI
 {
-	internal struct FontRange
+	public struct FontRange
 	{
 		public ushort Low;
 		public ushort High;

@@ -1,0 +1,128 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using SoldeVik.IxdaVan.UI.WinFormsControls;
+using SoldeVik.IxdaVan.UI.WinFormsControls.Dialogs;
+using Xunit;
+
+namespace IxdaVan.Tests.WinFormsControls
+{
+    public class WinFormsControlsTests
+    {
+        [Fact]
+        public void ProgressRunStopsWhenItsDialogIsCancelled()
+        {
+            using (var worker = new ProgessableWorker())
+            {
+                var dialog = new SingleProgressDialog { ProgressStyle = ProgressBarStyle.Continuous };
+                worker.ProgressViewer = dialog;
+                // The dialog stays up after Cancel until the work has stopped and closes it.
+                dialog.CancelClick += (sender, e) => ((FormClosingEventArgs)e).Cancel = true;
+                var done = 0;
+
+                var result = worker.RunWork(new WorkHandler(delegate
+                {
+                    while (!dialog.Displayed)
+                        Thread.Sleep(10);
+                    worker.ProgressViewer.ProgressMaximum = 100;
+                    for (; done < 100 && !worker.CancellationPending; done++)
+                    {
+                        worker.ProgressViewer.ProgressValue = done;
+                        worker.ProgressViewer.Description = "step " + done;
+                        if (done == 3)
+                            dialog.BeginInvoke(new MethodInvoker(dialog.Controls.OfType<Button>().Single().PerformClick));
+                        Thread.Sleep(20);
+                    }
+                    return done;
+                }));
+
+                Assert.True(worker.CancellationPending);
+                Assert.Null(result);
+                Assert.InRange(done, 4, 99);
+            }
+        }
+
+        static ProgessableWorker NewWorker() => new ProgessableWorker { ProgressViewer = new ObriNo.UI.Controls.Dialogs.SingleProgressDialog() };
+
+        [Fact]
+        public void ProgressRunReturnsTheResultOrRethrowsTheError()
+        {
+            using (var worker = NewWorker())
+                Assert.Equal(42, worker.RunWork(new ParameterizedWorkHandler(argument => (int)argument * 2), 21));
+            using (var worker = NewWorker())
+            {
+                var error = Assert.Throws<InvalidOperationException>(() => worker.RunWork(new SimpleWorkHandler(() => { throw new InvalidOperationException("failed"); })));
+                Assert.Equal("failed", error.Message);
+                Assert.False(worker.IsBusy);
+            }
+        }
+
+        [Fact]
+        public void YesNoFormHostsAControlAndAnswersOk()
+        {
+            using (var form = new YesNoForm())
+            {
+                var hosted = new TextBox();
+                form.AddManageControl(hosted);
+                form.SetSize(new Size(400, 300));
+                Assert.Equal(new Size(420, 350), form.ClientSize);
+                form.Shown += delegate { form.Controls.OfType<Button>().Single(b => b.Name == "_okButton").PerformClick(); };
+
+                Assert.Equal(DialogResult.OK, form.ShowDialog());
+                Assert.Same(form, hosted.FindForm());
+            }
+        }
+
+        [Fact]
+        public void ObjectSelectorSelectsWhatItsCreatorMakesUnlessTheChangeIsCancelled()
+        {
+            using (var selector = new SmartObjectSelector())
+            {
+                selector.AddCreator("new", "make one", null, () => "made");
+                selector.AddSelectionObject("first", "the first", null, "first");
+                Assert.Equal("first", selector.SelectedItem);
+
+                var creator = selector.Items.OfType<ToolStripSplitButton>().Single().DropDownItems[0];
+                creator.PerformClick();
+                Assert.Equal("made", selector.SelectedItem);
+                Assert.Equal(2, selector.ObjectsCount);
+
+                selector.SelectedItemChanging += (sender, e) => e.Cancel = true;
+                selector.SelectedIndex = 0;
+                Assert.Equal("made", selector.SelectedItem);
+            }
+        }
+
+        [Fact]
+        public void StringComposerJoinsTheCheckedItems()
+        {
+            using (var box = new StringComposerBox { Separator = "; " })
+            {
+                box.AddItem("A", true);
+                box.AddItem("B", false);
+                box.AddItem("C", true);
+                Assert.Equal("A; C", box.Text);
+
+                box.SetItemChecked("B", true);
+                box.RemoveItem("A");
+                Assert.Equal("B; C", box.Text);
+                Assert.Equal(new object[] { "B", "C" }, box.CheckedItems);
+            }
+        }
+
+        [Fact]
+        public void FontFamilyComboBoxSelectsAFamilyByName()
+        {
+            using (var box = new FontFamilyComboBox())
+            {
+                var last = FontFamily.Families.Last();
+                box.SelectedFontFamily = new FontFamily(last.Name);
+                Assert.Equal(last.Name, box.SelectedFontFamily.Name);
+                Assert.Equal(FontFamily.Families.Length, box.Items.Count);
+            }
+        }
+    }
+}
