@@ -203,6 +203,12 @@ namespace ObriNo.UI.Controls
 
 		void IProgessableViewer.Close()
 		{
+			// ProgessableWorker closes its viewer from the work thread.
+			if (InvokeRequired)
+			{
+				Invoke(new MethodInvoker(base.Close));
+				return;
+			}
 			base.Close();
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
@@ -45,14 +46,12 @@ namespace IxdaVan.Tests.WinFormsControls
             }
         }
 
-        static ProgessableWorker NewWorker() => new ProgessableWorker { ProgressViewer = new ObriNo.UI.Controls.Dialogs.SingleProgressDialog() };
-
         [Fact]
         public void ProgressRunReturnsTheResultOrRethrowsTheError()
         {
-            using (var worker = NewWorker())
+            using (var worker = new ProgessableWorker())
                 Assert.Equal(42, worker.RunWork(new ParameterizedWorkHandler(argument => (int)argument * 2), 21));
-            using (var worker = NewWorker())
+            using (var worker = new ProgessableWorker { ProgressViewer = new ObriNo.UI.Controls.Dialogs.SingleProgressDialog() })
             {
                 var error = Assert.Throws<InvalidOperationException>(() => worker.RunWork(new SimpleWorkHandler(() => { throw new InvalidOperationException("failed"); })));
                 Assert.Equal("failed", error.Message);
@@ -122,6 +121,47 @@ namespace IxdaVan.Tests.WinFormsControls
                 box.SelectedFontFamily = new FontFamily(last.Name);
                 Assert.Equal(last.Name, box.SelectedFontFamily.Name);
                 Assert.Equal(FontFamily.Families.Length, box.Items.Count);
+            }
+        }
+
+        [Fact]
+        public void SmartComboBoxFindsItsItemsByValue()
+        {
+            using (var combo = new SmartComboBox())
+            {
+                combo.Items.Add(new SmartComboBox.ComboBoxItem<int>(1, "one"));
+                combo.Items.Add(new SmartComboBox.ComboBoxItem<int>(2, "two", null, 1));
+
+                combo.SelectedItem = new SmartComboBox.ComboBoxItem<int>(2);
+                Assert.Equal(1, combo.SelectedIndex);
+                Assert.Equal("two", combo.SelectedItem.ToString());
+                Assert.Equal(2, (int)(SmartComboBox.ComboBoxItem<int>)combo.SelectedItem);
+            }
+        }
+
+        [Fact]
+        public void CreatableComboBoxRemovesItemsAndAsksForNewOnes()
+        {
+            using (var form = new Form())
+            {
+                var combo = new CreatableComboBox();
+                combo.Items.AddRange(new object[] { "a", "b" });
+                form.Controls.Add(combo);
+                form.Show();
+                int removed = 0, wanted = 0;
+                combo.ItemRemoved += delegate { removed++; };
+                combo.NewItemNeeded += delegate { wanted++; };
+
+                typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+                var panel = (Control)typeof(CreatableComboBox).GetField("_popupPanel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(combo);
+                Assert.Equal(new[] { "a", "b", "<new>" }, panel.Controls.Cast<Control>().Select(c => c.Text));
+
+                panel.Controls[0].Controls.OfType<Button>().Single().PerformClick();
+                Assert.Equal(new object[] { "b" }, combo.Items.Cast<object>());
+                Assert.Equal(1, removed);
+
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel.Controls[1], new object[] { EventArgs.Empty });
+                Assert.Equal(1, wanted);
             }
         }
     }
