@@ -7,8 +7,8 @@ using System.Windows.Forms;
 namespace ObriNo.UI.Controls
 {
 	/// <summary>
-	/// Round dial whose hand points at Angle: degrees 0..359, counter-clockwise from the right, so
-	/// 90 points up. Clicking or dragging on the dial turns the hand to the mouse.
+	/// Round dial whose hand points at Angle: degrees counter-clockwise from the right, so 90 points
+	/// up. Clicking or dragging on the dial turns the hand to the mouse (0..359).
 	/// </summary>
 	[DefaultEvent("AngleChanged")]
 	[DefaultProperty("Angle")]
@@ -30,8 +30,6 @@ namespace ObriNo.UI.Controls
 			}
 			set
 			{
-				// 360 and -90 are the same directions as 0 and 270.
-				value = ((value % 360) + 360) % 360;
 				if (_angle == value)
 					return;
 
@@ -105,8 +103,9 @@ namespace ObriNo.UI.Controls
 		private void TurnTo(Point point)
 		{
 			float radius = (Math.Min(Width, Height) - 1) / 2f;
-			double degrees = Math.Atan2(radius - point.Y, point.X - radius) * 180 / Math.PI;
-			Angle = (int)Math.Round(degrees);
+			// Atan2 gives -180..180; below the centre that is turned into 180..359.
+			int degrees = (int)Math.Round(Math.Atan2(radius - point.Y, point.X - radius) * 180 / Math.PI);
+			Angle = (degrees + 360) % 360;
 		}
 	}
 }

@@ -109,7 +109,10 @@ namespace IxdaVan.Tests.ObriNoUIControls
                 Assert.Equal(45, selector.Angle);
                 selector.Angle = 90;
                 Assert.Equal(90, number.Value);
-                Assert.Equal(2, changes);
+                var dial = selector.Controls.OfType<AngleSelector>().Single();
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dial, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (Math.Min(dial.Width, dial.Height) - 1) / 2, 10000, 0) });
+                Assert.Equal(270, number.Value);
+                Assert.Equal(3, changes);
                 Assert.Throws<ArgumentOutOfRangeException>(() => number.Value = 361);
             }
         }
