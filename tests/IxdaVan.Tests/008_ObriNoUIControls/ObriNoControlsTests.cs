@@ -13,6 +13,7 @@ using Xunit;
 
 namespace IxdaVan.Tests.ObriNoUIControls
 {
+    [Collection("WinForms")]
     public class ObriNoControlsTests
     {
         class TypedBox : NumericTextBox

@@ -11,6 +11,7 @@ using Xunit;
 
 namespace IxdaVan.Tests.WinFormsControls
 {
+    [Collection("WinForms")]
     public class WinFormsControlsTests
     {
         [Fact]
@@ -51,7 +52,7 @@ namespace IxdaVan.Tests.WinFormsControls
         {
             using (var worker = new ProgessableWorker())
                 Assert.Equal(42, worker.RunWork(new ParameterizedWorkHandler(argument => (int)argument * 2), 21));
-            using (var worker = new ProgessableWorker { ProgressViewer = new ObriNo.UI.Controls.Dialogs.SingleProgressDialog() })
+            using (var worker = new ProgessableWorker { ProgressViewer = new global::ObriNo.UI.Controls.Dialogs.SingleProgressDialog() })
             {
                 var error = Assert.Throws<InvalidOperationException>(() => worker.RunWork(new SimpleWorkHandler(() => { throw new InvalidOperationException("failed"); })));
                 Assert.Equal("failed", error.Message);
