@@ -1,29 +1,5 @@
-// Stand-in for the protection runtime's hidden-string look-up (IxdaVan.StringLookup): it decodes nothing and
-// returns the string's number as text, never the hidden text.
-using System.Globalization;
-
-namespace IxdaVan
+// Stand-in for the protection runtime's hidden-string look-ups as the global namespace names them
+// (global::StringLookup, called by parts 020, 021, 026): the same look-ups as IxdaVan.StringLookup.
+internal class StringLookup : IxdaVan.StringLookup
 {
-    internal static class StringLookup
-    {
-        public static string blr(string encoded, int id)
-        {
-            return id.ToString(CultureInfo.InvariantCulture);
-        }
-
-        public static string Lookup(string encoded, int id)
-        {
-            return id.ToString(CultureInfo.InvariantCulture);
-        }
-
-        public static string GetMessage(string encoded, int id)
-        {
-            return id.ToString(CultureInfo.InvariantCulture);
-        }
-
-        public static string StringDecrypt(string encoded, int id)
-        {
-            return id.ToString(CultureInfo.InvariantCulture);
-        }
-    }
 }

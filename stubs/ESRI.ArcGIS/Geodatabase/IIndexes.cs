@@ -3,9 +3,9 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IIndexes
     {
-        int IndexCount { get; }
         IEnumIndex FindIndexesByFieldName(string FieldName);
         void FindIndex(string Name, out int Index);
         IIndex get_Index(int Index);
+        int IndexCount { get; }
     }
 }

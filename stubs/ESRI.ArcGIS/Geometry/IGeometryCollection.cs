@@ -5,10 +5,10 @@ namespace ESRI.ArcGIS.Geometry
     {
         int GeometryCount { get; }
         IndexedProperty<int, IGeometry> Geometry { get; }
-        IGeometry get_Geometry(int Index);
         void AddGeometry(IGeometry inGeometry, object before, object after);
         void GeometriesChanged();
         void RemoveGeometries(int Index, int count);
         void AddGeometry(IGeometry inGeometry, ref object before, ref object after);
+        IGeometry get_Geometry(int Index);
     }
 }

@@ -11,7 +11,7 @@ namespace ESRI.ArcGIS.Geoprocessing
 
         public IGPDataType DataType => new GPValueTableTypeClass();
         public int RecordCount => _records.Count;
-        public IGPValue GetValue(int row, int column) => (IGPValue)_records[row].get_Element(column);
+        public IGPValue GetValue(int row, int column) => (IGPValue)_records[row].Element[column];
 
         public void SetValue(int row, int column, IGPValue value)
         {
@@ -40,7 +40,7 @@ namespace ESRI.ArcGIS.Geoprocessing
             {
                 var values = new List<string>();
                 for (int i = 0; i < record.Count; i++)
-                    values.Add((record.get_Element(i) as IGPValue)?.GetAsText() ?? string.Empty);
+                    values.Add((record.Element[i] as IGPValue)?.GetAsText() ?? string.Empty);
                 rows.Add(string.Join(" ", values));
             }
             return string.Join(";", rows);

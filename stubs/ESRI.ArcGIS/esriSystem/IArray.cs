@@ -5,10 +5,10 @@ namespace ESRI.ArcGIS.esriSystem
     {
         int Count { get; }
         IndexedProperty<int, object> Element { get; }
-        object get_Element(int index);
         void Add(object unk);
         void Insert(int index, object unk);
         void Remove(int index);
         void RemoveAll();
+        object get_Element(int index);
     }
 }
