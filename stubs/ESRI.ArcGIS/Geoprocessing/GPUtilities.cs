@@ -9,8 +9,8 @@ using ESRI.ArcGIS.DataSourcesFile;
 namespace ESRI.ArcGIS.Geoprocessing
 {
     /// <summary>
-    /// No geoprocessing engine here: the utilities keep the workspace and variable manager that are set and give plain
-    /// defaults (nothing found, nothing opened).
+    /// No geoprocessing engine here: the utilities pack values into parameters and unpack them, keep the workspace and
+    /// variable manager that are set, and give plain defaults for the rest (nothing found, nothing opened).
     /// </summary>
     public class GPUtilities : IGPUtilities3, IGPMessageManager
     {
@@ -20,7 +20,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         public IFeatureClass OpenFeatureClassFromString(string catalogPath) { return default(IFeatureClass); }
         public IName GetNameObjectFromLocation(string locationMoniker) { return default(IName); }
         public object GetGxObject(IDataElement dataElement) { return default(object); }
-        public IGPValue UnpackGPValue(object input) { return default(IGPValue); }
+        public IGPValue UnpackGPValue(object input) => input is IGPParameter parameter ? parameter.Value : input as IGPValue;
         public IDataset OpenDataset(IGPValue gpValue) { return default(IDataset); }
         public bool Exists(IGPValue gpValue) { return default(bool); }
         public IName CreateRasterDatasetName(string catalogPath) { return default(IName); }
@@ -47,7 +47,11 @@ namespace ESRI.ArcGIS.Geoprocessing
         public IDETable DecodeDETable(IGPValue gpValue) { return default(IDETable); }
         public IGPTableView FindMapTable2(string name, out ITable table) { table = default(ITable); return default(IGPTableView); }
         public IGPLayer FindMapLayer2(string name, out ILayer layer) { layer = default(ILayer); return default(IGPLayer); }
-        public void PackGPValue(IGPValue gpValue, object input) { }
+        public void PackGPValue(IGPValue gpValue, object input)
+        {
+            if (input is IGPParameterEdit parameter)
+                parameter.Value = gpValue;
+        }
         public IGPValue CreateParameterValue(string text, IGPDataType dataType, esriGPParameterDirection direction) { return default(IGPValue); }
         public ITable FindMapTable(string name) { return default(ITable); }
         public void DecodeTableView(IGPValue gpValue, out ITable table, out IQueryFilter queryFilter) { table = default(ITable); queryFilter = default(IQueryFilter); }

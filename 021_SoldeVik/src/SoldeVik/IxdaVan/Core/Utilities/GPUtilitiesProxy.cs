@@ -570,7 +570,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
             /// </summary>
             public void ReleaseUtilities()
             {
-                if (PropGPUtilitiesClass != null)
+                if (PropGPUtilitiesClass != null && Marshal.IsComObject(PropGPUtilitiesClass))
                 {
                     // ReleaseComObject decrements the runtime callable wrapper's count so the COM
                     // object is freed now instead of at some later garbage collection.
@@ -590,7 +590,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
                     // the false branch is never taken by the shown code.
                     if (disposing)
                     {
-                        if (PropGPUtilitiesClass != null)
+                        if (PropGPUtilitiesClass != null && Marshal.IsComObject(PropGPUtilitiesClass))
                         {
                             Marshal.ReleaseComObject(PropGPUtilitiesClass);
                         }
