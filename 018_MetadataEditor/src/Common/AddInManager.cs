@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
 using MetadataEditor.Common.AL;
+using MetadataEditor.Common.Configurator;
 using MetadataEditor.Common.UI;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Logging;
@@ -16,7 +17,7 @@ namespace MetadataEditor.Common {
             if (injectionAssemblyLoc == null)
                 injectionAssemblyLoc = string.Empty;
             string toolsDLLFolder = injectionAssemblyLoc;
-            AddInsDir = toolsDLLFolder.Substring(0, toolsDLLFolder.LastIndexOf('\\')) + Configs.Instance.MetadataEditor.AddInsPath;
+            AddInsDir = toolsDLLFolder.Substring(0, toolsDLLFolder.LastIndexOf(Path.DirectorySeparatorChar)) + MetadataEditorConfig.AddInsPath;
             DataSerializer.InitializeAssemblyResolver();
         }
 
@@ -28,12 +29,12 @@ namespace MetadataEditor.Common {
 
 
         public static IList<MetadataAssembly> GetMetadataPluginsAssemblies() {
-            string[] files = Directory.GetFiles(AddInsDirectory, Configs.Instance.MetadataEditor.AddInsPluginWildcard,
+            string[] files = Directory.GetFiles(AddInsDirectory, MetadataEditorConfig.AddInsPluginWildcard,
                 SearchOption.TopDirectoryOnly);
             List<MetadataAssembly> list = new List<MetadataAssembly>();
             for (int i = 0; i < files.Length; i++) {
                 string path = files[i];
-                if (!path.EndsWith(Configs.Instance.MetadataEditor.AddInsPluginWildcard.Substring(1)))
+                if (!path.EndsWith(MetadataEditorConfig.AddInsPluginWildcard.Substring(1)))
                     continue;
 
                 try {

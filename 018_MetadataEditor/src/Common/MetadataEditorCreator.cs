@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Xml.Serialization;
 using System.IO;
 using MetadataEditor.Common.AL;
+using MetadataEditor.Common.Configurator;
 using MetadataEditor.Common.UI;
 using SoldeVik.Utils.Configurator.Configs;
 using System.Globalization;
@@ -73,7 +74,7 @@ namespace MetadataEditor.Common {
 
 
 		public static MetadataEditorInitSettings LoadDefaultSettings(string standardName) {
-			standardName += Configs.Instance.MetadataEditor.AddInsPluginWildcard.Substring(1);
+			standardName += MetadataEditorConfig.AddInsPluginWildcard.Substring(1);
 			foreach (MetadataAssembly assembly in AddInManager.GetMetadataPluginsAssemblies()) {
 				if (string.Equals(assembly.AssemblyName, standardName, StringComparison.InvariantCultureIgnoreCase))
 					return LoadDefaultSettings(assembly);
@@ -132,13 +133,13 @@ namespace MetadataEditor.Common {
 		}
 
 		public static string GetActiveTemplateName() {
-			if (string.Equals(Configs.Instance.MetadataEditor.MetadataEditorTemplate, Configs.Instance.MetadataEditor.MetadataEditorTemplateDefault))
+			if (string.Equals(Configs.Instance.MetadataEditor.MetadataEditorTemplate, MetadataEditorConfig.MetadataEditorTemplateDefaultValue))
 				return string.Empty;
 			return Configs.Instance.MetadataEditor.MetadataEditorTemplate;
 		}
 
 		public static string GetActiveStandardName() {
-			if (string.Equals(Configs.Instance.MetadataEditor.MetadataStandard, Configs.Instance.MetadataEditor.MetadataStandardDefault))
+			if (string.Equals(Configs.Instance.MetadataEditor.MetadataStandard, MetadataEditorConfig.MetadataStandardDefaultValue))
 				return string.Empty;
 			return Configs.Instance.MetadataEditor.MetadataStandard;
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using MetadataEditor.Common.Configurator;
 using MetadataEditor.Common.UI;
 using SoldeVik.Utils.Configurator.Configs;
 
@@ -7,7 +8,7 @@ namespace MetadataEditor.Common {
 	[Serializable()]
 	public class MetadataEditorInitSettings {
 		private GroupPanelSettings[] _groups = new GroupPanelSettings[0];
-		private string _version = Configs.Instance.MetadataEditor.TemplateXMLVersion;
+		private string _version = MetadataEditorConfig.TemplateXMLVersion;
 		private string _assemblyFile = string.Empty;
 
 

@@ -112,9 +112,9 @@ namespace MetadataEditor.Common
         {
             return string.Format(
                 #region
- "{0}\\{1}{2}"
+ "{0}{3}{1}{2}"
                 #endregion
-                , GenerateTemplateStoragePath(standardName), templateName, ExtensionWithDot);
+                , GenerateTemplateStoragePath(standardName), templateName, ExtensionWithDot, Path.DirectorySeparatorChar);
         }
 
         private string GetSettingsFileFromName(string name)

@@ -13,6 +13,9 @@ namespace SoldeVik.Utils.Configurator
         
         [DescriptionLocalizable(typeof(Resource), "ConfigGroup_Components")]
         [ConfigKeyName("Components")]
-        Components
+        Components,
+
+        [ConfigKeyName("Metadata Editor")]
+        MetadataEditor
     }
 }

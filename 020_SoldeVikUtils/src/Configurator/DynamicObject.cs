@@ -25,6 +25,11 @@ namespace SoldeVik.Utils.Configurator
       }
       protected PropertyDescriptorCollection PropertyDescriptors = new PropertyDescriptorCollection(null);
 
+      public DynamicObject(T wrappedObject)
+         : this(wrappedObject, null)
+      {
+      }
+
       public DynamicObject(T wrappedObject, PropertyDescriptorCollection propertyDescriptors)
       {
          // set the current object

@@ -86,13 +86,13 @@ namespace IxdaVan.Tests.Security
             Assert.Equal(SecurityManager.GenerateHash("новый"), changed.Salt);
         }
 
-        private static void Type(Form form, string box, string text)
+        internal static void Type(Form form, string box, string text)
         {
             form.Controls[box].Text = text;
         }
 
         /// <summary> Runs a job that shows dialogs and answers each dialog that comes up with the next step. </summary>
-        private static T Answer<T>(Func<T> job, params Action<Form>[] steps)
+        internal static T Answer<T>(Func<T> job, params Action<Form>[] steps)
         {
             var next = 0;
             Form last = null;

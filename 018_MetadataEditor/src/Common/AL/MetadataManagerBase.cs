@@ -421,7 +421,7 @@ namespace MetadataEditor.Common.AL
         public HistoryData GetHistoryData()
         {
             HistoryData data = new HistoryData();
-            foreach (XmlNode entryNode in SelectNodes(HistoryDataPath + "/History/HistoryData")) //$NON-NLS-1$
+            foreach (XmlNode entryNode in SelectNodes(HistoryDataPath + "/HistoryData")) //$NON-NLS-1$
             {
                 HistoryData.Entry entry = new HistoryData.Entry();
                 foreach (XmlNode childNode in entryNode.ChildNodes)

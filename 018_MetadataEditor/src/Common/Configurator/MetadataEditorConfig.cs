@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using SoldeVik.Utils;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Attributes;
 using SoldeVik.Utils.Configurator.ConfigManager;
@@ -31,6 +32,22 @@ namespace MetadataEditor.Common.Configurator
         /// Placeholder shown when no metadata standard plugin is installed.
         /// </summary>
         public const string MetadataStandardDefaultValue = "(Empty)";
+
+        /// <summary>
+        /// Folder of the metadata standards' assemblies, after the folder of this assembly: the standards'
+        /// panels and managers are built into the product assembly, so they are looked up beside it.
+        /// </summary>
+        public const string AddInsPath = "";
+
+        /// <summary>
+        /// File pattern of a metadata standard's assembly; without its asterisk it ends the assembly's name.
+        /// </summary>
+        public const string AddInsPluginWildcard = "*.dll";
+
+        /// <summary>
+        /// Version written into new editor templates.
+        /// </summary>
+        public const string TemplateXMLVersion = "1.0";
         
         public override ConfigGroup Group
         {
@@ -39,7 +56,7 @@ namespace MetadataEditor.Common.Configurator
 
         public override string Name
         {
-            get { return Resource.MetadataEditorConfig_Name; }
+            get { return Resource.Configurator_Object_MetadataEditor; }
         }
 
         public override int? GetHelpId()

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using MetadataEditor.Common.Configurator.Configurations;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Configs.Base;
 

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 
+using SoldeVik.Utils;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.PropertyDescriptors;
 using System.Reflection;

@@ -126,5 +126,95 @@ namespace MetadataEditor.Common.Properties {
                 return ResourceManager.GetString("PackageReadyPromptToWriteOrRestart", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DecryptionWarningText {
+            get {
+                return ResourceManager.GetString("DecryptionWarningText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DecryptionWarningText2 {
+            get {
+                return ResourceManager.GetString("DecryptionWarningText2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DecryptionWarningTitle {
+            get {
+                return ResourceManager.GetString("DecryptionWarningTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string EncryptionFailed {
+            get {
+                return ResourceManager.GetString("EncryptionFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string EncryptionFailedTitle {
+            get {
+                return ResourceManager.GetString("EncryptionFailedTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string InvalidXmlInfo {
+            get {
+                return ResourceManager.GetString("InvalidXmlInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string UnableDecrypt {
+            get {
+                return ResourceManager.GetString("UnableDecrypt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string UnableDecryptDetail {
+            get {
+                return ResourceManager.GetString("UnableDecryptDetail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string UnableDecryptText {
+            get {
+                return ResourceManager.GetString("UnableDecryptText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string UnableDecryptTitle {
+            get {
+                return ResourceManager.GetString("UnableDecryptTitle", resourceCulture);
+            }
+        }
     }
 }

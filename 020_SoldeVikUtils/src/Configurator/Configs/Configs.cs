@@ -43,7 +43,7 @@ namespace SoldeVik.Utils.Configurator.Configs {
         },
         {
           typeof (IMetadataEditorConfig),
-          new[] {"Metadata Editor.dll", "SoldeVik.Utils.Configurator.Configs.MetadataEditorConfig"}
+          new[] {"IxdaVan.NET.dll", "MetadataEditor.Common.Configurator.MetadataEditorConfig"}
         },
         {
           typeof (IMultipleMapLayoutsConfig),
