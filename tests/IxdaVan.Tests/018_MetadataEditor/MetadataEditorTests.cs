@@ -18,6 +18,7 @@ using SoldeVik.Utils.Configurator.Configs.Base;
 using Xunit;
 using static IxdaVan.Tests.Security.SecurityTests;
 
+// The tests stand as an installed metadata standard: the editor looks for standards beside the product assembly.
 [assembly: StandardDescription("Tests", "Test standard", "no default layout")]
 
 namespace IxdaVan.Tests.MetadataEditor
@@ -29,6 +30,7 @@ namespace IxdaVan.Tests.MetadataEditor
 
         public void Dispose()
         {
+            // The configs' registry key: a hidden string, whose stand-in gives its number.
             Registry.CurrentUser.DeleteSubKeyTree("58087", false);
             if (Directory.Exists(TemplatesStorage.GenerateTemplateStoragePath(standard)))
                 Directory.Delete(TemplatesStorage.GenerateTemplateStoragePath(standard), true);
@@ -40,6 +42,10 @@ namespace IxdaVan.Tests.MetadataEditor
             public override AbstractData GetRelatedDataFrom(MetadataManagerBase manager) => manager.GetHistoryData();
 
             public override void SetRelatedDataTo(MetadataManagerBase manager, AbstractData data) { }
+
+            public AbstractData Shown;
+
+            public override void SetMetadata(AbstractData data) => Shown = data;
         }
 
         private sealed class Editor : IMetadataEditor
@@ -146,6 +152,25 @@ namespace IxdaVan.Tests.MetadataEditor
             Assert.Equal(new[] { "0 Иванов создано", "1  правка" }, opened.GetHistoryData().Log.Select(e => $"{e.Changeset} {e.User} {e.Comment}"));
             Assert.Equal(2, opened.GetNewHistoryDataChangeset());
             Assert.Throws<ArgumentNullException>(() => opened.SetHistoryData(null));
+        }
+
+        [Fact]
+        public void APanelFilledWithItsDefaultsIsDirtyUntilUndoneToTheManagersData()
+        {
+            var manager = new Manager();
+            manager.SetHistoryData(new HistoryData.Entry { Comment = "сохранено" });
+            var panel = new HistoryPanel { DefaultData = new HistoryData() };
+            var changes = 0;
+            panel.MetadataChanged += (sender, e) => changes++;
+
+            panel.InitMetadata(null);
+            Assert.True(panel.IsDataDirty);
+            Gui.UndoMetadataPanel(manager, panel);
+
+            Assert.False(panel.IsDataDirty);
+            Assert.Equal("сохранено", ((HistoryData)panel.Shown).Log.Single().Comment);
+            Assert.NotNull(panel.DefaultData);
+            Assert.Equal(1, changes);
         }
 
         [Fact]
