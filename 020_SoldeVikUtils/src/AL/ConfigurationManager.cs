@@ -20,6 +20,24 @@ namespace SoldeVik.Utils.AL
             get { return Thread.CurrentThread.CurrentUICulture; }
         }
 
+        /// <summary>The value stored under the key in the user's settings of that type and name, else the default.</summary>
+        public static object LoadSettings(ConfigurationType type, string name, string key, object defaultValue)
+        {
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, false))
+                return subkey == null ? defaultValue : subkey.GetValue(key, defaultValue);
+        }
+
+        public static object LoadSettings(ConfigurationType type, string name, string key)
+        {
+            return LoadSettings(type, name, key, null);
+        }
+
+        public static void SaveSettings(ConfigurationType type, string name, string key, object value)
+        {
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, true))
+                subkey.SetValue(key, value);
+        }
+
         public static RegistryKey OpenRegistrySubkey(RegistryKey root, ConfigurationType type, string name, bool writable)
         {
             string path = GetRegistryPath(type) + @"\" + name;

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace IxdaVan
+{
+    internal static partial class FieldTypeFormatter
+    {
+        /// <summary>Both lists missing, or the same items in the same order.</summary>
+        internal static bool CollectionsEqual<T>(IList<T> first, IList<T> second)
+        {
+            if (first == null || second == null)
+                return first == second;
+            return first.SequenceEqual(second);
+        }
+    }
+}
