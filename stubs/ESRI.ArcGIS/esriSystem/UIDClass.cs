@@ -1,9 +1,16 @@
 // Stand-in for the host's API (ESRI.ArcGIS.esriSystem.UIDClass): a plain interface or class written from the suite's and the start's calls; no GIS engine.
 namespace ESRI.ArcGIS.esriSystem
 {
-    public class UIDClass : UID
+    public class UIDClass : UID, IUID
     {
         public int SubType { get; set; }
         public object Value { get; set; }
+
+        /// <summary>Same class id (case aside) and same subtype.</summary>
+        public bool Compare(UID otherID)
+        {
+            return otherID != null && SubType == otherID.SubType
+                && string.Equals(Value?.ToString(), otherID.Value?.ToString(), System.StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.IUID): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.esriSystem
+{
+    public interface IUID
+    {
+        int SubType { get; set; }
+        object Value { get; set; }
+        bool Compare(UID otherID);
+    }
+}
