@@ -1,11 +1,12 @@
-// Stand-in for the host program's map document: one map, a title, its application.
+// Stand-in for the host program's map document: one map, a title, its application, and the document events
+// that the host raises when a document is made or opened.
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
 
 namespace IxdaVan.Host
 {
-    public class HostDocument : IDocument, IMxDocument
+    public class HostDocument : IDocument, IMxDocument, IDocumentEvents_Event
     {
         public HostDocument(IApplication parent)
         {
@@ -15,5 +16,21 @@ namespace IxdaVan.Host
         public IApplication Parent { get; }
         public string Title { get; set; } = "Untitled";
         public IMap FocusMap { get; set; } = new MapClass();
+
+        public event IDocumentEvents_NewDocumentEventHandler NewDocument;
+        public event IDocumentEvents_OpenDocumentEventHandler OpenDocument;
+
+        /// <summary>Makes the document anew, as the host's New command does, and tells the listeners.</summary>
+        public void New()
+        {
+            NewDocument?.Invoke();
+        }
+
+        /// <summary>Opens a map document by its title, as the host's Open command does, and tells the listeners.</summary>
+        public void Open(string title)
+        {
+            Title = title;
+            OpenDocument?.Invoke();
+        }
     }
 }

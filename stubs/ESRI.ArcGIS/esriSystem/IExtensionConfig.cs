@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.IExtensionConfig): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.esriSystem
+{
+    public interface IExtensionConfig
+    {
+        string Description { get; }
+        string ProductName { get; }
+        esriExtensionState State { get; set; }
+    }
+}
