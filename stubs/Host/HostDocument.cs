@@ -1,4 +1,4 @@
-// Stand-in for the host program's map document: one map, a title, its application, and the document events
+// Stand-in for the host program's map document: one map, a title, its application, its command bars, and the document events
 // that the host raises when a document is made or opened.
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
@@ -13,6 +13,7 @@ namespace IxdaVan.Host
             Parent = parent;
         }
 
+        public ICommandBars CommandBars { get; } = new HostCommandBars();
         public IApplication Parent { get; }
         public string Title { get; set; } = "Untitled";
         public IMap FocusMap { get; set; } = new MapClass();

@@ -3,6 +3,7 @@ namespace ESRI.ArcGIS.Framework
 {
     public interface IDocument
     {
+        ICommandBars CommandBars { get; }
         IApplication Parent { get; }
         string Title { get; set; }
     }
