@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using SoldeVik.IxdaVan.UI.WinFormsControls;
 
 namespace ObriNo.UI.Controls
 {
@@ -202,6 +203,12 @@ namespace ObriNo.UI.Controls
 
 		void IProgessableViewer.Close()
 		{
+			// ProgessableWorker closes its viewer from the work thread.
+			if (InvokeRequired)
+			{
+				Invoke(new MethodInvoker(base.Close));
+				return;
+			}
 			base.Close();
 		}
 

@@ -9,9 +9,9 @@ namespace IxdaVan.Host
     {
         public List<HostCommandItem> Bars { get; } = new List<HostCommandItem>();
 
-        public ICommandItem Find(object identifier, bool noRecurse = false, bool noCreate = false)
+        public ICommandItem Find(object identifier, bool noRecurse, bool noCreate)
         {
-            return Bars.FirstOrDefault(b => b.Is(identifier)) ?? (noRecurse ? null : Bars.Select(b => b.Find(identifier)).FirstOrDefault(i => i != null));
+            return Bars.FirstOrDefault(b => b.Is(identifier)) ?? (noRecurse ? null : Bars.Select(b => b.Find(identifier, false)).FirstOrDefault(i => i != null));
         }
     }
 }

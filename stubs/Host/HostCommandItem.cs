@@ -24,11 +24,12 @@ namespace IxdaVan.Host
         public IReadOnlyList<HostCommandItem> Items => _items;
 
         public bool Group { get; set; }
+        public UID ID => Identifier as UID;
         public int Index => _parent == null ? -1 : _parent._items.IndexOf(this);
         public int Count => _items.Count;
-        public ICommandItem this[int index] => _items[index];
+        public ICommandItem this[object index] => _items[(int)index];
 
-        public ICommandItem Add(object identifier, ref object index)
+        public ICommandItem Add(UID identifier, ref object index)
         {
             return Insert(new HostCommandItem(identifier), index);
         }
@@ -40,21 +41,25 @@ namespace IxdaVan.Host
 
         public void Dock(esriDockFlags dockFlags, ICommandBar referenceBar)
         {
-            Visible = dockFlags != esriDockFlags.esriDockHide;
+            Visible = dockFlags == esriDockFlags.esriDockShow;
         }
 
-        public ICommandItem Find(object identifier, bool noRecurse = false)
+        public ICommandItem Find(object identifier, bool noRecurse)
         {
             foreach (var item in _items)
             {
                 if (item.Is(identifier)) return item;
-                var found = noRecurse ? null : item.Find(identifier);
+                var found = noRecurse ? null : item.Find(identifier, false);
                 if (found != null) return found;
             }
             return null;
         }
 
         public bool IsVisible() => Visible;
+
+        public void Delete() => _parent?._items.Remove(this);
+        public void Refresh() { }
+        public void Reset() { }
 
         /// <summary>Same class id (case aside) and, between two UIDs, the same subtype.</summary>
         public bool Is(object identifier)

@@ -1,14 +1,19 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Framework.ICommandBar): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+// Stand-in for the host's API (ESRI.ArcGIS.Framework.ICommandBar): a plain interface written from the suite's calls; no GIS engine.
+using System;
+using ESRI.ArcGIS.esriSystem;
+using System.Runtime.InteropServices;
+
 namespace ESRI.ArcGIS.Framework
 {
+    [ComImport, Guid("3F6844BE-8689-5434-9243-BEC2E13316BC")]
     public interface ICommandBar
     {
+        ICommandItem this[object Index] { get; }
+        ICommandItem Find(object identifier, bool noRecurse);
+        ICommandItem Add(UID identifier, ref object index);
         int Count { get; }
-        ICommandItem this[int index] { get; }
-        ICommandItem Add(object identifier, ref object index);
         ICommandBar CreateMenu(string name, ref object index);
-        void Dock(esriDockFlags dockFlags, ICommandBar referenceBar);
-        ICommandItem Find(object identifier, bool noRecurse = false);
         bool IsVisible();
+        void Dock(esriDockFlags dockFlags, ICommandBar referenceBar);
     }
 }

@@ -3,8 +3,8 @@ namespace ESRI.ArcGIS.Framework
 {
     public interface IDocument
     {
-        ICommandBars CommandBars { get; }
         IApplication Parent { get; }
         string Title { get; set; }
+        ICommandBars CommandBars { get; }
     }
 }

@@ -3,10 +3,10 @@ using System.Runtime.InteropServices;
 
 namespace ESRI.ArcGIS.esriSystem
 {
-    // Made with new UID(), as the host's type library lets callers do: the class behind it is UIDClass.
-    [ComImport, Guid("6D9C5E8A-2B7F-4C1E-9A35-0F1B2C3D4E5F"), CoClass(typeof(UIDClass))]
+    [ComImport, Guid("78FF7FA1-FB2F-11D1-94A2-080009EEBECB"), CoClass(typeof(UIDClass))]
     public interface UID
     {
+        bool Compare(UID otherID);
         int SubType { get; set; }
         object Value { get; set; }
     }

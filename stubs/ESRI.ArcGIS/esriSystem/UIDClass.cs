@@ -6,11 +6,8 @@ namespace ESRI.ArcGIS.esriSystem
         public int SubType { get; set; }
         public object Value { get; set; }
 
-        /// <summary>Same class id (case aside) and same subtype.</summary>
-        public bool Compare(UID otherID)
-        {
-            return otherID != null && SubType == otherID.SubType
-                && string.Equals(Value?.ToString(), otherID.Value?.ToString(), System.StringComparison.OrdinalIgnoreCase);
-        }
+        /// <summary>Whether <paramref name="otherID"/> names the same class and subtype.</summary>
+        public bool Compare(UID otherID) => otherID != null && SubType == otherID.SubType &&
+            string.Equals(Value?.ToString(), otherID.Value?.ToString(), System.StringComparison.OrdinalIgnoreCase);
     }
 }
