@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using ESRI.ArcGIS.ADF;
+using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.SystemUI;
 using SoldeVik.Common.Extensions;
@@ -87,14 +87,14 @@ namespace SoldeVik.Common
             string keyName = string.Format(@"HKEY_CLASSES_ROOT\CLSID\{{{0}}}", guid);
             // Registers the class in the MxCommands component category so that the host lists it
             // as a command.
-            CATIDs.MxCommands.Register(keyName);
+            MxCommands.Register(keyName);
         }
 
         private static void UnregisterMethod(Type type)
         {
             var guid = type.GUID;
             string keyName = string.Format(@"HKEY_CLASSES_ROOT\CLSID\{{{0}}}", guid);
-            CATIDs.MxCommands.Unregister(keyName);
+            MxCommands.Unregister(keyName);
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace SoldeVik.Common.Extensions
 				// application, or extension not found), it is retried on every access.
 				if (_extension == null)
 				{
-					IApplication application = ArcGisUtils.ArcMapApplication;
+					IApplication application = ArcGisUtils.Application;
 					if (application != null)
 					{
 						_extension = application.FindExtensionByCLSID(new UIDClass {Value = Constants.IxdaVanExtensionUID});

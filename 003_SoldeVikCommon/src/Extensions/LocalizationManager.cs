@@ -106,12 +106,12 @@ namespace SoldeVik.Common.Extensions {
 
         /// <summary>
         /// Stops at the first neutral culture, so the invariant culture is never yielded. A null
-        /// configured culture yields nothing.
+        /// or invariant configured culture yields nothing.
         /// </summary>
         private static IEnumerable<CultureInfo> Cultures {
             get {
                 var culture = _currentUICulture;
-                while (culture != null) {
+                while (culture != null && !culture.Equals(CultureInfo.InvariantCulture)) {
                     yield return culture;
                     if (culture.IsNeutralCulture) {
                         break;

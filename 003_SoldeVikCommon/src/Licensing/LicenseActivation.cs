@@ -2,7 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 
 using ObriNo.Licensing.Core;
+using SoldeVik.Common.Properties;
 using SoldeVik.Utils.Logging;
+using LicenseActivationResult = ObriNo.Licensing.Core.ActivationError;
 
 
 namespace SoldeVik.Common.Licensing
@@ -59,7 +61,7 @@ namespace SoldeVik.Common.Licensing
 				Logger.Error(ex, "Err in LicenseActivation, GetLicenseKey");
 			}
 
-			return LicenseActivationResult.UnknownError;
+			return LicenseActivationResult.Unknown;
 		}
 
 		#endregion

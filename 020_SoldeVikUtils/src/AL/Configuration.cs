@@ -9,7 +9,8 @@ namespace SoldeVik.Utils.AL
         General = 0,
         Components = 1,
         Gui = 2,
-        CurrentVersionRoot = 3        
+        CurrentVersionRoot = 3,
+        User = 4
     }
     #endregion
 

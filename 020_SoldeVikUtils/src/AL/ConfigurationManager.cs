@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.IO;
 using Microsoft.Win32;
 
 namespace SoldeVik.Utils.AL
@@ -9,6 +11,28 @@ namespace SoldeVik.Utils.AL
     public static class ConfigurationManager
     {
         public static readonly string SOLDEVIK_GENERAL = SoldeVikConfiguration.Registry.SoldeVikGeneral;
+
+        /// <summary>The suite's install folder: the folder its assembly was loaded from.</summary>
+        public static readonly string APP_DIRECTORY = Path.GetDirectoryName(typeof(ConfigurationManager).Assembly.Location);
+
+        /// <summary>The culture the suite shows its resources in: the user's.</summary>
+        public static CultureInfo CurrentUICulture
+        {
+            get { return CultureInfo.CurrentUICulture; }
+        }
+
+        /// <summary>The value stored under the key in the user's settings of that type and name, else the default.</summary>
+        public static object LoadSettings(ConfigurationType type, string name, string key, object defaultValue)
+        {
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, false))
+                return subkey == null ? defaultValue : subkey.GetValue(key, defaultValue);
+        }
+
+        public static void SaveSettings(ConfigurationType type, string name, string key, object value)
+        {
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, true))
+                subkey.SetValue(key, value);
+        }
 
         public static RegistryKey OpenRegistrySubkey(RegistryKey root, ConfigurationType type, string name, bool writable)
         {

@@ -6,7 +6,6 @@ namespace ESRI.ArcGIS.Framework
         string Caption { get; }
         int HelpContextID { get; }
         string HelpFile { get; }
-        int ItemCount { get; }
         string Message { get; }
         string Name { get; }
         int OnPopup(object hook);

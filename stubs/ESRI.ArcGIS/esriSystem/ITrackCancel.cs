@@ -4,6 +4,8 @@ namespace ESRI.ArcGIS.esriSystem
     public interface ITrackCancel
     {
         int CheckTime { get; set; }
+        IProgressor Progressor { get; set; }
         void Cancel();
+        bool Continue();
     }
 }
