@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Threading;
+using System.IO;
 using Microsoft.Win32;
 
 namespace SoldeVik.Utils.AL
@@ -18,6 +19,15 @@ namespace SoldeVik.Utils.AL
         public static CultureInfo CurrentUiCulture
         {
             get { return Thread.CurrentThread.CurrentUICulture; }
+        }
+
+        /// <summary>The suite's install folder: the folder its assembly was loaded from.</summary>
+        public static readonly string APP_DIRECTORY = Path.GetDirectoryName(typeof(ConfigurationManager).Assembly.Location);
+
+        /// <summary>The culture the suite shows its resources in: the user's.</summary>
+        public static CultureInfo CurrentUICulture
+        {
+            get { return CultureInfo.CurrentUICulture; }
         }
 
         /// <summary>The value stored under the key in the user's settings of that type and name, else the default.</summary>
