@@ -25,6 +25,9 @@ namespace IxdaVan.Host
         public string Name => "ArcMap";
         public IAppDisplay Display => null;
 
+        public IStatusBar StatusBar => null;
+        public bool Visible { get; set; } = true;
+
         public IExtension FindExtensionByCLSID(UID extensionCLSID)
         {
             Extensions.TryGetValue(Registry.Normalize(extensionCLSID?.Value?.ToString()), out var extension);

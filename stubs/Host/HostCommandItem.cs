@@ -57,6 +57,8 @@ namespace IxdaVan.Host
 
         public bool IsVisible() => Visible;
 
+        public void Execute() { }
+
         public void Delete() => _parent?._items.Remove(this);
         public void Refresh() { }
         public void Reset() { }

@@ -18,6 +18,8 @@ namespace IxdaVan.Host
         public string Title { get; set; } = "Untitled";
         public IMap FocusMap { get; set; } = new MapClass();
         public IActiveView ActiveView { get; set; }
+        public IPageLayout PageLayout { get; set; }
+        public ITableProperties TableProperties { get; set; }
         public IActiveView ActivatedView => ActiveView;
         public IContentsView CurrentContentsView { get; set; }
         public IMaps Maps

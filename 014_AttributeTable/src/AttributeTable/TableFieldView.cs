@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 
+using ESRI.ArcGIS;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.GeoDatabaseUI;
 using ESRI.ArcGIS.Display;
@@ -128,6 +130,11 @@ namespace AttributeTable
         {
             return _mFieldInfos[index];
         }
+
+        IndexedProperty<int, IField> ITableFields.Field => new IndexedProperty<int, IField>(get_Field);
+        IndexedProperty<int, IFieldInfo> ITableFields.FieldInfo => new IndexedProperty<int, IFieldInfo>(get_FieldInfo);
+        IndexedProperty<int, IField> ILayerFields.Field => new IndexedProperty<int, IField>(get_Field);
+        IndexedProperty<int, IFieldInfo> ILayerFields.FieldInfo => new IndexedProperty<int, IFieldInfo>(get_FieldInfo);
 
         #endregion
 

@@ -14,5 +14,6 @@ namespace ESRI.ArcGIS.Carto
         public double MinimumScale { get; set; }
 
         public IGraphicsLayer FindLayer(string Name) { return default(IGraphicsLayer); }
+        public void AddElement(IElement Element, int zorder) { }
     }
 }

@@ -37,5 +37,7 @@ namespace ESRI.ArcGIS.Carto
         public IndexedProperty<int, IField> Field => null;
         public IndexedProperty<int, IFieldInfo> FieldInfo => null;
         public ITable AttributeTable { get; set; }
+        public IFeatureRenderer Renderer { get; set; }
+        public void Clear() { }
     }
 }

@@ -12,5 +12,6 @@ namespace ESRI.ArcGIS.Carto
         IMap FocusMap { get; }
         void Refresh();
         void ContentsChanged();
+        void PartialRefresh(esriViewDrawPhase phase, object data, IEnvelope envelope);
     }
 }

@@ -7,5 +7,6 @@ namespace ESRI.ArcGIS.Carto
     {
         ISelectionSet SelectionSet { get; set; }
         void SelectionChanged();
+        void Clear();
     }
 }

@@ -7,5 +7,6 @@ namespace ESRI.ArcGIS.Carto
     {
         bool DisplayAnnotation { get; set; }
         IFeatureClass DisplayFeatureClass { get; }
+        IFeatureRenderer Renderer { get; set; }
     }
 }

@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.Carto
         IElement Next();
         void Reset();
         void DeleteElement(IElement Element);
+        void AddElement(IElement Element, int zorder);
     }
 }

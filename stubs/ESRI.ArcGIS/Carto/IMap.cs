@@ -19,5 +19,6 @@ namespace ESRI.ArcGIS.Carto
         double MapScale { get; set; }
         esriUnits MapUnits { get; }
         ISpatialReference SpatialReference { get; set; }
+        int SelectionCount { get; }
     }
 }

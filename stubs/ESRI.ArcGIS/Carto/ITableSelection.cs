@@ -6,5 +6,7 @@ namespace ESRI.ArcGIS.Carto
     public interface ITableSelection
     {
         ISelectionSet SelectionSet { get; set; }
+        void Clear();
+        void SelectRows(IQueryFilter Filter, esriSelectionResultEnum Method, bool justOne);
     }
 }

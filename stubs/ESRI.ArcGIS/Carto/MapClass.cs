@@ -32,5 +32,6 @@ namespace ESRI.ArcGIS.Carto
         public double MapScale { get; set; }
         public esriUnits MapUnits { get; set; }
         public ISpatialReference SpatialReference { get; set; }
+        public int SelectionCount { get; set; }
     }
 }

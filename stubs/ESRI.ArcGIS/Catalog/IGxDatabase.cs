@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.Catalog
     public interface IGxDatabase
     {
         IWorkspaceName WorkspaceName { get; }
+        IWorkspace Workspace { get; }
     }
 }

@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Catalog
         UID ClassID { get; }
         IGxObject Parent { get; }
         bool IsValid { get; }
+        string FullName { get; }
     }
 }

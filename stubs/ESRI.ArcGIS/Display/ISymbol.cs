@@ -10,5 +10,6 @@ namespace ESRI.ArcGIS.Display
 {
     public interface ISymbol
     {
+        esriRasterOpCode ROP2 { get; set; }
     }
 }

@@ -12,5 +12,6 @@ namespace ESRI.ArcGIS.Display
     {
         public IColor Color { get; set; }
         public ILineSymbol Outline { get; set; }
+        public esriRasterOpCode ROP2 { get; set; }
     }
 }

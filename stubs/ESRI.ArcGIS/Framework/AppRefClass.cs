@@ -11,5 +11,7 @@ namespace ESRI.ArcGIS.Framework
         public string Name { get; set; }
         public IExtension FindExtensionByCLSID(UID extensionCLSID) { return default; }
         public IExtension FindExtensionByName(string extensionName) { return default; }
+        public IStatusBar StatusBar { get; set; }
+        public bool Visible { get; set; }
     }
 }

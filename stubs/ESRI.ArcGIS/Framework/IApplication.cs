@@ -11,5 +11,7 @@ namespace ESRI.ArcGIS.Framework
         string Name { get; }
         IExtension FindExtensionByCLSID(UID extensionCLSID);
         IExtension FindExtensionByName(string extensionName);
+        IStatusBar StatusBar { get; }
+        bool Visible { get; set; }
     }
 }

@@ -11,5 +11,6 @@ namespace ESRI.ArcGIS.Framework
         void Delete();
         void Refresh();
         void Reset();
+        void Execute();
     }
 }

@@ -7,5 +7,6 @@ namespace ESRI.ArcGIS.Framework
         int Top { get; set; }
         int Width { get; set; }
         int Height { get; set; }
+        esriWindowState State { get; set; }
     }
 }

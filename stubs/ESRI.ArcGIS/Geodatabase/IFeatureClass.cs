@@ -15,5 +15,6 @@ namespace ESRI.ArcGIS.Geodatabase
         int FeatureCount(IQueryFilter QueryFilter);
         ISelectionSet Select(IQueryFilter QueryFilter, esriSelectionType selType, esriSelectionOption selOption, IWorkspace selectionContainer);
         IFeatureCursor Search(IQueryFilter filter, bool Recycling);
+        IFeature GetFeature(int ID);
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IFieldInfo): a plain interface written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.esriSystem;
 namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IFieldInfo
@@ -6,5 +7,6 @@ namespace ESRI.ArcGIS.Geodatabase
         string Alias { get; set; }
 
         bool Visible { get; set; }
+        INumberFormat NumberFormat { get; set; }
     }
 }

@@ -5,5 +5,6 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         IRelationshipClass RelationshipClass { get; }
         ITable SourceTable { get; }
+        ITable DestinationTable { get; }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IRelationshipClass): a plain interface written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.esriSystem;
 namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IRelationshipClass
@@ -6,5 +7,11 @@ namespace ESRI.ArcGIS.Geodatabase
         string ForwardPathLabel { get; }
         IObjectClass OriginClass { get; }
         IObjectClass DestinationClass { get; }
+        bool IsAttributed { get; }
+        string OriginPrimaryKey { get; }
+        string OriginForeignKey { get; }
+        string DestinationPrimaryKey { get; }
+        ISet GetObjectsRelatedToObject(IObject anObject);
+        ISet GetObjectsRelatedToObjectSet(ISet anObjectSet);
     }
 }

@@ -9,5 +9,8 @@ namespace ESRI.ArcGIS.Geodatabase
         string QualifyTableName(string dbName, string ownerName, string TableName);
         string GetSpecialCharacter(esriSQLSpecialCharacters sqlSC);
         string GetInvalidCharacters();
+        string GetFunctionName(esriSQLFunctionName sqlFunc);
+        bool GetStringComparisonCase();
+        int GetSupportedPredicates();
     }
 }

@@ -5,5 +5,9 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         bool HasSubtype { get; }
         int DefaultSubtypeCode { get; }
+        int SubtypeFieldIndex { get; }
+        string SubtypeFieldName { get; set; }
+        IEnumSubtype Subtypes { get; }
+        IDomain get_Domain(int SubtypeCode, string FieldName);
     }
 }

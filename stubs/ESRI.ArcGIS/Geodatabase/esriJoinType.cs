@@ -3,6 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public enum esriJoinType
     {
-        esriLeftInnerJoin = 1
+        esriLeftInnerJoin = 1,
+        esriLeftOuterJoin = 0
     }
 }

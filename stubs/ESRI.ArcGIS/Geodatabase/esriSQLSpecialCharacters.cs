@@ -4,6 +4,7 @@ namespace ESRI.ArcGIS.Geodatabase
     public enum esriSQLSpecialCharacters
     {
         esriSQL_DelimitedIdentifierPrefix = 8,
-        esriSQL_DelimitedIdentifierSuffix = 9
+        esriSQL_DelimitedIdentifierSuffix = 9,
+        esriSQL_WildcardManyMatch = 1
     }
 }

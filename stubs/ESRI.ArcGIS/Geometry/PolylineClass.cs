@@ -69,5 +69,6 @@ namespace ESRI.ArcGIS.Geometry
 
         public void AddGeometry(IGeometry inGeometry, ref object before, ref object after) => AddGeometry(inGeometry, before, after);
         public IGeometry get_Geometry(int Index) => Geometry[Index];
+        public void Clip(IEnvelope clipperEnvelope) { }
     }
 }

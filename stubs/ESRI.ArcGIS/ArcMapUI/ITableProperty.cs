@@ -1,0 +1,9 @@
+// Stand-in for the host's API (ESRI.ArcGIS.ArcMapUI.ITableProperty): a plain interface written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.Carto;
+namespace ESRI.ArcGIS.ArcMapUI
+{
+    public interface ITableProperty
+    {
+        IFeatureLayer FeatureLayer { get; set; }
+    }
+}

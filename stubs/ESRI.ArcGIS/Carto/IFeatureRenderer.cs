@@ -1,0 +1,9 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Carto.IFeatureRenderer): a plain interface written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.Geodatabase;
+namespace ESRI.ArcGIS.Carto
+{
+    public interface IFeatureRenderer
+    {
+        void PrepareFilter(IFeatureClass fc, IQueryFilter queryFilter);
+    }
+}

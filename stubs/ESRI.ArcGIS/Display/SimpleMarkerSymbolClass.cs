@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Display.SimpleMarkerSymbolClass): a plain class written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Display
+{
+    public class SimpleMarkerSymbolClass : ISimpleMarkerSymbol
+    {
+        public esriRasterOpCode ROP2 { get; set; }
+    }
+}

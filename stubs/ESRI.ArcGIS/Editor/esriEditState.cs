@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Editor.esriEditState): a plain enumeration written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Editor
+{
+    public enum esriEditState
+    {
+        esriStateNotEditing = 0,
+        esriStateEditing = 1,
+        esriStateEditingUnfocused = 2,
+    }
+}
