@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Display
 {
     public interface IMarkerSymbol
     {
+        double Size { get; set; }
+        IColor Color { get; set; }
     }
 }

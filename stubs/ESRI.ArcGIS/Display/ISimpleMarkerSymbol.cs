@@ -1,7 +1,8 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Display.ISimpleMarkerSymbol): a plain interface written from the suite's calls; no GIS engine.
 namespace ESRI.ArcGIS.Display
 {
-    public interface ISimpleMarkerSymbol : ISymbol
+    public interface ISimpleMarkerSymbol : ISymbol, IMarkerSymbol
     {
+        esriSimpleMarkerStyle Style { get; set; }
     }
 }

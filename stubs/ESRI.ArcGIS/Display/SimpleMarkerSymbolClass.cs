@@ -4,5 +4,8 @@ namespace ESRI.ArcGIS.Display
     public class SimpleMarkerSymbolClass : ISimpleMarkerSymbol
     {
         public esriRasterOpCode ROP2 { get; set; }
+        public IColor Color { get; set; }
+        public double Size { get; set; }
+        public esriSimpleMarkerStyle Style { get; set; }
     }
 }

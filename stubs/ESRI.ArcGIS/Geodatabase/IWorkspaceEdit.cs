@@ -4,5 +4,12 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IWorkspaceEdit
     {
         bool IsBeingEdited();
+        void StartEditing(bool withUndoRedo);
+        void StopEditing(bool saveEdits);
+        void StartEditOperation();
+        void StopEditOperation();
+        void AbortEditOperation();
+        void EnableUndoRedo();
+        void DisableUndoRedo();
     }
 }
