@@ -181,7 +181,7 @@ namespace AttributeTable {
         /// <summary>
         /// Only real fields can carry the index label; custom image columns have no field.
         /// </summary>
-        public override string GetColumnHeader(ColumnInfo column, bool useAlias) {
+        public override string GetColumnCaption(ColumnInfo column, bool useAlias) {
             string suffix = string.Empty;
             if (!column.IsCustom && relations.HasIndexForField(relations.Table.Fields.get_Field(column.Index))) {
                 suffix = relations.CharacteristicsCopier.IndexFieldLabel;
@@ -603,7 +603,7 @@ namespace AttributeTable {
                 return ScaleLevel.FormatError;
             }
 
-            using (Cache.BeginAction(ActionType.ContextMenuPaste, Initiator.ArcMap)) {
+            using (Cache.SetTemporary(ActionType.ContextMenuPaste, Initiator.ArcMap)) {
                 bool isNew = rowIndex == Count;
                 if (isNew) {
                     RefreshAll();
@@ -647,7 +647,7 @@ namespace AttributeTable {
 
                 // Tagging the change with the grid as initiator keeps OnSelectionChanged from
                 // rebuilding the grid selection from the map.
-                using (Cache.BeginAction(ActionType.ChangeSelectedRows, Initiator.AttributeGrid)) {
+                using (Cache.SetTemporary(ActionType.ChangeSelectedRows, Initiator.AttributeGrid)) {
                     rowSelection.Selection = value.ToList();
                     UpdateHighlight();
                     if (IsModified)
@@ -763,7 +763,7 @@ namespace AttributeTable {
             }
         }
 
-        public override void UpdateDisplayJoin(int index) {
+        public override void OnItemActivated(int index) {
             relations.UpdateDisplayJoin(index);
         }
 
@@ -923,7 +923,7 @@ namespace AttributeTable {
         /// repaint.
         /// </summary>
         internal void SelectByFilter(IQueryFilter filter, esriSelectionResultEnum method) {
-            using (Cache.BeginAction(ActionType.ChangeSelectedRows, Initiator.ArcMap)) {
+            using (Cache.SetTemporary(ActionType.ChangeSelectedRows, Initiator.ArcMap)) {
                 if (relations.FeatureLayer != null) {
                     relations.ActiveView.PartialRefresh(esriViewDrawPhase.esriViewGeoSelection, relations.FeatureLayer, null);
                     ((IFeatureSelection)relations.Table).SelectFeatures(filter, method, false);
@@ -946,7 +946,7 @@ namespace AttributeTable {
         /// the given set operation.
         /// </summary>
         internal void CombineSelection(IList<int> rows, esriSetOperation operation) {
-            using (Cache.BeginAction(ActionType.ChangeSelectedRows, Initiator.ArcMap)) {
+            using (Cache.SetTemporary(ActionType.ChangeSelectedRows, Initiator.ArcMap)) {
                 if (relations.FeatureLayer != null) {
                     relations.ActiveView.PartialRefresh(esriViewDrawPhase.esriViewGeoSelection, relations.FeatureLayer, null);
                 }
@@ -964,7 +964,7 @@ namespace AttributeTable {
         }
 
         internal void BuildSortExpression() {
-            using (Cache.BeginAction(ActionType.ChangeSelectedRows, Initiator.ArcMap)) {
+            using (Cache.SetTemporary(ActionType.ChangeSelectedRows, Initiator.ArcMap)) {
                 if (relations.FeatureLayer != null) {
                     relations.ActiveView.PartialRefresh(esriViewDrawPhase.esriViewGeoSelection, relations.FeatureLayer, null);
                     ((IFeatureSelection)relations.Table).Clear();
@@ -1320,6 +1320,19 @@ namespace AttributeTable {
 
         internal void SetEditingState(bool abort, string message) {
             editScope.EndOperation(abort, message);
+        }
+
+        /// <summary>
+        /// Deletes the rows in that state, the selected or the highlighted ones, in one edit
+        /// operation. Outside an edit session nothing is deleted.
+        /// </summary>
+        public override void SetItemSelectedState(ItemSelectedState state) {
+            if (!IsEditingActive())
+                return;
+            using (Cache.SetTemporary(ActionType.DeleteRows, Initiator.AttributeGrid)) {
+                rowSelection.DeleteSelectedRows(state, null);
+            }
+            SetEditingState(false, string.Empty);
         }
 
         protected double XYResolution {

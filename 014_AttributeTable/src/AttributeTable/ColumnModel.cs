@@ -132,7 +132,7 @@ namespace AttributeTable
 
             // Added only for an IGeoFeatureLayer table on a feature layer when the preview mode is
             // not None. It comes after all fields, so with 5 fields its Index is 5.
-            if (tableManager.FeatureLayer != null && tableManager.Table is IGeoFeatureLayer && DrawImageMode != DrawFeatureImageMode.None)
+            if (tableManager.FeatureLayer != null && tableManager.Table is IGeoFeatureLayer && DrawImageMode != DrawFeatureImageMode.NoPreview)
             {
                 var ci = new ColumnInfo(DisplayDefaults.DefaultLabel, columns.Count, (int)esriFieldType.esriFieldTypeRaster, typeof(System.Drawing.Image), false, true, false, false, "", -1);
 
@@ -332,7 +332,7 @@ namespace AttributeTable
                 var columnInfo = CreateColumnInfoByOIField(columnIndex, out field, out newFieldInfo);
 
                 var columnChange = columnInfo.CompareWith(columns[columnIndex]);
-                if ((columnChange & ColumnChanges.NameChanged) > 0)
+                if ((columnChange & ColumnChanges.NeedFullRefresh) > 0)
                 {
                     // Number formats already set for earlier columns in this pass stay set.
                     presenter.RestartRefresh();
@@ -355,7 +355,7 @@ namespace AttributeTable
                 columns[index] = item.Key;
 
                 // The indexer adds an entry when the field had no domain before.
-                if ((item.Value & ColumnChanges.DropDownCollectionChanged) > 0)
+                if ((item.Value & ColumnChanges.ComboListChanged) > 0)
                     domains[index] = new DomainModel(presenter, tableManager.Table.Fields.get_Field(index).Domain);
 
                 presenter.OnColumnInfoChanged(index, item.Value);
@@ -372,7 +372,7 @@ namespace AttributeTable
             // Only moving into or out of None restarts the refresh, because the image column
             // exists only when the mode is not None. A change between two other modes just stores
             // the mode and redraws.
-            if ((currentMode == DrawFeatureImageMode.None) != (requestedMode == DrawFeatureImageMode.None))
+            if ((currentMode == DrawFeatureImageMode.NoPreview) != (requestedMode == DrawFeatureImageMode.NoPreview))
             {
                 presenter.RestartRefresh();
                 return;
@@ -384,7 +384,7 @@ namespace AttributeTable
 
         private static bool CheckIfDidChange(KeyValuePair<ColumnInfo, ColumnChanges> item)
         {
-            return item.Value != ColumnChanges.Unchanged;
+            return item.Value != ColumnChanges.NothingImportant;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace AttributeTable
             // This mode is rejected before any bitmap is allocated.
             switch (drawFeatureImageMode)
             {
-                case DrawFeatureImageMode.AeTiUs:
+                case DrawFeatureImageMode.NoPreview:
                     {
                         throw new ApplicationException("Invalid drawFeatureImageMode.");
                     }

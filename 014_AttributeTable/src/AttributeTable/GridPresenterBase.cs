@@ -412,6 +412,46 @@ namespace AttributeTable
 
         #endregion
 
+        #region The grid's names for these members
+
+        event EventHandler IAttributesPresenter.ColumnsChanged { add { DataChanged += value; } remove { DataChanged -= value; } }
+        event EventHandler IAttributesPresenter.SelectionChanged { add { FullRefreshNeeded += value; } remove { FullRefreshNeeded -= value; } }
+        event ValidationEventHandler IAttributesPresenter.FilterApplied { add { FindReplaceRequested += value; } remove { FindReplaceRequested -= value; } }
+        event ItemEventHandler IAttributesPresenter.SortChanged { add { GridReadonlyChanged += value; } remove { GridReadonlyChanged -= value; } }
+        event EventHandler IAttributesPresenter.DataLoaded { add { DataSourceSelectionChanged += value; } remove { DataSourceSelectionChanged -= value; } }
+        event EventHandler IAttributesPresenter.DataRefreshed { add { RelatesCollectionChanged += value; } remove { RelatesCollectionChanged -= value; } }
+        event EventHandler IAttributesPresenter.EditingStarted { add { GridLookChanged += value; } remove { GridLookChanged -= value; } }
+        event ChangeEventHandler IAttributesPresenter.CellEdited { add { ShowingOnlySelectedChanged += value; } remove { ShowingOnlySelectedChanged -= value; } }
+        event ActionEventHandler IAttributesPresenter.HighlightChanged { add { ColumnInfoChanged += value; } remove { ColumnInfoChanged -= value; } }
+        event SelectionEventHandler IAttributesPresenter.ContextMenuRequested { add { CurrentCellAddressNeeded += value; } remove { CurrentCellAddressNeeded -= value; } }
+        event EventHandler IAttributesPresenter.ShowingModeChanged { add { MustUpdateColumnOrder += value; } remove { MustUpdateColumnOrder -= value; } }
+        event EventHandler IAttributesPresenter.ColumnOrderChanged { add { SortingOptionsChanged += value; } remove { SortingOptionsChanged -= value; } }
+
+        IList<ColumnInfo> IAttributesPresenter.ColumnInfos => Columns;
+        IList<SortingOption> IAttributesPresenter.SortingOptions { get => SortingOptions2; set => SortingOptions2 = value; }
+        string IAttributesPresenter.GetColumnTitle(ColumnInfo colInfo, bool editMode) => GetColumnCaption(colInfo, editMode);
+        AttributeFlags IAttributesPresenter.DataSource => NoSelectionIndex;
+        SourceType IAttributesPresenter.CurrentSourceType => DataSourceType;
+        bool IAttributesPresenter.HasSelection { get => IsModified; set => IsModified = value; }
+        int IAttributesPresenter.FirstRow => VisibleRowCount;
+        IList<int> IAttributesPresenter.SelectedRows { get => SelectedRows2; set => SelectedRows2 = value; }
+        void IAttributesPresenter.DeleteRows(ItemSelectedState state) => SetItemSelectedState(state);
+        ContextMenuStrip IAttributesPresenter.GetContextMenu(int columnInDataSource, int rowInDataSource, DataGridViewTextBoxEditingControl dgvEditingControl) => GetCellContextMenu(columnInDataSource, rowInDataSource, dgvEditingControl);
+        IList<int> IAttributesPresenter.VisibleRows => PinnedRows;
+        IStyleScheme IAttributesPresenter.ActiveQuery => SearchFilter;
+        InitiatorMap IAttributesPresenter.CurrentSorting => Cache;
+        int IAttributesPresenter.ColumnCount => ColumnCount2;
+        IList<int> IAttributesPresenter.HiddenColumns => HiddenColumns2;
+        IList<int> IAttributesPresenter.ReadOnlyColumns => HiddenRows;
+        bool IAttributesPresenter.AutoRefresh { get => IsSortingEnabled; set => IsSortingEnabled = value; }
+        int IAttributesPresenter.CurrentRowIndex { get => FocusedRowIndex; set => FocusedRowIndex = value; }
+        IList<string> IAttributesPresenter.ColumnAliases => ColumnNames;
+        IList<NamedFlag> IAttributesPresenter.Highlights => ItemList;
+        void IAttributesPresenter.SelectColumnAliases(int rowInDataSource) => OnItemActivated(rowInDataSource);
+        int IAttributesPresenter.SortColumnIndex { get => CurrentRowIndex2; set => CurrentRowIndex2 = value; }
+
+        #endregion
+
         #region Methods intended for internal use
 
         protected bool IsDisposed

@@ -17,8 +17,8 @@ namespace AttributeTable
 
     internal enum LoadState
     {
-        Idle = 0,
-        Busy = 1,
+        Find = 0,
+        ReplaceAll = 1,
         Done = 2,
     }
 
@@ -28,42 +28,59 @@ namespace AttributeTable
     }
 
     /// <summary>
-    /// Invalid is -1, so every bit is set and HasFlag(Read) or any other flag test is true for it.
-    /// Check for Invalid before testing single flags. Read | Write gives 3.
+    /// Undefined is -1, so every bit is set and every deny flag test is true for it.
+    /// Check for Undefined before testing single flags.
     /// </summary>
     [Flags]
     internal enum AttributeFlags
     {
-        Invalid = -1,
+        Undefined = -1,
         None = 0,
-        Read = 1,
-        Write = 2,
-        Execute = 4,
+        DenyAddRows = 1,
+        DenyDeleteRows = 2,
+        DenyResizeColumns = 4,
         Hidden = 8,
     }
 
     internal enum TokenKind
     {
-        Phase0 = 0,
-        Phase1 = 1,
-        Phase2 = 2,
-        Phase3 = 3,
-        Phase4 = 4,
-        Phase5 = 5,
-        Phase6 = 6,
-        Phase7 = 7,
-        Phase8 = 8,
-        Phase9 = 9,
-        Phase10 = 10,
-        Phase11 = 11,
-        Phase12 = 12,
-        Phase13 = 13,
-        Phase14 = 14,
-        Phase15 = 15,
-        Phase16 = 16,
-        Phase17 = 17,
-        Phase18 = 18,
-        Phase19 = 19,
+        FindReplace = 0,
+        QueryAttributes = 1,
+        SortColumns = 2,
+        SwitchSelection = 3,
+        SelectAll = 4,
+        ZoomToSelected = 5,
+        ZoomToAll = 6,
+        UnselectHighlighted = 7,
+        ToggleHighlighted = 8,
+        AddField = 9,
+        Join = 10,
+        Relate = 11,
+        CreateGraph = 12,
+        AddTableToLayout = 13,
+        TableOptions = 14,
+        Reports = 15,
+        Print = 16,
+        Appearance = 17,
+        Export = 18,
+        CalculateNulls = 19,
+        ZoomTo = 20,
+        PanTo = 21,
+        Flash = 22,
+        SyncSelection = 23,
+        FieldProperties = 24,
+        EditAliases = 25,
+        EditHighlights = 26,
+        LoadSettings = 27,
+        SaveSettings = 28,
+        Statistics = 29,
+        ExportText = 30,
+        ExportExcel = 31,
+        ExportDbf = 32,
+        Options = 33,
+        Calculate = 34,
+        InvertSelection = 35,
+        Identify = 36,
     }
 
     internal interface IStyleScheme
@@ -93,77 +110,87 @@ namespace AttributeTable
 
     internal enum SortDirection
     {
-        Ascending = 0,
-        Descending = 1,
-        Unsorted = 2,
+        Removed = 0,
+        Added = 1,
+        Changed = 2,
+        Modified = 3,
     }
 
     internal enum EditAction
     {
-        Insert = 0,
-        Update = 1,
-        Delete = 2,
-        Move = 3,
-        Refresh = 4,
+        None = 0,
+        Keep = 1,
+        Assign = 2,
+        Clear = 3,
+        Replace = 4,
+        Ready = 5,
+        Failed = 6,
+        Create = 7,
+        Update = 8,
     }
 
-    /// <summary>
-    /// default(MessageKind) is Code0, not Unknown, because the zero value is the default.
-    /// </summary>
     internal enum MessageKind
     {
-        Unknown = -1,
-        Code0 = 0,
-        Code1 = 1,
-        Code2 = 2,
-        Code3 = 3,
-        Code4 = 4,
-        Code5 = 5,
-        Code6 = 6,
-        Code7 = 7,
-        Code8 = 8,
-        Code9 = 9,
-        Code10 = 10,
-        Code11 = 11,
-        Code12 = 12,
-        Code13 = 13,
-        Code14 = 14,
-        Code15 = 15,
-        Code16 = 16,
-        Code17 = 17,
-        Code18 = 18,
-        Code19 = 19,
-        Code20 = 20,
-        Code21 = 21,
-        Code22 = 22,
-        Code23 = 23,
-        Code24 = 24,
-        Code25 = 25,
-        Code26 = 26,
-        Code27 = 27,
-        Code28 = 28,
-        Code29 = 29,
-        Code30 = 30,
+        CellCut = 0,
+        CellCopy = 1,
+        CellPaste = 2,
+        CellDelete = 3,
+        CellEdit = 4,
+        SortAscending = 5,
+        SortDescending = 6,
+        AdvancedSorting = 7,
+        ResetSorting = 8,
+        Summarize = 9,
+        Statistics = 10,
+        CalculateField = 11,
+        HideColumn = 12,
+        FreezeColumn = 13,
+        DeleteField = 14,
+        DeleteFields = 15,
+        FieldProperties = 16,
+        ZoomToRow = 17,
+        PanToRow = 18,
+        FlashRow = 19,
+        IdentifyRow = 20,
+        ToggleShowSelected = 21,
+        RowInfo = 22,
+        ZoomToSelectedRows = 23,
+        ClearSelection = 24,
+        CopySelectedRows = 25,
+        DeleteSelectedRows = 26,
+        ZoomToHighlighted = 27,
+        SelectHighlighted = 28,
+        UnselectHighlighted = 29,
+        DeleteHighlighted = 30,
     }
 
     internal delegate void RowChangedEventHandler(object sender, RasterCompressionArgs e);
 
     internal enum ViewState
     {
-        Stage0 = 0,
-        Stage1 = 1,
-        Stage2 = 2,
-        Stage3 = 3,
-        Stage4 = 4,
-        Stage5 = 5,
-        Stage6 = 6,
-        Stage7 = 7,
+        None = 0,
+        Subtype = 1,
+        Raster = 2,
+        Domain = 3,
+        InputLikePopupImage = 4,
+        InputLikePopupReadOnly = 5,
+        InputLikePopup = 6,
+        Custom = 7,
+        Images = 8,
+        ComboBox = 9,
+        DynamicComboBox = 10,
+        PushButton = 11,
+        Text = 12,
+        Formatted = 13,
+        FormattedNumber = 14,
+        Image = 15,
+        Button = 16,
     }
 
     internal enum ItemKind
     {
-        Kind0 = 0,
-        Kind1 = 1,
+        ReadOnly = 0,
+        Visible = 1,
         Kind2 = 2,
     }
 
@@ -172,38 +199,45 @@ namespace AttributeTable
     /// </summary>
     internal delegate void ComboBoxUpdateHandler(System.Collections.Generic.IList<SoldeVik.AttributeInfo.Independent.Entities.ComboBoxItem> comboBoxItems, int columnIndex, int rowIndex, EditAction action);
 
-    /// <summary>
-    /// Values skip 2, 4 and 6 to 9; an int cast from those stays unnamed, so check it with
-    /// Enum.IsDefined.
-    /// </summary>
     internal enum ScaleLevel
     {
-        Level0 = 0,
-        Level1 = 1,
-        Level3 = 3,
-        Level5 = 5,
-        Level10 = 10,
+        Default = 0,
+        FormatError = 1,
+        Invalid = 2,
+        Valid = 3,
+        Error = 4,
+        Warning = 5,
     }
 
     internal enum PageAlignment
     {
-        Left = 0,
-        Center = 1,
-        Right = 2,
+        None = 0,
+        Joined = 1,
+        Related = 2,
+        Changed = 3,
+        Empty = 4,
     }
 
     internal enum StatusCode
     {
-        Slot0 = 0,
-        Slot1 = 1,
-        Slot2 = 2,
-        Slot3 = 3,
-        Slot4 = 4,
-        Slot5 = 5,
-        Slot6 = 6,
-        Slot7 = 7,
-        Slot8 = 8,
-        Slot9 = 9,
+        None = 0,
+        NotFound = 1,
+        SearchCompleted = 2,
+        Found = 3,
+        WrappedToBottom = 4,
+        WrappedToTop = 5,
+        Replaced = 6,
+        ReplaceCompleted = 7,
+        NotEditing = 8,
+        ReplaceFailed = 9,
+        Error = 10,
+        Success = 11,
+        Unchanged = 12,
+        Warning = 13,
+        ReadOnly = 14,
+        Locked = 15,
+        Invalid = 16,
+        Truncated = 17,
     }
 
     /// <summary>

@@ -401,7 +401,7 @@ namespace AttributeTable
 					// states leave oids null and delete nothing.
 					switch (which)
 					{
-						case ItemSelectedState.Filtered:
+						case ItemSelectedState.Selected:
 							oids = filteredRows.Select(index => rows[index]).ToArray();
 							break;
 

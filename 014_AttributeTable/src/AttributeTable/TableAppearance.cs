@@ -146,5 +146,11 @@ namespace AttributeTable
 		/// The flag passed is true only for the heading font.
 		/// </summary>
 		public System.Drawing.Font HeadingFont => ColorExtensions.ToFont(ActiveCharacteristics.HeadingFont, true);
+
+		System.Drawing.Color IStyleScheme.BackColor => CellTextColor;
+		System.Drawing.Color IStyleScheme.ForeColor => HeadingTextColor;
+		System.Drawing.Color IStyleScheme.HoverColor => SelectedRowColor;
+		System.Drawing.Font IStyleScheme.HeaderFont => CellFont;
+		System.Drawing.Font IStyleScheme.ContentFont => HeadingFont;
 	}
 }

@@ -1739,7 +1739,7 @@ namespace SoldeVik.AttributeInfo.Independent
 		{
 			// The ArcMap lock makes Dgv_SelectionChanged ignore every selection change made while
 			// the grid is being rebuilt.
-			using (presenter.CurrentSorting.Lock(ActionType.ChangeSelectedRows, Initiator.ArcMap))
+			using (presenter.CurrentSorting.SetTemporary(ActionType.ChangeSelectedRows, Initiator.ArcMap))
 			{
 				InitializeGrid(attachEvents);
 				// Handlers are attached only on the first load from OnLoad. ReadTable passes
@@ -1842,7 +1842,7 @@ namespace SoldeVik.AttributeInfo.Independent
 		/// </summary>
 		private void UpdateSelection()
 		{
-			using (presenter.CurrentSorting.Lock(ActionType.ChangeSelectedRows, Initiator.ArcMap))
+			using (presenter.CurrentSorting.SetTemporary(ActionType.ChangeSelectedRows, Initiator.ArcMap))
 			{
 				grid.ClearSelection();
 				ProgressDialog progress = null;
@@ -1964,7 +1964,7 @@ namespace SoldeVik.AttributeInfo.Independent
 			// DisplayIndex values are assigned in ascending order of IndexDisplayed. The ArcMap
 			// lock keeps Dgv_ColumnDisplayIndexChanged from writing each step back into
 			// ColumnInfos.
-			using (presenter.CurrentSorting.Lock(ActionType.ChangeColumnOrder, Initiator.ArcMap))
+			using (presenter.CurrentSorting.SetTemporary(ActionType.ChangeColumnOrder, Initiator.ArcMap))
 			{
 				var columnsByDispIndex = presenter.ColumnInfos.OrderBy(c => c.IndexDisplayed).ToList();
 				for (var i = 0; i < columnsByDispIndex.Count; i++)
@@ -2104,7 +2104,7 @@ namespace SoldeVik.AttributeInfo.Independent
 			// The AttributeGrid initiator on ChangeShowingMode makes Dgv_SelectionChanged skip
 			// writing the selection back while rows are rebuilt. HasSelection has to be set before
 			// UpdateRowCount, because the record count depends on the mode.
-			using (presenter.CurrentSorting.Lock(ActionType.ChangeShowingMode, Initiator.AttributeGrid))
+			using (presenter.CurrentSorting.SetTemporary(ActionType.ChangeShowingMode, Initiator.AttributeGrid))
 			{
 				bnShowAll.Checked = !on;
 				bnShowSelected.Checked = on;
@@ -2317,7 +2317,7 @@ namespace SoldeVik.AttributeInfo.Independent
 		/// <summary>Сброс порядка колонок.</summary>
 		private void MiResetColumnOrdering_Click(object sender, EventArgs e)
 		{
-			using (presenter.CurrentSorting.Lock(ActionType.ChangeColumnOrder, Initiator.AttributeGrid))
+			using (presenter.CurrentSorting.SetTemporary(ActionType.ChangeColumnOrder, Initiator.AttributeGrid))
 			{
 				foreach (DataGridViewColumn column in grid.Columns)
 				{
@@ -2748,7 +2748,7 @@ namespace SoldeVik.AttributeInfo.Independent
 			{
 				// While rows are rebuilt in selected-only mode, this lock keeps
 				// Dgv_SelectionChanged from sending the rebuilt selection back.
-				using (presenter.CurrentSorting.Lock(ActionType.ChangeShowingMode, Initiator.ArcMap))
+				using (presenter.CurrentSorting.SetTemporary(ActionType.ChangeShowingMode, Initiator.ArcMap))
 				{
 					UpdateData();
 					grid.ExcludedRows.Clear();
@@ -2799,26 +2799,26 @@ namespace SoldeVik.AttributeInfo.Independent
 			// applied to a single column and is rejected.
 			if (!Enum.IsDefined(typeof(ColumnChanges), changes))
 				throw new ApplicationException(ResourceLoader.LookupString(8468));
-			if ((changes & ColumnChanges.Structure) != 0)
+			if ((changes & ColumnChanges.NeedFullRefresh) != 0)
 				throw new ApplicationException(ResourceLoader.LookupString(8517));
 
 			var gridColumn = grid.Columns[index];
 			var column = presenter.ColumnInfos[index];
-			if ((changes & ColumnChanges.DataType) != 0)
+			if ((changes & ColumnChanges.DataTypeChanged) != 0)
 				gridColumn.ValueType = column.DataType;
 			// A length change assumes a text box column, and a format change assumes a
 			// FormatTextColumn, as CreateColumns builds them.
-			if ((changes & ColumnChanges.Length) != 0)
+			if ((changes & ColumnChanges.MaxLengthChanged) != 0)
 				((DataGridViewTextBoxColumn)gridColumn).MaxInputLength = column.MaxLength;
-			if ((changes & (ColumnChanges.DisplayValue | ColumnChanges.Values)) != 0)
+			if ((changes & (ColumnChanges.StaticShowedValueChanged | ColumnChanges.EsriTypeOnlyChanged)) != 0)
 				grid.InvalidateColumn(index);
-			if ((changes & ColumnChanges.Visibility) != 0)
+			if ((changes & ColumnChanges.VisibleChanged) != 0)
 				gridColumn.Visible = column.IsVisible;
-			if ((changes & ColumnChanges.Caption) != 0)
+			if ((changes & ColumnChanges.AliasChanged) != 0)
 				gridColumn.HeaderText = presenter.GetColumnTitle(column, miVisibleFieldIndexOrder.Checked);
-			if ((changes & ColumnChanges.Editable) != 0)
+			if ((changes & ColumnChanges.ReadOnlyChanged) != 0)
 				gridColumn.ReadOnly = !column.IsEditable;
-			if ((changes & ColumnChanges.Highlight) != 0)
+			if ((changes & ColumnChanges.HighlightedChanged) != 0)
 			{
 				if (column.IsHighlighted)
 				{
@@ -2831,7 +2831,7 @@ namespace SoldeVik.AttributeInfo.Independent
 					gridColumn.HeaderCell.Style.BackColor = Color.Empty;
 				}
 			}
-			if ((changes & ColumnChanges.Format) != 0)
+			if ((changes & ColumnChanges.NumericFormatChanged) != 0)
 			{
 				((FormatTextColumn)gridColumn).FormatString = column.StaticShowedValue;
 				grid.InvalidateColumn(index);

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using AttributeTable;
 using SoldeVik.AttributeInfo.Independent.Entities;
 using SoldeVik.AttributeInfo.Independent.Enums;
-using SoldeVik.AttributeInfo.UI.Controls.ExtendedDataGridView;
 
 namespace SoldeVik.AttributeInfo.Independent.Interfaces
 {
@@ -20,7 +19,7 @@ namespace SoldeVik.AttributeInfo.Independent.Interfaces
         void AttachGrid(bool attach, AttributeGrid grid);
         IList<ColumnInfo> ColumnInfos { get; }
         IList<SortingOption> SortingOptions { get; set; }
-        string FormatPasteValue(ColumnInfo colInfo, bool editMode);
+        string GetColumnTitle(ColumnInfo colInfo, bool editMode);
         bool IsReadOnly { get; set; }
         AttributeFlags DataSource { get; }
         SourceType CurrentSourceType { get; }
@@ -37,8 +36,8 @@ namespace SoldeVik.AttributeInfo.Independent.Interfaces
         Image GetFeatureImage(int columnInDataSource, int rowInDataSource, int picsize);
         void OnCellMouseDown(int columnInDataSource, int rowInDataSource, Point pnt);
         ScaleLevel GetCellDisplay(int columnInDataSource, int rowInDataSource, object data, out string tableReference);
-        void GoToItemsByHighlightState(ItemSelectedState state);
-        ContextMenuStrip GetSuitableContextMenu(int columnInDataSource, int rowInDataSource, DataGridViewTextBoxEditingControl dgvEditingControl = null);
+        void DeleteRows(ItemSelectedState state);
+        ContextMenuStrip GetContextMenu(int columnInDataSource, int rowInDataSource, DataGridViewTextBoxEditingControl dgvEditingControl = null);
         IList<int> VisibleRows { get; }
         IStyleScheme ActiveQuery { get; }
         bool TryApplyFilter(TokenKind kind);
@@ -51,7 +50,7 @@ namespace SoldeVik.AttributeInfo.Independent.Interfaces
         int CurrentRowIndex { get; set; }
         IList<string> ColumnAliases { get; }
         IList<NamedFlag> Highlights { get; }
-        void RefreshColorAtRow(int rowInDataSource);
+        void SelectColumnAliases(int rowInDataSource);
         void AddHighlight(NamedFlag highlight);
         void RemoveHighlight(NamedFlag highlight);
         int SortColumnIndex { get; set; }
@@ -67,14 +66,14 @@ namespace SoldeVik.AttributeInfo.Independent.Interfaces
 
         event EventHandler ColumnsChanged;
         event EventHandler SelectionChanged;
-        event ItemEventHandler FilterApplied;
-        event ChangeEventHandler SortChanged;
+        event ValidationEventHandler FilterApplied;
+        event ItemEventHandler SortChanged;
         event EventHandler DataLoaded;
         event EventHandler DataRefreshed;
         event EventHandler EditingStarted;
-        event SelectionEventHandler CellEdited;
-        event ValidationEventHandler HighlightChanged;
-        event ActionEventHandler ContextMenuRequested;
+        event ChangeEventHandler CellEdited;
+        event ActionEventHandler HighlightChanged;
+        event SelectionEventHandler ContextMenuRequested;
         event EventHandler ShowingModeChanged;
         event EventHandler ColumnOrderChanged;
     }
