@@ -15,6 +15,7 @@ using SoldeVik.AttributeInfo.Persistence;
 using SoldeVik.AttributeInfo.UI;
 using SoldeVik.AttributeInfo.UI.DockableWindow;
 using SoldeVik.Common.UI;
+using Resources = SoldeVik.AttributeInfo.Properties.Resources;
 using SoldeVik.Utils.AL;
 
 namespace AttributeTable

@@ -60,7 +60,7 @@ namespace AttributeTable
 
 			// The number format button only works when the column has field info to write the
 			// format into.
-			this.numfrmtBtn.Enabled = ((GridPresenterBase<RowItem>)this._pr).Columns[field_tag].FieldInfoExists;
+			this.numfrmtBtn.Enabled = ((GridPresenterBase<RowItem>)this._pr).Columns[field_tag].IsCustom == false;
 		}
 
 		protected override void OnLoad(EventArgs e)

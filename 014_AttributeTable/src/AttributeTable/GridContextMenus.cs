@@ -12,6 +12,7 @@ using ESRI.ArcGIS.GeoDatabaseUI;
 using SoldeVik.AttributeInfo.Properties;
 using SoldeVik.Common;
 using SoldeVik.Common.UI;
+using Resources = SoldeVik.AttributeInfo.Properties.Resources;
 
 using SoldeVik.Utils.AL;
 using SoldeVik.AttributeInfo.Independent;

@@ -528,7 +528,7 @@ namespace AttributeTable
 			// so all three must list fields in the same order.
 			for (int i = 0; i < newRow.Fields.FieldCount; i++)
 			{
-				if (view.Columns[i].Editable && !view.Columns[i].IsSubtypeField)
+				if (view.Columns[i].IsEditable && view.Columns[i].FieldType != ViewState.Subtype)
 				{
 					// GUID fields are set through a UID object built from the value's text, not as
 					// the raw value.
@@ -554,7 +554,7 @@ namespace AttributeTable
 			if (col >= 0 && col < view.Columns.Count)
 			{
 				// Subtype and read-only columns are ignored without error.
-				if (view.Columns[col].IsSubtypeField || !view.Columns[col].Editable)
+				if (view.Columns[col].FieldType == ViewState.Subtype || !view.Columns[col].IsEditable)
 				{
 					return;
 				}

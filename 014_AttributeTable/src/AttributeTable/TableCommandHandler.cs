@@ -18,6 +18,7 @@ using SoldeVik.AttributeInfo.Presenter.Auxiliary;
 using SoldeVik.AttributeInfo.Properties;
 using SoldeVik.AttributeInfo.UI;
 using SoldeVik.Common.UI;
+using Resources = SoldeVik.AttributeInfo.Properties.Resources;
 using SoldeVik.Utils.Logging;
 
 namespace AttributeTable

@@ -227,9 +227,6 @@ namespace IxdaVan
         Geometry = 5,
         Raster = 6,
         Blob = 7,
-        ComboBox = 8,
-        Children = 9,
-        Relationship = 10,
     }
 
     internal enum ItemState2

@@ -10,6 +10,7 @@ using AttributeTable;
 using SoldeVik.AttributeInfo.Properties;
 using SoldeVik.Common;
 using SoldeVik.Common.UI;
+using Resources = SoldeVik.AttributeInfo.Properties.Resources;
 using SoldeVik.Utils.ArcMap;
 using SoldeVik.AttributeInfo.Independent.Enums;
 

@@ -11,6 +11,7 @@ using ESRI.ArcGIS.Geodatabase;
 
 using AttributeTable;
 using SoldeVik.Common.UI;
+using Resources = SoldeVik.AttributeInfo.Properties.Resources;
 
 namespace SoldeVik.AttributeInfo.UI
 {

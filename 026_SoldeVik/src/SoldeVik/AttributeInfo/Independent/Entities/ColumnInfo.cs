@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using SoldeVik.AttributeInfo.Independent.Enums;
 using IxdaVan;
+using ViewState = AttributeTable.ViewState;
 
 namespace SoldeVik.AttributeInfo.Independent.Entities
 {
@@ -25,22 +26,22 @@ namespace SoldeVik.AttributeInfo.Independent.Entities
             StaticShowedValue = staticShowedValue;
             MaxLength = maxLength;
             IsNumeric = isNumeric;
-            Readonly = false;
+            IsReadOnly = false;
             ComboBoxItems = null;
-            DisplayIndex = index;
-            Visible = true;
+            IndexDisplayed = index;
+            IsVisible = true;
             IsEditable = false;
             Name = name;
             Index = index;
             IsOid = isOid;
             DataType = dataType;
-            EsriTypeCode = esriTypeToInt;
+            EsriType = esriTypeToInt;
             IsNullable = true;
             IsRequired = isRequired;
             IsCustom = isCustom;
             IsHighlighted = false;
-            Alias = string.Empty;
-            ControlType = FieldType2.Text;
+            FieldAlias = string.Empty;
+            FieldType = ViewState.Text;
         }
 
         #region Public properties        
@@ -49,30 +50,30 @@ namespace SoldeVik.AttributeInfo.Independent.Entities
        #endregion
 
         #region Internal properties
-        internal string Alias
+        internal string FieldAlias
         {
             get { return _fieldAlias; }
             set { _fieldAlias = value; OnPropertyChanged(ColumnInfoPropertyNames.FieldAlias.ToString()); }
         }
 
-        internal int DisplayIndex
+        internal int IndexDisplayed
         {
             get { return _indexDisplayed; }
             set { _indexDisplayed = value; OnPropertyChanged(ColumnInfoPropertyNames.IndexDisplayed.ToString()); }
         }
 
         internal string StaticShowedValue { get; private set; }
-        internal FieldType2 ControlType { get; set; }
+        internal ViewState FieldType { get; set; }
         internal Type DataType { get; private set; }
-        internal int EsriTypeCode { get; private set; }
+        internal int EsriType { get; private set; }
 
         internal bool IsEditable
         {
-            get { return !Readonly && _isEditable; }
+            get { return !IsReadOnly && _isEditable; }
             set { _isEditable = value; OnPropertyChanged(ColumnInfoPropertyNames.IsEditable.ToString()); }
         }
 
-        internal bool Readonly
+        internal bool IsReadOnly
         {
             get { return _readonly; }
             set { _readonly = value; OnPropertyChanged(ColumnInfoPropertyNames.Readonly.ToString()); }
@@ -87,7 +88,7 @@ namespace SoldeVik.AttributeInfo.Independent.Entities
         internal bool IsNumeric { get; private set; }
         internal bool IsCustom { get; private set; }
 
-        internal bool Visible
+        internal bool IsVisible
         {
             get { return _visible; }
             set { _visible = value; OnPropertyChanged(ColumnInfoPropertyNames.Visible.ToString()); }
@@ -113,23 +114,23 @@ namespace SoldeVik.AttributeInfo.Independent.Entities
         #endregion
 
         #region Public methods
-        internal bool IsTextOrSubtype()
+        internal bool HasDomainType()
         {
-            return ControlType == FieldType2.Children || ControlType == FieldType2.Subtype;
+            return FieldType == ViewState.Domain || FieldType == ViewState.Subtype;
         }
 
-        internal bool IsSubtypeOrText()
+        internal bool AllowsNullValues()
         {
-            return (ControlType == FieldType2.Children || ControlType == FieldType2.Relationship || ControlType == FieldType2.Subtype);
+            return (FieldType == ViewState.Domain || FieldType == ViewState.Subtype);
         }
 
-        internal ColumnChanges GetChanges(ColumnInfo newSettings)
+        internal ColumnChanges CompareWith(ColumnInfo newSettings)
         {
             if (Index != newSettings.Index)
                 throw new ApplicationException("Columns must have the same index");
             if (IsNumeric != newSettings.IsNumeric && DataType == newSettings.DataType)
                 throw new ApplicationException("Columns must have the same data type");
-            if (!Name.Equals(newSettings.Name) || ControlType != newSettings.ControlType)
+            if (!Name.Equals(newSettings.Name) || FieldType != newSettings.FieldType)
                 return ColumnChanges.NeedFullRefresh;
             if (IsNullable != newSettings.IsNullable || IsOid != newSettings.IsOid ||
                 IsCustom != newSettings.IsCustom)
@@ -151,20 +152,20 @@ namespace SoldeVik.AttributeInfo.Independent.Entities
             if (IsNumeric != newSettings.IsNumeric)
                 returnVal |= ColumnChanges.NumericFormatChanged;
 
-            if (Visible != newSettings.Visible)
+            if (IsVisible != newSettings.IsVisible)
                 returnVal |= ColumnChanges.VisibleChanged;
 
-            if (Alias != newSettings.Alias)
+            if (FieldAlias != newSettings.FieldAlias)
                 returnVal |= ColumnChanges.AliasChanged;
 
-            if (EsriTypeCode != newSettings.EsriTypeCode && DataType == newSettings.DataType)
+            if (EsriType != newSettings.EsriType && DataType == newSettings.DataType)
                 returnVal |= ColumnChanges.EsriTypeOnlyChanged;
 
             if (ComboBoxItems != null && newSettings.ComboBoxItems != null &&
                 !FieldTypeFormatter.CollectionsEqual(ComboBoxItems, newSettings.ComboBoxItems))
                 returnVal |= ColumnChanges.ComboListChanged;
 
-            if (IsEditable != newSettings.IsEditable || Readonly != newSettings.Readonly)
+            if (IsEditable != newSettings.IsEditable || IsReadOnly != newSettings.IsReadOnly)
                 returnVal |= ColumnChanges.ReadOnlyChanged;
 
             if (!string.Equals(StaticShowedValue, newSettings.StaticShowedValue))
@@ -199,17 +200,17 @@ namespace SoldeVik.AttributeInfo.Independent.Entities
             return
                 string.Equals(other.Name, Name) &&
                 other.Index == Index &&
-                string.Equals(other.Alias, Alias) &&
+                string.Equals(other.FieldAlias, FieldAlias) &&
                 string.Equals(other.StaticShowedValue, StaticShowedValue) &&
-                other.ControlType.Equals(ControlType) &&
+                other.FieldType.Equals(FieldType) &&
                 other.DataType == DataType &&
-                other.EsriTypeCode == EsriTypeCode &&
+                other.EsriType == EsriType &&
                 other.IsEditable.Equals(IsEditable) &&
-                other.Readonly.Equals(Readonly) &&
+                other.IsReadOnly.Equals(IsReadOnly) &&
                 other.IsNullable.Equals(IsNullable) &&
                 other.IsNumeric.Equals(IsNumeric) &&
                 other.IsCustom.Equals(IsCustom) &&
-                other.Visible.Equals(Visible) &&
+                other.IsVisible.Equals(IsVisible) &&
                 other.IsOid.Equals(IsOid) &&
                 other.MaxLength == MaxLength &&
                 FieldTypeFormatter.CollectionsEqual(ComboBoxItems, other.ComboBoxItems) &&
@@ -222,17 +223,17 @@ namespace SoldeVik.AttributeInfo.Independent.Entities
             {
                 var hashCode = Name == null ? 0 : Name.GetHashCode();
                 hashCode = (hashCode * 397) ^ Index;
-                hashCode = (hashCode * 397) ^ (Alias == null ? 0 : Alias.GetHashCode());
+                hashCode = (hashCode * 397) ^ (FieldAlias == null ? 0 : FieldAlias.GetHashCode());
                 hashCode = (hashCode * 397) ^ (StaticShowedValue == null ? 0 : StaticShowedValue.GetHashCode());
-                hashCode = (hashCode * 397) ^ ControlType.GetHashCode();
+                hashCode = (hashCode * 397) ^ FieldType.GetHashCode();
                 hashCode = (hashCode * 397) ^ (DataType != null ? DataType.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ EsriTypeCode;
+                hashCode = (hashCode * 397) ^ EsriType;
                 hashCode = (hashCode * 397) ^ IsEditable.GetHashCode();
-                hashCode = (hashCode * 397) ^ Readonly.GetHashCode();
+                hashCode = (hashCode * 397) ^ IsReadOnly.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsNullable.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsNumeric.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsCustom.GetHashCode();
-                hashCode = (hashCode * 397) ^ Visible.GetHashCode();
+                hashCode = (hashCode * 397) ^ IsVisible.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsOid.GetHashCode();
                 hashCode = (hashCode * 397) ^ MaxLength;
                 hashCode = (hashCode * 397) ^ (ComboBoxItems == null ? 0 : ComboBoxItems.GetHashCode());
@@ -243,7 +244,7 @@ namespace SoldeVik.AttributeInfo.Independent.Entities
 
         public override string ToString()
         {
-            return string.Format("{0} ({1}):{2}", Name, DataType != null ? DataType.Name : "NULL", ControlType);
+            return string.Format("{0} ({1}):{2}", Name, DataType != null ? DataType.Name : "NULL", FieldType);
         }
 
 
