@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.ArcMapUI
 {
     public interface IEnumTableProperties
     {
+        void Reset();
+        ITableProperty Next();
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.ArcMapUI
 {
     public interface ISummarizeUI
     {
+        void DoModal(int hWnd);
     }
 }

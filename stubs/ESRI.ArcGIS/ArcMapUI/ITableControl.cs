@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.ArcMapUI
     public interface ITableControl
     {
         void RereadFIDs(ISelectionSet SelectionSet);
+        void UpdateSelection(ISelectionSet selectionSet);
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.ArcMapUI
 {
     public interface ITableProperties
     {
+        IEnumTableProperties IEnumTableProperties { get; }
     }
 }

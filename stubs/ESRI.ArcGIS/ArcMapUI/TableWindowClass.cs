@@ -1,4 +1,5 @@
 // Stand-in for the host's API (ESRI.ArcGIS.ArcMapUI.TableWindowClass): a plain class written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 
 namespace ESRI.ArcGIS.ArcMapUI
@@ -14,5 +15,7 @@ namespace ESRI.ArcGIS.ArcMapUI
         public ITableWindow FindViaTable(ITable pTable, bool bOnlyVisible) { return default; }
         public void Show(bool bShow) { }
         public void Refresh() { }
+        public ILayer Layer { get; set; }
+        public IStandaloneTable StandaloneTable { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IBasicDocument
     {
+        IActiveView ActiveView { get; }
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IDataGraphCollection
     {
+        void AddDataGraph(IDataGraphBase dataGraph);
     }
 }

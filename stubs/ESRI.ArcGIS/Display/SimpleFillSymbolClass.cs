@@ -13,5 +13,6 @@ namespace ESRI.ArcGIS.Display
         public IColor Color { get; set; }
         public ILineSymbol Outline { get; set; }
         public esriRasterOpCode ROP2 { get; set; }
+        public esriSimpleFillStyle Style { get; set; }
     }
 }

@@ -13,5 +13,6 @@ namespace ESRI.ArcGIS.Display
         public IColor Color { get; set; }
         public double Width { get; set; }
         public esriRasterOpCode ROP2 { get; set; }
+        public esriSimpleLineStyle Style { get; set; }
     }
 }

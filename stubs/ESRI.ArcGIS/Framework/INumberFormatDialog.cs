@@ -5,5 +5,6 @@ namespace ESRI.ArcGIS.Framework
     public interface INumberFormatDialog
     {
         INumberFormat NumberFormat { get; set; }
+        bool DoModal(int parentHWnd);
     }
 }

@@ -5,5 +5,6 @@ namespace ESRI.ArcGIS.Framework
     public class NumberFormatDialogClass : INumberFormatDialog
     {
         public INumberFormat NumberFormat { get; set; }
+        public bool DoModal(int parentHWnd) { return default; }
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.GeoDatabaseUI
 {
     public interface ICalculatorUIJoinSettings
     {
+        bool FireRowEventsForJoins { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.GeoDatabaseUI
 {
     public interface ITableView3 : ITableView
     {
+        bool ShowAliasNamesInColumnHeadings { get; set; }
     }
 }

@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IEnumSubtype
     {
+        string Next(out int SubtypeCode);
+        void Reset();
     }
 }

@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IRasterStorageDef
     {
+        esriRasterCompressionType CompressionType { get; set; }
+        int CompressionQuality { get; set; }
     }
 }

@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IRelQueryTableInfo
     {
+        esriJoinType JoinType { get; }
+        ITable GetBaseTableOfField(string FieldName);
     }
 }

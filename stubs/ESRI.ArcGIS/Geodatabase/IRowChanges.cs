@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IRowChanges
     {
+        object get_OriginalValue(int Index);
+        bool get_ValueChanged(int Index);
     }
 }

@@ -3,5 +3,10 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface ITableSort
     {
+        string Fields { get; set; }
+        ISelectionSet SelectionSet { get; set; }
+        IEnumIDs IDs { get; }
+        void set_Ascending(string Field, bool value);
+        void Sort(ESRI.ArcGIS.esriSystem.ITrackCancel TrackCancel);
     }
 }

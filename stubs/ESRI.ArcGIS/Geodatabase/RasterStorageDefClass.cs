@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public class RasterStorageDefClass : IRasterStorageDef
     {
+        public int CompressionQuality { get; set; }
+        public esriRasterCompressionType CompressionType { get; set; }
     }
 }

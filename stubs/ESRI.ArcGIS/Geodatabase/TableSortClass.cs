@@ -3,5 +3,10 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public class TableSortClass : ITableSort
     {
+        public string Fields { get; set; }
+        public IEnumIDs IDs { get; set; }
+        public ISelectionSet SelectionSet { get; set; }
+        public void Sort(ESRI.ArcGIS.esriSystem.ITrackCancel TrackCancel) { }
+        public void set_Ascending(string Field, bool value) { }
     }
 }

@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public enum esriSQLFunctionName
     {
         esriSQL_UPPER = 7,
+        esriSQL_CAST = 14
     }
 }

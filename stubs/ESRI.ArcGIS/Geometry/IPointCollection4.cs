@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface IPointCollection4
     {
+        void AddPoint(IPoint inPoint, ref object before, ref object after);
     }
 }

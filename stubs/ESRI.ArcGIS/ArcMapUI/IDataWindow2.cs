@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.ArcMapUI.IDataWindow2): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.ArcMapUI
+{
+    public interface IDataWindow2 : IDataWindow
+    {
+        void Destroy();
+    }
+}

@@ -1,8 +1,0 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Framework.IDataWindow2): a plain interface written from the suite's calls; no GIS engine.
-namespace ESRI.ArcGIS.Framework
-{
-    public interface IDataWindow2 : IDataWindow
-    {
-        void Destroy();
-    }
-}
