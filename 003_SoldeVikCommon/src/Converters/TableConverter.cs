@@ -145,8 +145,8 @@ namespace SoldeVik.Common.Converters
                 this.PrepareExecution(tracker);
                 // PrepareExecution runs before the edit session starts. A null dataset throws
                 // here, outside the try, so no session is left open.
-                var wsEdit = new WorkspaceEditingManager(this.GetOutputDataset().Workspace);
-                wsEdit.StartEditing(false);
+                var wsEdit = new AttributeTable.EditSession();
+                wsEdit.StartWorkspaceEdit(this.GetOutputDataset().Workspace, false);
 
                 ICursor inputCursor = null;
                 bool error = false;
@@ -198,8 +198,8 @@ namespace SoldeVik.Common.Converters
                 finally
                 {
                     // The COM cursor is released before the edit session stops, on success, on
-                    // error and on the early return.
-                    if (inputCursor != null)
+                    // error and on the early return. A cursor that is no COM object has nothing to release.
+                    if (inputCursor != null && Marshal.IsComObject(inputCursor))
                         Marshal.ReleaseComObject(inputCursor);
 
                     // error tells StopEditing whether the conversion failed or was cancelled.

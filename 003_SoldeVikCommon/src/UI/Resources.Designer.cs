@@ -60,6 +60,51 @@ namespace SoldeVik.Common.UI {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to lower case.
+        /// </summary>
+        internal static string CapitalizationType_Lower {
+            get {
+                return ResourceManager.GetString("CapitalizationType_Lower", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to None.
+        /// </summary>
+        internal static string CapitalizationType_None {
+            get {
+                return ResourceManager.GetString("CapitalizationType_None", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to First letter.
+        /// </summary>
+        internal static string CapitalizationType_String {
+            get {
+                return ResourceManager.GetString("CapitalizationType_String", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to UPPER CASE.
+        /// </summary>
+        internal static string CapitalizationType_Upper {
+            get {
+                return ResourceManager.GetString("CapitalizationType_Upper", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Each Word.
+        /// </summary>
+        internal static string CapitalizationType_Word {
+            get {
+                return ResourceManager.GetString("CapitalizationType_Word", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Select the folder to connect to.
         /// </summary>
         internal static string DescriptionFolderBrowser {

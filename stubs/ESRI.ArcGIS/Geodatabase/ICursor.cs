@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface ICursor
     {
         IRow NextRow();
+        object InsertRow(IRowBuffer buffer);
     }
 }

@@ -5,7 +5,9 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IFeature : IRow
     {
+        IObjectClass Class { get; }
         IGeometry Shape { get; set; }
+        IGeometry ShapeCopy { get; }
         void Store();
     }
 }

@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IRowBuffer
     {
+        IFields Fields { get; }
+        IndexedProperty<int, object> Value { get; }
     }
 }

@@ -8,6 +8,8 @@ namespace ESRI.ArcGIS.Geodatabase
         string OIDFieldName { get; }
         bool HasOID { get; }
         int RowCount(IQueryFilter QueryFilter);
+        IRowBuffer CreateRowBuffer();
+        ICursor Insert(bool useBuffering);
         ICursor Search(IQueryFilter QueryFilter, bool Recycling);
         ISelectionSet Select(IQueryFilter QueryFilter, esriSelectionType selType, esriSelectionOption selOption, IWorkspace selectionContainer);
     }

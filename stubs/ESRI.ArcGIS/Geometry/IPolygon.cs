@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Geometry
 {
     public interface IPolygon : IPolycurve
     {
+        void SimplifyPreserveFromTo();
     }
 }

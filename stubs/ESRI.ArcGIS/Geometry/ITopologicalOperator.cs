@@ -8,5 +8,6 @@ namespace ESRI.ArcGIS.Geometry
         IGeometry Intersect(IGeometry other, esriGeometryDimension resultDimension);
         IGeometry Union(IGeometry other);
         void Simplify();
+        void Clip(IEnvelope clipperEnvelope);
     }
 }

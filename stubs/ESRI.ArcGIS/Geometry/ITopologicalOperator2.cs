@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.Geometry
     public interface ITopologicalOperator2 : ITopologicalOperator
     {
         bool IsKnownSimple { get; set; }
+        void ClipToDomain();
     }
 }

@@ -3,7 +3,7 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Geometry
 {
-    public class PointClass : IPoint, IZAware, IMAware, IClone
+    public class PointClass : IPoint, IZAware, IMAware, IClone, ITopologicalOperator
     {
         public esriGeometryType GeometryType => esriGeometryType.esriGeometryPoint;
         public bool IsEmpty => double.IsNaN(X) || double.IsNaN(Y);
@@ -22,5 +22,16 @@ namespace ESRI.ArcGIS.Geometry
         public bool ZSimple { get; set; }
         public bool MAware { get; set; }
         public bool IsEqual(IClone other) { return default; }
+        public IGeometry Boundary { get; set; }
+        public void ConstructUnion(IEnumGeometry geometries) { }
+        public IGeometry Intersect(IGeometry other, esriGeometryDimension resultDimension) { return default; }
+        public IGeometry Union(IGeometry other) { return default; }
+        public void Simplify() { }
+
+        /// <summary>A point outside the envelope becomes empty.</summary>
+        public void Clip(IEnvelope clipperEnvelope)
+        {
+            if (X < clipperEnvelope.XMin || X > clipperEnvelope.XMax || Y < clipperEnvelope.YMin || Y > clipperEnvelope.YMax) SetEmpty();
+        }
     }
 }

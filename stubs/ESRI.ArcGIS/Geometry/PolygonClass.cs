@@ -43,6 +43,9 @@ namespace ESRI.ArcGIS.Geometry
         public IGeometry Intersect(IGeometry other, esriGeometryDimension resultDimension) { return default; }
         public IGeometry Union(IGeometry other) { return default; }
         public void Simplify() { }
+        public void Clip(IEnvelope clipperEnvelope) { }
+        public void ClipToDomain() { }
+        public void SimplifyPreserveFromTo() { }
         public bool Disjoint(IGeometry other) { return default; }
         public bool Crosses(IGeometry other) { return default; }
         public bool Overlaps(IGeometry other) { return default; }
