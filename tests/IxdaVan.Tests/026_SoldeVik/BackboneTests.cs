@@ -1,0 +1,24 @@
+// Part 026: the classes the host creates and that connect the suite to the start.
+using ESRI.ArcGIS.ADF.CATIDs;
+using ESRI.ArcGIS.SystemUI;
+using IxdaVan.Host;
+using SoldeVik.IxdaVan.ArcGIS.Toolbar;
+using Xunit;
+
+namespace IxdaVan.Tests.Backbone
+{
+    public class BackboneTests
+    {
+        [Fact]
+        public void TheHostFindsTheRegisteredToolbarAndReadsItsItems()
+        {
+            var registry = new Registry(typeof(SoldeVikToolbar).Assembly);
+            Assert.Contains(typeof(SoldeVikInteractiveToolbar), registry.InCategory(MxCommandBars.Keys));
+
+            var toolbar = (IToolBarDef)System.Activator.CreateInstance(registry.Find("{C5445C38-254D-4814-A0B5-B7B722C33DB3}"));
+            var item = new HostItemDef();
+            toolbar.GetItemInfo(1, item);
+            Assert.Equal(("SoldeVik.IxdaVan.ArcGIS.CircleBuffer", true), (item.ID, item.Group));
+        }
+    }
+}
