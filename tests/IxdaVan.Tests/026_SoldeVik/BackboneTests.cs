@@ -3,6 +3,7 @@ using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.SystemUI;
 using IxdaVan.Host;
 using SoldeVik.IxdaVan.ArcGIS.Toolbar;
+using SoldeVik.IxdaVan.ArcGIS.Toolbar.Menus;
 using Xunit;
 
 namespace IxdaVan.Tests.Backbone
@@ -19,6 +20,18 @@ namespace IxdaVan.Tests.Backbone
             var item = new HostItemDef();
             toolbar.GetItemInfo(1, item);
             Assert.Equal(("SoldeVik.IxdaVan.ArcGIS.CircleBuffer", true), (item.ID, item.Group));
+        }
+
+        [Fact]
+        public void AMenuRegistersAsAPaletteWithItsCaptionFromTheToolsResources()
+        {
+            var registry = new Registry(typeof(GoToMenu).Assembly);
+            Assert.Contains(typeof(GoToMenu), registry.InCategory(MxPalettes.Keys));
+
+            var menu = new GoToMenu();
+            var item = new HostItemDef();
+            menu.GetItemInfo(6, item);
+            Assert.Equal(("63655", 7, "SoldeVik.IxdaVan.ArcGIS.GoToXYTool"), (menu.Caption, menu.ItemCount, item.ID));
         }
     }
 }

@@ -1,6 +1,4 @@
 namespace SoldeVik.IxdaVan.Tools.Properties {
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
-    [System.Diagnostics.DebuggerNonUserCodeAttribute()]
     internal partial class Resources {
 
         public static string LocalizedText019 {
