@@ -2,6 +2,7 @@
 using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.SystemUI;
 using IxdaVan.Host;
+using SoldeVik.IxdaVan.ArcGIS.GeoRss;
 using SoldeVik.IxdaVan.ArcGIS.Toolbar;
 using SoldeVik.IxdaVan.ArcGIS.Toolbar.Menus;
 using Xunit;
@@ -32,6 +33,17 @@ namespace IxdaVan.Tests.Backbone
             var item = new HostItemDef();
             menu.GetItemInfo(6, item);
             Assert.Equal(("63655", 7, "SoldeVik.IxdaVan.ArcGIS.GoToXYTool"), (menu.Caption, menu.ItemCount, item.ID));
+        }
+
+        [Fact]
+        public void TheGeoRssConnectionMenuGivesItsItemsWithTheGroupItBegins()
+        {
+            var menu = new GeoRssConnectionContextMenu();
+            var item = new HostItemDef();
+            menu.GetItemInfo(2, item);
+            Assert.False(item.Group);
+            menu.GetItemInfo(3, item);
+            Assert.Equal(("SoldeVik.IxdaVan.CommandTag.GeoRssConnectionPropertiesCommand", 1, true), (item.ID, item.SubType, item.Group));
         }
     }
 }
