@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using Microsoft.Win32;
 
 namespace SoldeVik.Utils.AL
@@ -15,10 +16,10 @@ namespace SoldeVik.Utils.AL
         /// <summary>The suite's install folder: the folder its assembly was loaded from.</summary>
         public static readonly string APP_DIRECTORY = Path.GetDirectoryName(typeof(ConfigurationManager).Assembly.Location);
 
-        /// <summary>The culture the suite shows its resources in: the user's.</summary>
+        /// <summary>The culture the suite shows its resources in: <see cref="CurrentUiCulture"/>.</summary>
         public static CultureInfo CurrentUICulture
         {
-            get { return CultureInfo.CurrentUICulture; }
+            get { return CurrentUiCulture; }
         }
 
         /// <summary>The value stored under the key in the user's settings of that type and name, else the default.</summary>
@@ -32,6 +33,14 @@ namespace SoldeVik.Utils.AL
         {
             using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, true))
                 subkey.SetValue(key, value);
+        }
+
+        /// <summary>
+        /// The culture that the suite's texts are shown in: the user interface culture in force.
+        /// </summary>
+        public static CultureInfo CurrentUiCulture
+        {
+            get { return Thread.CurrentThread.CurrentUICulture; }
         }
 
         public static RegistryKey OpenRegistrySubkey(RegistryKey root, ConfigurationType type, string name, bool writable)

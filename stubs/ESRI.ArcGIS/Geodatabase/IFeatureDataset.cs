@@ -3,12 +3,15 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public interface IFeatureDataset
+    public interface IFeatureDataset : IDataset
     {
         string Name { get; }
         string BrowseName { get; set; }
         IWorkspace Workspace { get; }
         IEnumDataset Subsets { get; }
         IFeatureClass CreateFeatureClass(string Name, IFields Fields, UID CLSID, UID EXTCLSID, esriFeatureType FeatureType, string ShapeFieldName, string ConfigKeyword);
+        string Category { get; }
+        IPropertySet PropertySet { get; }
+        esriDatasetType Type { get; }
     }
 }

@@ -4,5 +4,8 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IIndexes
     {
         IEnumIndex FindIndexesByFieldName(string FieldName);
+        void FindIndex(string Name, out int Index);
+        IIndex get_Index(int Index);
+        int IndexCount { get; }
     }
 }

@@ -10,5 +10,9 @@ namespace ESRI.ArcGIS.Geodatabase
         public IWorkspaceName WorkspaceName { get; set; }
         public IEnumDatasetName SubsetNames { get; set; }
         public object Open() { return default; }
+
+        public string NameString { get; set; }
+
+        public bool IsExcelDataset() { return default(bool); }
     }
 }

@@ -30,5 +30,11 @@ namespace ESRI.ArcGIS.Geodatabase
         public IName FullName { get; set; }
         public bool CanDelete() { return default; }
         public void Delete() { }
+
+        public bool IsDirectory() { return default(bool); }
+        public bool NameExists(esriDatasetType Type, string Name) { return default(bool); }
+        public void ExecuteSQL(string sqlStmt) { }
+        public string GetQualifiedDatasetName(string Name) { return default(string); }
+        public void GetDatabaseAndUser(string Name, out string database, out string user) { database = default(string); user = default(string); }
     }
 }

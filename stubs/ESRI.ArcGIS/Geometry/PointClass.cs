@@ -33,5 +33,9 @@ namespace ESRI.ArcGIS.Geometry
         {
             if (X < clipperEnvelope.XMin || X > clipperEnvelope.XMax || Y < clipperEnvelope.YMin || Y > clipperEnvelope.YMax) SetEmpty();
         }
+
+        public bool IsIdentical(IClone other) { return default(bool); }
+
+        public void Assign(IClone src) { }
     }
 }

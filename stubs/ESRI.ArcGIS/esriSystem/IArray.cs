@@ -6,5 +6,9 @@ namespace ESRI.ArcGIS.esriSystem
         int Count { get; }
         IndexedProperty<int, object> Element { get; }
         void Add(object unk);
+        void Insert(int index, object unk);
+        void Remove(int index);
+        void RemoveAll();
+        object get_Element(int index);
     }
 }

@@ -90,6 +90,21 @@ namespace IxdaVan.Tests.SoldeVikCommon
         public IEnumDatasetName get_DatasetNames(esriDatasetType datasetType) => throw new NotSupportedException();
         public IndexedProperty<esriDatasetType, IEnumDataset> Datasets => throw new NotSupportedException();
         public bool Exists() => throw new NotSupportedException();
+        ICursor ITable.GetRows(object oids, bool Recycling) => throw new NotSupportedException();
+        ICursor ITable.Update(IQueryFilter QueryFilter, bool Recycling) => throw new NotSupportedException();
+        IPropertySet ITable.ExtensionProperties { get => throw new NotSupportedException(); }
+        IRow ITable.CreateRow() => throw new NotSupportedException();
+        IRow ITable.GetRow(int OID) => throw new NotSupportedException();
+        UID ITable.CLSID { get => throw new NotSupportedException(); }
+        UID ITable.EXTCLSID { get => throw new NotSupportedException(); }
+        bool IWorkspace.IsDirectory() => throw new NotSupportedException();
+        bool IWorkspace.NameExists(esriDatasetType Type, string Name) => throw new NotSupportedException();
+        string IWorkspace.GetQualifiedDatasetName(string Name) => throw new NotSupportedException();
+        void ITable.DeleteIndex(IIndex Index) => throw new NotSupportedException();
+        void ITable.DeleteSearchedRows(IQueryFilter QueryFilter) => throw new NotSupportedException();
+        void ITable.UpdateSearchedRows(IQueryFilter QueryFilter, IRowBuffer buffer) => throw new NotSupportedException();
+        void IWorkspace.ExecuteSQL(string sqlStmt) => throw new NotSupportedException();
+        void IWorkspace.GetDatabaseAndUser(string Name, out string database, out string user) => throw new NotSupportedException();
     }
 
     public sealed class MemoryRow : IRow, IFeature, IFeatureBuffer
@@ -110,6 +125,28 @@ namespace IxdaVan.Tests.SoldeVikCommon
         public IGeometry Shape { get => ShapeIndex < 0 ? null : Values[ShapeIndex] as IGeometry; set => Values[ShapeIndex] = value; }
         public IGeometry ShapeCopy => (IGeometry)(Shape as IClone)?.Clone();
         public void Store() { }
+        IEnvelope IFeature.Extent { get => throw new NotSupportedException(); }
+        ITable IFeature.Table { get => throw new NotSupportedException(); }
+        ITable IObject.Table { get => throw new NotSupportedException(); }
+        ITable IRow.Table { get => throw new NotSupportedException(); }
+        bool IFeature.HasOID { get => throw new NotSupportedException(); }
+        bool IObject.HasOID { get => throw new NotSupportedException(); }
+        bool IRow.HasOID { get => throw new NotSupportedException(); }
+        esriFeatureType IFeature.FeatureType { get => throw new NotSupportedException(); }
+        int IFeature.OID { get => throw new NotSupportedException(); }
+        int IObject.OID { get => throw new NotSupportedException(); }
+        int IRow.OID { get => throw new NotSupportedException(); }
+        object IFeature.get_Value(int Index) => throw new NotSupportedException();
+        object IObject.get_Value(int Index) => throw new NotSupportedException();
+        object IRow.get_Value(int Index) => throw new NotSupportedException();
+        object IRowBuffer.get_Value(int Index) => throw new NotSupportedException();
+        void IFeature.Delete() => throw new NotSupportedException();
+        void IFeature.set_Value(int Index, object Value) => throw new NotSupportedException();
+        void IObject.Delete() => throw new NotSupportedException();
+        void IObject.set_Value(int Index, object Value) => throw new NotSupportedException();
+        void IRow.Delete() => throw new NotSupportedException();
+        void IRow.set_Value(int Index, object Value) => throw new NotSupportedException();
+        void IRowBuffer.set_Value(int Index, object Value) => throw new NotSupportedException();
     }
 
     public sealed class MemoryCursor : ICursor
@@ -130,6 +167,11 @@ namespace IxdaVan.Tests.SoldeVikCommon
             _table.Add(((MemoryRow)buffer).Values);
             return _table.Rows.Count;
         }
+        IFields ICursor.Fields { get => throw new NotSupportedException(); }
+        int ICursor.FindField(string Name) => throw new NotSupportedException();
+        void ICursor.DeleteRow() => throw new NotSupportedException();
+        void ICursor.Flush() => throw new NotSupportedException();
+        void ICursor.UpdateRow(IRow Row) => throw new NotSupportedException();
     }
 
     /// <summary>Cancels the run after the given number of steps are let through.</summary>

@@ -18,7 +18,7 @@ using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.Utils;
-using SoldeVik.Utils.AO;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Utilities;
 using SoldeVik.IxdaVan.Utilities.ConvexHull;
@@ -27,7 +27,7 @@ using IxdaVan;
 
 namespace SoldeVik.IxdaVan.Core
 {
-    public static class Functions
+    public static partial class Functions
     {
         public static int Day(DateTime dt)
         {

@@ -5,9 +5,10 @@ using System.ComponentModel;
 using System.IO;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
+using SoldeVik.IxdaVan.Core.Properties;
 
 namespace SoldeVik.IxdaVan.Core
 {

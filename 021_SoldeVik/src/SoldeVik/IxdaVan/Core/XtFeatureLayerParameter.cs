@@ -292,7 +292,7 @@ namespace SoldeVik.IxdaVan.Core
 
         public bool CanUseSelectedObjects( XtGpEnvManager gpEnvManager )
         {
-            var environmentSkipped = gpEnvManager.GetEnvironmentSkipStatus( "SoldeVikEnableSelection", Name );
+            var environmentSkipped = Utilities.XtGpUtilities.GetEnvironmentSkipStatus( gpEnvManager, "SoldeVikEnableSelection", Name );
 
             return !environmentSkipped;
         }
@@ -453,7 +453,7 @@ namespace SoldeVik.IxdaVan.Core
                 return false;
             }
 
-            return this.GpParameter.GpParameter.IsDataSourceInDomain( dataSourceDescriptor.Subtypes );
+            return Utilities.XtGpUtilities.IsDataSourceInDomain( this.GpParameter.GpParameter, dataSourceDescriptor.Subtypes );
         }
 
         public bool DataSourceExists

@@ -7,7 +7,7 @@ using ESRI.ArcGIS.DataSourcesRaster;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using SoldeVik.IxdaVan.Utilities;
 using IxdaVan;
 
@@ -78,7 +78,7 @@ namespace SoldeVik.IxdaVan.Core
 
                 // Notifies every property derived from the value so the bound UI refreshes each
                 // one.
-                OnPropertyChanged(ParameterPropertyNames.Lyr.Layer);
+                OnPropertyChanged(ParameterPropertyNames.LayerName.Layer);
                 OnPropertyChanged(ParameterPropertyNames.Parameter.ValueAsText);
                 OnPropertyChanged(ParameterPropertyNames.Parameter.DisplayValue);
                 OnPropertyChanged(ParameterPropertyNames.DataSource.DataSourcePath);
@@ -224,7 +224,7 @@ namespace SoldeVik.IxdaVan.Core
 
             // Reads the band from the parameter's current value, which for the single-band case is
             // the stripped value set just above.
-            raster = GpParameter.GpValue.ExtractRasterBand();
+            raster = ExtractRasterBand(GpParameter.GpValue);
 
             // On failure the original text is restored before returning null, so a failed lookup
             // never leaves the parameter pointing at the stripped path.
@@ -290,7 +290,7 @@ namespace SoldeVik.IxdaVan.Core
             IGPValue gpValue;
 
             gpValue = GpParameter.GpValue;
-            rasterBand = gpValue.ExtractRasterBand();
+            rasterBand = ExtractRasterBand(gpValue);
 
             if (rasterBand == null)
             {
@@ -414,7 +414,7 @@ namespace SoldeVik.IxdaVan.Core
                     // Any internal layer registered under the same text is removed before the
                     // value is corrected to refer to the chosen map layer.
                     GpUtilities.RemoveInternalLayer(gpValue.GetAsText());
-                    gpValue.CorrectMapLayerGpValue(value.OriginalObject as ILayer);
+                    CorrectMapLayerGpValue(gpValue, value.OriginalObject as ILayer);
                     GpParameter.GpValue = gpValue;
                 }
                 else
@@ -423,7 +423,7 @@ namespace SoldeVik.IxdaVan.Core
                 }
 
                 GpParameter.Altered = true;
-                OnPropertyChanged(ParameterPropertyNames.Lyr.Layer);
+                OnPropertyChanged(ParameterPropertyNames.LayerName.Layer);
                 OnPropertyChanged(ParameterPropertyNames.Parameter.ValueAsText);
                 OnPropertyChanged(ParameterPropertyNames.Parameter.DisplayValue);
             }

@@ -14,7 +14,7 @@ namespace SoldeVik.IxdaVan.Core
     using SoldeVik.IxdaVan.Core.Geoprocessing;
     using SoldeVik.IxdaVan.Core.Properties;
     using SoldeVik.IxdaVan.Core.Utilities;
-    using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+    using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
     using SoldeVik.IxdaVan.Logging;
     using SoldeVik.IxdaVan.Utilities;
     using IxdaVan;
@@ -209,6 +209,14 @@ namespace SoldeVik.IxdaVan.Core
                 }
             }
             return this.CanBeSelected(item);
+        }
+
+        /// <summary>
+        /// A table view is made of a table, a standalone table or a feature layer.
+        /// </summary>
+        private bool IsAppropriateObject(object obj)
+        {
+            return obj is ITable || obj is IStandaloneTable || obj is IFeatureLayer;
         }
 
         public bool CanBeSelected(IXtTocItem item)
@@ -578,7 +586,7 @@ namespace SoldeVik.IxdaVan.Core
             {
                 return false;
             }
-            if (base.Direction == XtParameterDirection.Derived)
+            if (base.ParamType == XtParameterType.Derived)
             {
                 return true;
             }

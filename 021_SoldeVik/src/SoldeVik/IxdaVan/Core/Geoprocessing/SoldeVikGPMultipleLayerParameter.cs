@@ -61,8 +61,8 @@ namespace SoldeVik.IxdaVan.Core.Geoprocessing
                 // Empty members and layers that fail the validity check are dropped and duplicates
                 // are removed, so the result can be shorter than LayersCount.
                 return gpValues.Where(x => x != null && !x.IsEmpty())
-                        .Select(x => x.ExtractLayer())
-                        .Where(layer => layer != null && SoldeVik.Utils.ArcGisHelpers.LayerChecker.IsLayerValid(layer, true))
+                        .Select(x => GpUtils.ExtractLayer(x))
+                        .Where(layer => layer != null && SoldeVik.Utils.AL.LayerChecker.IsLayerValid(layer, true))
                         .Distinct().ToArray();
             }
         }

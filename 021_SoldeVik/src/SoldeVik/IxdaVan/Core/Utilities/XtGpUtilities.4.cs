@@ -10,7 +10,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
   using ESRI.ArcGIS.Geodatabase;
   using ESRI.ArcGIS.Geoprocessing;
 
-  using SoldeVik.Utils.ArcGisHelpers;
+  using SoldeVik.Utils.AL;
   using SoldeVik.Utils.Configurator.Configs;
   using SoldeVik.IxdaVan.Core.Geoprocessing;
   using SoldeVik.IxdaVan.Logging;
@@ -137,11 +137,11 @@ namespace SoldeVik.IxdaVan.Core.Utilities
           {
             if (desiredGeoDatasetType is IDEFeatureClassType)
             {
-              persistentOutputFileExtension = Properties.Resources.OUTPUT_SHP_EXT;
+              persistentOutputFileExtension = FileExtensions.Shp;
             }
             else if (desiredGeoDatasetType is IDETableType)
             {
-              persistentOutputFileExtension = Properties.Resources.OUTPUT_DBF_EXT;
+              persistentOutputFileExtension = FileExtensions.Dbf;
             }
             else if (desiredGeoDatasetType is IDEFileType && parsedWorkspace != null && parsedWorkspace.IsSdeWorkspace() == false)
             {
@@ -357,7 +357,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
             if (parsedWorkspace.IsSdeWorkspace())
             {
               // for SDE workspaces the output is placed into the application's default database
-              if (SoldeVik.Utils.ArcGisHelpers.ArcGisUtils.Application is IGxCatalogDefaultDatabase xApplication)
+              if (SoldeVik.Utils.AL.ArcGisUtils.Application is IGxCatalogDefaultDatabase xApplication)
               {
                 var dbPath = Path.GetDirectoryName(xApplication.DefaultDatabaseName.PathName);
                 var outputFileName = Path.GetFileName(resultValue.GetAsText());

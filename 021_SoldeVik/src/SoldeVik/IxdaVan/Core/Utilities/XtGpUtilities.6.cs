@@ -3,9 +3,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using SoldeVik.Utils;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
-using SoldeVik.IxdaVan.Core.Environment;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Utilities;
 using ESRI.ArcGIS.Catalog;
@@ -39,7 +38,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
             }
 
             if ((outParam.GpParameter.Altered ||
-                 !Configs.Configs.Instance.Behavior.GenerateDefaultOutputValue) &&
+                 !SoldeVik.Utils.Configurator.Configs.Configs.Instance.Behavior.GenerateDefaultOutputValue) &&
                 !forceGenerate)
             {
                 return;
