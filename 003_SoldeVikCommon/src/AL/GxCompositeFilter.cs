@@ -183,7 +183,7 @@ namespace SoldeVik.Common.AL
             {
                 // Guids for which CreateObjectByGuid returns null are skipped. The composite can
                 // end up with fewer subfilters than requested, or none, and then accepts nothing.
-                var gxof = SoldeVik.Utils.ComUtils.CreateObjectByGuid<IGxObjectFilter>(guid);
+                var gxof = SoldeVik.Utils.ComUtils.CreateObjectByGuid<IGxObjectFilter>(new Guid(guid));
 
                 if(gxof != null)
                     filter.Add(gxof);

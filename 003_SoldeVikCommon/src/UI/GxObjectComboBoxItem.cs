@@ -2,7 +2,7 @@ using ESRI.ArcGIS.Catalog;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using ObriNo.UI.Controls.SmartComboBox;
+using static ObriNo.UI.Controls.SmartComboBox;
 
 using SoldeVik.Utils;
 

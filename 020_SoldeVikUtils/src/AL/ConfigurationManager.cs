@@ -29,6 +29,17 @@ namespace SoldeVik.Utils.AL
                 return subkey == null ? defaultValue : subkey.GetValue(key, defaultValue);
         }
 
+        /// <summary>The value stored under the key in the suite's general settings of that name, else the default.</summary>
+        public static object LoadSettings(string name, string key, object defaultValue = null)
+        {
+            return LoadSettings(ConfigurationType.General, name, key, defaultValue);
+        }
+
+        public static void SaveSettings(string name, string key, object value)
+        {
+            SaveSettings(ConfigurationType.General, name, key, value);
+        }
+
         public static void SaveSettings(ConfigurationType type, string name, string key, object value)
         {
             using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, true))

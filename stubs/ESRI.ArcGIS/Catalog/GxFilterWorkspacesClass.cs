@@ -10,6 +10,11 @@ namespace ESRI.ArcGIS.Catalog
 {
     public class GxFilterWorkspacesClass : IGxObjectFilter
     {
+        public string Description { get; set; }
+        public bool CanChooseObject(IGxObject obj, ref esriDoubleClickResult result) { return default; }
+        public bool CanDisplayObject(IGxObject obj) { return default; }
+        public bool CanSaveObject(IGxObject location, string newObjectName, ref bool objectAlreadyExists) { return default; }
+
         public string Name { get; set; }
     }
 }

@@ -3,6 +3,10 @@ namespace ESRI.ArcGIS.Catalog
 {
     public interface IGxObjectFilter
     {
+        string Description { get; }
         string Name { get; }
+        bool CanChooseObject(IGxObject obj, ref esriDoubleClickResult result);
+        bool CanDisplayObject(IGxObject obj);
+        bool CanSaveObject(IGxObject location, string newObjectName, ref bool objectAlreadyExists);
     }
 }

@@ -5,6 +5,11 @@ namespace ESRI.ArcGIS.DataSourcesRaster
 {
     public class RasterFormatFGDBFilterClass : IGxObjectFilter
     {
+        public string Description { get; set; }
+        public bool CanChooseObject(IGxObject obj, ref esriDoubleClickResult result) { return default; }
+        public bool CanDisplayObject(IGxObject obj) { return default; }
+        public bool CanSaveObject(IGxObject location, string newObjectName, ref bool objectAlreadyExists) { return default; }
+
         public string Name { get; set; }
     }
 }
