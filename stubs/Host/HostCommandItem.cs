@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Framework;
+using ESRI.ArcGIS.SystemUI;
 
 namespace IxdaVan.Host
 {
@@ -19,7 +20,11 @@ namespace IxdaVan.Host
         }
 
         public object Identifier { get; }
-        public string Caption { get; }
+        public string Caption { get; set; }
+        public string Name => (Identifier as UID)?.Value?.ToString() ?? Caption;
+        public string Tooltip { get; set; }
+        public ICommand Command => null;
+        public esriCommandTypes Type => _items.Count == 0 && Identifier != null ? esriCommandTypes.esriCmdTypeCommand : esriCommandTypes.esriCmdTypeMenu;
         public bool Visible { get; private set; }
         public IReadOnlyList<HostCommandItem> Items => _items;
 
@@ -59,6 +64,7 @@ namespace IxdaVan.Host
 
         public void Delete() => _parent?._items.Remove(this);
         public void Refresh() { }
+        public void Execute() { }
         public void Reset() { }
 
         /// <summary>Same class id (case aside) and, between two UIDs, the same subtype.</summary>

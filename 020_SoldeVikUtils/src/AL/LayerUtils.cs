@@ -19,7 +19,7 @@ namespace SoldeVik.Utils.AL
     /// </summary>
     public static class LayerUtils
     {
-        public static void CountLayerFeatures(ILayer layer, out int selectedCount, out int totalCount)
+        public static void CountLayerFeatures(this ILayer layer, out int selectedCount, out int totalCount)
         {
             selectedCount = totalCount = 0;
             if (layer is IAttributeTable)
