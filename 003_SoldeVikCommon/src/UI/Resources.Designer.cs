@@ -321,132 +321,119 @@ namespace SoldeVik.Common.UI {
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to BlobField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageBlobField {
+        internal static string ImageBlobField {
             get {
-                object obj = ResourceManager.GetObject("ImageBlobField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageBlobField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to DateField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageDateField {
+        internal static string ImageDateField {
             get {
-                object obj = ResourceManager.GetObject("ImageDateField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageDateField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to DoubleField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageDoubleField {
+        internal static string ImageDoubleField {
             get {
-                object obj = ResourceManager.GetObject("ImageDoubleField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageDoubleField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to GeometryField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageGeometryField {
+        internal static string ImageGeometryField {
             get {
-                object obj = ResourceManager.GetObject("ImageGeometryField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageGeometryField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to GlobalIDField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageGlobalIDField {
+        internal static string ImageGlobalIDField {
             get {
-                object obj = ResourceManager.GetObject("ImageGlobalIDField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageGlobalIDField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to GUIDField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageGUIDField {
+        internal static string ImageGUIDField {
             get {
-                object obj = ResourceManager.GetObject("ImageGUIDField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageGUIDField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to IntegerField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageIntegerField {
+        internal static string ImageIntegerField {
             get {
-                object obj = ResourceManager.GetObject("ImageIntegerField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageIntegerField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to OIDField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageOIDField {
+        internal static string ImageOIDField {
             get {
-                object obj = ResourceManager.GetObject("ImageOIDField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageOIDField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to RasterField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageRasterField {
+        internal static string ImageRasterField {
             get {
-                object obj = ResourceManager.GetObject("ImageRasterField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageRasterField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to SingleField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageSingleField {
+        internal static string ImageSingleField {
             get {
-                object obj = ResourceManager.GetObject("ImageSingleField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageSingleField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to SmallIntegerField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageSmallIntegerField {
+        internal static string ImageSmallIntegerField {
             get {
-                object obj = ResourceManager.GetObject("ImageSmallIntegerField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageSmallIntegerField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to StringField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageStringField {
+        internal static string ImageStringField {
             get {
-                object obj = ResourceManager.GetObject("ImageStringField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageStringField", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to XMLField.
         /// </summary>
-        internal static System.Drawing.Bitmap ImageXMLField {
+        internal static string ImageXMLField {
             get {
-                object obj = ResourceManager.GetObject("ImageXMLField", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ImageXMLField", resourceCulture);
             }
         }
         

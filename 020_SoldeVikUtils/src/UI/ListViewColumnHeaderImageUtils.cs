@@ -11,6 +11,12 @@ namespace SoldeVik.Utils.UI {
             Down = 512,
         }
 
+        /// <summary>The side of the header text the arrow stands on.</summary>
+        public enum HorizontalImageAlignment {
+            Left,
+            Right,
+        }
+
         [DllImport("user32.dll", EntryPoint = "SendMessage")]
         private static extern IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
 
@@ -25,7 +31,15 @@ namespace SoldeVik.Utils.UI {
             listView.ShowWindowsArrow(columnIndex, WindowsArrow.Down);
         }
 
-        public static void ShowWindowsArrow(this ListView listView, int columnIndex, WindowsArrow arrow) {
+        public static void ShowWindowsArrowUp(this ListView listView, int columnIndex, HorizontalImageAlignment alignment) {
+            listView.ShowWindowsArrow(columnIndex, WindowsArrow.Up, alignment);
+        }
+
+        public static void ShowWindowsArrowDown(this ListView listView, int columnIndex, HorizontalImageAlignment alignment) {
+            listView.ShowWindowsArrow(columnIndex, WindowsArrow.Down, alignment);
+        }
+
+        public static void ShowWindowsArrow(this ListView listView, int columnIndex, WindowsArrow arrow, HorizontalImageAlignment alignment = HorizontalImageAlignment.Left) {
             _ = listView ?? throw new ArgumentNullException(nameof(listView));
             if (!listView.IsHandleCreated) {
                 throw new InvalidOperationException(StringLookup.blr("\r_<@\\10W4 ]{uj[@Q><P62 \bzv`R", 61574));
@@ -48,6 +62,9 @@ namespace SoldeVik.Utils.UI {
             _ = SendMessage(hwndHeader, 4619, wParam, ref hdItemOriginal);
             hdItemOriginal.Format &= ~((int)arrow ^ 1536);
             hdItemOriginal.Format |= (int)arrow;
+            if (alignment == HorizontalImageAlignment.Right) {
+                hdItemOriginal.Format |= 4096;
+            }
             _ = SendMessage(hwndHeader, 4620, wParam, ref hdItemOriginal);
         }
 
