@@ -28,6 +28,15 @@ namespace SoldeVik.Utils.AL
         ///   The version of the current ArcGIS installation;
         ///   otherwise <c>null</c> if no ArcGIS installation is detected.
         /// </returns>
+        /// <summary>The major and minor numbers of <see cref="ArcGisVersion"/>; left as they are when no installation is found.</summary>
+        public static void GetArcGisVersion(ref long major, ref long minor)
+        {
+            var current = ArcGisVersion;
+            if (current == null) return;
+            major = current.Major;
+            minor = current.Minor;
+        }
+
         public static Version ArcGisVersion
         {
             get

@@ -1,4 +1,5 @@
 using ESRI.ArcGIS.Catalog;
+using ESRI.ArcGIS.CatalogUI;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.Common.AL;
@@ -19,6 +20,20 @@ namespace IxdaVan.Tests.SoldeVikCommon
             var result = esriDoubleClickResult.esriDCRDefault;
             Assert.True(filter.CanChooseObject(new Folder(), ref result));
             Assert.False(new GxCompositeFilter().CanChooseObject(new Folder(), ref result));
+        }
+
+        [Fact]
+        public void TheStylelessDialogHandsItsSettingsToTheHostDialogAndRunsItOnItsOwnThread()
+        {
+            var dialog = new StylelessGxDialog();
+            var filter = new GxWorkspaceFilter();
+            dialog.AddFilter(filter, true);
+            dialog.Name = "output";
+
+            Assert.Same(filter, dialog.ObjectFilter);
+            Assert.Equal("output", ((GxDialogClass)dialog.InnerDialog).Name);
+            Assert.False(dialog.DoModalOpen(0, out var selection));
+            Assert.Null(selection);
         }
 
         private class Item : IGxObject
