@@ -7,6 +7,8 @@ namespace ESRI.ArcGIS.Catalog
     {
         string Name { get; }
         string Category { get; }
+        string FullName { get; }
+        IName InternalObjectName { get; }
         UID ClassID { get; }
         IGxObject Parent { get; }
         bool IsValid { get; }

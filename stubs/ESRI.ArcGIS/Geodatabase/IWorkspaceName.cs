@@ -7,7 +7,7 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IWorkspaceName : IName
     {
         string PathName { get; }
-        IPropertySet ConnectionProperties { get; }
+        IPropertySet ConnectionProperties { get; set; }
         IWorkspaceFactory WorkspaceFactory { get; }
         esriWorkspaceType Type { get; }
 

@@ -40,6 +40,8 @@ namespace IxdaVan.Tests.SoldeVikCommon
         {
             public string Name => "item";
             public string Category => "";
+            public string FullName => "item";
+            public IName InternalObjectName => null;
             public UID ClassID => null;
             public IGxObject Parent => null;
             public bool IsValid => true;
