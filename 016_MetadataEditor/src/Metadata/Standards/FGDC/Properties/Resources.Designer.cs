@@ -2,7 +2,7 @@ namespace Metadata.Standards.FGDC.Properties
 {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    internal sealed class Resources
+    internal sealed partial class Resources
     {
         private static global::System.Resources.ResourceManager resourceManager;
         private static global::System.Globalization.CultureInfo resourceCulture;
