@@ -40,7 +40,7 @@ namespace MetadataEditor.AL
             }
             else
             {
-                refSys = this.SelectSingleNode("spref/planar");
+                refSys = this.SelectSingleNode("metadata/spref/horizsys/planar");
                 if (null != refSys)
                 {
                     refSys.ParentNode.RemoveChild(refSys);
@@ -53,7 +53,7 @@ namespace MetadataEditor.AL
             }
             else
             {
-                refSys = this.SelectOrCreateSingleNode("spref/planar");
+                refSys = this.SelectOrCreateSingleNode("metadata/spref/horizsys/planar");
 
                 if (null != refSys)
                 {
@@ -67,7 +67,7 @@ namespace MetadataEditor.AL
             }
             else
             {
-                refSys = this.SelectOrCreateSingleNode("spref/local");
+                refSys = this.SelectOrCreateSingleNode(XTS.local);
 
                 // Remove old note.
                 if (null != refSys)

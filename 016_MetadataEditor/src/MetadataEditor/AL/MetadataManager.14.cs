@@ -14,6 +14,8 @@ namespace MetadataEditor.AL
     /// </summary>
     public partial class MetadataManager : MetadataManagerBase
     {
+        private const string xmldetd = "metadata/eainfo/detailed";
+
         /// <summary>
         /// Gets an instance of DetailedData.
         /// </summary>

@@ -101,19 +101,19 @@ namespace MetadataEditor.AL
                         switch (child.Name)
                         {
                             case "horizpar":
-                                entry.Planci = this.ReadPlanarCoordinateInformation(child);
+                                entry.Planci = ReadPlanarCoordinateInformation(child);
                                 break;
                             case "horizpai":
                                 {
                                     PlanarCoordinateEncodingType encodingType;
-                                    entry.EncodingData = this.ParseProjection(child, out encodingType);
+                                    entry.EncodingData = ParseProjection(child, out encodingType);
                                     entry.EncodingType = encodingType;
                                 }
                                 break;
                             case "geodetic":
                                 {
                                     PlanarCoordinateEncodingType encodingType;
-                                    entry.EncodingData = this.ParseGridSystem(child, out encodingType);
+                                    entry.EncodingData = ParseGridSystem(child, out encodingType);
                                     entry.EncodingType = encodingType;
                                 }
                                 break;

@@ -5,7 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using System.Xml;
 using ESRI.ArcGIS.Geodatabase;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using MetadataEditor.Common;
 using MetadataEditor.Common.AL;
 using SoldeVik;

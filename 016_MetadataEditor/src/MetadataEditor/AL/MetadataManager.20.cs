@@ -1,6 +1,6 @@
 using System;
 using System.Xml;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 
 namespace MetadataEditor.AL
 {

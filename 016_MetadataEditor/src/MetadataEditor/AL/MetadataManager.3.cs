@@ -9,8 +9,7 @@ using SoldeVik.IxdaVan.Logging;
 
 namespace MetadataEditor.AL
 {
-	[MetadataManager]
-	public class MetadataManager : MetadataManagerBase
+	public partial class MetadataManager : MetadataManagerBase
 	{
 		public KeywordsData GetKeywordData()
 		{

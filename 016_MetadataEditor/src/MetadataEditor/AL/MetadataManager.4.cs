@@ -4,11 +4,8 @@ using MetadataEditor.Common.AL;
 using System.Xml;
 using MetadataEditor.Common;
 using MetadataEditor.AL.Data;
-using MetadataEditor.AL.Data.Base;
-using MetadataEditor.AL.Data.Global;
 using System.Windows.Forms;
 using SoldeVik.IxdaVan.Logging;
-using MetadataEditor.AL.Data.Enums;
 
 namespace MetadataEditor.AL
 {

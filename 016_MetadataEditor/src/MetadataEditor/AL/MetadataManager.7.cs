@@ -8,7 +8,6 @@ using SoldeVik.IxdaVan.Logging;
 
 namespace MetadataEditor.AL
 {
-    [MetadataManager]
     public partial class MetadataManager : MetadataManagerBase
     {
         public void SetSpdoinfoData(SpdoinfoData data)

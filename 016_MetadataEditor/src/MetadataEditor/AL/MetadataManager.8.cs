@@ -12,6 +12,11 @@ namespace MetadataEditor.AL
 {
     public partial class MetadataManager : MetadataManagerBase
     {
+        private const string EXTNODE = "metadata/metainfo";
+        private const string ALTNODE = "metadata/spref/vertdef/altsys";
+        private const string DEPNODE = "metadata/spref/vertdef/depthsys";
+        private const string strMetadataError = "Error update xml metadata";
+
         #region Fields (EXTERNAL METADATA REFERENCE)
 
         /// <summary>
@@ -44,7 +49,7 @@ namespace MetadataEditor.AL
                         case "metc":
                             result.EncryptionNeeded = DecryptNode(childnode);
                             //parse the contact information
-                            var metc = ParseContactInfo(childnode.SelectSingleNode("md:rdatetm"));
+                            var metc = ParseContactInfo(childnode.SelectSingleNode("cntinfo"));
                             result.Metc = metc;
                             found = true;
                             break;

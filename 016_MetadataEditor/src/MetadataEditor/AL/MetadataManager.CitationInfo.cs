@@ -164,7 +164,7 @@ namespace MetadataEditor.AL
                             break;
 
                         case "lworkcit":
-                            var n = child.SelectSingleNode(nameof(CitationFullInfoData.Citeinfo));
+                            var n = child.SelectSingleNode("citeinfo");
                             if (n != null)
                                 item.Lworkcit = ParseCitationFullInfo(n);
                             break;
@@ -223,7 +223,7 @@ namespace MetadataEditor.AL
             var data2 = data as CitationFullInfoData;
             if (data2 != null)
             {
-                var lworkcitNode = SelectOrCreateSingleNode(SelectOrCreateSingleNode(e, "lworkcit"), nameof(CitationFullInfoData.Citeinfo));
+                var lworkcitNode = SelectOrCreateSingleNode(SelectOrCreateSingleNode(e, "lworkcit"), "citeinfo");
                 WriteCitationInfo(lworkcitNode, data2.Lworkcit);
             }
         }

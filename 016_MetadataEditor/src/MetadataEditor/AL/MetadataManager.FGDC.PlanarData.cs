@@ -1,5 +1,5 @@
 using ESRI.ArcGIS.Geometry;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using System.Collections.Generic;
 using IxdaVan;
 using System;
@@ -20,23 +20,23 @@ namespace MetadataEditor.AL
 			{
 				switch (node.Name)
 				{
-					case StringLookup.bkk("", 60701):
+					case var name when name == StringLookup.bkk("", 60701):
 						item.Sfctrlin = node.InnerText;
 						break;
-					case StringLookup.bkk("", 57783):
+					case var name when name == StringLookup.bkk("", 57783):
 						item.Latprjo = node.InnerText;
 						break;
-					case StringLookup.bkk("", 63113):
+					case var name when name == StringLookup.bkk("", 63113):
 						item.Feast = node.InnerText;
 						break;
-					case StringLookup.bkk("", 63345):
+					case var name when name == StringLookup.bkk("", 63345):
 						item.Fnorth = node.InnerText;
 						break;
-					case StringLookup.bkk("", 60904):
+					case var name when name == StringLookup.bkk("", 60904):
 						item.IsObliqueLineAzimuth = true;
 						item.ObliqueLineAzimuth = ReadObliqueAzimuth(node);
 						break;
-					case StringLookup.bkk("", 62487):
+					case var name when name == StringLookup.bkk("", 62487):
 						item.IsObliqueLinePoint = true;
 						item.ObliqueLinePoint = ReadObliquePoint(node);
 						break;
@@ -68,10 +68,10 @@ namespace MetadataEditor.AL
 			{
 				switch (node.Name)
 				{
-					case StringLookup.bkk("", 61794):
+					case var name when name == StringLookup.bkk("", 61794):
 						item.Azimangl = node.InnerText;
 						break;
-					case StringLookup.bkk("", 62261):
+					case var name when name == StringLookup.bkk("", 62261):
 						item.Azimptl = node.InnerText;
 						break;
 				}
@@ -100,10 +100,10 @@ namespace MetadataEditor.AL
 			{
 				switch (node.Name)
 				{
-					case StringLookup.bkk("", 57499):
+					case var name when name == StringLookup.bkk("", 57499):
 						objLat.Add(node.InnerText);
 						break;
-					case StringLookup.bkk("", 61122):
+					case var name when name == StringLookup.bkk("", 61122):
 						objLong.Add(node.InnerText);
 						break;
 				}
@@ -153,21 +153,21 @@ namespace MetadataEditor.AL
 			{
 				switch (node.Name)
 				{
-					case StringLookup.bkk("", 57425):
+					case var name when name == StringLookup.bkk("", 57425):
 						item.Value = node.InnerText;
 						item.IsStdparll = true;
 						break;
-					case StringLookup.bkk("", 63646):
+					case var name when name == StringLookup.bkk("", 63646):
 						item.Value = node.InnerText;
 						item.IsScaleFactorAtProjectionOrigin = true;
 						break;
-					case StringLookup.bkk("", 57909):
+					case var name when name == StringLookup.bkk("", 57909):
 						item.Svlong = node.InnerText;
 						break;
-					case StringLookup.bkk("", 63113):
+					case var name when name == StringLookup.bkk("", 63113):
 						item.Feast = node.InnerText;
 						break;
-					case StringLookup.bkk("", 63345):
+					case var name when name == StringLookup.bkk("", 63345):
 						item.Fnorth = node.InnerText;
 						break;
 				}
@@ -199,13 +199,13 @@ namespace MetadataEditor.AL
             {
                 switch (node.Name)
                 {
-                    case StringLookup.bkk("", 57565):
+                    case var name when name == StringLookup.bkk("", 57565):
                         item.Longpc = node.InnerText;
                         break;
-                    case StringLookup.bkk("", 63113):
+                    case var name when name == StringLookup.bkk("", 63113):
                         item.Feast = node.InnerText;
                         break;
-                    case StringLookup.bkk("", 63345):
+                    case var name when name == StringLookup.bkk("", 63345):
                         item.Fnorth = node.InnerText;
                         break;
                 }
@@ -233,16 +233,16 @@ namespace MetadataEditor.AL
             {
                 switch (node.Name)
                 {
-                    case StringLookup.bkk("", 63665):
+                    case var name when name == StringLookup.bkk("", 63665):
                         item.Landsat = node.InnerText;
                         break;
-                    case StringLookup.bkk("", 61725):
+                    case var name when name == StringLookup.bkk("", 61725):
                         item.Pathnum = node.InnerText;
                         break;
-                    case StringLookup.bkk("", 63113):
+                    case var name when name == StringLookup.bkk("", 63113):
                         item.Feast = node.InnerText;
                         break;
-                    case StringLookup.bkk("", 63345):
+                    case var name when name == StringLookup.bkk("", 63345):
                         item.Fnorth = node.InnerText;
                         break;
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using MetadataEditor.Common.AL.Data;
-using MetadataEditor.Common.AL.Utilities.Text;
 
 namespace MetadataEditor.AL.Data
 {

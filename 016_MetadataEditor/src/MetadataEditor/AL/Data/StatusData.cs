@@ -1,7 +1,6 @@
 using System;
 
 using MetadataEditor.Common.AL.Data;
-using MetadataEditor.Common.AL.Utilities.Text;
 
 namespace MetadataEditor.AL.Data
 {

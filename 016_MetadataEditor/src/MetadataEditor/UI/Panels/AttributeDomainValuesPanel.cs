@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MetadataEditor.AL.Data.DetailedData;
+using static MetadataEditor.AL.Data.DetailedData;
 using MetadataEditor.Common.Utils;
 using Metadata.Standards.FGDC.Properties;
 using MetadataEditor.UI.Panels.AttributePanels;

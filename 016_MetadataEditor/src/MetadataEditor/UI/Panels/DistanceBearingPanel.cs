@@ -13,7 +13,7 @@ using TextBox = System.Windows.Forms.TextBox;
 using ComboBox = System.Windows.Forms.ComboBox;
 using Label = System.Windows.Forms.Label;
 using Metadata.Standards.FGDC.Properties;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 namespace MetadataEditor.UI.Panels
 {
   public class DistanceBearingPanel : UserControl

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MetadataEditor.AL.Data.DigitalTransferInformationData;
+using static MetadataEditor.AL.Data.DigitalTransferInformationData;
 using MetadataEditor.Common.Utils;
 using MetadataEditor.UI.Panels;
 using Properties = Metadata.Standards.FGDC.Properties;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using MetadataEditor.AL;
 using Metadata.Standards.FGDC.Properties;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using MetadataEditor.UI.Panels.EncodingTypePanels;
 using MetadataEditor.Common;
 using IxdaVan;

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 using IxdaVan;
 using MetadataEditor.Common.Utils;
-using MetadataEditor.AL.Data.SpdoinfoData;
+using static MetadataEditor.AL.Data.SpdoinfoData;
 using Metadata.Standards.FGDC.Properties;
 
 namespace MetadataEditor.UI.Panels

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using MetadataEditor.Common.Utils;
 using System.ComponentModel;
-using MetadataEditor.AL.Data.DetailedData;
+using static MetadataEditor.AL.Data.DetailedData;
 using Metadata.Standards.FGDC.Properties;
 namespace MetadataEditor.UI.Panels.AttributePanels {
 	public class AttributeGeneralPanel : UserControl	{

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using MetadataEditor.AL.Data.DetailedData.AttrDomain;
+using static MetadataEditor.AL.Data.DetailedData.AttrDomain;
 using MetadataEditor.Common.Utils;
 
 namespace MetadataEditor.UI.Panels.AttributePanels

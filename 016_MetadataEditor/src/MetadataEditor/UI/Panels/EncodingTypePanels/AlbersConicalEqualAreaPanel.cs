@@ -5,7 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using MetadataEditor.Common.Utils;
 using Metadata.Standards.FGDC.Properties;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using IxdaVan;
 
 namespace MetadataEditor.UI.Panels.EncodingTypePanels

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using MetadataEditor.Common.Utils;
 using Metadata.Standards.FGDC.Properties;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 
 namespace MetadataEditor.UI.Panels.EncodingTypePanels
 {

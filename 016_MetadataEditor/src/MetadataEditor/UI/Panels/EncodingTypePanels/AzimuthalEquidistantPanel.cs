@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using MetadataEditor.Common.Utils;
 using Metadata.Standards.FGDC.Properties;
 

@@ -1,4 +1,4 @@
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using MetadataEditor.Common.Utils;
 using System;
 using System.ComponentModel;

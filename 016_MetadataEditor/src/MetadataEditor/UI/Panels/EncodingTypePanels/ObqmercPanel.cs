@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using MetadataEditor.Common.Utils;
 using Properties = Metadata.Standards.FGDC.Properties;
 

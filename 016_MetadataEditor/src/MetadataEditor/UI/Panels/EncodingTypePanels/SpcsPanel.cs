@@ -5,7 +5,7 @@ using ESRI.ArcGIS.Geometry;
 
 using Metadata.Standards.FGDC.Properties;
 using MetadataEditor.AL.Data;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using MetadataEditor.Common.Utils;
 
 namespace MetadataEditor.UI.Panels.EncodingTypePanels {
