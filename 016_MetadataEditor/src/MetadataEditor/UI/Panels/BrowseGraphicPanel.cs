@@ -14,7 +14,7 @@ using Metadata.Standards.FGDC.Properties;
 namespace MetadataEditor.UI.Panels {
 
   [MetadataPanel( "Browse graphic" )]
-  public class BrowseGraphicPanel : MetadataEditor.Common.MetadataPanel {
+  public class BrowseGraphicPanel : MetadataPanel {
 
     private IContainer components;
     private DataGridView dataGridView;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using MetadataEditor.UI.Forms;
 
 namespace MetadataEditor.UI.Panels
 {

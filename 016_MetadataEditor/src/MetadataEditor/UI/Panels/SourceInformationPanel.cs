@@ -7,7 +7,6 @@ using MetadataEditor.AL;
 using MetadataEditor.AL.Data;
 using MetadataEditor.Common;
 using MetadataEditor.Common.AL.Data;
-using IxdaVan.Logging;
 using MetadataEditor.Common.Utils;
 
 namespace MetadataEditor.UI.Panels {
