@@ -3,7 +3,7 @@ using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Utils;
-using SoldeVik.Utils.AO;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 
 namespace IxdaVan
@@ -250,6 +250,11 @@ namespace IxdaVan
             this.SetValue(Index, Value);
         }
 
+        ESRI.ArcGIS.IndexedProperty<int, object> ESRI.ArcGIS.Geodatabase.IRowBuffer.Value
+        {
+            get { return new ESRI.ArcGIS.IndexedProperty<int, object>(this.GetValue, this.SetValue); }
+        }
+
         #endregion
 
         private ESRI.ArcGIS.Geodatabase.IFields fields;
@@ -269,7 +274,7 @@ namespace IxdaVan
                     ESRI.ArcGIS.Geodatabase.IFieldEdit2 fieldEdit2 = (ESRI.ArcGIS.Geodatabase.IFieldEdit2)new ESRI.ArcGIS.Geodatabase.FieldClass();
                     fieldEdit2.Name = StringLookup.GetMessage("", 62551);
                     fieldEdit2.Type = ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeString;
-                    fieldEdit2.Length = ArcGisHelpers.TableUtils.IsShapefileDataset((ESRI.ArcGIS.Geodatabase.IDataset)this.feature.Table) ? 254 : 10000;
+                    fieldEdit2.Length = SoldeVik.Utils.AL.TableUtils.IsShapefileDataset((ESRI.ArcGIS.Geodatabase.IDataset)this.feature.Table) ? 254 : 10000;
                     ((ESRI.ArcGIS.Geodatabase.IFieldsEdit)this.fields).AddField((ESRI.ArcGIS.Geodatabase.IField)fieldEdit2);
                 }
                 return this.fields;

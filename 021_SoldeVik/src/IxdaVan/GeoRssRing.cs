@@ -4,7 +4,7 @@ using System.Xml.Linq;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.GeoRss;
-using Resources = SoldeVik.IxdaVan.Core.Resources;
+using Resources = SoldeVik.IxdaVan.Core.Properties.Resources;
 
 namespace IxdaVan {
 	sealed class GeoRssRing : GeoRssGeometry {
@@ -59,7 +59,7 @@ namespace IxdaVan {
 		}
 
 		static GeoRssRing DeserializeGml(XElement element, GeoRssCoordinateSystem coordinateSystem) {
-			GeoRssLineGeometry line = GeoRssLineGeometry.Parse(element, GeoRssFeedFormat.GML, coordinateSystem);
+			GeoRssLineGeometry line = GeoRssLineGeometry.Deserialize(element, GeoRssFeedFormat.GML, coordinateSystem);
 
 			return
 				new GeoRssRing

@@ -16,8 +16,8 @@ using SoldeVik.Utils;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.IxdaVan.Core.Threading;
 using SoldeVik.IxdaVan.Core.Utilities;
+using SoldeVik.IxdaVan.Core.Threading;
 using SoldeVik.IxdaVan.Logging;
 namespace IxdaVan
 {
@@ -39,7 +39,7 @@ namespace IxdaVan
             _workNames = workNames;
             _dispatcher = Dispatcher.CurrentDispatcher;
             IWorkspace workspace = null;
-            if (workFactoryName != null && SoldeVik.Utils.ArcGisHelpers.WorkspaceConnectionProperty.HasValidPath(workFactoryName))
+            if (workFactoryName != null && SoldeVik.Utils.AL.WorkspaceConnectionProperty.HasValidPath(workFactoryName))
             {
                 string progId = workFactoryName.WorkspaceFactoryProgID;
                 if ((progId.Contains("esriDataSourcesGDB.AccessWorkspaceFactory") ||
@@ -53,7 +53,7 @@ namespace IxdaVan
             if (workspace == null)
             {
                 IWorkspace name = _workNames.Where(
-                    x => SoldeVik.Utils.ArcGisHelpers.WorkspaceConnectionProperty.HasValidPath(x)).Select(
+                    x => SoldeVik.Utils.AL.WorkspaceConnectionProperty.HasValidPath(x)).Select(
                     x => (x is IName ? ((IName) x).Open() : null) as IWorkspace).FirstOrDefault(x => x is IWorkspaceDomains);
                 if (name == null)
                     return;
@@ -61,7 +61,7 @@ namespace IxdaVan
             }
             Workspace = new BridgedWorkspace(new EsriWorkspaceBridge(workspace));
                 IDataset dataset = (IDataset) workspace;
-                IsReadOnly = SoldeVik.Utils.ArcGisHelpers.DatasetUtils.IsReadOnly(dataset);
+                IsReadOnly = SoldeVik.Utils.AL.DatasetUtils.IsReadOnly(dataset);
                 NameValidator = new SqlNameValidator(workspace);
                 switch (workspace.Type)
                 {
@@ -143,7 +143,7 @@ namespace IxdaVan
                 if (ws!= null)
                 {
                     IDataset dataset = (IDataset) ws;
-                    IsReadOnly = SoldeVik.Utils.ArcGisHelpers.DatasetUtils.IsReadOnly(dataset);
+                    IsReadOnly = SoldeVik.Utils.AL.DatasetUtils.IsReadOnly(dataset);
                     NameValidator = new SqlNameValidator(ws);
                     switch (ws.Type)
                     {
@@ -1077,6 +1077,33 @@ namespace IxdaVan
                     yield return domain;
                 }
             }
+        }
+        /// <summary>
+        /// The tables and feature classes of the workspace whose fields use the domain, each with those fields.
+        /// </summary>
+        private IEnumerable<Dataset> DoFindUsageImpl(XtDomain domain, IXtMahappCancelTracker tracker)
+        {
+            var result = new List<Dataset>();
+            IXtWorkspace workspace = Workspace;
+            var ws = workspace == null || workspace.Bridge == null ? null : workspace.Bridge.Workspace as IWorkspace;
+            string domainName;
+            EnsureDomainsUptodate();
+            if (ws == null || !_domains.TryGetValue(domain, out domainName))
+                return result;
+            foreach (IDatasetName datasetName in EnumerateDatasetNames(ws.get_DatasetNames(esriDatasetType.esriDTAny), tracker))
+            {
+                var table = ((IName)datasetName).Open() as ITable;
+                if (table == null)
+                    continue;
+                IFields fields = table.Fields;
+                var dataset = new Dataset { Name = datasetName.Name };
+                foreach (IField field in Enumerable.Range(0, fields.FieldCount).Select(fields.get_Field)
+                    .Where(f => f.Domain != null && f.Domain.Name == domainName))
+                    dataset.Fields.Add(new Field { Name = field.Name });
+                if (dataset.Fields.Count > 0)
+                    result.Add(dataset);
+            }
+            return result;
         }
         private static IEnumerable<IDatasetName> EnumerateDatasetNames(IEnumDatasetName datasetNames, IXtMahappCancelTracker tracker)
         {

@@ -13,5 +13,6 @@ namespace ESRI.ArcGIS.DataSourcesFile
         public UID GetClassID() => new UIDClass { Value = GetType().GUID.ToString("B") };
         public bool IsWorkspace(string fileName) { return default; }
         public IWorkspaceName Create(string parentDirectory, string Name, IPropertySet ConnectionProperties, int hWnd) { return default; }
+        public IWorkspaceName GetWorkspaceName(string parentDirectory, IFileNames fileNames) { return default(IWorkspaceName); }
     }
 }

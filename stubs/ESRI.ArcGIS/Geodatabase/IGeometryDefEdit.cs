@@ -8,5 +8,6 @@ namespace ESRI.ArcGIS.Geodatabase
         new esriGeometryType GeometryType { get; set; }
         new bool HasZ { get; set; }
         new ISpatialReference SpatialReference { get; set; }
+        new bool HasM { get; set; }
     }
 }

@@ -14,5 +14,10 @@ namespace ESRI.ArcGIS.Geodatabase
         IEnumDatasetName get_DatasetNames(esriDatasetType DatasetType);
         IndexedProperty<esriDatasetType, IEnumDataset> Datasets { get; }
         bool Exists();
+        bool IsDirectory();
+        bool NameExists(esriDatasetType Type, string Name);
+        void ExecuteSQL(string sqlStmt);
+        string GetQualifiedDatasetName(string Name);
+        void GetDatabaseAndUser(string Name, out string database, out string user);
     }
 }

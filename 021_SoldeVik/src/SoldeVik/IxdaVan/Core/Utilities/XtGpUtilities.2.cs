@@ -6,7 +6,7 @@ using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Utilities;
 using IxdaVan;
@@ -252,7 +252,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities
                         
                         if (targetWorkspace.Type == esriWorkspaceType.esriFileSystemWorkspace)
                         {
-                            return FileSystemNameChecker.ValidateRasterName(targetWorkspace.PathName, sourceName, out _);
+                            return FileSystemNameChecker.ValidateFileName(targetWorkspace.PathName, sourceName, out _);
                         }
                     }
 

@@ -9,7 +9,7 @@ using ESRI.ArcGIS.DataSourcesRaster;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Utilities;
@@ -347,10 +347,9 @@ namespace SoldeVik.IxdaVan.Core.Utilities
             {
                 var types = new[]
                 {
-                    GxTableType.FileGdbWorkspaceType,
-                    GxTableType.ShapefileWorkspaceType,
-                    GxTableType.SdeWorkspaceType,
-                    GxTableType.InMemoryWorkspaceType
+                    GxTableType.GxFGDBTableType,
+                    GxTableType.GxShapefileTableType,
+                    GxTableType.GxSDETableType
                 };
 
                 for (var i = 0; i < types.Length; i++)

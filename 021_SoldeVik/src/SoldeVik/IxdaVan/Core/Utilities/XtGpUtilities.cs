@@ -12,7 +12,7 @@ using ESRI.ArcGIS.DataSourcesFile;
 using IGPTableView = ESRI.ArcGIS.Geoprocessing.IGPTableView;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Enums;
-using SoldeVik.Utils.ArcGisHelpers;
+using SoldeVik.Utils.AL;
 using System.IO;
 
 namespace SoldeVik.IxdaVan.Core.Utilities {
@@ -83,7 +83,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities {
 
         public static bool IsPathLengthValid(string path) {
             if (path == null)
-                throw new ArgumentNullException(MessageResources.PathMayNotBeNull);
+                throw new ArgumentNullException(nameof(path));
 
             if (path.Length > 259)
                 return false;
@@ -241,7 +241,7 @@ namespace SoldeVik.IxdaVan.Core.Utilities {
                         var fileDomain = domain as IGPFileDomain;
                         if (fileDomain != null && fileDomain.Count > 0) {
                             var fileType = (string) subtype.Value;
-                            return Enumerable.Range(0, fileDomain.Count).Any(i => fileDomain.get_FileType(i) == fileType);
+                            return Enumerable.Range(0, fileDomain.Count).Any(i => fileDomain.get_Type(i) == fileType);
                         }
                         break;
                 }
