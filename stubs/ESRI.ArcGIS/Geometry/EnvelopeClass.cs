@@ -22,6 +22,8 @@ namespace ESRI.ArcGIS.Geometry
         public void CenterAt(IPoint p) { }
         public void Union(IEnvelope inEnvelope) { }
         public void Expand(double dx, double dy, bool asRatio) { }
+        public IPoint LowerLeft => new PointClass { X = XMin, Y = YMin };
+        public IPoint UpperRight => new PointClass { X = XMax, Y = YMax };
         public IEnvelope Envelope { get; set; }
         public ISpatialReference SpatialReference { get; set; }
         public esriGeometryDimension Dimension { get; set; }

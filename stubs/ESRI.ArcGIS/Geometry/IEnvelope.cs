@@ -16,6 +16,8 @@ namespace ESRI.ArcGIS.Geometry
         void CenterAt(IPoint p);
         void Union(IEnvelope inEnvelope);
         void Expand(double dx, double dy, bool asRatio);
+        IPoint LowerLeft { get; }
+        IPoint UpperRight { get; }
         void Intersect(IEnvelope inEnvelope);
     }
 }

@@ -7,5 +7,9 @@ namespace MetadataEditor.Common.AL.Data {
     /// </summary>
     [Serializable()]
     public abstract class AbstractData {
+        /// <summary>
+        /// Whether the managers write this part's nodes encrypted (their encryption attribute) and found them so when read.
+        /// </summary>
+        public bool EncryptionNeeded { get; set; }
     }
 }
