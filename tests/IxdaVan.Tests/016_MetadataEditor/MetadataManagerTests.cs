@@ -77,6 +77,49 @@ namespace IxdaVan.Tests.MetadataEditor
         }
 
         [Fact]
+        public void TheDescriptionIsReadAndWrittenUnderIdentification()
+        {
+            var manager = Load("<idinfo><descript><abstract>Roads</abstract><purpose>Routing</purpose></descript></idinfo><metainfo><metd>20240101</metd></metainfo>");
+
+            DescriptData data = manager.GetDescriptData();
+            Assert.Equal("Roads", data.Abstract);
+
+            data.Purpose = "Emergency routing";
+            manager.SetDescriptData(data);
+            Assert.Equal("Emergency routing", manager.GetDescriptData().Purpose);
+            Assert.Equal("20240101", manager.GetMetadataReferenceGeneralData().Metd);
+        }
+
+        [Fact]
+        public void RasterInformationIsReadByItsNodeNames()
+        {
+            var manager = Load("<spdoinfo><direct>Raster</direct><rasterinfo><rasttype>Grid Cell</rasttype><rowcount>480</rowcount><rastorig>Upper Left</rastorig></rasterinfo></spdoinfo>");
+
+            SpdoinfoData data = manager.GetSpdoinfoData();
+            Assert.Equal("Raster", data.Direct);
+            Assert.Equal("Grid Cell", data.Rastinfo.Rasttype);
+            Assert.Equal("480", data.Rastinfo.Rowcount);
+            Assert.Equal("Upper Left", data.Rastinfo.Rastorig);
+        }
+
+        [Fact]
+        public void TheCitationIsReadAndWrittenBackWithItsOriginators()
+        {
+            var manager = Load("<idinfo><citation><citeinfo><origin>County survey</origin><title>Roads</title><pubdate>2024</pubdate></citeinfo></citation></idinfo>");
+
+            CitationFullInfoData data = manager.GetCitationInfoData();
+            Assert.Equal("Roads", data.Title);
+            Assert.Equal("County survey", Assert.Single(data.Origin));
+
+            data.Edition = "2";
+            data.Origin.Add("State agency");
+            manager.SetCitationInfoData(data);
+            var read = manager.GetCitationInfoData();
+            Assert.Equal("2", read.Edition);
+            Assert.Equal(new[] { "County survey", "State agency" }, read.Origin);
+        }
+
+        [Fact]
         public void MissingDataIsRefused()
         {
             var manager = Load("");

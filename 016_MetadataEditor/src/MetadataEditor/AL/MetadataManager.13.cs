@@ -200,7 +200,7 @@ namespace MetadataEditor.AL
 
       public Data.OverviewData GetOverviewData()
       {
-         XmlNodeList citationNodes = SelectNodes("/metadata/idinfo/citation");
+         XmlNodeList citationNodes = SelectNodes("metadata/idinfo/citation");
 
          if ((citationNodes != null) && (citationNodes.Count > 0))
          {
@@ -247,7 +247,7 @@ namespace MetadataEditor.AL
 
          XmlNode dataNode = SelectOrCreateSingleNode(Constants.AcknowledgementStubPath);
 
-         XmlNodeList citationNodes = SelectNodes("/metadata/idinfo/citation");
+         XmlNodeList citationNodes = SelectNodes("metadata/idinfo/citation");
 
          if (citationNodes != null)
          {

@@ -24,7 +24,7 @@ namespace MetadataEditor.AL
 				throw new ArgumentNullException("data");
 
 			// Select the /metadata/timeperd/timeinfo node (or create if not found)
-			XmlNode node = base.SelectOrCreateSingleNode("/metadata/timeperd/timeinfo");
+			XmlNode node = base.SelectOrCreateSingleNode("metadata/timeperd/timeinfo");
 
 			// Encryption
 			base.SetEncryptionAttribute(node, data.EncryptionNeeded);
@@ -205,7 +205,7 @@ namespace MetadataEditor.AL
 		/// <returns>Status Data or null</returns>
     public StatusData GetStatusData()
 		{
-			XmlNode root = base.SelectSingleNode("/metadata/idinfo/status");
+			XmlNode root = base.SelectSingleNode("metadata/idinfo/status");
 			if(root == null)
 				return null;
 
@@ -236,7 +236,7 @@ namespace MetadataEditor.AL
 				throw new ArgumentNullException("data");
 
 			// Select the /metadata/idinfo/status node (or create it if not found)
-			XmlNode node = base.SelectOrCreateSingleNode("/metadata/idinfo/status");
+			XmlNode node = base.SelectOrCreateSingleNode("metadata/idinfo/status");
 
 			if(node == null)
 			{

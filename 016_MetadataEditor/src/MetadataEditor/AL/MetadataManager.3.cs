@@ -13,7 +13,7 @@ namespace MetadataEditor.AL
 	{
 		public KeywordsData GetKeywordData()
 		{
-			var node = SelectSingleNode("/idinfo/keywords");
+			var node = SelectSingleNode("metadata/idinfo/keywords");
 			if (node == null)
 			{
 				return null;
@@ -99,7 +99,7 @@ namespace MetadataEditor.AL
 
 		public void SetKeywordData(KeywordsData data)
 		{
-			var node = SelectOrCreateSingleNode("/idinfo/keywords");
+			var node = SelectOrCreateSingleNode("metadata/idinfo/keywords");
 			if (node == null)
 			{
 				Logger.Error("Failed to find keywords node");
@@ -150,7 +150,7 @@ namespace MetadataEditor.AL
 
 		public BrowseGraphicData GetBrowseGraphicData()
 		{
-			var bgroundNodes = SelectNodes("/idinfo/browse/bg");
+			var bgroundNodes = SelectNodes("metadata/idinfo/browse/bg");
 			if ((bgroundNodes == null) || (bgroundNodes.Count < 1))
 			{
 				return null;
@@ -193,7 +193,7 @@ namespace MetadataEditor.AL
 			{
 				throw new ArgumentNullException("data");
 			}
-			var bgroundNode = SelectOrCreateSingleNode("/idinfo/browse/bground");
+			var bgroundNode = SelectOrCreateSingleNode("metadata/idinfo/browse/bground");
 			RemoveAllNode(bgroundNode, "bg");
 			if(data.Data.Count <= 0)
 			{
@@ -218,7 +218,7 @@ namespace MetadataEditor.AL
 
 		public SecurityInfoData GetSecurityInfoData()
 		{
-			var node = SelectSingleNode("/idinfo/secinfo");
+			var node = SelectSingleNode("metadata/idinfo/secinfo");
 			if (node == null)
 			{
 				return null;

@@ -13,7 +13,7 @@ namespace MetadataEditor.AL
     {
         public void SetSecurityInfoData(SecurityInfoData data)
         {
-            XmlNode securityInformationNode=SelectOrCreateSingleNode("secinfo");
+            XmlNode securityInformationNode=SelectOrCreateSingleNode("metadata/idinfo/secinfo");
 
             if (securityInformationNode == null)
             {
@@ -97,7 +97,7 @@ namespace MetadataEditor.AL
             var isValid = false;
             DataQualityInformationData data = new DataQualityInformationData();
 
-            var datqua = SelectSingleNode("Esri/DataProperties/itemProps/dataQual");
+            var datqua = SelectSingleNode("metadata/Esri/DataProperties/itemProps/dataQual");
             if (datqua != null)
             {
                 foreach (XmlNode node in datqua.ChildNodes)
@@ -140,7 +140,7 @@ namespace MetadataEditor.AL
             if (data == null)
                 throw new ArgumentNullException ("data");
 
-            var datqua = SelectOrCreateSingleNode("Esri/DataProperties/itemProps/dataQual");
+            var datqua = SelectOrCreateSingleNode("metadata/Esri/DataProperties/itemProps/dataQual");
             if (datqua == null)
             { 
                 Logger.Error ("Failed to select or create node", new object[0]);

@@ -13,7 +13,7 @@ namespace MetadataEditor.AL
             XmlNode textNode = null;
             XmlNode timePDNode = null;
 
-            XmlNodeList dataQualityDataQualityInfoNodes = SelectNodes("dataqual/lineage/srcinfo");
+            XmlNodeList dataQualityDataQualityInfoNodes = SelectNodes("metadata/dataqual/lineage/srcinfo");
             if (dataQualityDataQualityInfoNodes == null || dataQualityDataQualityInfoNodes.Count == 0) return null;
 
             SourceInformationData data = new SourceInformationData();
@@ -66,7 +66,7 @@ namespace MetadataEditor.AL
 
         public void SetSourceInformationData(SourceInformationData data)
         {
-            XmlNode xPNode = SelectOrCreateSingleNode("dataqual/lineage");
+            XmlNode xPNode = SelectOrCreateSingleNode("metadata/dataqual/lineage");
             if(xPNode == null)
             {
                 Logger.Error("'lineage' node or 'dataqual' node could not be found. Process step could not be set.");
@@ -106,7 +106,7 @@ namespace MetadataEditor.AL
 
             ProcessStepData data = null;
 
-            XmlNodeList dataQualityDataQualityInfoNodes = SelectNodes("dataqual/lineage/procstep");
+            XmlNodeList dataQualityDataQualityInfoNodes = SelectNodes("metadata/dataqual/lineage/procstep");
             if (dataQualityDataQualityInfoNodes != null && dataQualityDataQualityInfoNodes.Count > 0)
             {
                 data = new ProcessStepData();
@@ -168,7 +168,7 @@ namespace MetadataEditor.AL
 
         public void SetProcessStepData(ProcessStepData data)
         {
-            XmlNode xPNode = SelectOrCreateSingleNode("dataqual/lineage");
+            XmlNode xPNode = SelectOrCreateSingleNode("metadata/dataqual/lineage");
             if (xPNode == null)
             {
                 Logger.Error("'lineage' node or 'dataqual' node could not be found. Process step could not be set.");

@@ -12,7 +12,7 @@ namespace MetadataEditor.AL
         {
             SpdoinfoData spdoinfoData = null;
 
-            XmlNode spdoinfoNode = this.SelectSingleNode("/metadata/spdoinfo");
+            XmlNode spdoinfoNode = this.SelectSingleNode("metadata/spdoinfo");
             if (spdoinfoNode != null)
             {
                 spdoinfoData = new SpdoinfoData();

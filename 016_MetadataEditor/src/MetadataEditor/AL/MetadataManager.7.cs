@@ -13,7 +13,7 @@ namespace MetadataEditor.AL
         public void SetSpdoinfoData(SpdoinfoData data)
         {
             if (data == null) throw new ArgumentNullException(nameof(data));
-            var node = SelectOrCreateSingleNode("spdoinfo");
+            var node = SelectOrCreateSingleNode("metadata/spdoinfo");
             if (node == null)
             {
                 Logger.Error("Missing Node spdoinfo on data");
@@ -91,7 +91,7 @@ namespace MetadataEditor.AL
 
         public GeodeticModelData GetGeodeticModelData()
         {
-            var node = SelectSingleNode("geodetic");
+            var node = SelectSingleNode("metadata/spref/horizsys/geodetic");
             if (node == null)
             {
                 return null;
@@ -122,7 +122,7 @@ namespace MetadataEditor.AL
         public void SetGeodeticModelData(GeodeticModelData data)
         {
             if (data == null) throw new ArgumentNullException(nameof(data));
-            var node = SelectOrCreateSingleNode("geodetic");
+            var node = SelectOrCreateSingleNode("metadata/spref/horizsys/geodetic");
             if (node == null)
             {
                 Logger.Error("Missing Node eainfo on data");
@@ -138,7 +138,7 @@ namespace MetadataEditor.AL
 
         public CoordinateSystemNameData GetCoordinateSystemNameData()
         {
-            var node = SelectSingleNode("cordsysn");
+            var node = SelectSingleNode("metadata/spref/horizsys/cordsysn");
             if (node == null)
             {
                 return null;
@@ -163,7 +163,7 @@ namespace MetadataEditor.AL
         public void SetCoordinateSystemNamePanel(CoordinateSystemNameData data)
         {
             if (data == null) throw new ArgumentNullException(nameof(data));
-            var node = SelectOrCreateSingleNode("cordsysn");
+            var node = SelectOrCreateSingleNode("metadata/spref/horizsys/cordsysn");
             if (node == null)
             {
                 Logger.Error("Missing Node eainfo on data");

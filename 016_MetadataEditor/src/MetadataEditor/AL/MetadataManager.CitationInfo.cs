@@ -63,7 +63,7 @@ namespace MetadataEditor.AL
         //Get citation info form metadata as class
         public CitationFullInfoData GetCitationInfoData()
         {
-            var citationNode = SelectSingleNode("citeinfo");
+            var citationNode = SelectSingleNode("metadata/idinfo/citation/citeinfo");
             if (citationNode == null) return null;
 
             var encryptionNeeded = DecryptNode(citationNode);
@@ -76,7 +76,7 @@ namespace MetadataEditor.AL
         //Set citation info form metadata as class
         public void SetCitationInfoData(Data.CitationInfoData data)
         {
-            var citeinfoNode = SelectOrCreateSingleNode("citeinfo");
+            var citeinfoNode = SelectOrCreateSingleNode("metadata/idinfo/citation/citeinfo");
 
             SetEncryptionAttribute(citeinfoNode, data.EncryptionNeeded);
 
@@ -231,7 +231,7 @@ namespace MetadataEditor.AL
         //Get time period info form metadata as class
         public TimePeriodData GetTimePeriodData()
         {
-            var timeperdNode = SelectSingleNode("timeperd");
+            var timeperdNode = SelectSingleNode("metadata/idinfo/timeperd");
             if (timeperdNode == null) return null;
 
             var encryptionNeeded = DecryptNode(timeperdNode);

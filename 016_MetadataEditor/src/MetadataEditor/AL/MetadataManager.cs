@@ -52,7 +52,7 @@ namespace MetadataEditor.AL
         public DescriptData GetDescriptData()
         {
             DescriptData descript = null;
-            XmlNode rootNode = this.SelectSingleNode("//idinfo/descript");
+            XmlNode rootNode = this.SelectSingleNode("metadata/idinfo/descript");
 
             if (rootNode != null)
             {
@@ -94,7 +94,7 @@ namespace MetadataEditor.AL
                 throw new ArgumentNullException("data");
             }
 
-            XmlNode rootNode = this.SelectOrCreateSingleNode("//idinfo/descript");
+            XmlNode rootNode = this.SelectOrCreateSingleNode("metadata/idinfo/descript");
             if (rootNode == null)
             {
                 Logger.Error("Error update xml metadata");
@@ -116,7 +116,7 @@ namespace MetadataEditor.AL
         {
             bool isInit = false;
             DistributionInfoData data = new DistributionInfoData();
-            XmlNode humanNode = this.SelectSingleNode("//metadata/distinfo/stdorder");
+            XmlNode humanNode = this.SelectSingleNode("metadata/distinfo/stdorder");
 
             if (humanNode != null)
             {
@@ -173,7 +173,7 @@ namespace MetadataEditor.AL
                 throw new ArgumentNullException("data");
             }
 
-            XmlNode humanNode = this.SelectOrCreateSingleNode("//metadata/distinfo/stdorder");
+            XmlNode humanNode = this.SelectOrCreateSingleNode("metadata/distinfo/stdorder");
             if (humanNode == null)
             {
                 Logger.Error("Error update xml metadata");
@@ -198,7 +198,7 @@ namespace MetadataEditor.AL
         /// <returns>New instance from ContactInfoData</returns>
         public ContactInfoData GetContactInfoData()
         {
-            XmlNode contactNode = this.SelectSingleNode("//idinfo/ptcontac");
+            XmlNode contactNode = this.SelectSingleNode("metadata/idinfo/ptcontac");
             if (contactNode == null)
             {
                 return null;
@@ -217,7 +217,7 @@ namespace MetadataEditor.AL
         /// <param name="data">The data.</param>
         public void SetContactInfoData(ContactInfoData data)
         {
-            XmlNode contactNode = this.SelectOrCreateSingleNode("//idinfo/ptcontac");
+            XmlNode contactNode = this.SelectOrCreateSingleNode("metadata/idinfo/ptcontac");
 
             SetEncryptionAttribute(contactNode, data.EncryptionNeeded);
             WriteContactInfo(contactNode, data);
