@@ -5,10 +5,10 @@ using MetadataEditor.Common.AL.Data;
 using MetadataEditor.AL.Data;
 using MetadataEditor.Common.Utils;
 using MetadataEditor.AL;
-using Properties = Metadata.Standards.FGDC.Properties;
 
 namespace MetadataEditor.UI.Panels
 {
+    using Properties = Metadata.Standards.FGDC.Properties;
     [MetadataPanelAttribute("General metadata reference")]
     public partial class MetadataReferenceGeneralPanel : MetadataPanel
     {

@@ -55,7 +55,7 @@ namespace MetadataEditor.UI.Panels
                 throw new ArgumentNullException(("8dzNTxfA/fY="));
             }
 
-            Utils.Gui.InitHelpText(helper, dgvNetwork,
+            Common.Utils.Gui.InitHelpText(helper, dgvNetwork,
                 Resources.ResourceText58393);
         }
 

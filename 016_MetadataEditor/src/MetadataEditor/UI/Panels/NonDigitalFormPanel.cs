@@ -41,7 +41,7 @@ namespace MetadataEditor.UI.Panels
                 throw new ArgumentNullException(("8dzNTxfA/fY="));
             }
 
-            Utils.Gui.InitHelpText(helper, txtDescription, Resources.ResourceText57535);
+            Common.Utils.Gui.InitHelpText(helper, txtDescription, Resources.ResourceText57535);
         }
 
         public void SubscribeToChangeData(EventHandler handler)

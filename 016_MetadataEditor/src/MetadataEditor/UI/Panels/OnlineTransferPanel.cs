@@ -5,10 +5,10 @@ using System.Windows.Forms;
 using static MetadataEditor.AL.Data.DigitalTransferInformationData;
 using MetadataEditor.Common.Utils;
 using MetadataEditor.UI.Panels;
-using Properties = Metadata.Standards.FGDC.Properties;
 
 namespace MetadataEditor.UI.Panels
 {
+    using Properties = Metadata.Standards.FGDC.Properties;
     /// <summary>
     /// See FGDC standard Online option
     /// </summary>

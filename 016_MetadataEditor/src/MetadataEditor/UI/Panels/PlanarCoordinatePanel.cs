@@ -85,9 +85,9 @@ namespace MetadataEditor.UI.Panels
       {
         throw new ArgumentNullException("helper");
       }
-      Utils.Gui.InitHelpText(helper, lblItems, Resources.ResourceText59629);
+      Common.Utils.Gui.InitHelpText(helper, lblItems, Resources.ResourceText59629);
       coordRepPanel.InitHelpProvider(helper);
-      Utils.Gui.InitHelpText(helper, enctypeGrid, Resources.ResourceText59629, Resources.ResourceText57902, Resources.ResourceText58682, Resources.ResourceText59939);
+      Common.Utils.Gui.InitHelpText(helper, enctypeGrid, Resources.ResourceText59629, Resources.ResourceText57902, Resources.ResourceText58682, Resources.ResourceText59939);
       helpProvider = helper;
       distbearPad.InitHelpProvider(helper);
     }

@@ -416,8 +416,8 @@ namespace MetadataEditor.UI.Panels
             };
             CoordinateData coord = new CoordinateData
             {
-                Latitude = XString.Empty,
-                Longitude = XString.Empty
+                Latitude = string.Empty,
+                Longitude = string.Empty
             };
             coordNode.Tag = coord;
             tvList.SelectedNode.Nodes.Add(coordNode);

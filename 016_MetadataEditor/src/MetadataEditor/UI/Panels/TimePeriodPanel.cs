@@ -12,10 +12,10 @@ using MetadataEditor.Common.AL;
 using MetadataEditor.Common.AL.Data;
 using MetadataEditor.Common.Utils;
 using IxdaVan;
-using Properties = Metadata.Standards.FGDC.Properties;
 
 namespace MetadataEditor.UI.Panels
 {
+    using Properties = Metadata.Standards.FGDC.Properties;
     [MetadataPanel("Time period")]
     public class TimePeriodPanel : MetadataPanel
     {

@@ -3,10 +3,10 @@ using System.Windows.Forms;
 
 using static MetadataEditor.AL.Data.PlanarData;
 using MetadataEditor.Common.Utils;
-using Properties = Metadata.Standards.FGDC.Properties;
 
 namespace MetadataEditor.UI.Panels.EncodingTypePanels
 {
+    using Properties = Metadata.Standards.FGDC.Properties;
     /// <summary>
     /// Oblique Mercator panel
     /// </summary>

@@ -72,7 +72,7 @@ namespace MetadataEditor.UI.Panels.EncodingTypePanels {
 
 		public override void InitHelpProvider(HelpProvider helper) {
 			if (helper == null) {
-				throw new ArgumentNullException(ControlsResourceUtil.IoHelpPanelHelpProvider);
+				throw new ArgumentNullException(nameof(helper));
 			}
 			Gui.InitHelpText(helper, spcsZone_lbl, spcsZone_tb, Resources.LocalizedText512);
 

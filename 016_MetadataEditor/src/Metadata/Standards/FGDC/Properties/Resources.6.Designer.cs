@@ -1,0 +1,71 @@
+// The FGDC resources that the panels read and that no designer file holds: hidden-string keys looked up as the
+// other designers look them up, named keys by their names, and the attribute domain types that the panels switch on.
+namespace Metadata.Standards.FGDC.Properties {
+    internal sealed partial class Resources {
+        internal const string ATTRIBUTE_DOMAIN_TYPE_BIZ_ENUMERATED = "Enumerated Domain";
+        internal const string ATTRIBUTE_DOMAIN_TYPE_RANGE = "Range Domain";
+        internal const string ATTRIBUTE_DOMAIN_TYPE_CODESET = "Codeset Domain";
+        internal const string ATTRIBUTE_DOMAIN_TYPE_UNREPRESENTABLE = "Unrepresentable Domain";
+        internal static string Cin => ResourceLookup.GetString("Cin", resourceCulture);
+        internal static string DigForm => ResourceLookup.GetString("DigForm", resourceCulture);
+        internal static string MISSING_HELPPROVIDER_ERROR => ResourceLookup.GetString("MISSING_HELPPROVIDER_ERROR", resourceCulture);
+        internal static string NondigForm => ResourceLookup.GetString("NondigForm", resourceCulture);
+        internal static string ResourceText57364 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 57364), resourceCulture);
+        internal static string ResourceText57383 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 57383), resourceCulture);
+        internal static string ResourceText57535 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 57535), resourceCulture);
+        internal static string ResourceText57599 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 57599), resourceCulture);
+        internal static string ResourceText57734 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 57734), resourceCulture);
+        internal static string ResourceText57898 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 57898), resourceCulture);
+        internal static string ResourceText57902 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 57902), resourceCulture);
+        internal static string ResourceText57913 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 57913), resourceCulture);
+        internal static string ResourceText58086 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58086), resourceCulture);
+        internal static string ResourceText58117 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58117), resourceCulture);
+        internal static string ResourceText58196 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58196), resourceCulture);
+        internal static string ResourceText58304 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58304), resourceCulture);
+        internal static string ResourceText58342 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58342), resourceCulture);
+        internal static string ResourceText58393 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58393), resourceCulture);
+        internal static string ResourceText58428 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58428), resourceCulture);
+        internal static string ResourceText58446 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58446), resourceCulture);
+        internal static string ResourceText58451 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58451), resourceCulture);
+        internal static string ResourceText58474 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58474), resourceCulture);
+        internal static string ResourceText58479 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58479), resourceCulture);
+        internal static string ResourceText58682 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58682), resourceCulture);
+        internal static string ResourceText58842 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58842), resourceCulture);
+        internal static string ResourceText58994 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 58994), resourceCulture);
+        internal static string ResourceText59406 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 59406), resourceCulture);
+        internal static string ResourceText59445 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 59445), resourceCulture);
+        internal static string ResourceText59629 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 59629), resourceCulture);
+        internal static string ResourceText59743 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 59743), resourceCulture);
+        internal static string ResourceText59939 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 59939), resourceCulture);
+        internal static string ResourceText59998 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 59998), resourceCulture);
+        internal static string ResourceText60316 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 60316), resourceCulture);
+        internal static string ResourceText60367 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 60367), resourceCulture);
+        internal static string ResourceText60469 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 60469), resourceCulture);
+        internal static string ResourceText60470 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 60470), resourceCulture);
+        internal static string ResourceText60682 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 60682), resourceCulture);
+        internal static string ResourceText60700 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 60700), resourceCulture);
+        internal static string ResourceText61014 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61014), resourceCulture);
+        internal static string ResourceText61070 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61070), resourceCulture);
+        internal static string ResourceText61097 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61097), resourceCulture);
+        internal static string ResourceText61174 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61174), resourceCulture);
+        internal static string ResourceText61258 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61258), resourceCulture);
+        internal static string ResourceText61462 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61462), resourceCulture);
+        internal static string ResourceText61514 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61514), resourceCulture);
+        internal static string ResourceText61544 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61544), resourceCulture);
+        internal static string ResourceText61683 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61683), resourceCulture);
+        internal static string ResourceText61704 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61704), resourceCulture);
+        internal static string ResourceText61946 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 61946), resourceCulture);
+        internal static string ResourceText62039 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 62039), resourceCulture);
+        internal static string ResourceText62270 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 62270), resourceCulture);
+        internal static string ResourceText62615 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 62615), resourceCulture);
+        internal static string ResourceText63343 => ResourceLookup.GetString(global::IxdaVan.StringLookup.Decode("", 63343), resourceCulture);
+        internal static string ThesaurusType1 => ResourceLookup.GetString("ThesaurusType1", resourceCulture);
+        internal static string ThesaurusType2 => ResourceLookup.GetString("ThesaurusType2", resourceCulture);
+        internal static string ThesaurusType3 => ResourceLookup.GetString("ThesaurusType3", resourceCulture);
+        internal static string ThesaurusType4 => ResourceLookup.GetString("ThesaurusType4", resourceCulture);
+        internal static string Tirb => ResourceLookup.GetString("Tirb", resourceCulture);
+        internal static string Tul => ResourceLookup.GetString("Tul", resourceCulture);
+        internal static string kju => ResourceLookup.GetString("kju", resourceCulture);
+        internal static string sHelpMustNoBeNull => ResourceLookup.GetString("sHelpMustNoBeNull", resourceCulture);
+    }
+}
