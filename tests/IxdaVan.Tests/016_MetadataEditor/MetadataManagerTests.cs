@@ -7,7 +7,7 @@ namespace IxdaVan.Tests.MetadataEditor
 {
     public class MetadataManagerTests
     {
-        private static MetadataManager Load(string body)
+        internal static MetadataManager Load(string body)
         {
             var manager = new MetadataManager();
             manager.SetXml("<metadata>" + body + "</metadata>");
