@@ -86,7 +86,7 @@ namespace MetadataEditor.AL
 
         private PlanarData ReadPlanarData()
         {
-            XmlNodeList nodes = SelectNodes("dqinfo/report/quanattrback");
+            XmlNodeList nodes = SelectNodes("metadata/dqinfo/report/quanattrback");
             if (nodes == null || nodes.Count == 0) return null;
 
             PlanarData data = new PlanarData();

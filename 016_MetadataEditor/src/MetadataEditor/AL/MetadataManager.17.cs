@@ -22,7 +22,7 @@ namespace MetadataEditor.AL
                 throw new ArgumentNullException("planarData");
             }
             // select and/or create  alias tag.
-            XmlNode alias = this.SelectOrCreateSingleNode("//idinfo/native//Layout/Page/MapFrame");
+            XmlNode alias = this.SelectOrCreateSingleNode("metadata/idinfo/native/Layout/Page/MapFrame");
             if (alias == null)
             {
                 Logger.Error("found and/or be unable to add \"//idinfo/native//Layout/Page/MapFrame\",Serialization Aborted.", new object[0]);

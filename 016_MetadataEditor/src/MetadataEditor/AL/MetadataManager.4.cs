@@ -30,7 +30,7 @@ namespace MetadataEditor.AL
         public CrossReferenceData GetCrossReferenceData()
         {
             CrossReferenceData.Entry entry = null;
-            var crossReferenceNodes = SelectNodes ("citeinfo/relinfo/crossref");
+            var crossReferenceNodes = SelectNodes ("metadata/idinfo/citation/citeinfo/relinfo/crossref");
             if (crossReferenceNodes == null || crossReferenceNodes.Count == 0)
                 return null;
 
@@ -63,7 +63,7 @@ namespace MetadataEditor.AL
             if (data == null)
                 throw new ArgumentNullException ("data");
 
-            XmlNode crossReferenceInformationNode = SelectOrCreateSingleNode("citeinfo/relinfo");
+            XmlNode crossReferenceInformationNode = SelectOrCreateSingleNode("metadata/idinfo/citation/citeinfo/relinfo");
             RemoveAllNode(crossReferenceInformationNode, "crossref");
 
             XmlNode crossReferenceNode = null;
