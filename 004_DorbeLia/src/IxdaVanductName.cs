@@ -1,4 +1,4 @@
-internal sealed class IxdaVanductName
+internal sealed partial class IxdaVanductName
 {
     /// <summary>
     /// Const values are copied into callers at compile time, so they must be rebuilt after a

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Threading;
@@ -41,6 +42,27 @@ namespace SoldeVik.Utils.AL
         {
             using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, true))
                 subkey.SetValue(key, value);
+        }
+
+        /// <summary>The values stored under the keys in the user's settings of that type and name; a key not stored is left out.</summary>
+        public static Dictionary<string, object> LoadSettings(ConfigurationType type, string name, string[] keys)
+        {
+            var settings = new Dictionary<string, object>();
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, false))
+                foreach (string key in keys)
+                {
+                    object value = subkey == null ? null : subkey.GetValue(key);
+                    if (value != null)
+                        settings[key] = value;
+                }
+            return settings;
+        }
+
+        public static void SaveSettings(ConfigurationType type, string name, IDictionary<string, object> settings)
+        {
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, true))
+                foreach (var setting in settings)
+                    subkey.SetValue(setting.Key, setting.Value);
         }
 
         public static RegistryKey OpenRegistrySubkey(RegistryKey root, ConfigurationType type, string name, bool writable)

@@ -54,8 +54,8 @@ namespace DorbeLia.UI.DockableWindows
             AddNewGroupInView(this._groupNameMostFrequentlyExecuted);
 
             // The lookup relies on each group having been added under its display name as key.
-            _group = LV.Groups[this._groupNameFavorites];
-            _groupMostFrequentlyExecuted = LV.Groups[this._groupNameMostFrequentlyExecuted];
+            _group = ActionList.Groups[this._groupNameFavorites];
+            _groupMostFrequentlyExecuted = ActionList.Groups[this._groupNameMostFrequentlyExecuted];
 
             InitializeListViewMenu();
             LoadNumberOfDisplayedActions();
@@ -68,7 +68,7 @@ namespace DorbeLia.UI.DockableWindows
         {
             // Falls back to 10 when no user setting exists; the stored value is expected to be an
             // int.
-            var fnConfig = ConfigurationManager.LoadSettings(ConfigurationType.ByUser, this.Name, "NumberOfDisplayedActions", 10);
+            var fnConfig = ConfigurationManager.LoadSettings(ConfigurationType.User, this.Name, "NumberOfDisplayedActions", 10);
             if (fnConfig != null) _numberOfDisplayedActions = (int) fnConfig;
         }
 
@@ -98,14 +98,14 @@ namespace DorbeLia.UI.DockableWindows
         /// <remarks>Le menu s'affiche uniquement si toutes les actions sélectionnées sont favorites</remarks>
         private void LVContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (LV.SelectedItems.Count <= 0)
+            if (ActionList.SelectedItems.Count <= 0)
             {
                 _menuItemRemFromFavorites.Visible = false;
                 return;
             }
 
             // A single non-favourite in the selection hides the entry.
-            foreach (ListViewItem lvi in LV.SelectedItems)
+            foreach (ListViewItem lvi in ActionList.SelectedItems)
             {
                 var action = (SoldeVikAction)lvi.Tag;
                 if (action.IsFavorite) continue;
@@ -123,9 +123,9 @@ namespace DorbeLia.UI.DockableWindows
         private void miRemFav_Click(object sender, EventArgs e)
         {
             // Walks backwards because each Remove shrinks SelectedItems.
-            for (var i = LV.SelectedItems.Count - 1; i >= 0; i--)
+            for (var i = ActionList.SelectedItems.Count - 1; i >= 0; i--)
             {
-                var lvi = LV.SelectedItems[i];
+                var lvi = ActionList.SelectedItems[i];
                 var action = (SoldeVikAction)lvi.Tag;
                 action.IsFavorite = false;
                 lvi.Remove();
@@ -136,14 +136,14 @@ namespace DorbeLia.UI.DockableWindows
         {
             try
             {
-                LV.BeginUpdate();
+                ActionList.BeginUpdate();
 
                 // Nettoyage des actions présentes dans la liste qui ne sont plus actives ou plus considérées
                 // comme "favoris"
-                for (var i = LV.Items.Count - 1; i >= 0; i--)
+                for (var i = ActionList.Items.Count - 1; i >= 0; i--)
                 {
-                    var lvi = LV.Items[i].Tag as SoldeVikAction;
-                    if (!lvi.Enabled || !lvi.IsFavorite) LV.Items.RemoveAt(i);
+                    var lvi = ActionList.Items[i].Tag as SoldeVikAction;
+                    if (!lvi.Enabled || !lvi.IsFavorite) ActionList.Items.RemoveAt(i);
                 }
 
                 // Locks the outer dictionary, then each namespace group, in the same order as the
@@ -167,7 +167,7 @@ namespace DorbeLia.UI.DockableWindows
             }
             finally
             {
-                LV.EndUpdate();
+                ActionList.EndUpdate();
             }
         }
 
@@ -262,7 +262,7 @@ namespace DorbeLia.UI.DockableWindows
                         {
                             // Already displayed: it is dropped from the removal list, not added
                             // again.
-                            listItemsFrequent.Remove(LV.Items[action.Value.Name]);
+                            listItemsFrequent.Remove(ActionList.Items[action.Value.Name]);
                             continue;
                         }
                         AddNewActionInView(action.Value, _groupNameMostFrequentlyExecuted);
@@ -275,7 +275,7 @@ namespace DorbeLia.UI.DockableWindows
             }
             finally
             {
-                LV.Sort();
+                ActionList.Sort();
             }
         }
 
@@ -283,7 +283,7 @@ namespace DorbeLia.UI.DockableWindows
         {
             try
             {
-                LV.BeginUpdate();
+                ActionList.BeginUpdate();
                 AddNewActionInView(e.Action, _groupNameFavorites);
 
                 // An action moving into the favourites leaves a gap in the frequent list, which is
@@ -291,11 +291,11 @@ namespace DorbeLia.UI.DockableWindows
                 if (_groupMostFrequentlyExecuted.Items.ContainsKey(e.Action.Name))
                     ReorganizeMostFrequentlyExecute();
                 else
-                    LV.Sort();
+                    ActionList.Sort();
             }
             finally
             {
-                LV.EndUpdate();
+                ActionList.EndUpdate();
             }
         }
 
@@ -303,7 +303,7 @@ namespace DorbeLia.UI.DockableWindows
         {
             try
             {
-                LV.BeginUpdate();
+                ActionList.BeginUpdate();
                 for (var i = _group.Items.Count - 1; i >= 0; i--)
                 {
                     var action = _group.Items[i].Tag as SoldeVikAction;
@@ -319,7 +319,7 @@ namespace DorbeLia.UI.DockableWindows
             }
             finally
             {
-                LV.EndUpdate();
+                ActionList.EndUpdate();
             }
         }
     }
