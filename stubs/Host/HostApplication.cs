@@ -14,6 +14,7 @@ namespace IxdaVan.Host
         public HostApplication()
         {
             Document = new HostDocument(this);
+            AppRefClass.Running = this;
         }
 
         /// <summary>The extensions that were created, by class id.</summary>

@@ -1,15 +1,21 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Framework.AppRefClass): a plain class written from the suite's calls; no GIS engine.
+// Stand-in for the host's API (ESRI.ArcGIS.Framework.AppRefClass): a reference to the running application.
+// The host program sets Running when it starts; each member is the running application's.
+using System.Runtime.InteropServices;
 using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Framework
 {
+    [Guid("567BE633-4A73-4DD6-BDEC-628EE3FCD8D1")]
     public class AppRefClass : IApplication
     {
-        public string Caption { get; set; }
-        public IDocument Document { get; set; }
-        public int hWnd { get; set; }
-        public string Name { get; set; }
-        public IExtension FindExtensionByCLSID(UID extensionCLSID) { return default; }
-        public IExtension FindExtensionByName(string extensionName) { return default; }
+        /// <summary>The running application; the host program sets it.</summary>
+        public static IApplication Running { get; set; }
+
+        public string Caption { get => Running.Caption; set => Running.Caption = value; }
+        public IDocument Document => Running.Document;
+        public int hWnd => Running.hWnd;
+        public string Name => Running.Name;
+        public IExtension FindExtensionByCLSID(UID extensionCLSID) => Running.FindExtensionByCLSID(extensionCLSID);
+        public IExtension FindExtensionByName(string extensionName) => Running.FindExtensionByName(extensionName);
     }
 }
