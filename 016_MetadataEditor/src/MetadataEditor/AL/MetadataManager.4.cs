@@ -4,11 +4,8 @@ using MetadataEditor.Common.AL;
 using System.Xml;
 using MetadataEditor.Common;
 using MetadataEditor.AL.Data;
-using MetadataEditor.AL.Data.Base;
-using MetadataEditor.AL.Data.Global;
 using System.Windows.Forms;
 using SoldeVik.IxdaVan.Logging;
-using MetadataEditor.AL.Data.Enums;
 
 namespace MetadataEditor.AL
 {
@@ -16,7 +13,7 @@ namespace MetadataEditor.AL
     {
         public void SetSecurityInfoData(SecurityInfoData data)
         {
-            XmlNode securityInformationNode=SelectOrCreateSingleNode("secinfo");
+            XmlNode securityInformationNode=SelectOrCreateSingleNode("metadata/idinfo/secinfo");
 
             if (securityInformationNode == null)
             {
@@ -33,7 +30,7 @@ namespace MetadataEditor.AL
         public CrossReferenceData GetCrossReferenceData()
         {
             CrossReferenceData.Entry entry = null;
-            var crossReferenceNodes = SelectNodes ("citeinfo/relinfo/crossref");
+            var crossReferenceNodes = SelectNodes ("metadata/idinfo/citation/citeinfo/relinfo/crossref");
             if (crossReferenceNodes == null || crossReferenceNodes.Count == 0)
                 return null;
 
@@ -66,7 +63,7 @@ namespace MetadataEditor.AL
             if (data == null)
                 throw new ArgumentNullException ("data");
 
-            XmlNode crossReferenceInformationNode = SelectOrCreateSingleNode("citeinfo/relinfo");
+            XmlNode crossReferenceInformationNode = SelectOrCreateSingleNode("metadata/idinfo/citation/citeinfo/relinfo");
             RemoveAllNode(crossReferenceInformationNode, "crossref");
 
             XmlNode crossReferenceNode = null;
@@ -100,7 +97,7 @@ namespace MetadataEditor.AL
             var isValid = false;
             DataQualityInformationData data = new DataQualityInformationData();
 
-            var datqua = SelectSingleNode("Esri/DataProperties/itemProps/dataQual");
+            var datqua = SelectSingleNode("metadata/Esri/DataProperties/itemProps/dataQual");
             if (datqua != null)
             {
                 foreach (XmlNode node in datqua.ChildNodes)
@@ -143,7 +140,7 @@ namespace MetadataEditor.AL
             if (data == null)
                 throw new ArgumentNullException ("data");
 
-            var datqua = SelectOrCreateSingleNode("Esri/DataProperties/itemProps/dataQual");
+            var datqua = SelectOrCreateSingleNode("metadata/Esri/DataProperties/itemProps/dataQual");
             if (datqua == null)
             { 
                 Logger.Error ("Failed to select or create node", new object[0]);

@@ -1,12 +1,12 @@
 using System;
 using System.Windows.Forms;
 
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using MetadataEditor.Common.Utils;
-using Properties = Metadata.Standards.FGDC.Properties;
 
 namespace MetadataEditor.UI.Panels.EncodingTypePanels
 {
+    using Properties = Metadata.Standards.FGDC.Properties;
     /// <summary>
     /// Oblique Mercator panel
     /// </summary>

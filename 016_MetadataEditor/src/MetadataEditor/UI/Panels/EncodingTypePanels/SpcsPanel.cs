@@ -5,7 +5,7 @@ using ESRI.ArcGIS.Geometry;
 
 using Metadata.Standards.FGDC.Properties;
 using MetadataEditor.AL.Data;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 using MetadataEditor.Common.Utils;
 
 namespace MetadataEditor.UI.Panels.EncodingTypePanels {
@@ -72,7 +72,7 @@ namespace MetadataEditor.UI.Panels.EncodingTypePanels {
 
 		public override void InitHelpProvider(HelpProvider helper) {
 			if (helper == null) {
-				throw new ArgumentNullException(ControlsResourceUtil.IoHelpPanelHelpProvider);
+				throw new ArgumentNullException(nameof(helper));
 			}
 			Gui.InitHelpText(helper, spcsZone_lbl, spcsZone_tb, Resources.LocalizedText512);
 
