@@ -4,5 +4,9 @@ namespace ESRI.ArcGIS.Catalog
     public class GxFilterRasterDatasetsClass : IGxObjectFilter
     {
         public string Name { get; set; }
+        public bool CanChooseObject(IGxObject obj, ref esriDoubleClickResult result) { return default; }
+        public bool CanDisplayObject(IGxObject obj) { return default; }
+        public bool CanSaveObject(IGxObject location, string newObjectName, ref bool objectAlreadyExists) { return default; }
+        public string Description { get; set; }
     }
 }

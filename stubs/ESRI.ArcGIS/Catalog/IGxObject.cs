@@ -7,9 +7,10 @@ namespace ESRI.ArcGIS.Catalog
     {
         string Name { get; }
         string Category { get; }
+        string FullName { get; }
+        IName InternalObjectName { get; }
         UID ClassID { get; }
         IGxObject Parent { get; }
         bool IsValid { get; }
-        string FullName { get; }
     }
 }

@@ -4,5 +4,12 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IWorkspaceEdit2 : IWorkspaceEdit
     {
         bool IsInEditOperation { get; }
+        void AbortEditOperation();
+        void DisableUndoRedo();
+        void EnableUndoRedo();
+        void StartEditing(bool withUndoRedo);
+        void StartEditOperation();
+        void StopEditOperation();
+        void StopEditing(bool saveEdits);
     }
 }

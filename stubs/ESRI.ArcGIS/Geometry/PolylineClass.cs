@@ -38,6 +38,9 @@ namespace ESRI.ArcGIS.Geometry
         public IGeometry Intersect(IGeometry other, esriGeometryDimension resultDimension) { return default; }
         public IGeometry Union(IGeometry other) { return default; }
         public void Simplify() { }
+        public void Clip(IEnvelope clipperEnvelope) { }
+        public void ClipToDomain() { }
+        public void SimplifyNetwork() { }
         public bool Disjoint(IGeometry other) { return default; }
         public bool Crosses(IGeometry other) { return default; }
         public bool Overlaps(IGeometry other) { return default; }
@@ -69,6 +72,5 @@ namespace ESRI.ArcGIS.Geometry
 
         public void AddGeometry(IGeometry inGeometry, ref object before, ref object after) => AddGeometry(inGeometry, before, after);
         public IGeometry get_Geometry(int Index) => Geometry[Index];
-        public void Clip(IEnvelope clipperEnvelope) { }
     }
 }

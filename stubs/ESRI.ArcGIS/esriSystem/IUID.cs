@@ -5,7 +5,6 @@ namespace ESRI.ArcGIS.esriSystem
     {
         int SubType { get; set; }
         object Value { get; set; }
-
         bool Compare(UID otherID);
         void Generate();
     }

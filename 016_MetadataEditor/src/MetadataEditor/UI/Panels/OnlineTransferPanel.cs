@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MetadataEditor.AL.Data.DigitalTransferInformationData;
+using static MetadataEditor.AL.Data.DigitalTransferInformationData;
 using MetadataEditor.Common.Utils;
 using MetadataEditor.UI.Panels;
-using Properties = Metadata.Standards.FGDC.Properties;
 
 namespace MetadataEditor.UI.Panels
 {
+    using Properties = Metadata.Standards.FGDC.Properties;
     /// <summary>
     /// See FGDC standard Online option
     /// </summary>
