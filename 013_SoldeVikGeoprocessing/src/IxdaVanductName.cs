@@ -1,4 +1,4 @@
-internal sealed class IxdaVanductName
+internal sealed partial class IxdaVanductName
 {
 	/// <summary>
 	/// A const is copied into callers at compile time.

@@ -38,6 +38,11 @@ namespace IxdaVan.Host
 
         public event IDocumentEvents_NewDocumentEventHandler NewDocument;
         public event IDocumentEvents_OpenDocumentEventHandler OpenDocument;
+        public event IDocumentEvents_ActiveViewChangedEventHandler ActiveViewChanged;
+        public event IDocumentEvents_BeforeCloseDocumentEventHandler BeforeCloseDocument;
+        public event IDocumentEvents_CloseDocumentEventHandler CloseDocument;
+        public event IDocumentEvents_MapsChangedEventHandler MapsChanged;
+        public event IDocumentEvents_OnContextMenuEventHandler OnContextMenu;
 
         /// <summary>Makes the document anew, as the host's New command does, and tells the listeners.</summary>
         public void New()

@@ -5,5 +5,10 @@ namespace ESRI.ArcGIS.ArcMapUI
     {
         event IDocumentEvents_NewDocumentEventHandler NewDocument;
         event IDocumentEvents_OpenDocumentEventHandler OpenDocument;
+        event IDocumentEvents_ActiveViewChangedEventHandler ActiveViewChanged;
+        event IDocumentEvents_BeforeCloseDocumentEventHandler BeforeCloseDocument;
+        event IDocumentEvents_CloseDocumentEventHandler CloseDocument;
+        event IDocumentEvents_MapsChangedEventHandler MapsChanged;
+        event IDocumentEvents_OnContextMenuEventHandler OnContextMenu;
     }
 }

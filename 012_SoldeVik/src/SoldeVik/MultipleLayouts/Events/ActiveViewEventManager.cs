@@ -439,6 +439,45 @@ namespace SoldeVik.MultipleLayouts.Events
 
         #region Private Members
         /// <summary>
+        /// Hooks the view's events to the forwarders below; nothing is wired without a source.
+        /// </summary>
+        protected override void WireEvents()
+        {
+            IActiveViewEvents_Event source = EventSource;
+            if (source == null)
+                return;
+            source.AfterDraw += eventSource_AfterDraw;
+            source.AfterItemDraw += eventSource_AfterItemDraw;
+            source.ContentsChanged += eventSource_ContentsChanged;
+            source.ContentsCleared += eventSource_ContentsCleared;
+            source.FocusMapChanged += eventSource_FocusMapChanged;
+            source.ItemAdded += eventSource_ItemAdded;
+            source.ItemDeleted += eventSource_ItemDeleted;
+            source.ItemReordered += eventSource_ItemReordered;
+            source.SelectionChanged += eventSource_SelectionChanged;
+            source.SpatialReferenceChanged += eventSource_SpatialReferenceChanged;
+            source.ViewRefreshed += eventSource_ViewRefreshed;
+        }
+
+        protected override void UnwireEvents()
+        {
+            IActiveViewEvents_Event source = EventSource;
+            if (source == null)
+                return;
+            source.AfterDraw -= eventSource_AfterDraw;
+            source.AfterItemDraw -= eventSource_AfterItemDraw;
+            source.ContentsChanged -= eventSource_ContentsChanged;
+            source.ContentsCleared -= eventSource_ContentsCleared;
+            source.FocusMapChanged -= eventSource_FocusMapChanged;
+            source.ItemAdded -= eventSource_ItemAdded;
+            source.ItemDeleted -= eventSource_ItemDeleted;
+            source.ItemReordered -= eventSource_ItemReordered;
+            source.SelectionChanged -= eventSource_SelectionChanged;
+            source.SpatialReferenceChanged -= eventSource_SpatialReferenceChanged;
+            source.ViewRefreshed -= eventSource_ViewRefreshed;
+        }
+
+        /// <summary>
         /// Forwards the view's notification with its arguments unchanged. The sender passed on is
         /// EventSource, not this manager, so subscribers get the object that raised the event.
         /// </summary>

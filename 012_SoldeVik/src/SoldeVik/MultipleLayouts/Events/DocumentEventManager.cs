@@ -40,6 +40,39 @@ namespace SoldeVik.MultipleLayouts.Events
 			ChangeEventSource(document as IDocumentEvents_Event);
 		}
 
+		protected override void WireEvents()
+		{
+			// Nothing is wired without a source; the host's document events reach the Handle methods below.
+			IDocumentEvents_Event source = EventSource;
+			if (source == null)
+			{
+				return;
+			}
+			source.ActiveViewChanged += HandleActiveViewChanged;
+			source.BeforeCloseDocument += HandleBeforeCloseDocument;
+			source.CloseDocument += HandleCloseDocument;
+			source.MapsChanged += HandleMapsChanged;
+			source.NewDocument += HandleNewDocument;
+			source.OnContextMenu += HandleOnContextMenu;
+			source.OpenDocument += HandleOpenDocument;
+		}
+
+		protected override void UnwireEvents()
+		{
+			IDocumentEvents_Event source = EventSource;
+			if (source == null)
+			{
+				return;
+			}
+			source.ActiveViewChanged -= HandleActiveViewChanged;
+			source.BeforeCloseDocument -= HandleBeforeCloseDocument;
+			source.CloseDocument -= HandleCloseDocument;
+			source.MapsChanged -= HandleMapsChanged;
+			source.NewDocument -= HandleNewDocument;
+			source.OnContextMenu -= HandleOnContextMenu;
+			source.OpenDocument -= HandleOpenDocument;
+		}
+
 		private void HandleOnContextMenu(int x, int y, out bool handled)
 		{
 			handled = false;

@@ -3,6 +3,7 @@ namespace SoldeVik.MultipleLayouts.Events
     using System;
     using System.Windows.Forms;
     using ESRI.ArcGIS.esriSystem;
+    using ESRI.ArcGIS.Framework;
 
     /// <summary>
     /// Manages the EnabledChanged event of IExtensionConfig.

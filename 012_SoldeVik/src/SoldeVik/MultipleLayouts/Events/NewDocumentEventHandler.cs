@@ -1,6 +1,5 @@
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.ArcMapUI;
-using SoldeVik.MultipleLayouts.UI;
 
 namespace SoldeVik.MultipleLayouts.Events
 {

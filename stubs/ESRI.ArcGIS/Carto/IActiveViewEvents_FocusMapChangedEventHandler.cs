@@ -1,0 +1,5 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Carto.IActiveViewEvents_FocusMapChangedEventHandler): a plain delegate written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Carto
+{
+    public delegate void IActiveViewEvents_FocusMapChangedEventHandler();
+}
