@@ -3,8 +3,9 @@ namespace ESRI.ArcGIS.esriSystem
 {
     public interface IUID
     {
-        int SubType { get; set; }
         object Value { get; set; }
+
+        int SubType { get; set; }
         bool Compare(UID otherID);
         void Generate();
     }
