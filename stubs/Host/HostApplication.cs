@@ -24,6 +24,9 @@ namespace IxdaVan.Host
         public int hWnd { get; set; }
         public string Name => "ArcMap";
         public IAppDisplay Display => null;
+        public ESRI.ArcGIS.Output.IPrinter Printer { get; set; }
+        public ESRI.ArcGIS.Output.IPaper Paper => Printer?.Paper;
+        public void SaveAsDocument(string saveAsPath, bool saveAsCopy) { }
 
         public IExtension FindExtensionByCLSID(UID extensionCLSID)
         {

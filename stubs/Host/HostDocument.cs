@@ -17,6 +17,9 @@ namespace IxdaVan.Host
         public IApplication Parent { get; }
         public string Title { get; set; } = "Untitled";
         public IMap FocusMap { get; set; } = new MapClass();
+        public IPageLayout PageLayout { get; set; } = new PageLayoutClass();
+        public bool DelayUpdateContents { get; set; }
+        public esriDocumentType Type => esriDocumentType.esriMapDocument;
         public IActiveView ActiveView { get; set; }
         public IActiveView ActivatedView => ActiveView;
         public IContentsView CurrentContentsView { get; set; }

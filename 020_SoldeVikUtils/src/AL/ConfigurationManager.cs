@@ -29,6 +29,11 @@ namespace SoldeVik.Utils.AL
                 return subkey == null ? defaultValue : subkey.GetValue(key, defaultValue);
         }
 
+        public static object LoadSettings(ConfigurationType type, string name, string key)
+        {
+            return LoadSettings(type, name, key, null);
+        }
+
         /// <summary>The value stored under the key in the suite's general settings of that name, else the default.</summary>
         public static object LoadSettings(string name, string key, object defaultValue = null)
         {

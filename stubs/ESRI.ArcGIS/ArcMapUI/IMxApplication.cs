@@ -6,5 +6,7 @@ namespace ESRI.ArcGIS.ArcMapUI
     public interface IMxApplication
     {
         IAppDisplay Display { get; }
+        ESRI.ArcGIS.Output.IPrinter Printer { get; set; }
+        ESRI.ArcGIS.Output.IPaper Paper { get; }
     }
 }

@@ -16,5 +16,7 @@ namespace ESRI.ArcGIS.ArcMapUI
         ILayer SelectedLayer { get; }
         void UpdateContents();
         void AddLayer(ILayer layer);
+        IPageLayout PageLayout { get; set; }
+        bool DelayUpdateContents { get; set; }
     }
 }

@@ -14,5 +14,8 @@ namespace ESRI.ArcGIS.Carto
         public double MinimumScale { get; set; }
 
         public IGraphicsLayer FindLayer(string Name) { return default(IGraphicsLayer); }
+        public void AddElement(IElement Element, int zorder) { }
+        public void DeleteAllElements() { }
+        public IFrameElement FindFrame(object frameObject) { return default; }
     }
 }

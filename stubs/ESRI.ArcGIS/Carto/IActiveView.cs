@@ -1,6 +1,8 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Carto.IActiveView): a plain interface written from the suite's calls; no GIS engine.
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Output;
+using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Carto
 {
@@ -12,5 +14,11 @@ namespace ESRI.ArcGIS.Carto
         IMap FocusMap { get; }
         void Refresh();
         void ContentsChanged();
+        IGraphicsContainer GraphicsContainer { get; }
+        bool ShowRulers { get; set; }
+        bool ShowScrollBars { get; set; }
+        bool ShowSelection { get; set; }
+        void PrinterChanged(IPrinter printer);
+        void Output(int hDC, int Dpi, ref tagRECT pixelBounds, IEnvelope VisibleBounds, ITrackCancel trackCancel);
     }
 }

@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.Carto
     public interface IElement
     {
         IGeometry Geometry { get; set; }
+        bool Locked { get; set; }
     }
 }

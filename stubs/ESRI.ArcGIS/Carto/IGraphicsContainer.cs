@@ -6,5 +6,8 @@ namespace ESRI.ArcGIS.Carto
         IElement Next();
         void Reset();
         void DeleteElement(IElement Element);
+        void AddElement(IElement Element, int zorder);
+        void DeleteAllElements();
+        IFrameElement FindFrame(object frameObject);
     }
 }

@@ -19,5 +19,7 @@ namespace ESRI.ArcGIS.Carto
         double MapScale { get; set; }
         esriUnits MapUnits { get; }
         ISpatialReference SpatialReference { get; set; }
+        int MapSurroundCount { get; }
+        IMapSurround get_MapSurround(int Index);
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IMapFrame
     {
+        IMap Map { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IMapSurroundFrame
     {
+        IMapSurround MapSurround { get; set; }
     }
 }

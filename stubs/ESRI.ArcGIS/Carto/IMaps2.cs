@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IMaps2
     {
+        void Add(IMap Map);
     }
 }

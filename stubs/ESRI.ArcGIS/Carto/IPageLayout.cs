@@ -3,5 +3,12 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IPageLayout
     {
+        IPage Page { get; }
+        ISnapGuides HorizontalSnapGuides { get; }
+        ISnapGuides VerticalSnapGuides { get; }
+        ISnapGrid SnapGrid { get; }
+        IRulerSettings RulerSettings { get; }
+        bool AlignToMargins { get; set; }
+        void ZoomToWhole();
     }
 }

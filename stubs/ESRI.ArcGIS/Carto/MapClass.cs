@@ -32,5 +32,8 @@ namespace ESRI.ArcGIS.Carto
         public double MapScale { get; set; }
         public esriUnits MapUnits { get; set; }
         public ISpatialReference SpatialReference { get; set; }
+
+        public int MapSurroundCount => 0;
+        public IMapSurround get_MapSurround(int Index) { throw new System.ArgumentOutOfRangeException(nameof(Index)); }
     }
 }

@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Display
 {
     public interface IColorRamp
     {
+        int Size { get; set; }
+        IColor get_Color(int Index);
     }
 }

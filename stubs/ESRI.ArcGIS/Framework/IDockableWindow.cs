@@ -4,5 +4,7 @@ namespace ESRI.ArcGIS.Framework
     public interface IDockableWindow
     {
         object UserData { get; }
+        bool IsVisible();
+        void Show(bool Show);
     }
 }

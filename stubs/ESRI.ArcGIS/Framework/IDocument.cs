@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.Framework
         IApplication Parent { get; }
         string Title { get; set; }
         ICommandBars CommandBars { get; }
+        esriDocumentType Type { get; }
     }
 }

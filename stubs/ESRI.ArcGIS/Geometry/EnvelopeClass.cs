@@ -39,5 +39,8 @@ namespace ESRI.ArcGIS.Geometry
         public void Assign(IClone src) { }
 
         public void Intersect(IEnvelope inEnvelope) { }
+        public void QueryWKSCoords(out WKSEnvelope e) { e = new WKSEnvelope { XMin = XMin, YMin = YMin, XMax = XMax, YMax = YMax }; }
+        public void PutWKSCoords(ref WKSEnvelope e) => PutCoords(e.XMin, e.YMin, e.XMax, e.YMax);
+        public void SnapToSpatialReference() { }
     }
 }

@@ -17,5 +17,8 @@ namespace ESRI.ArcGIS.Geometry
         void Union(IEnvelope inEnvelope);
         void Expand(double dx, double dy, bool asRatio);
         void Intersect(IEnvelope inEnvelope);
+        void QueryWKSCoords(out WKSEnvelope e);
+        void PutWKSCoords(ref WKSEnvelope e);
+        void SnapToSpatialReference();
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Output
 {
     public interface IPaper
     {
+        string PrinterName { get; set; }
     }
 }

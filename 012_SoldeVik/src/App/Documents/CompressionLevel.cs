@@ -11,5 +11,13 @@ namespace App.Documents
         Level3 = 3,
         Level4 = 4,
         Level5 = 5,
+        // The kinds of change a layout list reports, under the names its callers use.
+        Add = Level0,
+        Remove = Level1,
+        Replace = Level2,
+        Move = Level3,
+        Reset = Level4,
+        ItemDeleted = Reset,
+        AddRange = Level5,
     }
 }

@@ -8,5 +8,10 @@ namespace App.Documents
         Idle = 0,
         Active = 1,
         Busy = 1,
+        // The marker saved ahead of the layouts, under the names its callers use: nothing saved, or the layouts of version 1.
+        Empty = Idle,
+        EmptyState = Idle,
+        V1 = Active,
+        Version1_0 = Active,
     }
 }

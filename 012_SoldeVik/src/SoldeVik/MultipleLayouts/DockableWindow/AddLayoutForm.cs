@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using App.Documents;
 using SoldeVik.Common.UI;
 using SoldeVik.MultipleLayouts.Properties;
+using Resources = SoldeVik.MultipleLayouts.Properties.Resources;
 using SoldeVik.Utils.UI;
 
 // ReSharper disable LocalizableElement

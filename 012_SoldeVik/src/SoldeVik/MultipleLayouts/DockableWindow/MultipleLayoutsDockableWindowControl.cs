@@ -63,7 +63,7 @@ namespace SoldeVik.MultipleLayouts.DockableWindow
                 // calling into this control.
                 if (this.mMultipleLayouts != null)
                 {
-                    this.mMultipleLayouts.Layouts.CollectionChangedEvent -= new ItemHandler<LayoutSyncManager>(Layouts_CollectionChangedEvent);
+                    this.mMultipleLayouts.Layouts.CollectionChanged -= new ItemHandler<LayoutSyncManager>(Layouts_CollectionChangedEvent);
                     this.mMultipleLayouts.ActiveDocumentChanged -= new EventHandler(mMultipleLayouts_ActiveDocumentChanged);
                     this.mMultipleLayouts.LayoutsChanged -= new EventHandler(mMultipleLayouts_LayoutsChanged);
                 }
@@ -71,7 +71,7 @@ namespace SoldeVik.MultipleLayouts.DockableWindow
                 this.multipleLayoutControl.Manager = this.mMultipleLayouts;
                 if (this.mMultipleLayouts != null)
                 {
-                    this.mMultipleLayouts.Layouts.CollectionChangedEvent += new ItemHandler<LayoutSyncManager>(Layouts_CollectionChangedEvent);
+                    this.mMultipleLayouts.Layouts.CollectionChanged += new ItemHandler<LayoutSyncManager>(Layouts_CollectionChangedEvent);
                     this.mMultipleLayouts.ActiveDocumentChanged += new EventHandler(mMultipleLayouts_ActiveDocumentChanged);
                     this.mMultipleLayouts.LayoutsChanged += new EventHandler(mMultipleLayouts_LayoutsChanged);
                 }
@@ -126,7 +126,7 @@ namespace SoldeVik.MultipleLayouts.DockableWindow
                 {
                     this.mMultipleLayouts.ActiveDocumentChanged -= new EventHandler(mMultipleLayouts_ActiveDocumentChanged);
                     this.mMultipleLayouts.LayoutsChanged -= new EventHandler(mMultipleLayouts_LayoutsChanged);
-                    this.mMultipleLayouts.Layouts.CollectionChangedEvent -= new ItemHandler<LayoutSyncManager>(Layouts_CollectionChangedEvent);
+                    this.mMultipleLayouts.Layouts.CollectionChanged -= new ItemHandler<LayoutSyncManager>(Layouts_CollectionChangedEvent);
                 }
                 if (this.components != null)
                     this.components.Dispose();

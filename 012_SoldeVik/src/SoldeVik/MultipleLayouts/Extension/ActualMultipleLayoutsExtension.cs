@@ -227,7 +227,7 @@ namespace SoldeVik.MultipleLayouts.Extension
                 {
                     // The order is reset, then attach the current page layout, then activate.
                     ActiveController.ActiveDocument.ResetState();
-                    ActiveController.ActiveDocument.PageLayout = ApplicationContext.Current.PageLayout;
+                    ActiveController.ActiveDocument.Layout = ApplicationContext.Current.PageLayout;
                     ActiveController.ActiveDocument.Activate();
                 }
                 else

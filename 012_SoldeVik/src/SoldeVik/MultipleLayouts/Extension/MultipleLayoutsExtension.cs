@@ -21,6 +21,8 @@ namespace SoldeVik.MultipleLayouts.Extension
   [Guid("2f44f84e-b8e7-4632-9ef3-8b8ba86cd8e3")]
   public sealed class MultipleLayoutsExtension : SoldeVikBaseExtension, IPersistVariant
   {
+    private const string MultipleLayoutsExtensionName = "SoldeVik Multiple Layouts Extension";
+
     #region Properties
 
     /// <summary>

@@ -17,7 +17,7 @@ namespace SoldeVik.MultipleLayouts.Utils
         /// <item><description>Calls the ICloneable.Clone() method</description></item>
         /// </list>
         /// </remarks>
-        public static TCloneable Clone<TCloneable>(TCloneable obj) where TCloneable: class
+        public static TCloneable Clone<TCloneable>(this TCloneable obj) where TCloneable: class
         {
             if (obj == null)
             {

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Display.IRandomColorRamp): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Display
+{
+    public interface IRandomColorRamp : IColorRamp
+    {
+        void CreateRamp(out bool ok);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Framework.IDocumentDirty): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Framework
+{
+    public interface IDocumentDirty
+    {
+        void SetDirty();
+    }
+}

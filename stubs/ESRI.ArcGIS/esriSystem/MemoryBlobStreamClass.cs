@@ -1,0 +1,23 @@
+// Stand-in for the host's API (ESRI.ArcGIS.esriSystem.MemoryBlobStreamClass): bytes in memory, read from the start and
+// written at the end, given out and taken in as a byte array.
+using System.Collections.Generic;
+
+namespace ESRI.ArcGIS.esriSystem
+{
+    public class MemoryBlobStreamClass : IMemoryBlobStream, IMemoryBlobStreamVariant, IStream
+    {
+        internal readonly List<byte> Bytes = new List<byte>();
+        internal int Position;
+
+        public void ImportFromVariant(object Value)
+        {
+            Bytes.Clear();
+            Bytes.AddRange((byte[])Value);
+            Position = 0;
+        }
+
+        public void ExportToVariant(out object Value) => Value = Bytes.ToArray();
+
+        public void RemoteSeek(_LARGE_INTEGER dlibMove, uint dwOrigin, out _ULARGE_INTEGER plibNewPosition) { plibNewPosition = default(_ULARGE_INTEGER); }
+    }
+}
