@@ -11,7 +11,8 @@ namespace SoldeVik.Utils.AL
         Gui = 2,
         CurrentVersionRoot = 3,
         User = 4,
-        CommonApplicationData = 5
+        CommonApplicationData = 5,
+        Shared = 6
     }
     #endregion
 

@@ -7,5 +7,7 @@ namespace ESRI.ArcGIS.Carto
         void Reset();
         void DeleteElement(IElement Element);
         void AddElement(IElement Element, int zorder);
+        void DeleteAllElements();
+        IFrameElement FindFrame(object frameObject);
     }
 }

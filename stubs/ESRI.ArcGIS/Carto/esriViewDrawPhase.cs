@@ -9,6 +9,6 @@ namespace ESRI.ArcGIS.Carto
         esriViewGeoSelection = 4,
         esriViewGraphics = 8,
         esriViewGraphicSelection = 16,
-        esriViewForeground = 32,
+        esriViewForeground = 32
     }
 }

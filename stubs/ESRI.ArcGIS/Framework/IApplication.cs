@@ -13,5 +13,6 @@ namespace ESRI.ArcGIS.Framework
         IExtension FindExtensionByName(string extensionName);
         IStatusBar StatusBar { get; }
         bool Visible { get; set; }
+        void SaveAsDocument(string saveAsPath, bool saveAsCopy);
     }
 }

@@ -11,9 +11,6 @@ using System.Runtime.InteropServices;
 using ESRI.ArcGIS.CatalogUI;
 using SoldeVik.MultipleLayouts.Utils;
 using SoldeVik.MultipleLayouts.DockableWindow;
-using SoldeVik.Utils.Reflection;
-using SoldeVik.Utils.Settings;
-using SoldeVik.Utils.Types;
 using SoldeVik.Utils.Logging;
 using SoldeVik.MultipleLayouts.Events;
 using System.Diagnostics;
@@ -230,7 +227,7 @@ namespace SoldeVik.MultipleLayouts.Extension
                 {
                     // The order is reset, then attach the current page layout, then activate.
                     ActiveController.ActiveDocument.ResetState();
-                    ActiveController.ActiveDocument.PageLayout = ApplicationContext.Current.PageLayout;
+                    ActiveController.ActiveDocument.Layout = ApplicationContext.Current.PageLayout;
                     ActiveController.ActiveDocument.Activate();
                 }
                 else
