@@ -12,6 +12,7 @@ namespace ESRI.ArcGIS.Framework
         ICommandItem Find(object identifier, bool noRecurse);
         ICommandItem Add(UID identifier, ref object index);
         int Count { get; }
+        ICommandBar CreateMenu(string name, ref object index);
         bool IsVisible();
         void Dock(esriDockFlags dockFlags, ICommandBar referenceBar);
     }

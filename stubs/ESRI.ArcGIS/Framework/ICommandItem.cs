@@ -7,6 +7,7 @@ namespace ESRI.ArcGIS.Framework
     {
         bool Group { get; set; }
         UID ID { get; }
+        int Index { get; }
         void Delete();
         void Refresh();
         void Reset();
