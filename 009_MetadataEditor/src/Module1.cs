@@ -1,7 +1,7 @@
 using System.Xml.Xsl;
 using MSXML2;
 
-class Module1
+partial class Module1
 {
     /// <summary>
     /// Returns its argument unchanged for every int, negatives and zero included.

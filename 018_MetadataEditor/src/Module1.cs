@@ -1,4 +1,4 @@
-internal class Module1
+internal partial class Module1
 {
     /// <summary>
     /// Returns its argument unchanged for every int, so it cannot overflow.

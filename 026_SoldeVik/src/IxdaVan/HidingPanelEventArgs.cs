@@ -1,35 +1,34 @@
 using System;
-using MetadataEditor.UI.Controls;
 
-namespace IxdaVan
+namespace MetadataEditor.UI.Controls
 {
     /// <summary>
-    /// Event data carrying two texts and the hiding panel they belong to.
+    /// Event data carrying the panel's and its group's names and the hiding panel they belong to.
     /// </summary>
-    public class HidingPanelEventArgs : EventArgs
+    public class HidePanelSelectEventArgs : EventArgs
     {
-        private readonly string _primaryText;
-        private readonly string _secondaryText;
+        private readonly string _panelName;
+        private readonly string _groupName;
         private readonly HidingPanel _panel;
 
-        public HidingPanelEventArgs(string primaryText, string secondaryText, HidingPanel panel)
+        public HidePanelSelectEventArgs(string panelName, string groupName, HidingPanel panel)
         {
             if (panel == null)
                 throw new ArgumentNullException(StringLookup.Decrypt("", 57933));
 
-            _primaryText = primaryText;
-            _secondaryText = secondaryText;
+            _panelName = panelName;
+            _groupName = groupName;
             _panel = panel;
         }
 
-        public string PrimaryText
+        public string PanelName
         {
-            get { return _primaryText; }
+            get { return _panelName; }
         }
 
-        public string SecondaryText
+        public string GroupName
         {
-            get { return _secondaryText; }
+            get { return _groupName; }
         }
 
         public HidingPanel Panel

@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Geodatabase;
 
 using Configuration;
 
-using MetadataEditor.AL.Data.HistoryData;
+using static MetadataEditor.AL.Data.HistoryData;
 using MetadataEditor.Common;
 using MetadataEditor.Common.AL;
 using MetadataEditor.Toolbar.ArcMap;
