@@ -18,6 +18,7 @@ namespace MetadataEditor.UI.Forms
     using ResourceLoading;
     using Xsl;
     using SoldeVik.Common.UI;
+    using Resources = Properties.Resources;
     using SoldeVik.Utils.AL;
     using SoldeVik.Utils.Logging;
     using SoldeVik.Utils.UI;

@@ -14,6 +14,7 @@ using MetadataEditor.Toolbar.ArcMap;
 using MetadataEditor.Toolbar.Extensions;
 using MetadataEditor.UI.Forms;
 using SoldeVik.Common;
+using NativeMethods = SoldeVik.Common.NativeMethods;
 using SoldeVik.Common.Extensions;
 using SoldeVik.Utils.AL;
 using SoldeVik.Utils.UI;

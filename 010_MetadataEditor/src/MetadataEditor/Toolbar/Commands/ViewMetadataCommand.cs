@@ -22,7 +22,7 @@ namespace MetadataEditor.Toolbar.Commands
     using SoldeVik.Utils.UI;
 
     using IApplication = ESRI.ArcGIS.Framework.IApplication;
-    using IDocument = ESRI.ArcGIS.ArcMapUI.IDocument;
+    using IDocument = ESRI.ArcGIS.Framework.IDocument;
 
     #endregion
 

@@ -3,17 +3,11 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
-using Metadata.UI.Forms;
-using Metadata.Exceptions;
-using Metadata.Parser;
-using MetadataEditor.Common.Context;
-using Metadata.Standards.FGDC.AL;
-using Metadata.Standards.FGDC.AL.CoordinateSystem;
 using TextBox = System.Windows.Forms.TextBox;
 using ComboBox = System.Windows.Forms.ComboBox;
 using Label = System.Windows.Forms.Label;
 using Metadata.Standards.FGDC.Properties;
-using MetadataEditor.AL.Data.PlanarData;
+using static MetadataEditor.AL.Data.PlanarData;
 namespace MetadataEditor.UI.Panels
 {
   public class DistanceBearingPanel : UserControl
