@@ -24,6 +24,7 @@ namespace IxdaVan.Host
         public int hWnd { get; set; }
         public string Name => "ArcMap";
         public IAppDisplay Display => null;
+        public ITemplates Templates { get; } = new HostTemplates();
 
         public IExtension FindExtensionByCLSID(UID extensionCLSID)
         {

@@ -54,7 +54,7 @@ namespace Configuration
 		{
 			// Every setting is read from the "Auto Save MXD" key, the same text as
 			// AutoSaveMxdLabel.
-			string autoSave = ConfigurationManager.LoadSettings(ConfigurationType.RegistryKey, @"Auto Save MXD", value) as string;
+			string autoSave = ConfigurationManager.LoadSettings(ConfigurationType.RegistryKey, @"Auto Save MXD", value, null) as string;
 			// A setting is on only when the stored string equals resource 33110 exactly; a missing
 			// or non-string value reads as off.
 			return autoSave == ResourceLoader.GetCachedString(33110);

@@ -10,7 +10,8 @@ namespace SoldeVik.Utils.AL
         Components = 1,
         Gui = 2,
         CurrentVersionRoot = 3,
-        User = 4
+        User = 4,
+        RegistryKey = 5
     }
     #endregion
 

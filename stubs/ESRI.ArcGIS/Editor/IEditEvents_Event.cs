@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Editor
 {
     public interface IEditEvents_Event
     {
+        event IEditEvents_OnStopEditingEventHandler OnStopEditing;
     }
 }

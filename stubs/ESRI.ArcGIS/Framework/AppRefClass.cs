@@ -11,5 +11,6 @@ namespace ESRI.ArcGIS.Framework
         public string Name { get; set; }
         public IExtension FindExtensionByCLSID(UID extensionCLSID) { return default; }
         public IExtension FindExtensionByName(string extensionName) { return default; }
+        public ITemplates Templates { get; set; }
     }
 }

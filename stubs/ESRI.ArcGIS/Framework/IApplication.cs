@@ -11,5 +11,6 @@ namespace ESRI.ArcGIS.Framework
         string Name { get; }
         IExtension FindExtensionByCLSID(UID extensionCLSID);
         IExtension FindExtensionByName(string extensionName);
+        ITemplates Templates { get; }
     }
 }

@@ -40,7 +40,7 @@ namespace MetadataEditor.Toolbar.ArcMap
 		#region Constructor/Destructor
 		private MetadataHelper()
 		{
-            mApplication = ArcGisUtils.ArcMapApplication;
+            mApplication = ArcGisUtils.Application;
             InitMetadataHelper();
 		}
 		#endregion
@@ -71,7 +71,8 @@ namespace MetadataEditor.Toolbar.ArcMap
 			get
 			{
 				long major = 0, minor = 0;
-				ArcGisUtils.GetArcGisVersion(out major, out minor);
+				Version version = ArcGisUtils.ArcGisVersion;
+				if (version != null) { major = version.Major; minor = version.Minor; }
 				switch (major)
 				{
 					case 9:
@@ -348,7 +349,8 @@ namespace MetadataEditor.Toolbar.ArcMap
 		private static string GetRegistryValue()
 		{
 			long major = 0, minor = 0;
-			ArcGisUtils.GetArcGisVersion(out major, out minor);
+			Version version = ArcGisUtils.ArcGisVersion;
+			if (version != null) { major = version.Major; minor = version.Minor; }
 			string subKey = null;
 			switch (major)
 			{

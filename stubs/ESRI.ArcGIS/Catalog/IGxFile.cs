@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Catalog.IGxFile): a plain interface or class written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Catalog
+{
+    public interface IGxFile
+    {
+        string Path { get; set; }
+    }
+}

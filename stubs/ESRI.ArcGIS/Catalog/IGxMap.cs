@@ -1,0 +1,7 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Catalog.IGxMap): a plain interface or class written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Catalog
+{
+    public interface IGxMap
+    {
+    }
+}

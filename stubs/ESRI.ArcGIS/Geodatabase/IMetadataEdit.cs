@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IMetadataEdit): a plain interface or class written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public interface IMetadataEdit
+    {
+        bool CanEditMetadata { get; }
+    }
+}
