@@ -14,6 +14,11 @@ namespace IxdaVan.Host
         public HostApplication()
         {
             Document = new HostDocument(this);
+            // The host's AppRef hands out the running application. Under Mono no COM object can be made for it, so
+            // the suite's cache of what AppRef gives (ArcGisUtils) is handed this application.
+            System.Type.GetType("SoldeVik.Utils.AL.ArcGisUtils, IxdaVan.NET")?
+                .GetField("application", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)?
+                .SetValue(null, this);
         }
 
         /// <summary>The extensions that were created, by class id.</summary>

@@ -8,5 +8,7 @@ namespace ESRI.ArcGIS.Geodatabase
         void SetPropertyX(string PropertyName, object PropertyValue, esriXmlPropertyType PropertyType, esriXmlSetPropertyAction Action, bool PropertyIsHTML);
         string GetXml(string xpath);
         void SetXml(string xml);
+        bool IsNew { get; }
+        bool OverwriteSyncAttribute { get; set; }
     }
 }

@@ -1593,7 +1593,7 @@ namespace MetadataEditor.UI.Forms
                 Logger.Error(ex);
             }
 
-            this.viewer.LoadXml(clone.GetDecryptedXml());
+            this.viewer.LoadXml(clone.GetUnprotectedXml());
             // Only the first preparation does this: the viewer is shown and hidden once at an
             // off-screen position, then its previous location is put back. Later calls return
             // after loading the XML.

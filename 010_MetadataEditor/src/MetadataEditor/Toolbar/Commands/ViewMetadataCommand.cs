@@ -94,7 +94,7 @@ namespace MetadataEditor.Toolbar.Commands
             this._applicationManager = new ArcMapCommandLocator( this.Application );
             this._docEvents = (IDocumentEvents_Event)this.Application.Document;
 
-            this.CheckCommandBars();
+            this.CheckRuntimeObjects();
         }
 
         #endregion
@@ -131,14 +131,14 @@ namespace MetadataEditor.Toolbar.Commands
                 // Otherwise the viewer would show unsynchronized content.
                 metadataItem.SynchronizeTo( manager );
 
-                // The security manager is set before SetXml and GetDecryptedXml use the manager.
+                // The security manager is set before SetXml and GetUnprotectedXml use the manager.
                 manager.SecurityManager = SecurityManagerHolder.SecurityManager;
                 manager.SetXml( metadataItem.MetadataXml );
 
                 using (var metadataViewerForm = new MetadataViewerForm()) {
                     metadataViewerForm.Stylesheets = this._metadataHelper.Stylesheets;
                     metadataViewerForm.DefaultStylesheet = this._metadataHelper.DefaultStylesheet;
-                    metadataViewerForm.LoadXml( manager.GetDecryptedXml() );
+                    metadataViewerForm.LoadXml( manager.GetUnprotectedXml() );
                     metadataViewerForm.Caption = metadataItem.Name;
                     metadataViewerForm.ShowInTaskbar = false;
 
