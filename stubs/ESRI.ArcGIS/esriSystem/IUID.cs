@@ -3,9 +3,8 @@ namespace ESRI.ArcGIS.esriSystem
 {
     public interface IUID
     {
-        object Value { get; set; }
-
         int SubType { get; set; }
+        object Value { get; set; }
         bool Compare(UID otherID);
         void Generate();
     }
