@@ -71,8 +71,7 @@ namespace MetadataEditor.Toolbar.ArcMap
 			get
 			{
 				long major = 0, minor = 0;
-				Version version = ArcGisUtils.ArcGisVersion;
-				if (version != null) { major = version.Major; minor = version.Minor; }
+				ArcGisUtils.GetArcGisVersion(ref major, ref minor);
 				switch (major)
 				{
 					case 9:
@@ -349,8 +348,7 @@ namespace MetadataEditor.Toolbar.ArcMap
 		private static string GetRegistryValue()
 		{
 			long major = 0, minor = 0;
-			Version version = ArcGisUtils.ArcGisVersion;
-			if (version != null) { major = version.Major; minor = version.Minor; }
+			ArcGisUtils.GetArcGisVersion(ref major, ref minor);
 			string subKey = null;
 			switch (major)
 			{
