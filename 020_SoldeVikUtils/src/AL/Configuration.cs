@@ -12,7 +12,8 @@ namespace SoldeVik.Utils.AL
         CurrentVersionRoot = 3,
         User = 4,
         CommonApplicationData = 5,
-        Shared = 6
+        Shared = 6,
+        RegistryKey = 7
     }
     #endregion
 

@@ -20,5 +20,6 @@ namespace ESRI.ArcGIS.Framework
         public IStatusBar StatusBar => Running.StatusBar;
         public bool Visible { get => Running.Visible; set => Running.Visible = value; }
         public void SaveAsDocument(string saveAsPath, bool saveAsCopy) => Running.SaveAsDocument(saveAsPath, saveAsCopy);
+        public ITemplates Templates => Running.Templates;
     }
 }

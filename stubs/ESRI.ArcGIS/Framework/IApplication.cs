@@ -14,5 +14,6 @@ namespace ESRI.ArcGIS.Framework
         IStatusBar StatusBar { get; }
         bool Visible { get; set; }
         void SaveAsDocument(string saveAsPath, bool saveAsCopy);
+        ITemplates Templates { get; }
     }
 }
