@@ -8,6 +8,7 @@ namespace ESRI.ArcGIS.Geodatabase
         void SetPropertyX(string PropertyName, object PropertyValue, esriXmlPropertyType PropertyType, esriXmlSetPropertyAction Action, bool PropertyIsHTML);
         string GetXml(string xpath);
         void SetXml(string xml);
+        void InitGeneric(string template);
         bool IsNew { get; }
         bool OverwriteSyncAttribute { get; set; }
     }

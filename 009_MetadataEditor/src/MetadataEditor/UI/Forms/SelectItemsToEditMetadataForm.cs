@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ObriNo.UI.Controls;
 using MetadataEditor.UI.Properties;
+using Resources = MetadataEditor.UI.Properties.Resources;
 using ResourceLoading;
 using SoldeVik.Common.UI;
 using StringComparer = System.StringComparer;

@@ -168,6 +168,11 @@ namespace MetadataEditor.Toolbar.Commands
 			}
 		}
 
+		private void _documentEvents_OnActiveViewChanged()
+		{
+			DisableSynchronizeMenus();
+		}
+
 		private void DisableSynchronizeMenus()
 		{
 			if (_ec == null) return;
