@@ -15,7 +15,7 @@ namespace IxdaVan.Tests.MetadataEditor
     public class MetadataToolbarTests
     {
         // A layer's data source whose metadata the host says cannot be edited.
-        private class ReadOnlySource : IName, IMetadata, IMetadataEdit
+        internal class ReadOnlySource : IName, IMetadata, IMetadataEdit
         {
             public object Open() { return null; }
             public string NameString { get; set; }

@@ -55,7 +55,7 @@ namespace IxdaVan.Tests.MetadataEditor
             public void AddPanel(string groupKey, string groupName, MetadataPanelBase panel) => Panels.Add(panel);
         }
 
-        private sealed class Manager : MetadataManagerBase
+        internal sealed class Manager : MetadataManagerBase
         {
             public override MetadataManagerBase MakeFunctionalClone() => new Manager();
             public override string SecurityDataPath => "metadata/secinfo";
