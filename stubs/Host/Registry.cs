@@ -1,6 +1,7 @@
 // Part of the start (the host program's stand-in): does what registering the suite does for the host.
 // It runs each class's registration function, then reads the host's component categories.
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -17,7 +18,10 @@ namespace IxdaVan.Host
             Suite = suite;
             foreach (var type in LoadableTypes(suite).Where(t => t.IsClass && !t.IsAbstract && t.IsPublic))
             {
-                var guid = type.GetCustomAttribute<GuidAttribute>();
+                GuidAttribute guid;
+                // A WPF class's attributes (ValueConversion…) need PresentationFramework, which Mono lacks; the host registers none of them.
+                try { guid = type.GetCustomAttribute<GuidAttribute>(); }
+                catch (FileNotFoundException) { continue; }
                 if (guid == null) continue;
                 _types[Normalize(guid.Value)] = type;
                 var progId = type.GetCustomAttribute<ProgIdAttribute>();
