@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IRaster
     {
         rstResamplingTypes ResampleMethod { get; set; }
+        IPixelBlock CreatePixelBlock(IPnt Size);
     }
 }

@@ -23,6 +23,7 @@ namespace ESRI.ArcGIS.Geometry
         public void Union(IEnvelope inEnvelope) { }
         public void Expand(double dx, double dy, bool asRatio) { }
         public IPoint LowerLeft => new PointClass { X = XMin, Y = YMin };
+        public IPoint UpperLeft => new PointClass { X = XMin, Y = YMax };
         public IPoint UpperRight => new PointClass { X = XMax, Y = YMax };
         public IEnvelope Envelope { get; set; }
         public ISpatialReference SpatialReference { get; set; }

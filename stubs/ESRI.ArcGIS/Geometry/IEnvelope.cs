@@ -17,6 +17,7 @@ namespace ESRI.ArcGIS.Geometry
         void Union(IEnvelope inEnvelope);
         void Expand(double dx, double dy, bool asRatio);
         IPoint LowerLeft { get; }
+        IPoint UpperLeft { get; }
         IPoint UpperRight { get; }
         void Intersect(IEnvelope inEnvelope);
     }

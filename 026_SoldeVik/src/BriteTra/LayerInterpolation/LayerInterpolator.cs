@@ -16,7 +16,6 @@ using SoldeVik.Utils.Logging;
 using BriteTra.Common;
 using BriteTra.LayerInterpolation.Parameters;
 using BriteTra.Resources;
-using String = ESRI.ArcGIS.esriSystem.String;
 
 namespace BriteTra.LayerInterpolation
 {

@@ -4,7 +4,6 @@ namespace BriteTra.LayerInterpolation.Parameters
 
     using ESRI.ArcGIS.esriSystem;
     using System.Runtime.InteropServices;
-    using Utils;
 
     /// <summary>
     /// Параметры регрессионного анализа

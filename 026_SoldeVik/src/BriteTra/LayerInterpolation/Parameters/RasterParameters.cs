@@ -10,7 +10,6 @@ namespace BriteTra.LayerInterpolation.Parameters
 
     using Microsoft.Win32;
     using System.Runtime.InteropServices;
-    using Utils;
     using RasterType = LayerInterpolator.RasterType;
 
     /// <summary>

@@ -1,0 +1,14 @@
+// Stand-in for the protection runtime's hidden-string class (ac.io, called by part 026): it decodes nothing,
+// a hidden string's number comes back as text.
+using System.Globalization;
+
+internal static class ac
+{
+    internal static class io
+    {
+        internal static string ctk(int id)
+        {
+            return id.ToString(CultureInfo.InvariantCulture);
+        }
+    }
+}
