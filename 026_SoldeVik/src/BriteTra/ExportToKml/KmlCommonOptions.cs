@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using KmlImageFormat = SoldeVik.Utils.Configurator.Configs.KmlImgFormat;
 
 namespace BriteTra.ExportToKml
 {

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using KmlExtrudeAltUnits = SoldeVik.Utils.Configurator.Configs.ExtrudeAltUnits;
 
 namespace BriteTra.ExportToKml
 {
