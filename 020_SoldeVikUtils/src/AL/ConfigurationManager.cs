@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Threading;
@@ -13,13 +14,21 @@ namespace SoldeVik.Utils.AL
     {
         public static readonly string SOLDEVIK_GENERAL = SoldeVikConfiguration.Registry.SoldeVikGeneral;
 
+        /// <summary>
+        /// The culture that the suite's texts are shown in: the user interface culture in force.
+        /// </summary>
+        public static CultureInfo CurrentUiCulture
+        {
+            get { return Thread.CurrentThread.CurrentUICulture; }
+        }
+
         /// <summary>The suite's install folder: the folder its assembly was loaded from.</summary>
         public static readonly string APP_DIRECTORY = Path.GetDirectoryName(typeof(ConfigurationManager).Assembly.Location);
 
-        /// <summary>The culture the suite shows its resources in: <see cref="CurrentUiCulture"/>.</summary>
+        /// <summary>The culture the suite shows its resources in: the user's.</summary>
         public static CultureInfo CurrentUICulture
         {
-            get { return CurrentUiCulture; }
+            get { return CultureInfo.CurrentUICulture; }
         }
 
         /// <summary>The value stored under the key in the user's settings of that type and name, else the default.</summary>
@@ -27,6 +36,11 @@ namespace SoldeVik.Utils.AL
         {
             using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, false))
                 return subkey == null ? defaultValue : subkey.GetValue(key, defaultValue);
+        }
+
+        public static object LoadSettings(ConfigurationType type, string name, string key)
+        {
+            return LoadSettings(type, name, key, null);
         }
 
         /// <summary>The value stored under the key in the suite's general settings of that name, else the default.</summary>
@@ -46,12 +60,25 @@ namespace SoldeVik.Utils.AL
                 subkey.SetValue(key, value);
         }
 
-        /// <summary>
-        /// The culture that the suite's texts are shown in: the user interface culture in force.
-        /// </summary>
-        public static CultureInfo CurrentUiCulture
+        /// <summary>The values stored under the keys in the user's settings of that type and name; a key not stored is left out.</summary>
+        public static Dictionary<string, object> LoadSettings(ConfigurationType type, string name, string[] keys)
         {
-            get { return Thread.CurrentThread.CurrentUICulture; }
+            var settings = new Dictionary<string, object>();
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, false))
+                foreach (string key in keys)
+                {
+                    object value = subkey == null ? null : subkey.GetValue(key);
+                    if (value != null)
+                        settings[key] = value;
+                }
+            return settings;
+        }
+
+        public static void SaveSettings(ConfigurationType type, string name, IDictionary<string, object> settings)
+        {
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, true))
+                foreach (var setting in settings)
+                    subkey.SetValue(setting.Key, setting.Value);
         }
 
         public static RegistryKey OpenRegistrySubkey(RegistryKey root, ConfigurationType type, string name, bool writable)
