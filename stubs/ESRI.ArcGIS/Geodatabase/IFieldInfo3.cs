@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IFieldInfo3 : IFieldInfo
     {
         bool Readonly { get; set; }
+        string AsString(object value);
     }
 }
