@@ -2,7 +2,7 @@
 // a hidden string's number comes back as text.
 using System.Globalization;
 
-internal static class ac
+namespace ac
 {
     internal static class io
     {
