@@ -1,4 +1,4 @@
-internal sealed class IxdaVanductName
+internal sealed partial class IxdaVanductName
 {
     public const string Name = "IxdaVan";
 

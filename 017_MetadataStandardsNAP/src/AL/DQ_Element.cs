@@ -4,7 +4,6 @@ namespace Metadata.Standards.NAP.AL
     using Metadata.Standards.NAP.General;
     using MetadataEditor.Common;
     using MetadataEditor.Common.AL;
-    using MetadataEditor.Common.AL.Helper;
     using System;
     using System.Collections.Generic;
 

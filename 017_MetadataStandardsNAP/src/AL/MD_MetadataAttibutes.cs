@@ -108,7 +108,7 @@ namespace Metadata.Standards.NAP.AL
     private NapString _language;
     private General.MD_CharacterSetCode _characterSet;
     private NapString _parentIdentifier;
-    private List<General.MD_ScopeCode> _hierarchyLevel;
+    private List<General.MD_ScopeCode> _hierarchyLevel = new List<General.MD_ScopeCode>();
     private NapDateTime _dateStamp;
     private NapString _metadataStandardName;
     private NapString _metadataStandardVersion;

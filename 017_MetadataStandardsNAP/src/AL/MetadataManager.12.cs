@@ -13,7 +13,7 @@ namespace Metadata.Standards.NAP.AL
 			if (e == null)
 				throw new ArgumentNullException("e");
 
-			XmlNode y = this.CreateNode(x, base.gmd, "processStep", base.gmiSchemaPath);
+			XmlNode y = this.CreateNode(x, GMD, "processStep", GMD_Namespace);
 			// Description***  Required  1
 			WriteString(CreateGMDNode(y, "description"), e.Description);
 			// Rationale***	Required	1
@@ -79,7 +79,7 @@ namespace Metadata.Standards.NAP.AL
 			if (e == null)
 				throw new ArgumentNullException("e");
 
-			XmlNode y = this.CreateNode(x, base.gmd, "LI_Source", base.gmiSchemaPath);
+			XmlNode y = this.CreateNode(x, GMD, "LI_Source", GMD_Namespace);
 			// description	CharacterString	Optional	0..1
 			WriteString(CreateGMDNode(y, "description"), e.Description);
 			// scaleDenominator	MD_RepresentativeFraction	Optional	0..1

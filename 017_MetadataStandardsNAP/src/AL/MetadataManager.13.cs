@@ -169,7 +169,7 @@ namespace Metadata.Standards.NAP.AL
             if (e == null) { throw new ArgumentNullException(nameof(e)); }
             if (x is null) { throw new ArgumentNullException(nameof(x)); }
 
-            XmlNode xNode = base.SelectOrCreateSingleNode(e, "gmd:nilReason", "SV_ParameterDirectionCode", MetadataEditor.Common.AL.MetadataManagerBase.GNAMESPACEDATA);
+            XmlNode xNode = base.SelectOrCreateSingleNode(e, "gmd:nilReason", "SV_ParameterDirectionCode", GNAMESPACEDATA);
             xNode.InnerText = x.Code.ToString();
         }
 
@@ -208,7 +208,7 @@ namespace Metadata.Standards.NAP.AL
             if (e == null) { throw new ArgumentNullException(nameof(e)); }
             if (x is null) { throw new ArgumentNullException(nameof(x)); }
 
-            XmlNode xNode = base.SelectOrCreateSingleNode(e, "gmd:nilReason", "SV_CouplingCode", MetadataEditor.Common.AL.MetadataManagerBase.GNAMESPACEDATA);
+            XmlNode xNode = base.SelectOrCreateSingleNode(e, "gmd:nilReason", "SV_CouplingCode", GNAMESPACEDATA);
             xNode.InnerText = x.Code.ToString();
         }
 

@@ -3,13 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
-using Metadata.Standards.ISO19139.AL;
-using Metadata.Standards.ISO19139.Util;
 using Metadata.Standards.NAP.General;
 using MetadataEditor.Common.AL;
 using MetadataEditor.Common;
-using MetadataEditor.Common.Util;
-using Metadata.Standards.ISO19139.General;
 
 namespace Metadata.Standards.NAP.AL {
   public partial class MetadataManager : MetadataManagerBase {

@@ -3,7 +3,6 @@ using System.Xml;
 using Metadata.Standards.NAP.General;
 using MetadataEditor.Common;
 using MetadataEditor.Common.AL;
-using MetadataEditor.Common.XML;
 using IxdaVan;
 
 namespace Metadata.Standards.NAP.AL

@@ -2,22 +2,6 @@ using System;
 using System.Xml;
 
 using Metadata.Standards.NAP.General;
-using Metadata.Standards.NAP.Identification;
-using Metadata.Standards.NAP.ApplicationSchemaInformation;
-using Metadata.Standards.NAP.Extent;
-using Metadata.Standards.NAP.ReferenceSystem;
-using Metadata.Standards.NAP.DataQuality;
-using Metadata.Standards.NAP.AL.ConstructorHelpers;
-using Metadata.Standards.NAP.Constraint;
-using Metadata.Standards.NAP.MetadataEntity;
-using Metadata.Standards.NAP.Maintenance;
-using Metadata.Standards.NAP.ContentInformation;
-using Metadata.Standards.NAP.Distribution;
-using Metadata.Standards.NAP.Portrayal;
-using Metadata.Standards.NAP.Metadata;
-using Metadata.Standards.NAP.SpatialRepresentation;
-using Metadata.Standards.NAP.SpatialReferencing;
-using Metadata.Standards.NAP.PortrayalCatalogue;
 
 namespace Metadata.Standards.NAP.AL
 {

@@ -1,14 +1,7 @@
 using System;
 using System.Xml;
 
-using Metadata.Standards.NAP.Core;
 using Metadata.Standards.NAP.General;
-using Metadata.Standards.NAP.Connections;
-using Metadata.Standards.NAP.Data;
-using Metadata.Standards.NAP.DataQuality;
-using Metadata.Standards.NAP.Delivery;
-using Metadata.Standards.NAP.Maintenance;
-using Metadata.Standards.NAP.DataReview;
 
 namespace Metadata.Standards.NAP.AL
 {
@@ -265,7 +258,7 @@ namespace Metadata.Standards.NAP.AL
                 XmlNode coverageeDescriptionNode = CreateGMDNode(node, NAP_CONSTANTS.MD_COVERAGEDESCRIPTION, subjectAdditions);
                 CreateGMDNode(coverageeDescriptionNode, NAP_CONSTANTS.ATTRIBUTEDESCRIPTION).InnerText = subject.AttributeDescription;
                 WriteContentTypeCode(CreateGMDNode(coverageeDescriptionNode, NAP_CONSTANTS.CONTENTTYPE), subject.ContentType);
-                WriteRangeDimension(CreateGMDNode(coverageeDescriptionNode, NAP_CONSTANTS.DIMENSION), subject.Dimension);
+                WriteRangeDimensions(CreateGMDNode(coverageeDescriptionNode, NAP_CONSTANTS.DIMENSION), subject.Dimension);
             }
             else if (subjectType == typeof(MD_ImageDescription))
             {

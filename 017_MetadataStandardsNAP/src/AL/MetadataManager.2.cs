@@ -6,10 +6,6 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 
 using SoldeVik;
-using MetadataEditor.Common.Editors;
-using MetadataEditor.Common.Editors.Esri;
-using MetadataEditor.Common.Editors.Esri.Operations;
-using Metadata.Standards.NAP.Operations;
 using MetadataEditor.Common;
 using MetadataEditor.Common.AL;
 

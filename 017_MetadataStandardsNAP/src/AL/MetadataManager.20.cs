@@ -4,10 +4,7 @@ using System.Windows.Forms;
 using MetadataEditor.Common;
 using System.Xml;
 using Metadata.Standards.NAP.General;
-using Metadata.Standards.NAP.Resource;
 using SoldeVik;
-using Metadata.Standards.NAP.Quality;
-using Metadata.Standards.NAP.AcquisitionInformation;
 
 namespace Metadata.Standards.NAP.AL
 {

@@ -26,7 +26,7 @@ namespace Metadata.Standards.NAP.AL
       if (x == null)
         throw (new System.ArgumentNullException(StringDecryptor.DecodeString("", 59574)));
       XmlNode node = CreateGMDNode(e, StringDecryptor.DecodeString("", 63623));
-      WriteUrl(CreateGMDNode(node, StringDecryptor.DecodeString("", 62455)), x.FileName);
+      WriteString(CreateGMDNode(node, StringDecryptor.DecodeString("", 62455)), x.FileName);
       WriteStringNode(node, StringDecryptor.DecodeString("", 58910), StringDecryptor.DecodeString("", 60918), StringDecryptor.DecodeString("", 62532), x.FileDescription, false);
       WriteStringNode(node, StringDecryptor.DecodeString("", 58910), StringDecryptor.DecodeString("", 57952), StringDecryptor.DecodeString("", 62532), x.FileType, false);
     }

@@ -8,10 +8,10 @@ namespace Metadata.Standards.NAP.AL
             if (e == null) throw new System.ArgumentNullException("node");
             if (x == null) throw new System.ArgumentNullException("type");
 
-            System.Xml.XmlNode node = base.CreateGMDNode(e, "MD_GeometricObjects");
+            System.Xml.XmlNode node = this.CreateGMDNode(e, "MD_GeometricObjects");
 
-            this.WriteGeometricObjectTypeCode(base.CreateGMDNode(node, "geometricObjectType"), x.GeometricObjectType);
-            this.WriteInteger(base.CreateGMDNode(node, "geometricObjectCount"), x.GeometricObjectCount);
+            this.WriteGeometricObjectTypeCode(this.CreateGMDNode(node, "geometricObjectType"), x.GeometricObjectType);
+            this.WriteInteger(this.CreateGMDNode(node, "geometricObjectCount"), x.GeometricObjectCount);
         }
         private MD_Georectified ReadGeorectified(System.Xml.XmlNode e)
         {
@@ -87,34 +87,34 @@ namespace Metadata.Standards.NAP.AL
             if (e == null) throw new System.ArgumentNullException("node");
             if (x == null) throw new System.ArgumentNullException("georec");
 
-            System.Xml.XmlNode node = base.CreateGMDNode(e, "MD_Georectified", y);
-            this.WriteInteger(base.CreateGMDNode(node, "numberOfDimensions"), x.NumberOfDimensions);
+            System.Xml.XmlNode node = this.CreateGMDNode(e, "MD_Georectified", y);
+            this.WriteInteger(this.CreateGMDNode(node, "numberOfDimensions"), x.NumberOfDimensions);
             foreach (MD_Dimension dim in x.AxisDimensionProperties)
             {
-                this.WriteDimension(base.CreateGMDNode(node, "axisDimensionProperties"), dim);
+                this.WriteDimension(this.CreateGMDNode(node, "axisDimensionProperties"), dim);
             }
 
-            this.WriteCellGeometryCode(base.CreateGMDNode(node, "cellGeometry"), x.CellGeometry);
+            this.WriteCellGeometryCode(this.CreateGMDNode(node, "cellGeometry"), x.CellGeometry);
 
-            this.WriteBoolean(base.CreateGMDNode(node, "transformationParameterAvailability"),
+            this.WriteBoolean(this.CreateGMDNode(node, "transformationParameterAvailability"),
                 x.TransformationParameterAvailability);
 
-            this.WriteBoolean(base.CreateGMDNode(node, "checkPointAvailability"), x.CheckPointAvailability);
-            this.WriteString(base.CreateGMDNode(node, "checkPointDescription"), x.CheckPointDescription);
+            this.WriteBoolean(this.CreateGMDNode(node, "checkPointAvailability"), x.CheckPointAvailability);
+            this.WriteString(this.CreateGMDNode(node, "checkPointDescription"), x.CheckPointDescription);
 
             foreach (GM_Point gmPoint in x.CornerPoints)
             {
-                this.WritePoint(base.CreateGMDNode(node, "cornerPoints"), gmPoint);
+                this.WritePoint(this.CreateGMDNode(node, "cornerPoints"), gmPoint);
             }
-            this.WritePoint(base.CreateGMDNode(node, "centerPoint"), x.CenterPoint);
-            this.WritePixelOrientationCode(base.CreateGMDNode(node, "pointInPixel"), x.PointInPixel);
+            this.WritePoint(this.CreateGMDNode(node, "centerPoint"), x.CenterPoint);
+            this.WritePixelOrientationCode(this.CreateGMDNode(node, "pointInPixel"), x.PointInPixel);
 
-            this.WriteString(base.CreateGMDNode(node, "transformationDimensionDescription"),
+            this.WriteString(this.CreateGMDNode(node, "transformationDimensionDescription"),
                 x.TransformationDimensionDescription);
 
             foreach (NapString aNapString2 in x.TransformationDimensionMapping)
             {
-                this.WriteString(base.CreateGMDNode(node, "transformationDimensionMapping"), aNapString2);
+                this.WriteString(this.CreateGMDNode(node, "transformationDimensionMapping"), aNapString2);
                 mappingCount++;
                 if (mappingCount > 1)
                 {

@@ -4,7 +4,6 @@ namespace Metadata.Standards.NAP.AL
     using MetadataEditor.Common;
     using MetadataEditor.Common.AL;
     using MetadataEditor.Common.AL.Data;
-    using MetadataEditor.Common.AL.Helper;
     using System;
     using System.Windows.Forms;
     using System.Xml;

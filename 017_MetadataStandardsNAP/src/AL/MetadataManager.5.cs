@@ -7,7 +7,6 @@ using MetadataEditor.Common;
 using MetadataEditor.Common.AL;
 using MetadataEditor.Common.AL.Data;
 
-using Metadata.Standards.NAP.IF;
 
 namespace Metadata.Standards.NAP.AL
 {

@@ -2,8 +2,6 @@ using System;
 using System.Xml;
 using MetadataEditor.Common;
 using Metadata.Standards.NAP.General;
-using Metadata.Standards.NAP.Portrayal;
-using MetadataEditor.Common.Logger;
 using MetadataEditor.Common.AL;
 using MetadataEditor.Common.AL.Data;
 

@@ -7,11 +7,8 @@ using MetadataEditor.Common;
 using MetadataEditor.Common.AL;
 using System;
 using System.Linq.Expressions;
-using Metadata.Standards.NAP.Data;
 using Metadata.Standards.NAP;
 using Metadata.Standards.NAP.General;
-using Metadata.Standards.NAP.SpatialRepresentation;
-using Metadata.Standards.NAP.ReferenceSystem;
 
 namespace IxdaVan
 {

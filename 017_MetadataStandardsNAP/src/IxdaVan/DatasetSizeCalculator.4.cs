@@ -5,7 +5,6 @@ using MetadataEditor.Common.AL;
 using ESRI.ArcGIS.Geodatabase;
 
 using Metadata.Standards.NAP.AL;
-using Metadata.Standards.NAP.Core;
 using Metadata.Standards.NAP.General;
 using System.Globalization;
 using ESRI.ArcGIS.Geometry;

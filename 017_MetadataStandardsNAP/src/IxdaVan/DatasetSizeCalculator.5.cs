@@ -3,7 +3,6 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;
 using MetadataEditor.Common.AL;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
-using SoldeVik.IxdaVan.Utils;
 
 namespace IxdaVan
 {

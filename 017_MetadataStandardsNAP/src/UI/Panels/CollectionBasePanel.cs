@@ -12,7 +12,7 @@ namespace Metadata.Standards.NAP.UI.Panels
     /// <summary>
     /// Control design panel for the contained control.
     /// </summary>
-	public class CollectionBasePanel<TData, TItem> : MetadataPanel where TData : System.Collections.IList, AbstractData, new() where TItem : new()
+	public class CollectionBasePanel<TData, TItem> : MetadataPanel where TData : AbstractData, System.Collections.IList, new() where TItem : new()
 	{
         private int _itemCounter = 0;
         #region Controls and Components

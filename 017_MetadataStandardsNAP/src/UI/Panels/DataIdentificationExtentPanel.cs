@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using MetadataEditor.Common;
 using MetadataEditor.Common.AL.Data;
 using Metadata.Standards.NAP.AL;
-using Metadata.Standards.NAP.UI.Dialog;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 
 #endregion

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using Metadata.Standards.NAP.AL;
-using Metadata.Standards.NAP.AL.Resources;
 using MetadataEditor.Common;
 using MetadataEditor.Common.AL.Data;
 using MetadataEditor.Common.Utils;

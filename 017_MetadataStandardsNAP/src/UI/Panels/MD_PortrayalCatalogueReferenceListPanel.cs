@@ -5,7 +5,6 @@ using Metadata.Standards.NAP.AL;
 using System.Windows.Forms;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 using SoldeVik.IxdaVan.UI;
-using SoldeVik.IxdaVan.AL;
 using MetadataEditor.Common.Utils;
 
 

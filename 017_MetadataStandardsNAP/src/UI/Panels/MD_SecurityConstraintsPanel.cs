@@ -4,7 +4,6 @@ using MetadataEditor.Common.Utils;
 
 namespace Metadata.Standards.NAP.UI.Panels
 {
-    using General;
     using SoldeVik.IxdaVan.UI.WinFormsControls;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using MetadataEditor.Common.UI.Tabs;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 using MetadataEditor.Common.Utils;
 using Metadata.Standards.NAP.General;

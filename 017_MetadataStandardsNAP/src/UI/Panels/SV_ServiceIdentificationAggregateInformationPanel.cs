@@ -4,7 +4,6 @@ using Metadata.Standards.NAP.AL;
 
 using MetadataEditor.Common;
 using MetadataEditor.Common.AL.Data;
-using MetadataEditor.Common.UI.Controls;
 
 namespace Metadata.Standards.NAP.UI.Panels
 {

@@ -1,7 +1,6 @@
 using MetadataEditor.Common;
 using MetadataEditor.Common.AL.Data;
 using Metadata.Standards.NAP.AL;
-using Metadata.Standards.NAP.Properties;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 
 namespace Metadata.Standards.NAP.UI.Panels {

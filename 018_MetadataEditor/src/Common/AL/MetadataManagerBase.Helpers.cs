@@ -11,6 +11,7 @@ namespace MetadataEditor.Common.AL
     {
         protected XmlNodeList SelectNodes(string xpath)
         {
+            xpath = xpath.TrimStart('/');
             XmlNodeCollection foundNodes = new XmlNodeCollection();
 
             int lastSeparatorIndex = xpath.LastIndexOf('/');
@@ -55,6 +56,7 @@ namespace MetadataEditor.Common.AL
 
         protected XmlNodeList SelectNodes(XmlNode root, string localName)
         {
+            localName = XPathExpression.Parse(localName).LocalName;
             XmlNodeCollection selectedNodes = new XmlNodeCollection();
 
             foreach (XmlNode node in root.ChildNodes)
@@ -71,11 +73,12 @@ namespace MetadataEditor.Common.AL
 
         protected XmlNode SelectSingleNode(string xpath)
         {
-            return SelectSingleNodeByPath(_document, xpath);
+            return SelectSingleNodeByPath(_document, xpath.TrimStart('/'));
         }
 
         protected XmlNode SelectSingleNode(XmlNode root, string localName)
         {
+            localName = XPathExpression.Parse(localName).LocalName;
             foreach (XmlNode node in root.ChildNodes)
             {
                 if (node.NodeType == XmlNodeType.Element &&
@@ -140,7 +143,7 @@ namespace MetadataEditor.Common.AL
                 CommentOutRootNode();
             }
 
-            XmlNode node = _document.CreateNode(XmlNodeType.Element, prefix, nodeName, url);
+            XmlNode node = _document.CreateNode(XmlNodeType.Element, prefix, XPathExpression.Parse(nodeName).LocalName, url);
             root.AppendChild(node);
 
             return node;

@@ -7,5 +7,6 @@ namespace MetadataEditor.Common.AL.Data {
     /// </summary>
     [Serializable()]
     public abstract class AbstractData {
+        public bool EncryptionNeeded { get; set; }
     }
 }

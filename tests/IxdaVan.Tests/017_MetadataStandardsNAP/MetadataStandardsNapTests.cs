@@ -1,0 +1,50 @@
+using System;
+using Metadata.Standards.NAP.AL;
+using Metadata.Standards.NAP.General;
+using Xunit;
+
+namespace IxdaVan.Tests.MetadataStandardsNap
+{
+    public class MetadataStandardsNapTests
+    {
+        private const string Iso = "<gmd:MD_Metadata xmlns:gmd=\"http://www.isotc211.org/2005/gmd\" xmlns:gco=\"http://www.isotc211.org/2005/gco\">"
+            + "<gmd:fileIdentifier><gco:CharacterString>kaart-17</gco:CharacterString></gmd:fileIdentifier>"
+            + "<gmd:language><gco:CharacterString>dut</gco:CharacterString></gmd:language>"
+            + "<gmd:dateStamp><gco:Date>2020-05-06</gco:Date></gmd:dateStamp>"
+            + "</gmd:MD_Metadata>";
+
+        [Fact]
+        public void AnIsoDocumentIsReadIntoItsDataAndWrittenBack()
+        {
+            var manager = new MetadataManager();
+            manager.SetXml(Iso);
+
+            MD_MetadataAttibutes general = manager.GetGeneralMetadata();
+            Assert.Equal("kaart-17", general.FileIdentifier.Value);
+            Assert.Equal("dut", general.Language.Value);
+            Assert.Equal(new DateTime(2020, 5, 6), general.DateStamp.DateTime);
+
+            general.FileIdentifier = "kaart-18";
+            general.CharacterSet = new MD_CharacterSetCode(MD_CharacterSetCode.Codes._8859part1);
+            general.MetadataStandardName = "ISO 19115";
+            general.ParentIdentifier = general.MetadataStandardVersion = general.DataSetURI = "";
+            manager.SetGeneralMetadata(general);
+            string written = manager.GetXml();
+            Assert.Contains(">kaart-18</gco:CharacterString></gmd:fileIdentifier>", written);
+            Assert.Contains(">ISO 19115</gco:CharacterString></gmd:metadataStandardName>", written);
+            Assert.Contains(">2020-05-06</gco:Date></gmd:dateStamp>", written);
+            Assert.DoesNotContain("kaart-17", written);
+        }
+
+        [Fact]
+        public void ADocumentWithoutTheIsoPartsGivesNoDataAndNoDataIsNotWritten()
+        {
+            var manager = new MetadataManager();
+            manager.SetXml("<metadata><idinfo/></metadata>");
+
+            Assert.Null(manager.GetGeneralMetadata());
+            Assert.Null(manager.GetDQ_DataQualityList());
+            Assert.Throws<ArgumentNullException>(() => manager.SetGeneralMetadata(null));
+        }
+    }
+}
