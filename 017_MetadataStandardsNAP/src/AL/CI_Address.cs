@@ -16,7 +16,7 @@ namespace Metadata.Standards.NAP.AL
         NapString _administrativeArea;
         NapString _postalCode;
         NapString _country;
-        List<NapString> _electronicMailAddress;
+        List<NapString> _electronicMailAddress = new List<NapString>();
 
         public NapString DeliveryPoint
         {

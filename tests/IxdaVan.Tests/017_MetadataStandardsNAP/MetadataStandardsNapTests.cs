@@ -1,10 +1,14 @@
 using System;
+using System.Linq;
+using System.Windows.Forms;
 using Metadata.Standards.NAP.AL;
 using Metadata.Standards.NAP.General;
+using Metadata.Standards.NAP.UI.Panels;
 using Xunit;
 
 namespace IxdaVan.Tests.MetadataStandardsNap
 {
+    [Collection("WinForms")]
     public class MetadataStandardsNapTests
     {
         private const string Iso = "<gmd:MD_Metadata xmlns:gmd=\"http://www.isotc211.org/2005/gmd\" xmlns:gco=\"http://www.isotc211.org/2005/gco\">"
@@ -45,6 +49,24 @@ namespace IxdaVan.Tests.MetadataStandardsNap
             Assert.Null(manager.GetGeneralMetadata());
             Assert.Null(manager.GetDQ_DataQualityList());
             Assert.Throws<ArgumentNullException>(() => manager.SetGeneralMetadata(null));
+        }
+
+        [Fact]
+        public void AnAddressEditedInItsPanelKeepsTheMailAddressesOfTheGrid()
+        {
+            var address = new CI_Address { City = "Utrecht", Country = "NL" };
+            address.ElectronicMailAddress.Add("gis@example.nl");
+            using (var panel = new AddressPanel())
+            {
+                panel.SetMetadata(address);
+                var grid = panel.Controls.OfType<DataGridView>().Single();
+                grid.Rows.Add("kaart@example.nl");
+
+                CI_Address edited = panel.GetMetadata();
+                Assert.Equal("Utrecht", edited.City.Value);
+                Assert.Equal(new[] { "gis@example.nl", "kaart@example.nl" }, edited.ElectronicMailAddress.Select(m => m.Value));
+                Assert.Throws<ArgumentNullException>(() => panel.SetMetadata(null));
+            }
         }
     }
 }
