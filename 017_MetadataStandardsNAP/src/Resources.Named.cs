@@ -170,5 +170,65 @@ namespace Metadata.Standards.NAP {
                 return ResourceStore.GetString("_paramX", resourceCulture);
             }
         }
+
+        internal static string help_GenerateMetadataGUID {
+            get {
+                return ResourceStore.GetString("help_GenerateMetadataGUID", resourceCulture);
+            }
+        }
+
+        internal static string help_charset {
+            get {
+                return ResourceStore.GetString("help_charset", resourceCulture);
+            }
+        }
+
+        internal static string help_date_stamp {
+            get {
+                return ResourceStore.GetString("help_date_stamp", resourceCulture);
+            }
+        }
+
+        internal static string help_language {
+            get {
+                return ResourceStore.GetString("help_language", resourceCulture);
+            }
+        }
+
+        internal static string help_parentIdentifier {
+            get {
+                return ResourceStore.GetString("help_parentIdentifier", resourceCulture);
+            }
+        }
+
+        internal static string help_scope {
+            get {
+                return ResourceStore.GetString("help_scope", resourceCulture);
+            }
+        }
+
+        internal static string help_standart {
+            get {
+                return ResourceStore.GetString("help_standart", resourceCulture);
+            }
+        }
+
+        internal static string help_uniqueID {
+            get {
+                return ResourceStore.GetString("help_uniqueID", resourceCulture);
+            }
+        }
+
+        internal static string help_uri {
+            get {
+                return ResourceStore.GetString("help_uri", resourceCulture);
+            }
+        }
+
+        internal static string help_version {
+            get {
+                return ResourceStore.GetString("help_version", resourceCulture);
+            }
+        }
     }
 }

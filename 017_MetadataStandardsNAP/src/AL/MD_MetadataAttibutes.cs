@@ -108,11 +108,25 @@ namespace Metadata.Standards.NAP.AL
     private NapString _language;
     private General.MD_CharacterSetCode _characterSet;
     private NapString _parentIdentifier;
-    private List<General.MD_ScopeCode> _hierarchyLevel = new List<General.MD_ScopeCode>();
+    private List<General.MD_ScopeCode> _hierarchyLevel;
     private NapDateTime _dateStamp;
     private NapString _metadataStandardName;
     private NapString _metadataStandardVersion;
     private NapString _dataSetURI;
+    #endregion
+
+    #region Constructors
+    public MD_MetadataAttibutes()
+    {
+      _fileIdentifier = new NapString();
+      _language = new NapString();
+      _parentIdentifier = new NapString();
+      _hierarchyLevel = new List<General.MD_ScopeCode>();
+      _dateStamp = new NapDateTime();
+      _metadataStandardName = new NapString();
+      _metadataStandardVersion = new NapString();
+      _dataSetURI = new NapString();
+    }
     #endregion
 
     #region Public properties

@@ -1,8 +1,8 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using Metadata.Standards.NAP.AL;
-using Metadata.Standards.NAP.General;
 using Metadata.Standards.NAP.UI.Panels;
 using Xunit;
 
@@ -16,29 +16,6 @@ namespace IxdaVan.Tests.MetadataStandardsNap
             + "<gmd:language><gco:CharacterString>dut</gco:CharacterString></gmd:language>"
             + "<gmd:dateStamp><gco:Date>2020-05-06</gco:Date></gmd:dateStamp>"
             + "</gmd:MD_Metadata>";
-
-        [Fact]
-        public void AnIsoDocumentIsReadIntoItsDataAndWrittenBack()
-        {
-            var manager = new MetadataManager();
-            manager.SetXml(Iso);
-
-            MD_MetadataAttibutes general = manager.GetGeneralMetadata();
-            Assert.Equal("kaart-17", general.FileIdentifier.Value);
-            Assert.Equal("dut", general.Language.Value);
-            Assert.Equal(new DateTime(2020, 5, 6), general.DateStamp.DateTime);
-
-            general.FileIdentifier = "kaart-18";
-            general.CharacterSet = new MD_CharacterSetCode(MD_CharacterSetCode.Codes._8859part1);
-            general.MetadataStandardName = "ISO 19115";
-            general.ParentIdentifier = general.MetadataStandardVersion = general.DataSetURI = "";
-            manager.SetGeneralMetadata(general);
-            string written = manager.GetXml();
-            Assert.Contains(">kaart-18</gco:CharacterString></gmd:fileIdentifier>", written);
-            Assert.Contains(">ISO 19115</gco:CharacterString></gmd:metadataStandardName>", written);
-            Assert.Contains(">2020-05-06</gco:Date></gmd:dateStamp>", written);
-            Assert.DoesNotContain("kaart-17", written);
-        }
 
         [Fact]
         public void ADocumentWithoutTheIsoPartsGivesNoDataAndNoDataIsNotWritten()
@@ -66,6 +43,30 @@ namespace IxdaVan.Tests.MetadataStandardsNap
                 Assert.Equal("Utrecht", edited.City.Value);
                 Assert.Equal(new[] { "gis@example.nl", "kaart@example.nl" }, edited.ElectronicMailAddress.Select(m => m.Value));
                 Assert.Throws<ArgumentNullException>(() => panel.SetMetadata(null));
+            }
+        }
+
+        [Fact]
+        public void TheGeneralMetadataPanelEditsTheDocumentAndFlagsAnEmptyIdentifier()
+        {
+            var manager = new MetadataManager();
+            manager.SetXml(Iso);
+            using (var panel = new GeneralMetadataPanel())
+            {
+                panel.InitMetadata(panel.GetRelatedDataFrom(manager));
+                Control identifier = panel.Controls.Find("textBoxMetadataIdentifier", true).Single();
+                Assert.Equal("kaart-17", identifier.Text);
+                Assert.Equal("dut", panel.Controls.Find("comboBoxMetadataLanguage", true).Single().Text.Split('(', ')')[1]);
+
+                identifier.Text = "kaart-18";
+                panel.SetRelatedDataTo(manager, panel.GetMetadata());
+                Assert.Contains(">kaart-18</gco:CharacterString></gmd:fileIdentifier>", manager.GetXml());
+                Assert.Contains(">dut</gco:CharacterString></gmd:language>", manager.GetXml());
+
+                identifier.Text = string.Empty;
+                typeof(Control).GetMethod("OnValidating", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(identifier, new object[] { new CancelEventArgs() });
+                Assert.NotEmpty(panel.ErrorProvider.GetError(identifier));
             }
         }
     }

@@ -32,14 +32,14 @@ namespace Metadata.Standards.NAP.UI.Panels
 
             // language code list
             this.comboBoxMetadataLanguage.BeginUpdate();
-            foreach (var language in CodeCatalog.Instance.AllEntries)
+            foreach (var language in LanguageCodelist.Instance.Codes)
             {
                 this.comboBoxMetadataLanguage.Items.Add(language);
             }
             this.comboBoxMetadataLanguage.EndUpdate();
             if (0 < this.comboBoxMetadataLanguage.Items.Count)
             {
-                var lng = CodeCatalog.Instance.Find(System.Globalization.CultureInfo.CurrentCulture.ThreeLetterISOLanguageName);
+                var lng = LanguageCodelist.Instance.GetLanguageCode(System.Globalization.CultureInfo.CurrentCulture.ThreeLetterISOLanguageName);
                 if (null != lng)
                     this.comboBoxMetadataLanguage.SelectedItem = lng;
                 if (this.comboBoxMetadataLanguage.SelectedIndex < 0)
@@ -83,16 +83,16 @@ namespace Metadata.Standards.NAP.UI.Panels
                 this.textboxScope.SetAllItemCheck(false);
                 this.textBoxMetadataIdentifier.Text = metadata.FileIdentifier.Value;
                 {
-                    CodeCatalog.CodeEntry languageItem = null;
+                    LanguageCodelist.LanguageCode languageItem = null;
                     try
                     {
                         var lng = metadata.Language.Value;
                         if (null != lng)
                             lng = lng.Split(';').FirstOrDefault();
-                        languageItem = CodeCatalog.Instance.Find(lng);
+                        languageItem = LanguageCodelist.Instance.GetLanguageCode(lng);
                     }
                     catch { }
-                    finally { if (null == languageItem)languageItem = CodeCatalog.Instance.Find(System.Globalization.CultureInfo.CurrentCulture.ThreeLetterISOLanguageName); }
+                    finally { if (null == languageItem)languageItem = LanguageCodelist.Instance.GetLanguageCode(System.Globalization.CultureInfo.CurrentCulture.ThreeLetterISOLanguageName); }
 
                     this.comboBoxMetadataLanguage.SelectedItem = languageItem;
                 }
@@ -131,7 +131,7 @@ namespace Metadata.Standards.NAP.UI.Panels
             metadata.FileIdentifier.Value = textBoxMetadataIdentifier.Text;
             metadata.ParentIdentifier.Value = textBoxParentIdentifier.Text;
 
-            metadata.Language.Value = ((CodeCatalog.CodeEntry)this.comboBoxMetadataLanguage.SelectedItem).Code;
+            metadata.Language.Value = ((LanguageCodelist.LanguageCode)this.comboBoxMetadataLanguage.SelectedItem).Code;
 
             metadata.CharacterSet = new MD_CharacterSetCode(((ComboBoxItem<MD_CharacterSetCode.Codes>)this.comboBoxMetadataCharacterSet.SelectedItem).Value);
 
