@@ -230,5 +230,1109 @@ namespace Metadata.Standards.NAP {
                 return ResourceStore.GetString("help_version", resourceCulture);
             }
         }
+
+        internal static string AddNewConstraint {
+            get {
+                return ResourceStore.GetString("AddNewConstraint", resourceCulture);
+            }
+        }
+
+        internal static string AddNewContainOperation {
+            get {
+                return ResourceStore.GetString("AddNewContainOperation", resourceCulture);
+            }
+        }
+
+        internal static string AddNewGraphicOverview {
+            get {
+                return ResourceStore.GetString("AddNewGraphicOverview", resourceCulture);
+            }
+        }
+
+        internal static string AddNewKeyword {
+            get {
+                return ResourceStore.GetString("AddNewKeyword", resourceCulture);
+            }
+        }
+
+        internal static string AddNewMaintenanceInfo {
+            get {
+                return ResourceStore.GetString("AddNewMaintenanceInfo", resourceCulture);
+            }
+        }
+
+        internal static string CI_Date_Date {
+            get {
+                return ResourceStore.GetString("CI_Date_Date", resourceCulture);
+            }
+        }
+
+        internal static string CI_Date_DateType {
+            get {
+                return ResourceStore.GetString("CI_Date_DateType", resourceCulture);
+            }
+        }
+
+        internal static string CI_Date_Today {
+            get {
+                return ResourceStore.GetString("CI_Date_Today", resourceCulture);
+            }
+        }
+
+        internal static string CI_Series_IssueIdentification {
+            get {
+                return ResourceStore.GetString("CI_Series_IssueIdentification", resourceCulture);
+            }
+        }
+
+        internal static string CI_Series_Name {
+            get {
+                return ResourceStore.GetString("CI_Series_Name", resourceCulture);
+            }
+        }
+
+        internal static string CI_Series_Page {
+            get {
+                return ResourceStore.GetString("CI_Series_Page", resourceCulture);
+            }
+        }
+
+        internal static string CollectionBasePanel_Strings_ComboBoxItemCaptionDefault {
+            get {
+                return ResourceStore.GetString("CollectionBasePanel_Strings_ComboBoxItemCaptionDefault", resourceCulture);
+            }
+        }
+
+        internal static string ConstraintInfoCaption {
+            get {
+                return ResourceStore.GetString("ConstraintInfoCaption", resourceCulture);
+            }
+        }
+
+        internal static string ConstraintInfoHelp {
+            get {
+                return ResourceStore.GetString("ConstraintInfoHelp", resourceCulture);
+            }
+        }
+
+        internal static string ConstraintsCaption {
+            get {
+                return ResourceStore.GetString("ConstraintsCaption", resourceCulture);
+            }
+        }
+
+        internal static string ContainOperationCaption {
+            get {
+                return ResourceStore.GetString("ContainOperationCaption", resourceCulture);
+            }
+        }
+
+        internal static string ContainOperationInfoCaption {
+            get {
+                return ResourceStore.GetString("ContainOperationInfoCaption", resourceCulture);
+            }
+        }
+
+        internal static string ContainOperationInfoHelp {
+            get {
+                return ResourceStore.GetString("ContainOperationInfoHelp", resourceCulture);
+            }
+        }
+
+        internal static string Container_VSRL_ComboBoxCaption {
+            get {
+                return ResourceStore.GetString("Container_VSRL_ComboBoxCaption", resourceCulture);
+            }
+        }
+
+        internal static string Container_VSRL_ComboBoxHelp {
+            get {
+                return ResourceStore.GetString("Container_VSRL_ComboBoxHelp", resourceCulture);
+            }
+        }
+
+        internal static string Container_VSRL_ComboBoxItemCaption {
+            get {
+                return ResourceStore.GetString("Container_VSRL_ComboBoxItemCaption", resourceCulture);
+            }
+        }
+
+        internal static string Container_VSRL_NewItemText {
+            get {
+                return ResourceStore.GetString("Container_VSRL_NewItemText", resourceCulture);
+            }
+        }
+
+        internal static string EX_GeographicBoundingBoxPanel__labelEast {
+            get {
+                return ResourceStore.GetString("EX_GeographicBoundingBoxPanel__labelEast", resourceCulture);
+            }
+        }
+
+        internal static string EX_GeographicBoundingBoxPanel__labelNorth {
+            get {
+                return ResourceStore.GetString("EX_GeographicBoundingBoxPanel__labelNorth", resourceCulture);
+            }
+        }
+
+        internal static string EX_GeographicBoundingBoxPanel__labelSouth {
+            get {
+                return ResourceStore.GetString("EX_GeographicBoundingBoxPanel__labelSouth", resourceCulture);
+            }
+        }
+
+        internal static string EX_GeographicBoundingBoxPanel__labelWest {
+            get {
+                return ResourceStore.GetString("EX_GeographicBoundingBoxPanel__labelWest", resourceCulture);
+            }
+        }
+
+        internal static string ExtentPanel_inclusion_indicator {
+            get {
+                return ResourceStore.GetString("ExtentPanel_inclusion_indicator", resourceCulture);
+            }
+        }
+
+        internal static string GraphicOverviewCaption {
+            get {
+                return ResourceStore.GetString("GraphicOverviewCaption", resourceCulture);
+            }
+        }
+
+        internal static string GraphicOverviewInfoCaption {
+            get {
+                return ResourceStore.GetString("GraphicOverviewInfoCaption", resourceCulture);
+            }
+        }
+
+        internal static string GraphicOverviewInfoHelp {
+            get {
+                return ResourceStore.GetString("GraphicOverviewInfoHelp", resourceCulture);
+            }
+        }
+
+        internal static string Gsip_PurposeHelpText {
+            get {
+                return ResourceStore.GetString("Gsip_PurposeHelpText", resourceCulture);
+            }
+        }
+
+        internal static string Gsip_ServiceAbstractHelp {
+            get {
+                return ResourceStore.GetString("Gsip_ServiceAbstractHelp", resourceCulture);
+            }
+        }
+
+        internal static string Gsip_ServiceAccessPropertiesHelp {
+            get {
+                return ResourceStore.GetString("Gsip_ServiceAccessPropertiesHelp", resourceCulture);
+            }
+        }
+
+        internal static string Gsip_ServiceTypeHelp {
+            get {
+                return ResourceStore.GetString("Gsip_ServiceTypeHelp", resourceCulture);
+            }
+        }
+
+        internal static string Gsip_ServiceTypeVersionHelp {
+            get {
+                return ResourceStore.GetString("Gsip_ServiceTypeVersionHelp", resourceCulture);
+            }
+        }
+
+        internal static string KeywordInfoCaption {
+            get {
+                return ResourceStore.GetString("KeywordInfoCaption", resourceCulture);
+            }
+        }
+
+        internal static string KeywordInfoHelp {
+            get {
+                return ResourceStore.GetString("KeywordInfoHelp", resourceCulture);
+            }
+        }
+
+        internal static string KeywordsCaption {
+            get {
+                return ResourceStore.GetString("KeywordsCaption", resourceCulture);
+            }
+        }
+
+        internal static string MD_DataIdentificationSecurityConstraintsPanel_ComboBoxCaption {
+            get {
+                return ResourceStore.GetString("MD_DataIdentificationSecurityConstraintsPanel_ComboBoxCaption", resourceCulture);
+            }
+        }
+
+        internal static string MD_DataIdentificationSecurityConstraintsPanel_ComboBoxHelp {
+            get {
+                return ResourceStore.GetString("MD_DataIdentificationSecurityConstraintsPanel_ComboBoxHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_DataIdentificationSecurityConstraintsPanel_ComboBoxItemCaption {
+            get {
+                return ResourceStore.GetString("MD_DataIdentificationSecurityConstraintsPanel_ComboBoxItemCaption", resourceCulture);
+            }
+        }
+
+        internal static string MD_DataIdentificationSecurityConstraintsPanel_NewItemText {
+            get {
+                return ResourceStore.GetString("MD_DataIdentificationSecurityConstraintsPanel_NewItemText", resourceCulture);
+            }
+        }
+
+        internal static string MD_DigitalTransferOption_OnlineResource {
+            get {
+                return ResourceStore.GetString("MD_DigitalTransferOption_OnlineResource", resourceCulture);
+            }
+        }
+
+        internal static string MD_GeoreferenceableList_ComboBoxCaption {
+            get {
+                return ResourceStore.GetString("MD_GeoreferenceableList_ComboBoxCaption", resourceCulture);
+            }
+        }
+
+        internal static string MD_GeoreferenceableList_ComboBoxHelp {
+            get {
+                return ResourceStore.GetString("MD_GeoreferenceableList_ComboBoxHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_GeoreferenceableList_ComboBoxItemCaption {
+            get {
+                return ResourceStore.GetString("MD_GeoreferenceableList_ComboBoxItemCaption", resourceCulture);
+            }
+        }
+
+        internal static string MD_GeoreferenceableList_NewItemText {
+            get {
+                return ResourceStore.GetString("MD_GeoreferenceableList_NewItemText", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationAdd {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationAdd", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationAxisDimensionPropertiesDimensionNameHelp {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationAxisDimensionPropertiesDimensionNameHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationAxisDimensionPropertiesDimensionSizeHelp {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationAxisDimensionPropertiesDimensionSizeHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationAxisDimensionPropertiesHelp {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationAxisDimensionPropertiesHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationAxisDimensionPropertiesResolutionHelp {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationAxisDimensionPropertiesResolutionHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationAxisDimensionPropertiesResolutionUomHelp {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationAxisDimensionPropertiesResolutionUomHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationCaption {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationCaption", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationCellGeometryHelp {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationCellGeometryHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationHelp {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationItemCaption {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationItemCaption", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationNumberOfDimensionsHelp {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationNumberOfDimensionsHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_GridSpatialRepresentationTransformationParameterAvailabilityHelp {
+            get {
+                return ResourceStore.GetString("MD_GridSpatialRepresentationTransformationParameterAvailabilityHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_MaintenanceInformationEntryLabel {
+            get {
+                return ResourceStore.GetString("MD_MaintenanceInformationEntryLabel", resourceCulture);
+            }
+        }
+
+        internal static string MD_MaintenanceInformationList_Strings_ComboBoxHelp {
+            get {
+                return ResourceStore.GetString("MD_MaintenanceInformationList_Strings_ComboBoxHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_MaintenanceInformationList_Strings_ComboBoxItemCaption {
+            get {
+                return ResourceStore.GetString("MD_MaintenanceInformationList_Strings_ComboBoxItemCaption", resourceCulture);
+            }
+        }
+
+        internal static string MD_MaintenanceInformationList_Strings_NewItemText {
+            get {
+                return ResourceStore.GetString("MD_MaintenanceInformationList_Strings_NewItemText", resourceCulture);
+            }
+        }
+
+        internal static string MD_MediumPanelMD_MediumDensity {
+            get {
+                return ResourceStore.GetString("MD_MediumPanelMD_MediumDensity", resourceCulture);
+            }
+        }
+
+        internal static string MD_MediumPanelMD_MediumDensityUnits {
+            get {
+                return ResourceStore.GetString("MD_MediumPanelMD_MediumDensityUnits", resourceCulture);
+            }
+        }
+
+        internal static string MD_MediumPanelMD_MediumFormat {
+            get {
+                return ResourceStore.GetString("MD_MediumPanelMD_MediumFormat", resourceCulture);
+            }
+        }
+
+        internal static string MD_MediumPanelMD_MediumName {
+            get {
+                return ResourceStore.GetString("MD_MediumPanelMD_MediumName", resourceCulture);
+            }
+        }
+
+        internal static string MD_MediumPanelMD_MediumNote {
+            get {
+                return ResourceStore.GetString("MD_MediumPanelMD_MediumNote", resourceCulture);
+            }
+        }
+
+        internal static string MD_MediumPanelMD_MediumVolumes {
+            get {
+                return ResourceStore.GetString("MD_MediumPanelMD_MediumVolumes", resourceCulture);
+            }
+        }
+
+        internal static string MD_PortrayalCatalogueReferenceList_Help {
+            get {
+                return ResourceStore.GetString("MD_PortrayalCatalogueReferenceList_Help", resourceCulture);
+            }
+        }
+
+        internal static string MD_ScopeDescriptionPanel_InitEvents_ObjectReferences {
+            get {
+                return ResourceStore.GetString("MD_ScopeDescriptionPanel_InitEvents_ObjectReferences", resourceCulture);
+            }
+        }
+
+        internal static string MD_VSR_geometricObjectDataGridHelp {
+            get {
+                return ResourceStore.GetString("MD_VSR_geometricObjectDataGridHelp", resourceCulture);
+            }
+        }
+
+        internal static string MD_VSR_geometricObjectDataGridHelp_1 {
+            get {
+                return ResourceStore.GetString("MD_VSR_geometricObjectDataGridHelp_1", resourceCulture);
+            }
+        }
+
+        internal static string MD_VSR_geometricObjectDataGridHelp_2 {
+            get {
+                return ResourceStore.GetString("MD_VSR_geometricObjectDataGridHelp_2", resourceCulture);
+            }
+        }
+
+        internal static string MD_VSR_topologyList {
+            get {
+                return ResourceStore.GetString("MD_VSR_topologyList", resourceCulture);
+            }
+        }
+
+        internal static string MaintenanceInfoCaption {
+            get {
+                return ResourceStore.GetString("MaintenanceInfoCaption", resourceCulture);
+            }
+        }
+
+        internal static string MaintenanceInfoInfoCaption {
+            get {
+                return ResourceStore.GetString("MaintenanceInfoInfoCaption", resourceCulture);
+            }
+        }
+
+        internal static string MaintenanceInfoInfoHelp {
+            get {
+                return ResourceStore.GetString("MaintenanceInfoInfoHelp", resourceCulture);
+            }
+        }
+
+        internal static string Mon_MD_ScopeDescriptionPanel_InitHelp_AttributeInstances {
+            get {
+                return ResourceStore.GetString("Mon_MD_ScopeDescriptionPanel_InitHelp_AttributeInstances", resourceCulture);
+            }
+        }
+
+        internal static string Mon_MD_ScopeDescriptionPanel_InitHelp_Attributes {
+            get {
+                return ResourceStore.GetString("Mon_MD_ScopeDescriptionPanel_InitHelp_Attributes", resourceCulture);
+            }
+        }
+
+        internal static string Mon_MD_ScopeDescriptionPanel_InitHelp_Dataset {
+            get {
+                return ResourceStore.GetString("Mon_MD_ScopeDescriptionPanel_InitHelp_Dataset", resourceCulture);
+            }
+        }
+
+        internal static string Mon_MD_ScopeDescriptionPanel_InitHelp_DescriptionType {
+            get {
+                return ResourceStore.GetString("Mon_MD_ScopeDescriptionPanel_InitHelp_DescriptionType", resourceCulture);
+            }
+        }
+
+        internal static string Mon_MD_ScopeDescriptionPanel_InitHelp_FeatureInstances {
+            get {
+                return ResourceStore.GetString("Mon_MD_ScopeDescriptionPanel_InitHelp_FeatureInstances", resourceCulture);
+            }
+        }
+
+        internal static string Mon_MD_ScopeDescriptionPanel_InitHelp_Features {
+            get {
+                return ResourceStore.GetString("Mon_MD_ScopeDescriptionPanel_InitHelp_Features", resourceCulture);
+            }
+        }
+
+        internal static string Mon_MD_ScopeDescriptionPanel_InitHelp_Other {
+            get {
+                return ResourceStore.GetString("Mon_MD_ScopeDescriptionPanel_InitHelp_Other", resourceCulture);
+            }
+        }
+
+        internal static string ObjectActuateDescription {
+            get {
+                return ResourceStore.GetString("ObjectActuateDescription", resourceCulture);
+            }
+        }
+
+        internal static string ObjectArcRoleDescription {
+            get {
+                return ResourceStore.GetString("ObjectArcRoleDescription", resourceCulture);
+            }
+        }
+
+        internal static string ObjectCoupledResourceType {
+            get {
+                return ResourceStore.GetString("ObjectCoupledResourceType", resourceCulture);
+            }
+        }
+
+        internal static string ObjectCoupledResourceUuid {
+            get {
+                return ResourceStore.GetString("ObjectCoupledResourceUuid", resourceCulture);
+            }
+        }
+
+        internal static string ObjectHRefDescription {
+            get {
+                return ResourceStore.GetString("ObjectHRefDescription", resourceCulture);
+            }
+        }
+
+        internal static string ObjectRoleDescription {
+            get {
+                return ResourceStore.GetString("ObjectRoleDescription", resourceCulture);
+            }
+        }
+
+        internal static string ObjectShowDescription {
+            get {
+                return ResourceStore.GetString("ObjectShowDescription", resourceCulture);
+            }
+        }
+
+        internal static string ObjectTitleDescription {
+            get {
+                return ResourceStore.GetString("ObjectTitleDescription", resourceCulture);
+            }
+        }
+
+        internal static string SV_ParameterListPanel_SV_ParameterListPanel_This_metadata_element_describes_the_parameters_to_which_an_operation_can_be_applied {
+            get {
+                return ResourceStore.GetString("SV_ParameterListPanel_SV_ParameterListPanel_This_metadata_element_describes_the_parameters_to_which_an_operation_can_be_applied", resourceCulture);
+            }
+        }
+
+        internal static string SV_ParameterPanelSV_ParameterPanel_Parameter_attribute_type_as_defined_by_OGC_ {
+            get {
+                return ResourceStore.GetString("SV_ParameterPanelSV_ParameterPanel_Parameter_attribute_type_as_defined_by_OGC_", resourceCulture);
+            }
+        }
+
+        internal static string SV_ParameterPanelSV_ParameterPanel_Specifies_if_an_operation_parameter_is_required_is_controlled_by_a_condition_or_conditional_if_not_applicable_ {
+            get {
+                return ResourceStore.GetString("SV_ParameterPanelSV_ParameterPanel_Specifies_if_an_operation_parameter_is_required_is_controlled_by_a_condition_or_conditional_if_not_applicable_", resourceCulture);
+            }
+        }
+
+        internal static string SV_ParameterPanel_SV_ParameterPanel_Directions_supported_by_this_attribute_type__In_or_Out_ {
+            get {
+                return ResourceStore.GetString("SV_ParameterPanel_SV_ParameterPanel_Directions_supported_by_this_attribute_type__In_or_Out_", resourceCulture);
+            }
+        }
+
+        internal static string SV_ParameterPanel_SV_ParameterPanel_Parameter_description__meaning_and_intent_ {
+            get {
+                return ResourceStore.GetString("SV_ParameterPanel_SV_ParameterPanel_Parameter_description__meaning_and_intent_", resourceCulture);
+            }
+        }
+
+        internal static string SV_ParameterPanel_SV_ParameterPanel_This_metadata_element_describes_the_parameters_to_which_an_operation_can_be_applied_ {
+            get {
+                return ResourceStore.GetString("SV_ParameterPanel_SV_ParameterPanel_This_metadata_element_describes_the_parameters_to_which_an_operation_can_be_applied_", resourceCulture);
+            }
+        }
+
+        internal static string SV_ParameterPanel_SV_ParameterPanel_True__if_the_parameter_or_value_can_be_repeated__False_otherwise {
+            get {
+                return ResourceStore.GetString("SV_ParameterPanel_SV_ParameterPanel_True__if_the_parameter_or_value_can_be_repeated__False_otherwise", resourceCulture);
+            }
+        }
+
+        internal static string SV_ServiceIdentificationAggregateInformationPanel_ComboBoxCaption {
+            get {
+                return ResourceStore.GetString("SV_ServiceIdentificationAggregateInformationPanel_ComboBoxCaption", resourceCulture);
+            }
+        }
+
+        internal static string SV_ServiceIdentificationAggregateInformationPanel_ComboBoxHelp {
+            get {
+                return ResourceStore.GetString("SV_ServiceIdentificationAggregateInformationPanel_ComboBoxHelp", resourceCulture);
+            }
+        }
+
+        internal static string SV_ServiceIdentificationAggregateInformationPanel_ComboBoxItemCaption {
+            get {
+                return ResourceStore.GetString("SV_ServiceIdentificationAggregateInformationPanel_ComboBoxItemCaption", resourceCulture);
+            }
+        }
+
+        internal static string SV_ServiceIdentificationAggregateInformationPanel_NewItemText {
+            get {
+                return ResourceStore.GetString("SV_ServiceIdentificationAggregateInformationPanel_NewItemText", resourceCulture);
+            }
+        }
+
+        internal static string SV_ServiceIdentificationSecurityConstraintsPanel_COMBOBOXCAPTION {
+            get {
+                return ResourceStore.GetString("SV_ServiceIdentificationSecurityConstraintsPanel_COMBOBOXCAPTION", resourceCulture);
+            }
+        }
+
+        internal static string SV_ServiceIdentificationSecurityConstraintsPanel_COMBOBOXHELP {
+            get {
+                return ResourceStore.GetString("SV_ServiceIdentificationSecurityConstraintsPanel_COMBOBOXHELP", resourceCulture);
+            }
+        }
+
+        internal static string SV_ServiceIdentificationSecurityConstraintsPanel_COMBOBOXITEMCAPTION {
+            get {
+                return ResourceStore.GetString("SV_ServiceIdentificationSecurityConstraintsPanel_COMBOBOXITEMCAPTION", resourceCulture);
+            }
+        }
+
+        internal static string SV_ServiceIdentificationSecurityConstraintsPanel_NEWITEMTEXT {
+            get {
+                return ResourceStore.GetString("SV_ServiceIdentificationSecurityConstraintsPanel_NEWITEMTEXT", resourceCulture);
+            }
+        }
+
+        internal static string TelephonePanel_TIP {
+            get {
+                return ResourceStore.GetString("TelephonePanel_TIP", resourceCulture);
+            }
+        }
+
+        internal static string ToolTip_8927 {
+            get {
+                return ResourceStore.GetString("ToolTip_8927", resourceCulture);
+            }
+        }
+
+        internal static string ToolTip_8928 {
+            get {
+                return ResourceStore.GetString("ToolTip_8928", resourceCulture);
+            }
+        }
+
+        internal static string ToolTip_8929 {
+            get {
+                return ResourceStore.GetString("ToolTip_8929", resourceCulture);
+            }
+        }
+
+        internal static string ToolTip_8930 {
+            get {
+                return ResourceStore.GetString("ToolTip_8930", resourceCulture);
+            }
+        }
+
+        internal static string WarningConstraintDefaultName {
+            get {
+                return ResourceStore.GetString("WarningConstraintDefaultName", resourceCulture);
+            }
+        }
+
+        internal static string WarningConstraint_HelpText_List {
+            get {
+                return ResourceStore.GetString("WarningConstraint_HelpText_List", resourceCulture);
+            }
+        }
+
+        internal static string argumentNullMessage {
+            get {
+                return ResourceStore.GetString("argumentNullMessage", resourceCulture);
+            }
+        }
+
+        internal static string cam {
+            get {
+                return ResourceStore.GetString("cam", resourceCulture);
+            }
+        }
+
+        internal static string ccb {
+            get {
+                return ResourceStore.GetString("ccb", resourceCulture);
+            }
+        }
+
+        internal static string ccc {
+            get {
+                return ResourceStore.GetString("ccc", resourceCulture);
+            }
+        }
+
+        internal static string ceb {
+            get {
+                return ResourceStore.GetString("ceb", resourceCulture);
+            }
+        }
+
+        internal static string cec {
+            get {
+                return ResourceStore.GetString("cec", resourceCulture);
+            }
+        }
+
+        internal static string ced {
+            get {
+                return ResourceStore.GetString("ced", resourceCulture);
+            }
+        }
+
+        internal static string cef {
+            get {
+                return ResourceStore.GetString("cef", resourceCulture);
+            }
+        }
+
+        internal static string cei {
+            get {
+                return ResourceStore.GetString("cei", resourceCulture);
+            }
+        }
+
+        internal static string cej {
+            get {
+                return ResourceStore.GetString("cej", resourceCulture);
+            }
+        }
+
+        internal static string cek {
+            get {
+                return ResourceStore.GetString("cek", resourceCulture);
+            }
+        }
+
+        internal static string cel {
+            get {
+                return ResourceStore.GetString("cel", resourceCulture);
+            }
+        }
+
+        internal static string cem {
+            get {
+                return ResourceStore.GetString("cem", resourceCulture);
+            }
+        }
+
+        internal static string cen {
+            get {
+                return ResourceStore.GetString("cen", resourceCulture);
+            }
+        }
+
+        internal static string ceo {
+            get {
+                return ResourceStore.GetString("ceo", resourceCulture);
+            }
+        }
+
+        internal static string cep {
+            get {
+                return ResourceStore.GetString("cep", resourceCulture);
+            }
+        }
+
+        internal static string ceq {
+            get {
+                return ResourceStore.GetString("ceq", resourceCulture);
+            }
+        }
+
+        internal static string cff {
+            get {
+                return ResourceStore.GetString("cff", resourceCulture);
+            }
+        }
+
+        internal static string cfg {
+            get {
+                return ResourceStore.GetString("cfg", resourceCulture);
+            }
+        }
+
+        internal static string cfh {
+            get {
+                return ResourceStore.GetString("cfh", resourceCulture);
+            }
+        }
+
+        internal static string cfi {
+            get {
+                return ResourceStore.GetString("cfi", resourceCulture);
+            }
+        }
+
+        internal static string cfj {
+            get {
+                return ResourceStore.GetString("cfj", resourceCulture);
+            }
+        }
+
+        internal static string cfk {
+            get {
+                return ResourceStore.GetString("cfk", resourceCulture);
+            }
+        }
+
+        internal static string cfl {
+            get {
+                return ResourceStore.GetString("cfl", resourceCulture);
+            }
+        }
+
+        internal static string cfm {
+            get {
+                return ResourceStore.GetString("cfm", resourceCulture);
+            }
+        }
+
+        internal static string cfn {
+            get {
+                return ResourceStore.GetString("cfn", resourceCulture);
+            }
+        }
+
+        internal static string chs {
+            get {
+                return ResourceStore.GetString("chs", resourceCulture);
+            }
+        }
+
+        internal static string chx {
+            get {
+                return ResourceStore.GetString("chx", resourceCulture);
+            }
+        }
+
+        internal static string chy {
+            get {
+                return ResourceStore.GetString("chy", resourceCulture);
+            }
+        }
+
+        internal static string chz {
+            get {
+                return ResourceStore.GetString("chz", resourceCulture);
+            }
+        }
+
+        internal static string cia {
+            get {
+                return ResourceStore.GetString("cia", resourceCulture);
+            }
+        }
+
+        internal static string cjp {
+            get {
+                return ResourceStore.GetString("cjp", resourceCulture);
+            }
+        }
+
+        internal static string ckr {
+            get {
+                return ResourceStore.GetString("ckr", resourceCulture);
+            }
+        }
+
+        internal static string ckt {
+            get {
+                return ResourceStore.GetString("ckt", resourceCulture);
+            }
+        }
+
+        internal static string cku {
+            get {
+                return ResourceStore.GetString("cku", resourceCulture);
+            }
+        }
+
+        internal static string ckv {
+            get {
+                return ResourceStore.GetString("ckv", resourceCulture);
+            }
+        }
+
+        internal static string ckw {
+            get {
+                return ResourceStore.GetString("ckw", resourceCulture);
+            }
+        }
+
+        internal static string ckx {
+            get {
+                return ResourceStore.GetString("ckx", resourceCulture);
+            }
+        }
+
+        internal static string cky {
+            get {
+                return ResourceStore.GetString("cky", resourceCulture);
+            }
+        }
+
+        internal static string comboBoxItem_ToString {
+            get {
+                return ResourceStore.GetString("comboBoxItem_ToString", resourceCulture);
+            }
+        }
+
+        internal static string dataFileN {
+            get {
+                return ResourceStore.GetString("dataFileN", resourceCulture);
+            }
+        }
+
+        internal static string georectifiedpanel_CCP {
+            get {
+                return ResourceStore.GetString("georectifiedpanel_CCP", resourceCulture);
+            }
+        }
+
+        internal static string georectifiedpanel_CP {
+            get {
+                return ResourceStore.GetString("georectifiedpanel_CP", resourceCulture);
+            }
+        }
+
+        internal static string georectifiedpanel_CPA {
+            get {
+                return ResourceStore.GetString("georectifiedpanel_CPA", resourceCulture);
+            }
+        }
+
+        internal static string georectifiedpanel_CPD {
+            get {
+                return ResourceStore.GetString("georectifiedpanel_CPD", resourceCulture);
+            }
+        }
+
+        internal static string georectifiedpanel_PIP {
+            get {
+                return ResourceStore.GetString("georectifiedpanel_PIP", resourceCulture);
+            }
+        }
+
+        internal static string georectifiedpanel_TDD {
+            get {
+                return ResourceStore.GetString("georectifiedpanel_TDD", resourceCulture);
+            }
+        }
+
+        internal static string georectifiedpanel_TDM {
+            get {
+                return ResourceStore.GetString("georectifiedpanel_TDM", resourceCulture);
+            }
+        }
+
+        internal static string helpHoursOfService {
+            get {
+                return ResourceStore.GetString("helpHoursOfService", resourceCulture);
+            }
+        }
+
+        internal static string helpIndividualName {
+            get {
+                return ResourceStore.GetString("helpIndividualName", resourceCulture);
+            }
+        }
+
+        internal static string helpInstructions {
+            get {
+                return ResourceStore.GetString("helpInstructions", resourceCulture);
+            }
+        }
+
+        internal static string helpOrganizationName {
+            get {
+                return ResourceStore.GetString("helpOrganizationName", resourceCulture);
+            }
+        }
+
+        internal static string helpPositionName {
+            get {
+                return ResourceStore.GetString("helpPositionName", resourceCulture);
+            }
+        }
+
+        internal static string helpRole {
+            get {
+                return ResourceStore.GetString("helpRole", resourceCulture);
+            }
+        }
+
+        internal static string hlpSecurityConstraints {
+            get {
+                return ResourceStore.GetString("hlpSecurityConstraints", resourceCulture);
+            }
+        }
+
+        internal static string lblAccessRestrictions {
+            get {
+                return ResourceStore.GetString("lblAccessRestrictions", resourceCulture);
+            }
+        }
+
+        internal static string lblLimitationsPlus {
+            get {
+                return ResourceStore.GetString("lblLimitationsPlus", resourceCulture);
+            }
+        }
+
+        internal static string lblOtherRestrictions {
+            get {
+                return ResourceStore.GetString("lblOtherRestrictions", resourceCulture);
+            }
+        }
+
+        internal static string lblRestrictions {
+            get {
+                return ResourceStore.GetString("lblRestrictions", resourceCulture);
+            }
+        }
+
+        internal static string lblRestrictionsMinus {
+            get {
+                return ResourceStore.GetString("lblRestrictionsMinus", resourceCulture);
+            }
+        }
+
+        internal static string mdLegalConstraintsListHelp {
+            get {
+                return ResourceStore.GetString("mdLegalConstraintsListHelp", resourceCulture);
+            }
+        }
+
+        internal static string messageSetHelpArgumentNull {
+            get {
+                return ResourceStore.GetString("messageSetHelpArgumentNull", resourceCulture);
+            }
+        }
+
+        internal static string tiPeriodeTemporalExtentTimeInstant {
+            get {
+                return ResourceStore.GetString("tiPeriodeTemporalExtentTimeInstant", resourceCulture);
+            }
+        }
+
+        internal static string tiPeriodeTemporalExtentTimePeriodBegin {
+            get {
+                return ResourceStore.GetString("tiPeriodeTemporalExtentTimePeriodBegin", resourceCulture);
+            }
+        }
+
+        internal static string tiPeriodeTemporalExtentTimePeriodEind {
+            get {
+                return ResourceStore.GetString("tiPeriodeTemporalExtentTimePeriodEind", resourceCulture);
+            }
+        }
+
+        internal static string tiVerticalExtentBovenwaarde {
+            get {
+                return ResourceStore.GetString("tiVerticalExtentBovenwaarde", resourceCulture);
+            }
+        }
+
+        internal static string tiVerticalExtentOnderwaarde {
+            get {
+                return ResourceStore.GetString("tiVerticalExtentOnderwaarde", resourceCulture);
+            }
+        }
+
+        internal static string tiVerticalExtentReferentieStelsel {
+            get {
+                return ResourceStore.GetString("tiVerticalExtentReferentieStelsel", resourceCulture);
+            }
+        }
+
+        internal static string txtSecurityConstraintItemCaption {
+            get {
+                return ResourceStore.GetString("txtSecurityConstraintItemCaption", resourceCulture);
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 namespace Metadata.Standards.NAP.AL
 {
     using MetadataEditor.Common.AL.Data;
+    using Standards.NAP.General;
     using System;
     using System.Collections.Generic;
 

@@ -6,6 +6,7 @@ using MetadataEditor.Common.AL.Data;
 using MetadataEditor.Common.Utils;
 using Metadata.Standards.NAP.AL;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
+using ComboBoxItem = ObriNo.UI.Controls.ComboBoxItem;
 
 namespace Metadata.Standards.NAP.UI.Panels
 {

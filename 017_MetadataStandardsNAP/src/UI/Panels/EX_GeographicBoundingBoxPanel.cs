@@ -12,12 +12,12 @@ namespace Metadata.Standards.NAP.UI.Panels
     {
         private IContainer components;
         private Label _labelRow1;
-        private NumericTextBox _wb_long;
-        private NumericTextBox _eb_long;
+        private ObriNo.UI.Controls.NumericTextBox _wb_long;
+        private ObriNo.UI.Controls.NumericTextBox _eb_long;
         private Label _labelRow2;
-        private NumericTextBox _sb_lat;
+        private ObriNo.UI.Controls.NumericTextBox _sb_lat;
         private Label _labelRow3;
-        private NumericTextBox _nb__lat;
+        private ObriNo.UI.Controls.NumericTextBox _nb__lat;
         private Label _labelRow4;
         private CheckBox _inclusion_indicator;
 
@@ -97,12 +97,12 @@ namespace Metadata.Standards.NAP.UI.Panels
         {
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(EX_GeographicBoundingBoxPanel));
             this._labelRow1 = new System.Windows.Forms.Label();
-            this._wb_long = new SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox();
-            this._eb_long = new SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox();
+            this._wb_long = new ObriNo.UI.Controls.NumericTextBox();
+            this._eb_long = new ObriNo.UI.Controls.NumericTextBox();
             this._labelRow2 = new System.Windows.Forms.Label();
-            this._sb_lat = new SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox();
+            this._sb_lat = new ObriNo.UI.Controls.NumericTextBox();
             this._labelRow3 = new System.Windows.Forms.Label();
-            this._nb__lat = new SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox();
+            this._nb__lat = new ObriNo.UI.Controls.NumericTextBox();
             this._labelRow4 = new System.Windows.Forms.Label();
             this._inclusion_indicator = new System.Windows.Forms.CheckBox();
             this.SuspendLayout();

@@ -15,8 +15,8 @@ namespace Metadata.Standards.NAP.UI.Panels {
         private System.ComponentModel.IContainer components;
 
         private Label labelMissingData;
-        private SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox tbMissingData;
-        private SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox tbOnttenValue;
+        private ObriNo.UI.Controls.NumericTextBox tbMissingData;
+        private ObriNo.UI.Controls.NumericTextBox tbOnttenValue;
         private Label label2;
         private TextBox tbReferentieStelsel;
         private Label label3;
@@ -94,8 +94,8 @@ namespace Metadata.Standards.NAP.UI.Panels {
 
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EX_VerticalExtentPanel));
             labelMissingData = new System.Windows.Forms.Label();
-            tbMissingData = new SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox();
-            tbOnttenValue = new SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox();
+            tbMissingData = new ObriNo.UI.Controls.NumericTextBox();
+            tbOnttenValue = new ObriNo.UI.Controls.NumericTextBox();
             label2 = new System.Windows.Forms.Label();
             tbReferentieStelsel = new System.Windows.Forms.TextBox();
             label3 = new System.Windows.Forms.Label();

@@ -39,7 +39,7 @@ namespace Metadata.Standards.NAP.UI.Panels
     {
         private System.ComponentModel.IContainer components;
         private Label labelNumberOfDimensions;
-        private NumericTextBox numericTextBoxNumberOfDimensions;
+        private ObriNo.UI.Controls.NumericTextBox numericTextBoxNumberOfDimensions;
         private Label labelCellGeometry;
         private ComboBox comboBoxCellGeometry;
         private Label labelAxisDimensionProperties;
@@ -167,7 +167,7 @@ namespace Metadata.Standards.NAP.UI.Panels
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(MD_GridSpatialRepresentationPanel));
             this.labelNumberOfDimensions = new System.Windows.Forms.Label();
-            this.numericTextBoxNumberOfDimensions = new SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox();
+            this.numericTextBoxNumberOfDimensions = new ObriNo.UI.Controls.NumericTextBox();
             this.labelCellGeometry = new System.Windows.Forms.Label();
             this.comboBoxCellGeometry = new System.Windows.Forms.ComboBox();
             this.labelAxisDimensionProperties = new System.Windows.Forms.Label();

@@ -32,7 +32,7 @@ namespace Metadata.Standards.NAP.UI.Panels
             this.m_unitsDistributionLabel = new System.Windows.Forms.Label();
             this.m_unitsDistributionTextBox = new System.Windows.Forms.TextBox();
             this.m_transferSizeLabel = new System.Windows.Forms.Label();
-            this.m_transferSize = new SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox();
+            this.m_transferSize = new ObriNo.UI.Controls.NumericTextBox();
             this.m_onLine = new System.Windows.Forms.DataGridView();
             this.m_onLineTG = new SoldeVik.IxdaVan.UI.WinFormsControls.DataGridViewTextButtonColumn();
             this.m_offLineGB = new System.Windows.Forms.GroupBox();
@@ -114,7 +114,7 @@ namespace Metadata.Standards.NAP.UI.Panels
         private System.Windows.Forms.Label m_unitsDistributionLabel;
         private System.Windows.Forms.TextBox m_unitsDistributionTextBox;
         private System.Windows.Forms.Label m_transferSizeLabel;
-        private SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox m_transferSize;
+        private ObriNo.UI.Controls.NumericTextBox m_transferSize;
         private System.Windows.Forms.DataGridView m_onLine;
         private SoldeVik.IxdaVan.UI.WinFormsControls.DataGridViewTextButtonColumn m_onLineTG;
         private System.Windows.Forms.GroupBox m_offLineGB;

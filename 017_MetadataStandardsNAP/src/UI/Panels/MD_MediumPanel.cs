@@ -15,10 +15,10 @@ namespace Metadata.Standards.NAP.UI.Panels
 
 		private Label opFormat;
 		private Label opDensity;
-		private NumericTextBox numericTextBoxPanelMD_MediumDensity;
+		private ObriNo.UI.Controls.NumericTextBox numericTextBoxPanelMD_MediumDensity;
 		private Label opUnits;
 		private TextBox textBoxPanelMD_MediumDensityUnits;
-		private NumericTextBox numericTextBoxPanelMD_MediumVolumes;
+		private ObriNo.UI.Controls.NumericTextBox numericTextBoxPanelMD_MediumVolumes;
 		private Label opVolumes;
 		private StringComposerBox composerPanelMD_MediumFormat;
 		private Label opNotes;
@@ -130,10 +130,10 @@ namespace Metadata.Standards.NAP.UI.Panels
 			this.comboBoxPanelMD_MediumName = new ComboBox();
 			this.opName = new Label();
 			this.opDensity = new Label();
-			this.numericTextBoxPanelMD_MediumDensity = new NumericTextBox();
+			this.numericTextBoxPanelMD_MediumDensity = new ObriNo.UI.Controls.NumericTextBox();
 			this.opUnits = new Label();
 			this.textBoxPanelMD_MediumDensityUnits = new TextBox();
-			this.numericTextBoxPanelMD_MediumVolumes = new NumericTextBox();
+			this.numericTextBoxPanelMD_MediumVolumes = new ObriNo.UI.Controls.NumericTextBox();
 			this.opVolumes = new Label();
 			this.composerPanelMD_MediumFormat = new StringComposerBox();
 			this.opFormat = new Label();

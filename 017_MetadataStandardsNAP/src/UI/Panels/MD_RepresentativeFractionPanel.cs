@@ -50,7 +50,7 @@ namespace Metadata.Standards.NAP.UI.Panels
         private void InitializeComponent()
         {
             this.lblDenominator = new System.Windows.Forms.Label();
-            this.nudDenominator = new SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox();
+            this.nudDenominator = new ObriNo.UI.Controls.NumericTextBox();
             this.SuspendLayout();
             // 
             // lblDenominator
@@ -90,6 +90,6 @@ namespace Metadata.Standards.NAP.UI.Panels
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label lblDenominator;
-        private SoldeVik.IxdaVan.UI.WinFormsControls.NumericTextBox nudDenominator;
+        private ObriNo.UI.Controls.NumericTextBox nudDenominator;
     }
 }

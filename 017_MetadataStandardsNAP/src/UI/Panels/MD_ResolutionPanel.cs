@@ -16,9 +16,9 @@ namespace Metadata.Standards.NAP.UI.Panels
 
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Label resolutionScaleLbl;
-    private NumericTextBox resolutionScaleTb;
+    private ObriNo.UI.Controls.NumericTextBox resolutionScaleTb;
     private System.Windows.Forms.GroupBox resolutionGb;
-    private NumericTextBox resolutionTb;
+    private ObriNo.UI.Controls.NumericTextBox resolutionTb;
     private System.Windows.Forms.Label resolutionUOMLbl;
     private System.Windows.Forms.ComboBox resolutionUOM;
     private System.Windows.Forms.Label resolutionLbl;
@@ -33,11 +33,11 @@ namespace Metadata.Standards.NAP.UI.Panels
         new System.ComponentModel.ComponentResourceManager(typeof(MD_ResolutionPanel));
 
       this.resolutionScaleLbl = new System.Windows.Forms.Label();
-      this.resolutionScaleTb = new NumericTextBox();
+      this.resolutionScaleTb = new ObriNo.UI.Controls.NumericTextBox();
       this.resolutionGb = new System.Windows.Forms.GroupBox();
       this.resolutionUOM = new System.Windows.Forms.ComboBox();
       this.resolutionLbl = new System.Windows.Forms.Label();
-      this.resolutionTb = new NumericTextBox();
+      this.resolutionTb = new ObriNo.UI.Controls.NumericTextBox();
       this.resolutionUOMLbl = new System.Windows.Forms.Label();
 
       #region Suspending layout

@@ -4,6 +4,7 @@ using MetadataEditor.Common.Utils;
 
 namespace Metadata.Standards.NAP.UI.Panels
 {
+    using General;
     using SoldeVik.IxdaVan.UI.WinFormsControls;
 
     /// <summary>

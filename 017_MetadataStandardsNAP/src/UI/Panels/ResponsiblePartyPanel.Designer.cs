@@ -24,12 +24,12 @@ namespace Metadata.Standards.NAP.UI.Panels
         /// </summary>
         private System.Windows.Forms.Label roleLabel;
         private System.Windows.Forms.ComboBox roleComboBox;
-        private CollapsibleGroupBox collapsibleGroupBox1;
+        private ObriNo.UI.Controls.CollapsibleGroupBox collapsibleGroupBox1;
         private AddressPanel address;
         private System.Windows.Forms.Panel panel2;
-        private CollapsibleGroupBox collapsibleGroupBox2;
+        private ObriNo.UI.Controls.CollapsibleGroupBox collapsibleGroupBox2;
         private TelephonePanel phone;
-        private CollapsibleGroupBox collapsibleGroupBox3;
+        private ObriNo.UI.Controls.CollapsibleGroupBox collapsibleGroupBox3;
         private OnlineResourcePanel onlineResource;
         private System.Windows.Forms.TextBox instructionsTextBox;
         private System.Windows.Forms.Label instructionsLabel;
@@ -66,16 +66,16 @@ namespace Metadata.Standards.NAP.UI.Panels
             this.positionNameLabel = new System.Windows.Forms.Label();
             this.roleLabel = new System.Windows.Forms.Label();
             this.roleComboBox = new System.Windows.Forms.ComboBox();
-            this.collapsibleGroupBox1 = new CollapsibleGroupBox();
+            this.collapsibleGroupBox1 = new ObriNo.UI.Controls.CollapsibleGroupBox();
             this.address = new Metadata.Standards.NAP.UI.Panels.AddressPanel();
             this.panel2 = new System.Windows.Forms.Panel();
             this.instructionsTextBox = new System.Windows.Forms.TextBox();
             this.instructionsLabel = new System.Windows.Forms.Label();
             this.hoursOfServiceTextBox = new System.Windows.Forms.TextBox();
             this.hoursOfServiceLabel = new System.Windows.Forms.Label();
-            this.collapsibleGroupBox2 = new CollapsibleGroupBox();
+            this.collapsibleGroupBox2 = new ObriNo.UI.Controls.CollapsibleGroupBox();
             this.phone = new Metadata.Standards.NAP.UI.Panels.TelephonePanel();
-            this.collapsibleGroupBox3 = new CollapsibleGroupBox();
+            this.collapsibleGroupBox3 = new ObriNo.UI.Controls.CollapsibleGroupBox();
             this.onlineResource = new Metadata.Standards.NAP.UI.Panels.OnlineResourcePanel();
             this.collapsibleGroupBox1.SuspendLayout();
             this.panel2.SuspendLayout();

@@ -17,7 +17,7 @@ namespace MetadataEditor.Common.Utils
         /// <param name="helper">The Windows Forms HelpProvider to work with</param>
         /// <param name="control">The control to set the help text on.</param>
         /// <param name="helpText">The help text to associate the control with</param>
-        public static void InitHelpText(HelpProvider helper, Control control, string helpText)
+        public static void InitHelpText(this HelpProvider helper, Control control, string helpText)
         {
             if (helper == null) throw new ArgumentNullException("helper");
             if (control == null) throw new ArgumentNullException("control");
@@ -33,7 +33,7 @@ namespace MetadataEditor.Common.Utils
         /// <param name="label">The label to associate with the help text</param>
         /// <param name="control">The control to associate with the help text</param>
         /// <param name="helpText">The help text that will appear when f1 is pressed on either control</param>
-        public static void InitHelpText(HelpProvider helper, Label label, Control control, string helpText)
+        public static void InitHelpText(this HelpProvider helper, Label label, Control control, string helpText)
         {
             if (helper == null) throw new ArgumentNullException("helper");
             if (label == null) throw new ArgumentNullException("label");
@@ -53,7 +53,7 @@ namespace MetadataEditor.Common.Utils
         /// <param name="dataGrid"></param>
         /// <param name="generalHelp"></param>
         /// <param name="columnsHelp"></param>
-        public static void InitHelpText(HelpProvider helper, DataGridView dataGrid, string generalHelp,
+        public static void InitHelpText(this HelpProvider helper, DataGridView dataGrid, string generalHelp,
                                               params string[] columnsHelp)
         {
             if (helper == null) throw new ArgumentNullException("helper");
