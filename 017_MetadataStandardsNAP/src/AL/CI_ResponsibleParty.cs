@@ -9,7 +9,7 @@ namespace Metadata.Standards.NAP.AL
         NapString _individualName;
         NapString _organizationName;
         NapString _positionName;
-        CI_Contact _contactInfo;
+        CI_Contact _contactInfo = new CI_Contact();
         CI_RoleCode _role;
 
         /// <summary>

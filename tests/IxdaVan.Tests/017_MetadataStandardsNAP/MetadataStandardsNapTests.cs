@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using Metadata.Standards.NAP.AL;
+using Metadata.Standards.NAP.General;
 using Metadata.Standards.NAP.UI.Panels;
 using Xunit;
 
@@ -67,6 +68,27 @@ namespace IxdaVan.Tests.MetadataStandardsNap
                 typeof(Control).GetMethod("OnValidating", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                     .Invoke(identifier, new object[] { new CancelEventArgs() });
                 Assert.NotEmpty(panel.ErrorProvider.GetError(identifier));
+            }
+        }
+
+        [Fact]
+        public void AContactEditedInItsPanelKeepsItsRoleAddressAndOnlineResource()
+        {
+            var contact = new CI_ResponsibleParty { OrganizationName = "Kadaster", Role = new CI_RoleCode(CI_RoleCode.Codes.pointOfContact) };
+            contact.ContactInfo.Address = new CI_Address { City = "Apeldoorn" };
+            contact.ContactInfo.Phone = new CI_Telephone();
+            contact.ContactInfo.OnlineResource = new CI_OnlineResource { Linkage = "https://example.nl/kaart" };
+            using (var panel = new ResponsiblePartyPanel())
+            {
+                panel.SetMetadata(contact);
+                panel.Controls.Find("positionNameTextBox", true).Single().Text = "GIS";
+
+                CI_ResponsibleParty edited = panel.GetMetadata();
+                Assert.Equal("Kadaster", edited.OrganizationName.Value);
+                Assert.Equal("GIS", edited.PositionName.Value);
+                Assert.Equal(CI_RoleCode.Codes.pointOfContact, edited.Role.Code);
+                Assert.Equal("Apeldoorn", edited.ContactInfo.Address.City.Value);
+                Assert.Equal("https://example.nl/kaart", edited.ContactInfo.OnlineResource.Linkage.Value);
             }
         }
     }
