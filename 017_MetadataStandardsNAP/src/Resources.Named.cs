@@ -1334,5 +1334,533 @@ namespace Metadata.Standards.NAP {
                 return ResourceStore.GetString("txtSecurityConstraintItemCaption", resourceCulture);
             }
         }
+
+        internal static string CI_AddParty {
+            get {
+                return ResourceStore.GetString("CI_AddParty", resourceCulture);
+            }
+        }
+
+        internal static string CI_AlternateTitle {
+            get {
+                return ResourceStore.GetString("CI_AlternateTitle", resourceCulture);
+            }
+        }
+
+        internal static string CI_AtrributionGroup {
+            get {
+                return ResourceStore.GetString("CI_AtrributionGroup", resourceCulture);
+            }
+        }
+
+        internal static string CI_CitedResponsibleParty {
+            get {
+                return ResourceStore.GetString("CI_CitedResponsibleParty", resourceCulture);
+            }
+        }
+
+        internal static string CI_CollectiveTitle {
+            get {
+                return ResourceStore.GetString("CI_CollectiveTitle", resourceCulture);
+            }
+        }
+
+        internal static string CI_Date {
+            get {
+                return ResourceStore.GetString("CI_Date", resourceCulture);
+            }
+        }
+
+        internal static string CI_Edition {
+            get {
+                return ResourceStore.GetString("CI_Edition", resourceCulture);
+            }
+        }
+
+        internal static string CI_EditionDate {
+            get {
+                return ResourceStore.GetString("CI_EditionDate", resourceCulture);
+            }
+        }
+
+        internal static string CI_ISBN {
+            get {
+                return ResourceStore.GetString("CI_ISBN", resourceCulture);
+            }
+        }
+
+        internal static string CI_ISSN {
+            get {
+                return ResourceStore.GetString("CI_ISSN", resourceCulture);
+            }
+        }
+
+        internal static string CI_Identifier {
+            get {
+                return ResourceStore.GetString("CI_Identifier", resourceCulture);
+            }
+        }
+
+        internal static string CI_OtherCitationDetails {
+            get {
+                return ResourceStore.GetString("CI_OtherCitationDetails", resourceCulture);
+            }
+        }
+
+        internal static string CI_PresentationForm {
+            get {
+                return ResourceStore.GetString("CI_PresentationForm", resourceCulture);
+            }
+        }
+
+        internal static string CI_Title {
+            get {
+                return ResourceStore.GetString("CI_Title", resourceCulture);
+            }
+        }
+
+        internal static string CUSTOMODE_DATE {
+            get {
+                return ResourceStore.GetString("CUSTOMODE_DATE", resourceCulture);
+            }
+        }
+
+        internal static string CUSTOMODE_DATETYPE {
+            get {
+                return ResourceStore.GetString("CUSTOMODE_DATETYPE", resourceCulture);
+            }
+        }
+
+        internal static string ComboCitation {
+            get {
+                return ResourceStore.GetString("ComboCitation", resourceCulture);
+            }
+        }
+
+        internal static string ErrorSpatialTemporal_Help {
+            get {
+                return ResourceStore.GetString("ErrorSpatialTemporal_Help", resourceCulture);
+            }
+        }
+
+        internal static string MD_IdentifierPanel_AuthorityTitle {
+            get {
+                return ResourceStore.GetString("MD_IdentifierPanel_AuthorityTitle", resourceCulture);
+            }
+        }
+
+        internal static string MD_IdentifierPanel_lblCode {
+            get {
+                return ResourceStore.GetString("MD_IdentifierPanel_lblCode", resourceCulture);
+            }
+        }
+
+        internal static string MD_IdentifierPanel_mBtnAuthority {
+            get {
+                return ResourceStore.GetString("MD_IdentifierPanel_mBtnAuthority", resourceCulture);
+            }
+        }
+
+        internal static string MD_IdentifierPanel_mLblAuthority {
+            get {
+                return ResourceStore.GetString("MD_IdentifierPanel_mLblAuthority", resourceCulture);
+            }
+        }
+
+        internal static string NAP_ExtentDescriptionHelp {
+            get {
+                return ResourceStore.GetString("NAP_ExtentDescriptionHelp", resourceCulture);
+            }
+        }
+
+        internal static string RefSysLabelWithNum {
+            get {
+                return ResourceStore.GetString("RefSysLabelWithNum", resourceCulture);
+            }
+        }
+
+        internal static string RefSysMsgDefaultHelp {
+            get {
+                return ResourceStore.GetString("RefSysMsgDefaultHelp", resourceCulture);
+            }
+        }
+
+        internal static string ResponsibleParty {
+            get {
+                return ResourceStore.GetString("ResponsibleParty", resourceCulture);
+            }
+        }
+
+        internal static string cbi {
+            get {
+                return ResourceStore.GetString("cbi", resourceCulture);
+            }
+        }
+
+        internal static string cbn {
+            get {
+                return ResourceStore.GetString("cbn", resourceCulture);
+            }
+        }
+
+        internal static string cbo {
+            get {
+                return ResourceStore.GetString("cbo", resourceCulture);
+            }
+        }
+
+        internal static string ccu {
+            get {
+                return ResourceStore.GetString("ccu", resourceCulture);
+            }
+        }
+
+        internal static string ccv {
+            get {
+                return ResourceStore.GetString("ccv", resourceCulture);
+            }
+        }
+
+        internal static string ccw {
+            get {
+                return ResourceStore.GetString("ccw", resourceCulture);
+            }
+        }
+
+        internal static string ccx {
+            get {
+                return ResourceStore.GetString("ccx", resourceCulture);
+            }
+        }
+
+        internal static string ccy {
+            get {
+                return ResourceStore.GetString("ccy", resourceCulture);
+            }
+        }
+
+        internal static string ccz {
+            get {
+                return ResourceStore.GetString("ccz", resourceCulture);
+            }
+        }
+
+        internal static string cda {
+            get {
+                return ResourceStore.GetString("cda", resourceCulture);
+            }
+        }
+
+        internal static string cdq {
+            get {
+                return ResourceStore.GetString("cdq", resourceCulture);
+            }
+        }
+
+        internal static string cdr {
+            get {
+                return ResourceStore.GetString("cdr", resourceCulture);
+            }
+        }
+
+        internal static string cds {
+            get {
+                return ResourceStore.GetString("cds", resourceCulture);
+            }
+        }
+
+        internal static string cdt {
+            get {
+                return ResourceStore.GetString("cdt", resourceCulture);
+            }
+        }
+
+        internal static string cdu {
+            get {
+                return ResourceStore.GetString("cdu", resourceCulture);
+            }
+        }
+
+        internal static string ceg {
+            get {
+                return ResourceStore.GetString("ceg", resourceCulture);
+            }
+        }
+
+        internal static string ceh {
+            get {
+                return ResourceStore.GetString("ceh", resourceCulture);
+            }
+        }
+
+        internal static string cer {
+            get {
+                return ResourceStore.GetString("cer", resourceCulture);
+            }
+        }
+
+        internal static string ces {
+            get {
+                return ResourceStore.GetString("ces", resourceCulture);
+            }
+        }
+
+        internal static string cet {
+            get {
+                return ResourceStore.GetString("cet", resourceCulture);
+            }
+        }
+
+        internal static string ceu {
+            get {
+                return ResourceStore.GetString("ceu", resourceCulture);
+            }
+        }
+
+        internal static string cev {
+            get {
+                return ResourceStore.GetString("cev", resourceCulture);
+            }
+        }
+
+        internal static string cfd {
+            get {
+                return ResourceStore.GetString("cfd", resourceCulture);
+            }
+        }
+
+        internal static string cfe {
+            get {
+                return ResourceStore.GetString("cfe", resourceCulture);
+            }
+        }
+
+        internal static string cgp {
+            get {
+                return ResourceStore.GetString("cgp", resourceCulture);
+            }
+        }
+
+        internal static string cgq {
+            get {
+                return ResourceStore.GetString("cgq", resourceCulture);
+            }
+        }
+
+        internal static string cgr {
+            get {
+                return ResourceStore.GetString("cgr", resourceCulture);
+            }
+        }
+
+        internal static string cgs {
+            get {
+                return ResourceStore.GetString("cgs", resourceCulture);
+            }
+        }
+
+        internal static string cgt {
+            get {
+                return ResourceStore.GetString("cgt", resourceCulture);
+            }
+        }
+
+        internal static string cgu {
+            get {
+                return ResourceStore.GetString("cgu", resourceCulture);
+            }
+        }
+
+        internal static string cjq {
+            get {
+                return ResourceStore.GetString("cjq", resourceCulture);
+            }
+        }
+
+        internal static string cjr {
+            get {
+                return ResourceStore.GetString("cjr", resourceCulture);
+            }
+        }
+
+        internal static string cjs {
+            get {
+                return ResourceStore.GetString("cjs", resourceCulture);
+            }
+        }
+
+        internal static string cjt {
+            get {
+                return ResourceStore.GetString("cjt", resourceCulture);
+            }
+        }
+
+        internal static string cju {
+            get {
+                return ResourceStore.GetString("cju", resourceCulture);
+            }
+        }
+
+        internal static string cjv {
+            get {
+                return ResourceStore.GetString("cjv", resourceCulture);
+            }
+        }
+
+        internal static string cjx {
+            get {
+                return ResourceStore.GetString("cjx", resourceCulture);
+            }
+        }
+
+        internal static string cjy {
+            get {
+                return ResourceStore.GetString("cjy", resourceCulture);
+            }
+        }
+
+        internal static string cle {
+            get {
+                return ResourceStore.GetString("cle", resourceCulture);
+            }
+        }
+
+        internal static string clf {
+            get {
+                return ResourceStore.GetString("clf", resourceCulture);
+            }
+        }
+
+        internal static string clg {
+            get {
+                return ResourceStore.GetString("clg", resourceCulture);
+            }
+        }
+
+        internal static string clh {
+            get {
+                return ResourceStore.GetString("clh", resourceCulture);
+            }
+        }
+
+        internal static string cli {
+            get {
+                return ResourceStore.GetString("cli", resourceCulture);
+            }
+        }
+
+        internal static string datadistrib_contact_title {
+            get {
+                return ResourceStore.GetString("datadistrib_contact_title", resourceCulture);
+            }
+        }
+
+        internal static string datadistrib_edit_tooltip {
+            get {
+                return ResourceStore.GetString("datadistrib_edit_tooltip", resourceCulture);
+            }
+        }
+
+        internal static string datadistrib_tooltip {
+            get {
+                return ResourceStore.GetString("datadistrib_tooltip", resourceCulture);
+            }
+        }
+
+        internal static string helpMDapplicationschemainformation {
+            get {
+                return ResourceStore.GetString("helpMDapplicationschemainformation", resourceCulture);
+            }
+        }
+
+        internal static string metadata_version_title {
+            get {
+                return ResourceStore.GetString("metadata_version_title", resourceCulture);
+            }
+        }
+
+        internal static string metadata_version_tooltip {
+            get {
+                return ResourceStore.GetString("metadata_version_tooltip", resourceCulture);
+            }
+        }
+
+        internal static string newItem {
+            get {
+                return ResourceStore.GetString("newItem", resourceCulture);
+            }
+        }
+
+        internal static string panel_OnlineResource_title {
+            get {
+                return ResourceStore.GetString("panel_OnlineResource_title", resourceCulture);
+            }
+        }
+
+        internal static string panel_SV_OperationMetadata_title {
+            get {
+                return ResourceStore.GetString("panel_SV_OperationMetadata_title", resourceCulture);
+            }
+        }
+
+        internal static string panel_SV_Parameter_title {
+            get {
+                return ResourceStore.GetString("panel_SV_Parameter_title", resourceCulture);
+            }
+        }
+
+        internal static string panel_toolTip_connectPoint {
+            get {
+                return ResourceStore.GetString("panel_toolTip_connectPoint", resourceCulture);
+            }
+        }
+
+        internal static string panel_toolTip_dcp {
+            get {
+                return ResourceStore.GetString("panel_toolTip_dcp", resourceCulture);
+            }
+        }
+
+        internal static string panel_toolTip_dependsOn {
+            get {
+                return ResourceStore.GetString("panel_toolTip_dependsOn", resourceCulture);
+            }
+        }
+
+        internal static string panel_toolTip_description {
+            get {
+                return ResourceStore.GetString("panel_toolTip_description", resourceCulture);
+            }
+        }
+
+        internal static string panel_toolTip_invocationName {
+            get {
+                return ResourceStore.GetString("panel_toolTip_invocationName", resourceCulture);
+            }
+        }
+
+        internal static string panel_toolTip_name {
+            get {
+                return ResourceStore.GetString("panel_toolTip_name", resourceCulture);
+            }
+        }
+
+        internal static string panel_toolTip_parameters {
+            get {
+                return ResourceStore.GetString("panel_toolTip_parameters", resourceCulture);
+            }
+        }
+
+        internal static string strDataIdentificationExtentItemTitle {
+            get {
+                return ResourceStore.GetString("strDataIdentificationExtentItemTitle", resourceCulture);
+            }
+        }
+
+        internal static string strDataIdentificationExtentToolTip {
+            get {
+                return ResourceStore.GetString("strDataIdentificationExtentToolTip", resourceCulture);
+            }
+        }
     }
 }

@@ -91,5 +91,23 @@ namespace IxdaVan.Tests.MetadataStandardsNap
                 Assert.Equal("https://example.nl/kaart", edited.ContactInfo.OnlineResource.Linkage.Value);
             }
         }
+
+        [Fact]
+        public void TheDataIdentificationPanelShowsTheDocumentsAbstractAndLanguages()
+        {
+            var manager = new MetadataManager();
+            manager.SetXml(Iso.Replace("</gmd:MD_Metadata>", "<gmd:identificationInfo><gmd:MD_DataIdentification>"
+                + "<gmd:abstract><gco:CharacterString>Kadastrale kaart</gco:CharacterString></gmd:abstract>"
+                + "<gmd:language><gco:CharacterString>dut</gco:CharacterString></gmd:language><gmd:language><gco:CharacterString>fry</gco:CharacterString></gmd:language>"
+                + "</gmd:MD_DataIdentification></gmd:identificationInfo></gmd:MD_Metadata>"));
+            using (var panel = new GeneralDataIdentificationPanel())
+            {
+                panel.InitMetadata(panel.GetRelatedDataFrom(manager));
+
+                var shown = (GeneralDataIdentificationData)panel.GetMetadata();
+                Assert.Equal("Kadastrale kaart", shown.Abstract.Value);
+                Assert.Equal(new[] { "dut", "fry" }, shown.Language.Select(l => l.Value).OrderBy(l => l));
+            }
+        }
     }
 }

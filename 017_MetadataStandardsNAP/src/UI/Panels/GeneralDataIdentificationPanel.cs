@@ -20,7 +20,7 @@ namespace Metadata.Standards.NAP.UI.Panels
         {
             InitializeComponent();
 
-            var languages = IxdaVan.CodeCatalog.Instance.AllEntries.OrderBy(langCode => langCode, new LanguageComparer());
+            var languages = LanguageCodelist.Instance.Codes.OrderBy(langCode => langCode, new LanguageComparer());
 
             foreach (var item in languages)
             {
@@ -75,7 +75,7 @@ namespace Metadata.Standards.NAP.UI.Panels
                     if (value == null) continue;
 
                     var temp = value.Split(new[] { ';' }).FirstOrDefault();
-                    var langCode = IxdaVan.CodeCatalog.Instance.Find(temp);
+                    var langCode = LanguageCodelist.Instance.GetLanguageCode(temp);
 
                     this.languageBox.SetItemChecked(langCode, true);
                 }
@@ -108,7 +108,7 @@ namespace Metadata.Standards.NAP.UI.Panels
 
             data.Abstract = (NapString)this.abstractTextBox.Text;
 
-            foreach (IxdaVan.CodeCatalog.CodeEntry item in this.languageBox.CheckedItems)
+            foreach (LanguageCodelist.LanguageCode item in this.languageBox.CheckedItems)
             {
                 data.Language.Add((NapString)item.Code);
             }
@@ -145,25 +145,25 @@ namespace Metadata.Standards.NAP.UI.Panels
 
         #region Class LanguageComparer
 
-        private class LanguageComparer : IComparer<IxdaVan.CodeCatalog.CodeEntry>, System.Collections.IComparer
+        private class LanguageComparer : IComparer<LanguageCodelist.LanguageCode>, System.Collections.IComparer
         {
             public LanguageComparer()
             { }
 
             /// <inheritdoc />
-            public int Compare(IxdaVan.CodeCatalog.CodeEntry x, IxdaVan.CodeCatalog.CodeEntry y)
+            public int Compare(LanguageCodelist.LanguageCode x, LanguageCodelist.LanguageCode y)
             {
                 if (ReferenceEquals(x, y)) return 0;
                 if (x == null) return -1;
                 if (y == null) return 1;
-                int result = StringComparer.CurrentCultureIgnoreCase.Compare(x.Description, y.Description);
+                int result = StringComparer.CurrentCultureIgnoreCase.Compare(x.Name, y.Name);
                 if (result == 0) return StringComparer.OrdinalIgnoreCase.Compare(x.Code, y.Code);
                 return result;
             }
 
             /// <inheritdoc />
             int System.Collections.IComparer.Compare(object x, object y)
-            { return Compare(x as IxdaVan.CodeCatalog.CodeEntry, y as IxdaVan.CodeCatalog.CodeEntry); }
+            { return Compare(x as LanguageCodelist.LanguageCode, y as LanguageCodelist.LanguageCode); }
         }
 
         #endregion
