@@ -56,7 +56,7 @@ namespace MetadataEditor.Common.AL
 
         protected XmlNodeList SelectNodes(XmlNode root, string localName)
         {
-            localName = XPathExpression.Parse(localName).LocalName;
+            localName = localName.Substring(localName.IndexOf(':') + 1);
             XmlNodeCollection selectedNodes = new XmlNodeCollection();
 
             foreach (XmlNode node in root.ChildNodes)
@@ -78,7 +78,7 @@ namespace MetadataEditor.Common.AL
 
         protected XmlNode SelectSingleNode(XmlNode root, string localName)
         {
-            localName = XPathExpression.Parse(localName).LocalName;
+            localName = localName.Substring(localName.IndexOf(':') + 1);
             foreach (XmlNode node in root.ChildNodes)
             {
                 if (node.NodeType == XmlNodeType.Element &&
@@ -143,7 +143,7 @@ namespace MetadataEditor.Common.AL
                 CommentOutRootNode();
             }
 
-            XmlNode node = _document.CreateNode(XmlNodeType.Element, prefix, XPathExpression.Parse(nodeName).LocalName, url);
+            XmlNode node = _document.CreateNode(XmlNodeType.Element, prefix, nodeName.Substring(nodeName.IndexOf(':') + 1), url);
             root.AppendChild(node);
 
             return node;
