@@ -16,7 +16,8 @@ namespace ESRI.ArcGIS.ArcMapUI
         ILayer SelectedLayer { get; }
         void UpdateContents();
         void AddLayer(ILayer layer);
-        IPageLayout PageLayout { get; }
         ITableProperties TableProperties { get; }
+        IPageLayout PageLayout { get; set; }
+        bool DelayUpdateContents { get; set; }
     }
 }

@@ -15,5 +15,7 @@ namespace ESRI.ArcGIS.Carto
 
         public IGraphicsLayer FindLayer(string Name) { return default(IGraphicsLayer); }
         public void AddElement(IElement Element, int zorder) { }
+        public void DeleteAllElements() { }
+        public IFrameElement FindFrame(object frameObject) { return default; }
     }
 }

@@ -20,5 +20,7 @@ namespace ESRI.ArcGIS.Carto
         esriUnits MapUnits { get; }
         ISpatialReference SpatialReference { get; set; }
         int SelectionCount { get; }
+        int MapSurroundCount { get; }
+        IMapSurround get_MapSurround(int Index);
     }
 }

@@ -40,7 +40,7 @@ namespace MetadataEditor.Toolbar.ArcMap
 		#region Constructor/Destructor
 		private MetadataHelper()
 		{
-            mApplication = ArcGisUtils.ArcMapApplication;
+            mApplication = ArcGisUtils.Application;
             InitMetadataHelper();
 		}
 		#endregion
@@ -71,7 +71,7 @@ namespace MetadataEditor.Toolbar.ArcMap
 			get
 			{
 				long major = 0, minor = 0;
-				ArcGisUtils.GetArcGisVersion(out major, out minor);
+				ArcGisUtils.GetArcGisVersion(ref major, ref minor);
 				switch (major)
 				{
 					case 9:
@@ -348,7 +348,7 @@ namespace MetadataEditor.Toolbar.ArcMap
 		private static string GetRegistryValue()
 		{
 			long major = 0, minor = 0;
-			ArcGisUtils.GetArcGisVersion(out major, out minor);
+			ArcGisUtils.GetArcGisVersion(ref major, ref minor);
 			string subKey = null;
 			switch (major)
 			{
