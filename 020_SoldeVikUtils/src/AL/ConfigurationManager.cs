@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Threading;
 using Microsoft.Win32;
 
@@ -11,6 +12,39 @@ namespace SoldeVik.Utils.AL
     public static class ConfigurationManager
     {
         public static readonly string SOLDEVIK_GENERAL = SoldeVikConfiguration.Registry.SoldeVikGeneral;
+
+        /// <summary>The suite's install folder: the folder its assembly was loaded from.</summary>
+        public static readonly string APP_DIRECTORY = Path.GetDirectoryName(typeof(ConfigurationManager).Assembly.Location);
+
+        /// <summary>The culture the suite shows its resources in: <see cref="CurrentUiCulture"/>.</summary>
+        public static CultureInfo CurrentUICulture
+        {
+            get { return CurrentUiCulture; }
+        }
+
+        /// <summary>The value stored under the key in the user's settings of that type and name, else the default.</summary>
+        public static object LoadSettings(ConfigurationType type, string name, string key, object defaultValue)
+        {
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, false))
+                return subkey == null ? defaultValue : subkey.GetValue(key, defaultValue);
+        }
+
+        /// <summary>The value stored under the key in the suite's general settings of that name, else the default.</summary>
+        public static object LoadSettings(string name, string key, object defaultValue = null)
+        {
+            return LoadSettings(ConfigurationType.General, name, key, defaultValue);
+        }
+
+        public static void SaveSettings(string name, string key, object value)
+        {
+            SaveSettings(ConfigurationType.General, name, key, value);
+        }
+
+        public static void SaveSettings(ConfigurationType type, string name, string key, object value)
+        {
+            using (var subkey = OpenRegistrySubkey(Registry.CurrentUser, type, name, true))
+                subkey.SetValue(key, value);
+        }
 
         /// <summary>
         /// The culture that the suite's texts are shown in: the user interface culture in force.
