@@ -72,6 +72,15 @@ namespace IxdaVan
         Status0 = 0,
         Status1 = 1,
         Status2 = 2,
+        // the names the statistics properties read: recording, committed, written
+        None = Status0,
+        ReadWrite = Status0,
+        Recording = Status0,
+        Commited = Status1,
+        ReadOnly = Status1,
+        Active = Status1,
+        Write = Status2,
+        Closed = Status2,
     }
 
     public enum ReportMode

@@ -10,7 +10,7 @@ using IxdaVan;
 
 namespace SoldeVik.IxdaVan.Statistics
 {
-    public partial class SqlLiteStatisticsStorage : MarshalByRefObject, IDisposable, IStatisticsStore
+    public partial class SqlLiteStatisticsStorage : MarshalByRefObject, IDisposable, IStatisticsStorage
     {
         #region Private Members
 

@@ -35,7 +35,7 @@ namespace SoldeVik.IxdaVan.Statistics
         {
         }
 
-        private IStatisticsStore Storage { get; set; }
+        private IStatisticsStorage Storage { get; set; }
 
         public void SetEnvironment(string osVersion, string arcGisVersion) {
             _osVersion = osVersion;
@@ -342,7 +342,7 @@ namespace SoldeVik.IxdaVan.Statistics
         private static bool _statisticsDomainCreated;
         private static AppDomain StatisticsAppDomain { get; set; }
 
-        internal IStatisticsStore CreateStorage()
+        internal IStatisticsStorage CreateStorage()
         {
                 Logger.Info($"{nameof(CreateStorage)} was invoked");
 
@@ -360,7 +360,7 @@ namespace SoldeVik.IxdaVan.Statistics
 					return existsAssembly != null ? Assembly.LoadFile(existsAssembly.FullName) : null;
                 };
 
-                IStatisticsStore storage = null;
+                IStatisticsStorage storage = null;
 
                 if (!_statisticsDomainCreated)
                 {
