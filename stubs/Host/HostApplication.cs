@@ -14,6 +14,7 @@ namespace IxdaVan.Host
         public HostApplication()
         {
             Document = new HostDocument(this);
+            AppRefClass.Running = this;
         }
 
         /// <summary>The extensions that were created, by class id.</summary>
@@ -24,6 +25,12 @@ namespace IxdaVan.Host
         public int hWnd { get; set; }
         public string Name => "ArcMap";
         public IAppDisplay Display => null;
+        public ESRI.ArcGIS.Output.IPrinter Printer { get; set; }
+        public ESRI.ArcGIS.Output.IPaper Paper => Printer?.Paper;
+        public void SaveAsDocument(string saveAsPath, bool saveAsCopy) { }
+
+        public IStatusBar StatusBar => null;
+        public bool Visible { get; set; } = true;
 
         public IExtension FindExtensionByCLSID(UID extensionCLSID)
         {

@@ -10,7 +10,9 @@ namespace SoldeVik.Utils.AL
         Components = 1,
         Gui = 2,
         CurrentVersionRoot = 3,
-        User = 4
+        User = 4,
+        CommonApplicationData = 5,
+        Shared = 6
     }
     #endregion
 

@@ -5,6 +5,7 @@ namespace ESRI.ArcGIS.Catalog
 {
     public interface IGxDataset
     {
+        IDataset Dataset { get; }
         esriDatasetType Type { get; }
     }
 }

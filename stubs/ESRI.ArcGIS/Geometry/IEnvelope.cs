@@ -19,5 +19,8 @@ namespace ESRI.ArcGIS.Geometry
         IPoint LowerLeft { get; }
         IPoint UpperRight { get; }
         void Intersect(IEnvelope inEnvelope);
+        void QueryWKSCoords(out WKSEnvelope e);
+        void PutWKSCoords(ref WKSEnvelope e);
+        void SnapToSpatialReference();
     }
 }

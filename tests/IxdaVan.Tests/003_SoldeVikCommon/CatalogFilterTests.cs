@@ -1,4 +1,5 @@
 using ESRI.ArcGIS.Catalog;
+using ESRI.ArcGIS.CatalogUI;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.Common.AL;
@@ -21,10 +22,26 @@ namespace IxdaVan.Tests.SoldeVikCommon
             Assert.False(new GxCompositeFilter().CanChooseObject(new Folder(), ref result));
         }
 
+        [Fact]
+        public void TheStylelessDialogHandsItsSettingsToTheHostDialogAndRunsItOnItsOwnThread()
+        {
+            var dialog = new StylelessGxDialog();
+            var filter = new GxWorkspaceFilter();
+            dialog.AddFilter(filter, true);
+            dialog.Name = "output";
+
+            Assert.Same(filter, dialog.ObjectFilter);
+            Assert.Equal("output", ((GxDialogClass)dialog.InnerDialog).Name);
+            Assert.False(dialog.DoModalOpen(0, out var selection));
+            Assert.Null(selection);
+        }
+
         private class Item : IGxObject
         {
             public string Name => "item";
             public string Category => "";
+            public string FullName => "item";
+            public IName InternalObjectName => null;
             public UID ClassID => null;
             public IGxObject Parent => null;
             public bool IsValid => true;
@@ -37,6 +54,7 @@ namespace IxdaVan.Tests.SoldeVikCommon
         private class Dataset : Item, IGxDataset
         {
             public esriDatasetType Type { get; set; }
+            IDataset IGxDataset.Dataset => throw new System.NotSupportedException();
         }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Carto.IMapSurroundFrame): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Carto
+{
+    public interface IMapSurroundFrame
+    {
+        IMapSurround MapSurround { get; set; }
+    }
+}
