@@ -4,7 +4,7 @@ using System.Reflection;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.Framework;
 using SoldeVik.IxdaVan.Utilities;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using System.Runtime.CompilerServices;
 using IxdaVan;
 

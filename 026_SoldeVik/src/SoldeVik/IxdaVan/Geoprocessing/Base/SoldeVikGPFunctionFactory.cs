@@ -17,7 +17,6 @@ using SoldeVik.Common.Extensions;
 using SoldeVik.Common.Licensing;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Geoprocessing.Properties;
-using SoldeVik.IxdaVan.Logging.Utilities.ErrorReports;
 using SoldeVik.IxdaVan.Statistics;
 using IxdaVan;
 using ESRI.ArcGIS.ADF.CATIDs;
