@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.Common.Converters;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using FieldDescription = SoldeVik.Utils.AL.FieldNameValidator.FieldDescription;

@@ -12,12 +12,10 @@ namespace SoldeVik.IxdaVan.Tools
 {
     using SoldeVik.IxdaVan.Utilities;
     using SoldeVik.IxdaVan.Logging;
-    using SoldeVik.IxdaVan.Converters;
     using License = SoldeVik.Common.Licensing.License;
     using SoldeVik.Utils.AL;
     using SoldeVik.Common;
     using SoldeVik.Common.Converters;
-    using SoldeVik.Common.Environment;
     using BriteTra.Resources;
     using System.Linq;
 

@@ -9,12 +9,9 @@ namespace SoldeVik.IxdaVan.Tools
     using ESRI.ArcGIS.esriSystem;
     using SoldeVik.Common;
     using SoldeVik.IxdaVan.Core.Enums;
-    using SoldeVik.IxdaVan.Core.Messages;
-    using SoldeVik.IxdaVan.Resources.Properties;
     using SoldeVik.IxdaVan.Tools.SmoothPolylines;
     using SoldeVik.Utils.AL;
     using global::IxdaVan;
-    using IxdaVan.Core.UI;
 
 
     #region ~ SmoothPolygonsExecutor ~

@@ -9,7 +9,7 @@ using ESRI.ArcGIS.Carto;
 using SoldeVik.Utils.AL;
 using System.Runtime.InteropServices;
 using BriteTra.Resources;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils;
 using IxdaVan;
 

@@ -8,7 +8,6 @@ using ESRI.ArcGIS.Geoprocessing;
 using SoldeVik.Common.Converters;
 using SoldeVik.IxdaVan.Tools.AlignPolygons;
 using SoldeVik.IxdaVan.Core;
-using SoldeVik.IxdaVan.Core.Constants;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Utilities;

@@ -2,7 +2,6 @@ namespace SoldeVik.IxdaVan.Tools
 {
     using System;
     using System.Linq.Expressions;
-    using Utils.Localization2;
     using Utils.Configurator;
     using Resources = Properties.Resources;
     using SoldeVik.IxdaVan.Tools.Customization;

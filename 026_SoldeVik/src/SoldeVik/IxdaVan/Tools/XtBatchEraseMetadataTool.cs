@@ -6,7 +6,6 @@ using SoldeVik.Common.Converters;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Validation;
-using SoldeVik.IxdaVan.Logging.LogManager;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
 using IxdaVan;

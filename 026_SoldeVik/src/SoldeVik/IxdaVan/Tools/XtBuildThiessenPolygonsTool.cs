@@ -12,7 +12,6 @@ namespace SoldeVik.IxdaVan.Tools
     using Customization;
     using Logging;
     using Statistics;
-    using Utils.Localization2;
 
     using ESRI.ArcGIS.Carto;
     using ESRI.ArcGIS.Geodatabase;

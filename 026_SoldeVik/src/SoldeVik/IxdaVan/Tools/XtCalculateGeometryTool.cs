@@ -6,7 +6,6 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.Converters;
-using Localization2;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Core;

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geoprocessing;
 using SoldeVik.Common.Converters;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Properties;
 using WorkspaceExtensions = SoldeVik.Utils.AL.WorkspaceExtensions;

@@ -13,7 +13,6 @@ namespace SoldeVik.IxdaVan.Tools
     using SoldeVik.IxdaVan.Core;
     using SoldeVik.IxdaVan.Core.Enums;
     using SoldeVik.IxdaVan.Core.Geoprocessing;
-    using SoldeVik.IxdaVan.Core.Internationalization;
     using SoldeVik.IxdaVan.Core.Utilities;
     using SoldeVik.IxdaVan.Core.Validation;
     using SoldeVik.IxdaVan.Tools.Customization;

@@ -2,7 +2,6 @@ using System;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Geoprocessing;
-using Localization2;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Core;

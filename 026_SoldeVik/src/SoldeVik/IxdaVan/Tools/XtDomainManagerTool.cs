@@ -7,7 +7,6 @@ using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
-using SoldeVik.IxdaVan.UI.ArcMapControls.Dialogs;
 
 namespace SoldeVik.IxdaVan.Tools
 {

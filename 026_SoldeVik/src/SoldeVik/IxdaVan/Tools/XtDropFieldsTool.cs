@@ -9,7 +9,6 @@ using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
-using SoldeVik.IxdaVan.Core.Base;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Properties;

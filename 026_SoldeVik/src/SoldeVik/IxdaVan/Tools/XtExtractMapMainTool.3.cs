@@ -34,8 +34,6 @@ using BriteTra.DatasetAssociations;
 
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using LogLevel = SoldeVik.IxdaVan.Logging.LogLevel;
-using SoldeVik.IxdaVan.UI.Controls.Mahapps;
-using SoldeVik.IxdaVan.UI.Mahapps.XExtract;
 
 namespace SoldeVik.IxdaVan.Tools
 {

@@ -18,7 +18,6 @@ using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik;
-using SoldeVik.IxdaVan.Core.Extensions;
 using ArcGISUtils = SoldeVik.Utils.AL.ArcGisUtils;
 using SoldeVik.IxdaVan.Logging;
 using IxdaVan;

@@ -13,7 +13,6 @@ using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.DataSourcesRaster;
 
 using SoldeVik.Utils.AL;
-using SoldeVik.Utils.Common;
 
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Geoprocessing;

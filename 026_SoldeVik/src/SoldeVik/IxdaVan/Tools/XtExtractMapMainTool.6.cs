@@ -8,7 +8,6 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using ExtractMap;
 using log4net;
 using SoldeVik;
 using SoldeVik.Utils.AL;
@@ -16,9 +15,7 @@ using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Validation;
-using SoldeVik.IxdaVan.Property_Manager.Components;
 using SoldeVik.IxdaVan.Tools.Customization;
-using IxdaVan.ViewModels;
 
 namespace SoldeVik.IxdaVan.Tools
 {

@@ -13,7 +13,7 @@ using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Utilities;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Utilities;
 using System.Linq;

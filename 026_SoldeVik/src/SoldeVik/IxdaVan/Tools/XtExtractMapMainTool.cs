@@ -7,7 +7,6 @@ namespace SoldeVik.IxdaVan.Tools
     using System.Text.RegularExpressions;
     using System.Windows.Controls;
 
-    using ClosedXML.Excel;
     using ESRI.ArcGIS.ArcMapUI;
     using ESRI.ArcGIS.Carto;
     using ESRI.ArcGIS.CatalogUI;
@@ -26,12 +25,10 @@ namespace SoldeVik.IxdaVan.Tools
 
     using SoldeVik.IxdaVan.Core;
     using SoldeVik.IxdaVan.Core.Geoprocessing;
-    using SoldeVik.IxdaVan.Core.Localization;
     using SoldeVik.IxdaVan.Logging;
     using SoldeVik.IxdaVan.Tools.Properties;
     using SoldeVik.IxdaVan.Utilities;
     using SoldeVik.IxdaVan.UI.WinFormsControls;
-    using SoldeVik.IxdaVan.UI.WpfControls.XPersonalGeodatabaseCreator;
 
     /// <summary>
     /// Extract Map tool.

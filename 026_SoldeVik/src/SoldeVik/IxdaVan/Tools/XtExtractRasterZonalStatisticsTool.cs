@@ -8,7 +8,6 @@ using SoldeVik.Common.Converters;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.IxdaVan.Core.Toolbox;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Properties;

@@ -19,7 +19,6 @@ using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.GeoAnalyst;
 
-using Localization2;
 using SoldeVik.Common.Converters;
 
 using SoldeVik.Utils;

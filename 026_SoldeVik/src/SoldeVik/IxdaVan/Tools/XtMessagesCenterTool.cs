@@ -1,4 +1,3 @@
-using SoldeVik.IxdaVan.Logging.LogManager;
 using SoldeVik.IxdaVan.Tools.Customization;
 
 namespace SoldeVik.IxdaVan.Tools

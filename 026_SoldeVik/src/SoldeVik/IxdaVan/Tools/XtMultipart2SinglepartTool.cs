@@ -13,7 +13,6 @@ using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
-using SoldeVik.IxdaVan.UI.Controls;
 
 namespace SoldeVik.IxdaVan.Tools
 {

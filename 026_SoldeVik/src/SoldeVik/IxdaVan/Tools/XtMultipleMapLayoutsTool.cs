@@ -2,8 +2,6 @@ using ESRI.ArcGIS.ArcMapUI;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Utils.Configurator.Configs.Base;
-using SoldeVik.Utils.Configurator.Configs.Extensions;
-using SoldeVik.Utils.Configurator.Configs.Interfaces.Extensions;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 using IxdaVan;

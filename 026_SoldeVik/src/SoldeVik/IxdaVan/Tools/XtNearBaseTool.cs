@@ -10,12 +10,8 @@ using ESRI.ArcGIS.Geometry;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
-using SoldeVik.IxdaVan.Core.Expressions;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
-using SoldeVik.IxdaVan.Core.MapAnalysis;
-using SoldeVik.IxdaVan.Core.MapAnalysis.Impl;
 using SoldeVik.IxdaVan.Core.Validation;
-using SoldeVik.IxdaVan.Tools.Extensions;
 using SoldeVik.IxdaVan.Tools.Properties;
 using IxdaVan;
 

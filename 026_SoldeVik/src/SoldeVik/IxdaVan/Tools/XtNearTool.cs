@@ -9,7 +9,6 @@ using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
-using SoldeVik.IxdaVan.Core.Geodatabase.Esri;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Statistics;

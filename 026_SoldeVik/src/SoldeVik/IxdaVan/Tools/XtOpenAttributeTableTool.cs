@@ -3,12 +3,9 @@ using global::ESRI.ArcGIS.Geodatabase;
 using global::ESRI.ArcGIS.Framework;
 using global::ESRI.ArcGIS.esriSystem;
 
-using SoldeVik.IxdaVan.UI.Dialogs.Controls;
 
-using SoldeVik.IxdaVan.UI.Windows;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Utils.Configurator.Configs.Interfaces;
-using SoldeVik.IxdaVan.UI.Dialogs;
 using SoldeVik.IxdaVan.Tools.Customization;
 
 namespace SoldeVik.IxdaVan.Tools

@@ -6,7 +6,6 @@ using ESRI.ArcGIS.Geoprocessing;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
-using SoldeVik.IxdaVan.Core.Common;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Utilities;

@@ -14,9 +14,7 @@ using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Customization;
-using SoldeVik.IxdaVan.Tools.Common;
 using SoldeVik.IxdaVan.Tools.Properties;
-using SoldeVik.IxdaVan.Core.Common;
 using SoldeVik.IxdaVan.Statistics;
 
 namespace SoldeVik.IxdaVan.Tools {

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils.AL;
-using SoldeVik.Utils.ColumnMapping;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Geoprocessing;

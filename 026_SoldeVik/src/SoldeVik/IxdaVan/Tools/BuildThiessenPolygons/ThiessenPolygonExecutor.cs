@@ -7,10 +7,8 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Common.Diagnostics;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.AL;
-using IxdaVan.GeoStorage;
 using FieldClass = ESRI.ArcGIS.Geodatabase.FieldClass;
 using License = SoldeVik.Common.Licensing.License;
 

@@ -3,7 +3,6 @@ namespace SoldeVik.IxdaVan.Tools.BuildThiessenPolygons
   using Common;
   using Common.Converters;
   using Common.Licensing;
-  using Common.Logging;
   using ESRI.ArcGIS.Carto;
   using ESRI.ArcGIS.Geodatabase;
   using ESRI.ArcGIS.Geometry;
@@ -11,8 +10,6 @@ namespace SoldeVik.IxdaVan.Tools.BuildThiessenPolygons
   using System.Collections.Generic;
   using System.Diagnostics;
   using Utils.Logging;
-  using Utils.Localization2;
-  using Support;
   using ESRI.ArcGIS.esriSystem;
 using SoldeVik.IxdaVan.Tools.Properties;
 

@@ -4,7 +4,6 @@ using ObriNo.Licensing.Core;
 using IxdaVan;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Common.Licensing.License.TimeLimitedLicense;
 using SoldeVik.Utils.AL;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;

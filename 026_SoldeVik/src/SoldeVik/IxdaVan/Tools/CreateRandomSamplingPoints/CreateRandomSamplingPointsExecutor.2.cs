@@ -6,7 +6,6 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.DataSourcesRaster;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using Localization2;
 
 namespace SoldeVik.IxdaVan.Tools.CreateRandomSamplingPoints
 {

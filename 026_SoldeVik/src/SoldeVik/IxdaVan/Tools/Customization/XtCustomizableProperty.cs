@@ -4,16 +4,11 @@ using System.Drawing.Design;
 using System.IO;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using SoldeVik.Common.Serialization;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Utils.Configurator.Attributes;
 using SoldeVik.Utils.Configurator.Editors;
-using SoldeVik.Utils.Osnova;
-using SoldeVik.Utils.Serialization;
-using SoldeVik.Utils.Converters;
 using SoldeVik.Utils;
-using SoldeVik.Common.Serialization.Probing;
 
 namespace SoldeVik.IxdaVan.Tools.Customization
 {

@@ -14,7 +14,7 @@ using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using IxdaVan;
 using BriteTra.Resources;
 

@@ -7,7 +7,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs;
 using ObriNo.Licensing.Core;

@@ -12,7 +12,7 @@ using SoldeVik.Utils.AL;
 using SoldeVik.Common.Converters;
 using IxdaVan;
 using ObriNo.Licensing.Core;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 
 namespace SoldeVik.IxdaVan.Tools.EraseFeatures
 {

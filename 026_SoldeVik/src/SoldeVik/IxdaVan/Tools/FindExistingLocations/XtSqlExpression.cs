@@ -5,7 +5,7 @@ using System.Threading;
 
 using SoldeVik.IxdaVan.Core.Enums;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 
 namespace SoldeVik.IxdaVan.Tools.FindExistingLocations
 {

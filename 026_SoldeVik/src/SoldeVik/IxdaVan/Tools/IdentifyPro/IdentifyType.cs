@@ -2,7 +2,6 @@ using System;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using SoldeVik.IxdaVan.Core;
-using SoldeVik.IxdaVan.Resources;
 
 namespace SoldeVik.IxdaVan.Tools.IdentifyPro
 {

@@ -4,24 +4,17 @@ using System.Linq;
 
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils.AL;
-using SoldeVik.Utils.Common;
-using SoldeVik.Utils.Common.Assistant;
-using SoldeVik.Utils.Extensions.ExcelWrapper;
-using SoldeVik.IxdaVan.Controls.GPInstruction;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
-using SoldeVik.IxdaVan.Core.Extensions;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Core.Validation;
 using SoldeVik.IxdaVan.Tools.Customization;
 using SoldeVik.IxdaVan.Tools.Properties;
-using SoldeVik.IxdaVan.UI.ViewModels;
 
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
-using SoldeVik.IxdaVan.Utilities.Extensions;
 using IxdaVan;
 
 namespace SoldeVik.IxdaVan.Tools.ModifyTable

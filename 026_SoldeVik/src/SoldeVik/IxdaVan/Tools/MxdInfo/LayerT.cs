@@ -9,12 +9,11 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using Localization2;
 using SoldeVik.Utils.Configurator.Attributes;
 using IxdaVan;
 using Resources = SoldeVik.IxdaVan.Tools.Properties.Resources;
-using BriteTra.LayerProperties.Properties.JoinsProperty;
-using BriteTra.LayerProperties.Properties.RelatesProperty;
+using static BriteTra.LayerProperties.Properties.JoinsProperty;
+using static BriteTra.LayerProperties.Properties.RelatesProperty;
 using EnumRes = SoldeVik.IxdaVan.Core.Properties.EnumRes;
 using System.Collections.ObjectModel;
 

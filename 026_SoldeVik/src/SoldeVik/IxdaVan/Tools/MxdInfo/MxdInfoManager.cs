@@ -13,7 +13,6 @@ using SoldeVik.Utils.UI;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Logging;
-using SoldeVik.IxdaVan.MahApps.Metro.Controls.Dialogs;
 using SoldeVik.IxdaVan.Tools.Properties;
 using IxdaVan;
 using BriteTra;

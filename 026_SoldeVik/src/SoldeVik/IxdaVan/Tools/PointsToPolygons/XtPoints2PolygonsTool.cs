@@ -5,7 +5,6 @@ using ESRI.ArcGIS.Geoprocessing;
 using System.Linq;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
-using SoldeVik.IxdaVan.Core.Geodatabase;
 using SoldeVik.IxdaVan.Core.Geoprocessing;
 using SoldeVik.IxdaVan.Tools.Customization;
 using ESRI.ArcGIS.Geometry;

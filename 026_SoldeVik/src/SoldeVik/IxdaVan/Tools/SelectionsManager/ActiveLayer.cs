@@ -4,7 +4,6 @@ using System.Windows;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.IxdaVan.Annotations;
 using SoldeVik.IxdaVan.Core;
 
 namespace SoldeVik.IxdaVan.Tools.SelectionsManager

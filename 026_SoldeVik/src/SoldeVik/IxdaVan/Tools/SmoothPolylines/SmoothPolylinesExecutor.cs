@@ -11,7 +11,6 @@ using SoldeVik.Common;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
-using SoldeVik.IxdaVan.Core.Utils;
 using SoldeVik.IxdaVan.Tools.Properties;
 
 // ReSharper disable once CheckNamespace

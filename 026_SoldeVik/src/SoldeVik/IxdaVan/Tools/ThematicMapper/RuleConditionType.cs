@@ -1,6 +1,5 @@
 using System;
 using SoldeVik.Common.Converters;
-using SoldeVik.Utils.Osnova;
 using SoldeVik.Utils.Attributes;
 using SoldeVik.Utils.Configurator.Attributes;
 

@@ -1,7 +1,5 @@
 using SoldeVik.Utils;
-using SoldeVik.Utils.Configurator.Binding;
 using SoldeVik.IxdaVan.Tools.IdentifyPro.Hyperlinks;
-using SoldeVik.IxdaVan.Resources;
 
 namespace SoldeVik.IxdaVan.Tools.IdentifyPro.Attributes
 {

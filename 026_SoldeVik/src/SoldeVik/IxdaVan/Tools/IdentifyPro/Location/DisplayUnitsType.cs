@@ -1,6 +1,5 @@
 using System;
 using SoldeVik.Utils.Configurator.Attributes;
-using SoldeVik.IxdaVan.Resources;
 
 namespace SoldeVik.IxdaVan.Tools.IdentifyPro.Location
 {
