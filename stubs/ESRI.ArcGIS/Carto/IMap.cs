@@ -8,6 +8,7 @@ namespace ESRI.ArcGIS.Carto
     {
         int LayerCount { get; }
         string Name { get; set; }
+        ISelection FeatureSelection { get; set; }
         void AddLayer(ILayer layer);
         void DeleteLayer(ILayer layer);
         ILayer get_Layer(int index);

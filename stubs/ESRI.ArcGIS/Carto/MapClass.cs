@@ -14,6 +14,7 @@ namespace ESRI.ArcGIS.Carto
 
         public int LayerCount => _layers.Count;
         public string Name { get; set; } = "Layers";
+        public ISelection FeatureSelection { get; set; }
         public void AddLayer(ILayer layer) => _layers.Insert(0, layer);
         public void DeleteLayer(ILayer layer) => _layers.Remove(layer);
         public ILayer get_Layer(int index) => _layers[index];

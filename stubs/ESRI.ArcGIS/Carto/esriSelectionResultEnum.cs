@@ -1,0 +1,12 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Carto.esriSelectionResultEnum): the ways a selection combines with the last; no GIS engine.
+namespace ESRI.ArcGIS.Carto
+{
+    public enum esriSelectionResultEnum
+    {
+        esriSelectionResultNew = 0,
+        esriSelectionResultAdd = 1,
+        esriSelectionResultSubtract = 2,
+        esriSelectionResultAnd = 3,
+        esriSelectionResultXOR = 4
+    }
+}
