@@ -17,5 +17,7 @@ namespace ESRI.ArcGIS.Framework
         public string Name => Running.Name;
         public IExtension FindExtensionByCLSID(UID extensionCLSID) => Running.FindExtensionByCLSID(extensionCLSID);
         public IExtension FindExtensionByName(string extensionName) => Running.FindExtensionByName(extensionName);
+        public IStatusBar StatusBar => Running.StatusBar;
+        public bool Visible { get => Running.Visible; set => Running.Visible = value; }
     }
 }

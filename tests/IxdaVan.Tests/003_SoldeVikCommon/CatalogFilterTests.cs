@@ -54,6 +54,7 @@ namespace IxdaVan.Tests.SoldeVikCommon
         private class Dataset : Item, IGxDataset
         {
             public esriDatasetType Type { get; set; }
+            IDataset IGxDataset.Dataset => throw new System.NotSupportedException();
         }
     }
 }

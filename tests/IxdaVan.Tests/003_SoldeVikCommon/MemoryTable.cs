@@ -72,6 +72,7 @@ namespace IxdaVan.Tests.SoldeVikCommon
         public object Extension => throw new NotSupportedException();
         public IFeature CreateFeature() => throw new NotSupportedException();
         public int FeatureCount(IQueryFilter queryFilter) => throw new NotSupportedException();
+        public IFeature GetFeature(int ID) => throw new NotSupportedException();
         public ISelectionSet Select(IQueryFilter queryFilter, esriSelectionType selType, esriSelectionOption selOption, IWorkspace selectionContainer) => throw new NotSupportedException();
         IFeatureCursor IFeatureClass.Search(IQueryFilter filter, bool recycling) => throw new NotSupportedException();
         public string Name => throw new NotSupportedException();
