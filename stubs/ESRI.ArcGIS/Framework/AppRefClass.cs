@@ -19,5 +19,6 @@ namespace ESRI.ArcGIS.Framework
         public IExtension FindExtensionByName(string extensionName) => Running.FindExtensionByName(extensionName);
         public IStatusBar StatusBar => Running.StatusBar;
         public bool Visible { get => Running.Visible; set => Running.Visible = value; }
+        public void SaveAsDocument(string saveAsPath, bool saveAsCopy) => Running.SaveAsDocument(saveAsPath, saveAsCopy);
     }
 }

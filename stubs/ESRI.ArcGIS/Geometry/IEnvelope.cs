@@ -20,5 +20,8 @@ namespace ESRI.ArcGIS.Geometry
         IPoint UpperLeft { get; }
         IPoint UpperRight { get; }
         void Intersect(IEnvelope inEnvelope);
+        void QueryWKSCoords(out WKSEnvelope e);
+        void PutWKSCoords(ref WKSEnvelope e);
+        void SnapToSpatialReference();
     }
 }
