@@ -23,24 +23,24 @@ namespace SoldeVik.IxdaVan.Tools.FindExistingLocations
         /// </summary>
         static Dictionary<XtSqlAttributeOperator, string> m_operExpMap = new Dictionary<XtSqlAttributeOperator, string>
        {
-           {XtSqlAttributeOperator.EqualTo, "="},
-           {XtSqlAttributeOperator.NotEqualTo, "<>"},
+           {XtSqlAttributeOperator.Equal, "="},
+           {XtSqlAttributeOperator.NotEqual, "<>"},
            {XtSqlAttributeOperator.LessThan, "<"},
            {XtSqlAttributeOperator.GreaterThan, ">"},
-           {XtSqlAttributeOperator.LessThanOrEqualTo, "<="},
-           {XtSqlAttributeOperator.GreaterThanOrEqualTo, ">="},
+           {XtSqlAttributeOperator.LessOrEqual, "<="},
+           {XtSqlAttributeOperator.GreaterOrEqual, ">="},
            {XtSqlAttributeOperator.EndsWith, "LIKE"},
-           {XtSqlAttributeOperator.NotEndsWith, "NOT LIKE"},
+           {XtSqlAttributeOperator.DoesNotEndWith, "NOT LIKE"},
            {XtSqlAttributeOperator.Contains, "LIKE"},
-           {XtSqlAttributeOperator.NotContains, "NOT LIKE"},
+           {XtSqlAttributeOperator.DoesNotContain, "NOT LIKE"},
            {XtSqlAttributeOperator.StartsWith, "LIKE"},
-           {XtSqlAttributeOperator.NotStartsWith, "NOT LIKE"},
-           {XtSqlAttributeOperator.Between, "BETWEEN"},
-           {XtSqlAttributeOperator.NotBetween, "NOT BETWEEN"},
-           {XtSqlAttributeOperator.IsOneOf, "IN"},
-           {XtSqlAttributeOperator.IsNotOneOf, "NOT IN"},
-           {XtSqlAttributeOperator.AboveAverage, ">"},
-           {XtSqlAttributeOperator.BelowAverage, "<"},
+           {XtSqlAttributeOperator.DoesNotStartWith, "NOT LIKE"},
+           {XtSqlAttributeOperator.IsBetween, "BETWEEN"},
+           {XtSqlAttributeOperator.IsNotBetween, "NOT BETWEEN"},
+           {XtSqlAttributeOperator.IncludesValues, "IN"},
+           {XtSqlAttributeOperator.DoesNotIncludeValues, "NOT IN"},
+           {XtSqlAttributeOperator.IsAboveAverage, ">"},
+           {XtSqlAttributeOperator.IsBelowAverage, "<"},
            {XtSqlAttributeOperator.IsNull, ""},
            {XtSqlAttributeOperator.IsNotNull, ""}
        };
@@ -50,24 +50,24 @@ namespace SoldeVik.IxdaVan.Tools.FindExistingLocations
         /// </summary>
         static Dictionary<XtSqlAttributeOperator, XtSqlAttributeOperator> m_negOperMap = new Dictionary<XtSqlAttributeOperator, XtSqlAttributeOperator>
        {
-           {XtSqlAttributeOperator.EqualTo, XtSqlAttributeOperator.NotEqualTo},
-           {XtSqlAttributeOperator.NotEqualTo, XtSqlAttributeOperator.EqualTo},
-           {XtSqlAttributeOperator.LessThan, XtSqlAttributeOperator.GreaterThanOrEqualTo},
-           {XtSqlAttributeOperator.GreaterThan, XtSqlAttributeOperator.LessThanOrEqualTo},
-           {XtSqlAttributeOperator.LessThanOrEqualTo, XtSqlAttributeOperator.GreaterThan},
-           {XtSqlAttributeOperator.GreaterThanOrEqualTo, XtSqlAttributeOperator.LessThan},
-           {XtSqlAttributeOperator.EndsWith, XtSqlAttributeOperator.NotEndsWith},
-           {XtSqlAttributeOperator.NotEndsWith, XtSqlAttributeOperator.EndsWith},
-           {XtSqlAttributeOperator.Contains, XtSqlAttributeOperator.NotContains},
-           {XtSqlAttributeOperator.NotContains, XtSqlAttributeOperator.Contains},
-           {XtSqlAttributeOperator.StartsWith, XtSqlAttributeOperator.NotStartsWith},
-           {XtSqlAttributeOperator.NotStartsWith, XtSqlAttributeOperator.StartsWith},
-           {XtSqlAttributeOperator.Between, XtSqlAttributeOperator.NotBetween},
-           {XtSqlAttributeOperator.NotBetween, XtSqlAttributeOperator.Between},
-           {XtSqlAttributeOperator.IsOneOf, XtSqlAttributeOperator.IsNotOneOf},
-           {XtSqlAttributeOperator.IsNotOneOf, XtSqlAttributeOperator.IsOneOf},
-           {XtSqlAttributeOperator.AboveAverage, XtSqlAttributeOperator.BelowAverage},
-           {XtSqlAttributeOperator.BelowAverage, XtSqlAttributeOperator.AboveAverage},
+           {XtSqlAttributeOperator.Equal, XtSqlAttributeOperator.NotEqual},
+           {XtSqlAttributeOperator.NotEqual, XtSqlAttributeOperator.Equal},
+           {XtSqlAttributeOperator.LessThan, XtSqlAttributeOperator.GreaterOrEqual},
+           {XtSqlAttributeOperator.GreaterThan, XtSqlAttributeOperator.LessOrEqual},
+           {XtSqlAttributeOperator.LessOrEqual, XtSqlAttributeOperator.GreaterThan},
+           {XtSqlAttributeOperator.GreaterOrEqual, XtSqlAttributeOperator.LessThan},
+           {XtSqlAttributeOperator.EndsWith, XtSqlAttributeOperator.DoesNotEndWith},
+           {XtSqlAttributeOperator.DoesNotEndWith, XtSqlAttributeOperator.EndsWith},
+           {XtSqlAttributeOperator.Contains, XtSqlAttributeOperator.DoesNotContain},
+           {XtSqlAttributeOperator.DoesNotContain, XtSqlAttributeOperator.Contains},
+           {XtSqlAttributeOperator.StartsWith, XtSqlAttributeOperator.DoesNotStartWith},
+           {XtSqlAttributeOperator.DoesNotStartWith, XtSqlAttributeOperator.StartsWith},
+           {XtSqlAttributeOperator.IsBetween, XtSqlAttributeOperator.IsNotBetween},
+           {XtSqlAttributeOperator.IsNotBetween, XtSqlAttributeOperator.IsBetween},
+           {XtSqlAttributeOperator.IncludesValues, XtSqlAttributeOperator.DoesNotIncludeValues},
+           {XtSqlAttributeOperator.DoesNotIncludeValues, XtSqlAttributeOperator.IncludesValues},
+           {XtSqlAttributeOperator.IsAboveAverage, XtSqlAttributeOperator.IsBelowAverage},
+           {XtSqlAttributeOperator.IsBelowAverage, XtSqlAttributeOperator.IsAboveAverage},
            {XtSqlAttributeOperator.IsNull, XtSqlAttributeOperator.IsNotNull},
            {XtSqlAttributeOperator.IsNotNull, XtSqlAttributeOperator.IsNull}
        };
@@ -77,8 +77,8 @@ namespace SoldeVik.IxdaVan.Tools.FindExistingLocations
         /// </summary>
         static HashSet<XtSqlAttributeOperator> m_emptyOperSet = new HashSet<XtSqlAttributeOperator>
         {
-            XtSqlAttributeOperator.AboveAverage,
-            XtSqlAttributeOperator.BelowAverage,
+            XtSqlAttributeOperator.IsAboveAverage,
+            XtSqlAttributeOperator.IsBelowAverage,
             XtSqlAttributeOperator.IsNull,
             XtSqlAttributeOperator.IsNotNull
         };
@@ -102,11 +102,11 @@ namespace SoldeVik.IxdaVan.Tools.FindExistingLocations
         static HashSet<XtSqlAttributeOperator> m_stringOperSet = new HashSet<XtSqlAttributeOperator>
         {
             XtSqlAttributeOperator.StartsWith,
-            XtSqlAttributeOperator.NotStartsWith,
+            XtSqlAttributeOperator.DoesNotStartWith,
             XtSqlAttributeOperator.EndsWith,
-            XtSqlAttributeOperator.NotEndsWith,
+            XtSqlAttributeOperator.DoesNotEndWith,
             XtSqlAttributeOperator.Contains,
-            XtSqlAttributeOperator.NotContains
+            XtSqlAttributeOperator.DoesNotContain
         };
         #endregion
 
@@ -344,15 +344,15 @@ namespace SoldeVik.IxdaVan.Tools.FindExistingLocations
             switch (m_operator)
             {
                 //classic operators.
-                case XtSqlAttributeOperator.EqualTo:
-                case XtSqlAttributeOperator.NotEqualTo:
+                case XtSqlAttributeOperator.Equal:
+                case XtSqlAttributeOperator.NotEqual:
                 case XtSqlAttributeOperator.LessThan:
                 case XtSqlAttributeOperator.GreaterThan:
-                case XtSqlAttributeOperator.LessThanOrEqualTo:
-                case XtSqlAttributeOperator.GreaterThanOrEqualTo:
+                case XtSqlAttributeOperator.LessOrEqual:
+                case XtSqlAttributeOperator.GreaterOrEqual:
                     return ConditionValue(fieldType, fieldWs);
-                case XtSqlAttributeOperator.IsOneOf:
-                case XtSqlAttributeOperator.IsNotOneOf:
+                case XtSqlAttributeOperator.IncludesValues:
+                case XtSqlAttributeOperator.DoesNotIncludeValues:
                     expStr = "(";
                     for (int i = 0; i < m_values.Length; i++)
                     {
@@ -364,23 +364,23 @@ namespace SoldeVik.IxdaVan.Tools.FindExistingLocations
                 case XtSqlAttributeOperator.IsNotNull:
                     return string.Empty;
                 case XtSqlAttributeOperator.StartsWith:
-                case XtSqlAttributeOperator.NotStartsWith:
+                case XtSqlAttributeOperator.DoesNotStartWith:
                     return "'" + EscapeQuotes(m_values[0]) + wildcard + "'";
                 case XtSqlAttributeOperator.EndsWith:
-                case XtSqlAttributeOperator.NotEndsWith:
+                case XtSqlAttributeOperator.DoesNotEndWith:
                     return "'" + wildcard + EscapeQuotes(m_values[0]) + "'";
                 case XtSqlAttributeOperator.Contains:
-                case XtSqlAttributeOperator.NotContains:
+                case XtSqlAttributeOperator.DoesNotContain:
                     return "'" + wildcard + EscapeQuotes(m_values[0]) + wildcard + "'";
-                case XtSqlAttributeOperator.Between:
-                case XtSqlAttributeOperator.NotBetween:
+                case XtSqlAttributeOperator.IsBetween:
+                case XtSqlAttributeOperator.IsNotBetween:
                     return SqlUtils.And(new[]
                     {
                         ConditionValue(fieldType, fieldWs),
                         ConditionValue2(fieldType, fieldWs)
                     });
-                case XtSqlAttributeOperator.AboveAverage:
-                case XtSqlAttributeOperator.BelowAverage:
+                case XtSqlAttributeOperator.IsAboveAverage:
+                case XtSqlAttributeOperator.IsBelowAverage:
                     return "" + sqlSyntax.GetFunctionName(esriSQLFunctionName.esriSQL_AVG) + "(" + SqlUtils.PrepareFieldName(m_fieldName, fieldWs as ISQLSyntax) + "" + m_sourceFcName + ")";
 
                 default:
@@ -396,31 +396,31 @@ namespace SoldeVik.IxdaVan.Tools.FindExistingLocations
             string expStr;
             switch (m_operator)
             {
-                case XtSqlAttributeOperator.IsOneOf:
+                case XtSqlAttributeOperator.IncludesValues:
                     expStr = "(";
                     for (int i = 0; i < m_values.Length; i++)
                     {
-                        expStr = expStr + fieldExp + " " + m_operExpMap[XtSqlAttributeOperator.EqualTo] + " " +
+                        expStr = expStr + fieldExp + " " + m_operExpMap[XtSqlAttributeOperator.Equal] + " " +
                                  SqlUtils.PrepareFieldValue(m_values[i], fieldType, fieldWs, m_dateTimeFormat) + " OR ";
                     }
                     expStr = expStr.Substring(0, expStr.Length - 4) + ")";
                     return expStr;
-                case XtSqlAttributeOperator.IsNotOneOf:
+                case XtSqlAttributeOperator.DoesNotIncludeValues:
                     expStr = "(";
                     for (int i = 0; i < m_values.Length; i++)
                     {
-                        expStr = expStr + fieldExp + " " + m_operExpMap[XtSqlAttributeOperator.NotEqualTo] + " " +
+                        expStr = expStr + fieldExp + " " + m_operExpMap[XtSqlAttributeOperator.NotEqual] + " " +
                                   SqlUtils.PrepareFieldValue(m_values[i], fieldType, fieldWs, m_dateTimeFormat) + " AND ";
                     }
                     expStr = expStr.Substring(0, expStr.Length - 5) + ")";
                     return expStr;
-                case XtSqlAttributeOperator.Between:
+                case XtSqlAttributeOperator.IsBetween:
                     return SqlUtils.And(new[]
                     {
-                        fieldExp + " " + m_operExpMap[XtSqlAttributeOperator.GreaterThanOrEqualTo] + " " + ConditionValue(fieldType, fieldWs),
-                        fieldExp + " " + m_operExpMap[XtSqlAttributeOperator.LessThanOrEqualTo] + " " + ConditionValue2(fieldType, fieldWs)
+                        fieldExp + " " + m_operExpMap[XtSqlAttributeOperator.GreaterOrEqual] + " " + ConditionValue(fieldType, fieldWs),
+                        fieldExp + " " + m_operExpMap[XtSqlAttributeOperator.LessOrEqual] + " " + ConditionValue2(fieldType, fieldWs)
                     });
-                case XtSqlAttributeOperator.NotBetween:
+                case XtSqlAttributeOperator.IsNotBetween:
                     return "(" + SqlUtils.Or(new[]
                     {
                         fieldExp + " " + m_operExpMap[XtSqlAttributeOperator.LessThan] + " " + ConditionValue(fieldType, fieldWs),
