@@ -94,7 +94,7 @@ namespace IxdaVan
         {
             XmlElement root = this.document.CreateElement(StringLookup.Decrypt("", 59025), StringLookup.Decrypt("", 60595));
             this.OpenElement(root);
-            while (this.tokenizer.TokenType != ColumnKind.EndOfFile)
+            while (this.tokenizer.TokenType != ColumnKind.EndOfStream)
             {
                 if (this.tokenizer.TokenType == ColumnKind.TagStart)
                 {
@@ -261,9 +261,9 @@ namespace IxdaVan
         }
         private void ReadAttributes(XmlElement htmlElement)
         {
-            while ((this.tokenizer.TokenType != ColumnKind.EndOfFile) && (this.tokenizer.TokenType != ColumnKind.TagEnd) && (this.tokenizer.TokenType != ColumnKind.EmptyTagEnd))
+            while ((this.tokenizer.TokenType != ColumnKind.EndOfStream) && (this.tokenizer.TokenType != ColumnKind.TagEnd) && (this.tokenizer.TokenType != ColumnKind.EmptyTagEnd))
             {
-                if (this.tokenizer.TokenType == ColumnKind.AttributeName)
+                if (this.tokenizer.TokenType == ColumnKind.Name)
                 {
                     string attributeName = this.tokenizer.Value;
                     this.tokenizer.ReadEquals();

@@ -52,7 +52,7 @@ namespace IxdaVan
 		}
 		internal static bool IsRestrictedPair(string a, string b)
 		{
-			switch (NameHasher.ComputeHash(a))
+			switch (Fnv1aHasher.ComputeHash(a))
 			{
 			case 150307336u:
 				if (a == StringLookup.Decrypt("", 63713))
