@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Carto
 {
     public interface IAnnotateLayerPropertiesCollection
     {
+        int Count { get; }
+        void QueryItem(int Index, out IAnnotateLayerProperties item, out IElementCollection placedElements, out IElementCollection unplacedElements);
     }
 }

@@ -11,5 +11,6 @@ namespace ESRI.ArcGIS.Geometry
     public interface ISpatialReferenceResolution
     {
         double get_XYResolution(bool bStandardUnits);
+        void ConstructFromHorizon();
     }
 }
