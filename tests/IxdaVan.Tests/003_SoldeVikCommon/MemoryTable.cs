@@ -138,7 +138,7 @@ namespace IxdaVan.Tests.SoldeVikCommon
         int IRow.OID { get => throw new NotSupportedException(); }
         object IFeature.get_Value(int Index) => throw new NotSupportedException();
         object IObject.get_Value(int Index) => throw new NotSupportedException();
-        object IRow.get_Value(int Index) => throw new NotSupportedException();
+        object IRow.get_Value(int Index) => Values[Index];
         object IRowBuffer.get_Value(int Index) => throw new NotSupportedException();
         void IFeature.Delete() => throw new NotSupportedException();
         void IFeature.set_Value(int Index, object Value) => throw new NotSupportedException();
