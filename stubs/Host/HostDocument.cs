@@ -17,7 +17,11 @@ namespace IxdaVan.Host
         public IApplication Parent { get; }
         public string Title { get; set; } = "Untitled";
         public IMap FocusMap { get; set; } = new MapClass();
+        public IPageLayout PageLayout { get; set; } = new PageLayoutClass();
+        public bool DelayUpdateContents { get; set; }
+        public esriDocumentType Type => esriDocumentType.esriMapDocument;
         public IActiveView ActiveView { get; set; }
+        public ITableProperties TableProperties { get; set; }
         public IActiveView ActivatedView => ActiveView;
         public IContentsView CurrentContentsView { get; set; }
         public IMaps Maps
@@ -38,6 +42,11 @@ namespace IxdaVan.Host
 
         public event IDocumentEvents_NewDocumentEventHandler NewDocument;
         public event IDocumentEvents_OpenDocumentEventHandler OpenDocument;
+        public event IDocumentEvents_ActiveViewChangedEventHandler ActiveViewChanged;
+        public event IDocumentEvents_BeforeCloseDocumentEventHandler BeforeCloseDocument;
+        public event IDocumentEvents_CloseDocumentEventHandler CloseDocument;
+        public event IDocumentEvents_MapsChangedEventHandler MapsChanged;
+        public event IDocumentEvents_OnContextMenuEventHandler OnContextMenu;
 
         /// <summary>Makes the document anew, as the host's New command does, and tells the listeners.</summary>
         public void New()

@@ -20,5 +20,8 @@ namespace ESRI.ArcGIS.Carto
         double MapScale { get; set; }
         esriUnits MapUnits { get; }
         ISpatialReference SpatialReference { get; set; }
+        int SelectionCount { get; }
+        int MapSurroundCount { get; }
+        IMapSurround get_MapSurround(int Index);
     }
 }

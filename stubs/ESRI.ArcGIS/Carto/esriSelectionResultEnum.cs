@@ -1,4 +1,4 @@
-// Stand-in for the host's API (ESRI.ArcGIS.Carto.esriSelectionResultEnum): the ways a selection combines with the last; no GIS engine.
+// Stand-in for the host's API (ESRI.ArcGIS.Carto.esriSelectionResultEnum): a plain enumeration written from the suite's calls; no GIS engine.
 namespace ESRI.ArcGIS.Carto
 {
     public enum esriSelectionResultEnum
@@ -7,6 +7,6 @@ namespace ESRI.ArcGIS.Carto
         esriSelectionResultAdd = 1,
         esriSelectionResultSubtract = 2,
         esriSelectionResultAnd = 3,
-        esriSelectionResultXOR = 4
+        esriSelectionResultXOR = 4,
     }
 }

@@ -23,6 +23,7 @@ namespace ESRI.ArcGIS.Geometry
         public void Union(IEnvelope inEnvelope) { }
         public void Expand(double dx, double dy, bool asRatio) { }
         public IPoint LowerLeft => new PointClass { X = XMin, Y = YMin };
+        public IPoint UpperLeft => new PointClass { X = XMin, Y = YMax };
         public IPoint UpperRight => new PointClass { X = XMax, Y = YMax };
         public IEnvelope Envelope { get; set; }
         public ISpatialReference SpatialReference { get; set; }
@@ -41,5 +42,8 @@ namespace ESRI.ArcGIS.Geometry
         public void Assign(IClone src) { }
 
         public void Intersect(IEnvelope inEnvelope) { }
+        public void QueryWKSCoords(out WKSEnvelope e) { e = new WKSEnvelope { XMin = XMin, YMin = YMin, XMax = XMax, YMax = YMax }; }
+        public void PutWKSCoords(ref WKSEnvelope e) => PutCoords(e.XMin, e.YMin, e.XMax, e.YMax);
+        public void SnapToSpatialReference() { }
     }
 }
