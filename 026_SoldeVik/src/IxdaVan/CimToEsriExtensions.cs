@@ -5,7 +5,7 @@ using System;
 using System.IO;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Utilities;
 

@@ -1,5 +1,5 @@
 using SoldeVik.IxdaVan.Tools;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using SoldeVik.IxdaVan.Geoprocessing.Base;

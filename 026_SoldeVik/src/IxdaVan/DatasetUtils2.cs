@@ -4,7 +4,7 @@ using System.IO;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Carto;
 using SoldeVik.IxdaVan.Core.GeoRss;
-using SoldeVik.IxdaVan.Core.Utilities.WorkspaceUtils;
+using static SoldeVik.IxdaVan.Core.Utilities.WorkspaceUtils;
 using Path = System.IO.Path;
 
 namespace IxdaVan

@@ -9,7 +9,7 @@ using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Threading;
 using SoldeVik.IxdaVan.Core.Utilities;
-using SoldeVik.IxdaVan.Core.Utilities.WorkspaceUtils;
+using static SoldeVik.IxdaVan.Core.Utilities.WorkspaceUtils;
 using SoldeVik.IxdaVan.Tools;
 using SoldeVik.IxdaVan.Tools.ChangeDatasources;
 

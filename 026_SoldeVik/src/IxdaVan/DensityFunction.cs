@@ -1,4 +1,4 @@
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using ESRI.ArcGIS.Geoprocessing;
 using SoldeVik.IxdaVan.Geoprocessing.Base;
 using ESRI.ArcGIS.Carto;

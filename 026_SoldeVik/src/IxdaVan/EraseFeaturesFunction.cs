@@ -1,7 +1,7 @@
 using SoldeVik.IxdaVan.Geoprocessing.Base;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Tools;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using ESRI.ArcGIS.Geoprocessing;
 
 namespace IxdaVan

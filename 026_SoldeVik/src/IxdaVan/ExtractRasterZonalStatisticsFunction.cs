@@ -1,5 +1,5 @@
 using SoldeVik.IxdaVan.Geoprocessing.Base;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using SoldeVik.IxdaVan.Tools;
 using SoldeVik.IxdaVan.Core.Utilities;
 

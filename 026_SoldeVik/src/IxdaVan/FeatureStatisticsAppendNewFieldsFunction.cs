@@ -1,4 +1,4 @@
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using SoldeVik.IxdaVan.Geoprocessing.Base;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Tools;

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.esriSystem;
 using SoldeVik.Utils.AL;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using BriteTra.Executors;
 
 namespace IxdaVan

@@ -11,8 +11,8 @@ using ESRI.ArcGIS.Geometry;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
-using SoldeVik.IxdaVan.Utilities.FileExtensions;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Utilities.FileExtensions;
 
 namespace IxdaVan
 {

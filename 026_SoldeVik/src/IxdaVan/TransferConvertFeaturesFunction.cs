@@ -1,5 +1,5 @@
 using SoldeVik.IxdaVan.Utilities;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using SoldeVik.IxdaVan.Geoprocessing.Base;
 using SoldeVik.IxdaVan.Core.Utilities;
 using ESRI.ArcGIS.Geoprocessing;

@@ -1,5 +1,5 @@
 using SoldeVik.IxdaVan.Geoprocessing.Base;
-using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.IxdaVan.Core.Utilities;
