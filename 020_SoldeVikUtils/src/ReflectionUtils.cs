@@ -13,7 +13,8 @@ namespace SoldeVik.Utils.Configurator
     {
         public static string GetName<T>(Expression<Func<T>> expression)
         {
-            return ((MemberExpression)expression.Body).Member.Name;
+            // A value-type member read as object, () => (object)o.Member, comes wrapped in its conversion.
+            return ((MemberExpression)((expression.Body as UnaryExpression)?.Operand ?? expression.Body)).Member.Name;
         }
 
         public static string GetPropertyName<TObject, TProperty>(Expression<Func<TObject, TProperty>> expression)

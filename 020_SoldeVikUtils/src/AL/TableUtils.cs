@@ -200,7 +200,7 @@ namespace SoldeVik.Utils.AL
       }
       finally
       {
-        if (workspaceFactory != null)
+        if (workspaceFactory != null && Marshal.IsComObject(workspaceFactory))
           Marshal.ReleaseComObject((object) workspaceFactory);
       }
     }

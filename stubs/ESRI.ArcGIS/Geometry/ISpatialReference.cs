@@ -1,7 +1,7 @@
 // Stand-in for the host's API (ESRI.ArcGIS.Geometry.ISpatialReference): a plain interface written from the suite's calls; no GIS engine.
 namespace ESRI.ArcGIS.Geometry
 {
-    public interface ISpatialReference
+    public interface ISpatialReference : ISpatialReferenceInfo
     {
         string Name { get; }
         int FactoryCode { get; }

@@ -123,16 +123,16 @@ namespace SoldeVik.IxdaVan.Tools.Many2One {
             string name;
             switch (TableType) {
 
-                case GxTableType.FeatureClass:
+                case GxTableType.GxShapefileTableType:
                     name = FeatureClassName + ".shp";
                     break;
 
-                case GxTableType.RasterDataset:
-                case GxTableType.Table:
+                case GxTableType.GxPGDBTableType:
+                case GxTableType.GxFGDBTableType:
                     name = FeatureClassName;
                     break;
 
-                case GxTableType.Coverage:
+                case GxTableType.GxSDETableType:
                     name = DatasetUtils.GetQualifiedDatasetName(Workspace, FeatureClassName);
                     break;
 
@@ -210,16 +210,16 @@ namespace SoldeVik.IxdaVan.Tools.Many2One {
             UpdateWorkspace();
             if (Dataset != null) {
                 switch (TableType) {
-                    case GxTableType.FeatureClass:
+                    case GxTableType.GxShapefileTableType:
                         FeatureClassName = StripShapefileExtension(name);
                         break;
  
-                    case GxTableType.RasterDataset:
-                    case GxTableType.Table:
+                    case GxTableType.GxPGDBTableType:
+                    case GxTableType.GxFGDBTableType:
                         FeatureClassName = name;
                         break;
 
-                    case GxTableType.Coverage:
+                    case GxTableType.GxSDETableType:
                         FeatureClassName = DatasetUtils.GetUnqualifiedDatasetName(Workspace, name);
                         break;
 
@@ -281,7 +281,7 @@ namespace SoldeVik.IxdaVan.Tools.Many2One {
 
             if (!sameLocation) return false;
 
-            return string.Equals(dataset.Name, TableType != GxTableType.Coverage ? FeatureClassName : 
+            return string.Equals(dataset.Name, TableType != GxTableType.GxSDETableType ? FeatureClassName : 
                 DatasetUtils.GetQualifiedDatasetName(Workspace, FeatureClassName), StringComparison.InvariantCultureIgnoreCase);
             }
 

@@ -3,7 +3,7 @@ namespace SoldeVik.IxdaVan.Tools.PolylinesToPolygons
   using System;
   using ESRI.ArcGIS.Carto;
   using Core.Enums;
-  using Utils.Configurator;
+  using SoldeVik.Utils.Configurator;
 
   #region Class: Polylines2PolygonParams
   /// <summary>
