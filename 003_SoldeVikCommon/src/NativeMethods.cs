@@ -22,6 +22,22 @@ namespace SoldeVik.Common
 		private static extern bool CheckTimeLimitedLicenceSilent();
 
 		/// <summary>
+		/// The high-order word of a value.
+		/// </summary>
+		internal static int HiWord(int value)
+		{
+			return (value >> 16) & 0xFFFF;
+		}
+
+		/// <summary>
+		/// The low-order word of a value.
+		/// </summary>
+		internal static int LoWord(int value)
+		{
+			return value & 0xFFFF;
+		}
+
+		/// <summary>
 		/// Register the usage count of a command.
 		/// </summary>
 		/// <param name="name">The name of the command.</param>

@@ -29,7 +29,7 @@ namespace SoldeVik.Common.Licensing
 			licenseKey = null;
 			try
 			{
-				License license;
+				ObriNo.Licensing.Core.License license;
 				if (string.IsNullOrEmpty(host))
 				{
 					license = ActivationServiceClient.Activate(cdkey, Resources.AssemblyFileVersion);

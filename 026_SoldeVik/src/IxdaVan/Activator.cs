@@ -37,29 +37,29 @@ namespace IxdaVan
             return LicenseBackend.Instance.FindLicenses(cdkey, proxyHost, proxyPort);
         }
 
-        public static ObriNo.Licensing.Core.License Activate(string cdkey, LicenseFile protectionInfo)
+        public static ObriNo.Licensing.Core.License Activate(string cdkey, ObriNo.Licensing.Core.ProtectionInfo protectionInfo)
         {
             return Activate(cdkey, null, protectionInfo, null, 0);
         }
 
-        public static ObriNo.Licensing.Core.License Activate(string cdkey, LicenseFile protectionInfo, string proxyHost, int proxyPort)
+        public static ObriNo.Licensing.Core.License Activate(string cdkey, ObriNo.Licensing.Core.ProtectionInfo protectionInfo, string proxyHost, int proxyPort)
         {
             return Activate(cdkey, null, protectionInfo, proxyHost, proxyPort);
         }
 
-        public static ObriNo.Licensing.Core.License ActivateByKey(string activationLicense, LicenseFile protectionInfo)
+        public static ObriNo.Licensing.Core.License ActivateByKey(string activationLicense, ObriNo.Licensing.Core.ProtectionInfo protectionInfo)
         {
             return Activate(null, activationLicense, protectionInfo, null, 0);
         }
 
-        public static ObriNo.Licensing.Core.License ActivateByKey(string activationLicense, LicenseFile protectionInfo, string proxyHost, int proxyPort)
+        public static ObriNo.Licensing.Core.License ActivateByKey(string activationLicense, ObriNo.Licensing.Core.ProtectionInfo protectionInfo, string proxyHost, int proxyPort)
         {
             return Activate(null, activationLicense, protectionInfo, proxyHost, proxyPort);
         }
 
-        static ObriNo.Licensing.Core.License Activate(string cdkey, string activationLicense, LicenseFile protectionInfo, string proxyHost, int proxyPort)
+        static ObriNo.Licensing.Core.License Activate(string cdkey, string activationLicense, ObriNo.Licensing.Core.ProtectionInfo protectionInfo, string proxyHost, int proxyPort)
         {
-            var activationInfo = ResourceLoader.Instance.GetActivationService().Activate(cdkey, activationLicense, ((LicenseRecord)protectionInfo).Id, proxyHost, proxyPort);
+            var activationInfo = ResourceLoader.Instance.GetActivationService().Activate(cdkey, activationLicense, ((ObriNo.Licensing.Core.ProtectionPublic)protectionInfo).Version, proxyHost, proxyPort);
             var error = activationInfo.Status;
 
             switch (error)

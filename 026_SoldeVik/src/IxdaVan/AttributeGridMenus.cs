@@ -10,7 +10,7 @@ using SoldeVik.IxdaVan.UI.Images;
 using ObriNo.Licensing.Core;
 using SoldeVik.AttributeInfo.Independent.Entities;
 using SoldeVik.Common;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Common.UI;
 using SoldeVik.AttributeInfo.Properties;
 using SoldeVik.AttributeInfo.UI;

@@ -15,7 +15,7 @@ using SoldeVik.AttributeInfo.Independent.Entities;
 using SoldeVik.AttributeInfo.Persistence;
 using SoldeVik.AttributeInfo.UI;
 using SoldeVik.AttributeInfo.UI.DockableWindow;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Common.UI;
 using SoldeVik.Utils;
 using SoldeVik.Utils.AL;

@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Algorithms.Core;
 using SoldeVik.Common.Converters;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;

@@ -9,7 +9,7 @@ using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Geodatabase;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using BriteTra.Executors;
 using BriteTra.Resources;
 

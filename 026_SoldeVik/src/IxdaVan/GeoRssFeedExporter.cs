@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Geometry;
 using SoldeVik;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.GeoRss;
 using SoldeVik.IxdaVan.Core.Enums;

@@ -11,7 +11,7 @@ using IxdaVan;
 using SoldeVik.IxdaVan.Tools.Identity;
 using SoldeVik.IxdaVan.Tools.Many2One;
 using SoldeVik.Utils.AL;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 
 namespace IxdaVan
 {

@@ -218,11 +218,11 @@ namespace IxdaVan
 
     public enum CryptoMode
     {
-        Mode0 = 0,
-        Mode1 = 1,
-        Mode2 = 2,
-        Mode3 = 3,
-        Mode4 = 4,
+        None = 0,
+        Failure = 1,
+        InvalidArgument = 2,
+        InvalidState = 3,
+        Violation = 4,
     }
 
     public interface INativeLicenseEngine

@@ -78,7 +78,7 @@ namespace IxdaVan
             Descriptor_Func = (NativeGetter)Marshal.GetDelegateForFunctionPointer(funcPtr, typeof(NativeGetter));
         }
 
-        public INativeLicenseEngine Result { get { return DynamicProxyFactory.GetProxy<INativeLicenseEngine>(Descriptor_Func()); } }
+        public INativeLicenseEngine Session { get { return DynamicProxyFactory.GetProxy<INativeLicenseEngine>(Descriptor_Func()); } }
 
         public void Dispose()
         {
@@ -150,7 +150,7 @@ namespace IxdaVan
             {
                 return IntPtr.Zero;
             }
-            return (a as DisposableHandle).NativePtr;
+            return (a as DisposableHandle).Handle;
         }
 
         public static string NativeToString(IntPtr a)

@@ -7,7 +7,7 @@ using SoldeVik.Utils.AL;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using ObriNo.Licensing.Core;
 using System.IO;
 using System.Threading;

@@ -12,7 +12,7 @@ using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.SystemUI;
 using System.Windows.Forms;
 using SoldeVik.Common;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator.Configs.Interfaces;
 using SoldeVik.IxdaVan.Logging;

@@ -14,7 +14,7 @@ using System.Runtime.InteropServices;
 
 using SoldeVik.Common.Converters;
 using ObriNo.Licensing.Core;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 
 namespace IxdaVan
 {

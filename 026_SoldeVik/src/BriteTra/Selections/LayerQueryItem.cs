@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 
 using IxdaVan;
 using BriteTra.UI.Common;

@@ -12,7 +12,7 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 using BriteTra.UI.Common.DragAndDrop;

@@ -10,7 +10,7 @@ using SoldeVik.IxdaVan.Logging;
 using BriteTra.Common;
 using SoldeVik.Common.Extensions;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using System.ComponentModel;
 using IxdaVan;
 

@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Framework;
 using MetadataEditor.Toolbar.Properties;
 using MetadataEditor.UI.Forms;
 
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Common.UI;
 using SoldeVik.Utils.UI;
 using SoldeVik.IxdaVan.Logging;

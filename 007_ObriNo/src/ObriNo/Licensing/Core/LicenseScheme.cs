@@ -7,14 +7,14 @@ namespace ObriNo.Licensing.Core
 {
 public class LicenseScheme {
 
-private IKeyStore store;
+private global::IxdaVan.ILicenseStore store;
 
 
 
 /// <summary>
 /// Internal, so only this assembly can reach the scheme's key store.
 /// </summary>
-internal IKeyStore SchemeStore {
+internal global::IxdaVan.ILicenseStore Value {
 
 get;
 
@@ -24,7 +24,7 @@ get;
 
 public object this[int id] {
 
-get { return store.GetItem(id); }
+get { return store.GetValue(id); }
 
 }
 

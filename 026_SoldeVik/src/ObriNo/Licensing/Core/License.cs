@@ -8,10 +8,10 @@ namespace ObriNo.Licensing.Core
     public class License : IDisposable
     {
         private ILicenseRecord license;
-        private LicenseFile protectionData;
-        private ReportMode state;
+        private ProtectionInfo protectionData;
+        private LicenseState state;
 
-        internal License(ILicenseRecord license, LicenseFile protectionData, ReportMode state)
+        internal License(ILicenseRecord license, ProtectionInfo protectionData, LicenseState state)
         {
             this.license = license;
             this.protectionData = protectionData;
@@ -23,7 +23,7 @@ namespace ObriNo.Licensing.Core
             license.Write(appName, publicKey, scheme.Value);
         }
 
-        public LicenseRecord ProtectionData { get { return protectionData; } }
+        public ProtectionPublic ProtectionData { get { return protectionData; } }
 
         public override int GetHashCode()
         {
@@ -134,7 +134,7 @@ namespace ObriNo.Licensing.Core
                     return TimeSpan.Zero;
                 else
                 {
-                    var date_act_ext = protectionData.ExpiryDate;
+                    var date_act_ext = protectionData.RegisterDate;
                     var date_act_ext_zone = date_act_ext != null ? date_act_ext.GetValueOrDefault() : DateTime.MinValue;
                     var date_min = DateTime.MinValue;
                     var date_max = DateTime.MaxValue;
@@ -189,7 +189,7 @@ namespace ObriNo.Licensing.Core
         {
             get
             {
-                var date_act_ext = protectionData.ExpiryDate;
+                var date_act_ext = protectionData.RegisterDate;
                 var date_min = date_act_ext != null ? date_act_ext.Value : new DateTime(2000, 1, 1);
                 var date_max = DateTime.MaxValue;
                 if (ActivationDate != null)
@@ -225,8 +225,8 @@ namespace ObriNo.Licensing.Core
             try
             {
                 OldVersion();
-                LicenseBackend.Instance.Install(protectionData.Data, license, (LicenseMode)storage);
-                state = ReportMode.Installed;
+                LicenseBackend.Instance.Install(protectionData.LicenseSchemeData, license, (LicenseMode)storage);
+                state = LicenseState.Active;
                 result = true;
             }
             catch { result = false; }
@@ -243,7 +243,7 @@ namespace ObriNo.Licensing.Core
         {
             if (!string.IsNullOrWhiteSpace(PurchasingUid))
             {
-                foreach (var entry in protectionData.Licenses.Where(item => BelongsToProduct(item)))
+                foreach (var entry in protectionData.InstalledLicenses.Where(item => BelongsToProduct(item)))
                     entry.UninstallImpl();
             }
         }
@@ -253,33 +253,33 @@ namespace ObriNo.Licensing.Core
             bool result = false;
             try
             {
-                LicenseBackend.Instance.Remove(protectionData.Data, license);
-                state = ReportMode.Uninstalled;
+                LicenseBackend.Instance.Remove(protectionData.LicenseSchemeData, license);
+                state = LicenseState.Inactive;
                 result = true;
             }
             catch { result = false; }
             return result;
         }
 
-        public ReportMode State => state;
+        public LicenseState State => state;
 
-        public bool SetState(ReportMode state)
+        public bool SetState(LicenseState state)
         {
             switch (state)
             {
-                case ReportMode.Installed:
+                case LicenseState.Active:
                     if (Uninstall())
                         return Install(Storage);
                     return false;
-                case ReportMode.Uninstalled:
-                    this.state = ReportMode.Uninstalled;
+                case LicenseState.Inactive:
+                    this.state = LicenseState.Inactive;
                     return true;
                 default:
                     return false;
             }
         }
 
-        internal void ApplyState(ReportMode state)
+        internal void ApplyState(LicenseState state)
         {
             this.state = state;
         }
@@ -288,7 +288,7 @@ namespace ObriNo.Licensing.Core
         {
             if (!NeedHostID)
                 return true;
-            return HostID != null && HostID.Value == MachineIdentity.ExpectedHostId;
+            return HostID != null && HostID.Value == MachineIdentity.MachineCode;
         }
 
         public byte[] Encode(byte[] data)
@@ -343,7 +343,7 @@ namespace ObriNo.Licensing.Core
             {
                 case ComponentUsage.License:
                     return DaysLeftByUsageType;
-                case ComponentUsage.Subscription:
+                case ComponentUsage.Maintenance:
                     var daysLeft = DaysLeftByUsageType;
                     var maintenanceDaysLeft = MaintenanceDaysLeft;
                     if(daysLeft == null) //for lifetime licences
@@ -397,11 +397,11 @@ namespace ObriNo.Licensing.Core
             get
             {
                 try { return (LicenseUsageType)(int)license.ReadValue(17); }
-                catch { return Type == LicenseType.Demo || Type == LicenseType.Site ? LicenseUsageType.Subscription : LicenseUsageType.Perpetual; }
+                catch { return Type == LicenseType.Demo || Type == LicenseType.Floating ? LicenseUsageType.Subscription : LicenseUsageType.Perpetual; }
             }
         }
 
-        public LicenseStorage Storage => (LicenseStorage)license.GetBackend();
+        public LicenseStorage Storage => (LicenseStorage)license.GetMode();
 
         public string PurchasingUid
         {

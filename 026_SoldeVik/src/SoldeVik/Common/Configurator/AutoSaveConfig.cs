@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.Configurator;
 using SoldeVik.Utils.Configurator.Attributes;
 using SoldeVik.Utils.Configurator.Configs.Base;

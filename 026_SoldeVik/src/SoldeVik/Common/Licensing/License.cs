@@ -95,7 +95,7 @@ namespace SoldeVik.Common.Licensing
 
         public static License GpTimeLimitedLicense => gpTimeLimitedLicense ?? (gpTimeLimitedLicense = new LicenseCheckedApp());
 
-        public static String Version => ((LicenseRecord)LicenseContext.Instance.Info).Id;
+        public static String Version => ((ObriNo.Licensing.Core.ProtectionPublic)LicenseContext.Instance.Info).Version;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public ObriNo.Licensing.Core.License Lic
@@ -106,8 +106,8 @@ namespace SoldeVik.Common.Licensing
                 {
                     if (cachedLicense == null || DateTime.UtcNow - lastRefresh > TimeSpan.FromSeconds(60))
                     {
-                        var array = LicenseContext.Instance.Info.Licenses.Where(IsMatchingLicense).ToArray();
-                        var license = array.FirstOrDefault(lic => lic.State == ReportMode.Enabled);
+                        var array = LicenseContext.Instance.Info.InstalledLicenses.Where(IsMatchingLicense).ToArray();
+                        var license = array.FirstOrDefault(lic => lic.State == ObriNo.Licensing.Core.LicenseState.Active);
                         if (cachedLicense == null || license == null || GetLicenseHash(cachedLicense) != GetLicenseHash(license))
                         {
                             ResetLicense();
@@ -202,7 +202,7 @@ namespace SoldeVik.Common.Licensing
                 var stringBuilder = new StringBuilder();
                 AppendArgument(stringBuilder, LicManagerArgs.ManagerVersion, StringLookup.Decrypt("", 57659));
                 AppendArgument(stringBuilder, LicManagerArgs.ActionType, StringLookup.Decrypt("", 62763));
-                AppendArgument(stringBuilder, LicManagerArgs.VersionGlobalId, ((LicenseRecord)LicenseContext.Instance.Info).Id);
+                AppendArgument(stringBuilder, LicManagerArgs.VersionGlobalId, ((ObriNo.Licensing.Core.ProtectionPublic)LicenseContext.Instance.Info).Version);
                 var process = CreateManagerProcess(true, stringBuilder.ToString());
                 WatchManagerProcess(process, closeDialogAction, LicenseHashCode2);
             }
@@ -226,7 +226,7 @@ namespace SoldeVik.Common.Licensing
             var stringBuilder = new StringBuilder();
             AppendArgument(stringBuilder, LicManagerArgs.ManagerVersion, StringLookup.Decrypt("", 57659));
             AppendArgument(stringBuilder, LicManagerArgs.ActionType, StringLookup.Decrypt("", 59885));
-            AppendArgument(stringBuilder, LicManagerArgs.VersionGlobalId, ((LicenseRecord)LicenseContext.Instance.Info).Id);
+            AppendArgument(stringBuilder, LicManagerArgs.VersionGlobalId, ((ObriNo.Licensing.Core.ProtectionPublic)LicenseContext.Instance.Info).Version);
             AppendArgument(stringBuilder, LicManagerArgs.LicenseHashCode, licenseHash);
             var process = CreateManagerProcess(false, stringBuilder.ToString());
             WatchManagerProcess(process, action, licenseHash);

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
 using System.Threading.Tasks;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.Utils.Configurator.Configs.Base;
 using SoldeVik.IxdaVan.Core;

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.IxdaVan.ArcGIS.Commands;
 using SoldeVik.IxdaVan.UI.Images;
 using BriteTra.Resources;

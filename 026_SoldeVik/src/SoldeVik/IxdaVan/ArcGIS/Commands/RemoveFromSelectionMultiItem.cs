@@ -8,7 +8,7 @@ using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.Tools.SelectionsManager;

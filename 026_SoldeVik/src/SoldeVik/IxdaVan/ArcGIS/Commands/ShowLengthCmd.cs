@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.Core.Enums;

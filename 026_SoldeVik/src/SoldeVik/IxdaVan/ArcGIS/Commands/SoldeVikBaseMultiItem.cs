@@ -5,7 +5,7 @@ using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.SystemUI;
 using SoldeVik.Common.Extensions;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Common.UI;
 using SoldeVik.Utils.Exceptions;
 using SoldeVik.IxdaVan.Logging;

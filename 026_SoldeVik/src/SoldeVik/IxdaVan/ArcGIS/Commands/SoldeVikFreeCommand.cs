@@ -1,4 +1,4 @@
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.IxdaVan.Tools;
 
 namespace SoldeVik.IxdaVan.ArcGIS.Commands

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.IxdaVan.UI.Images;
 using BriteTra.LayerProperties;
 using BriteTra.UI.DockableWindows;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.IO;
 using ObriNo.Licensing.Core;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.IxdaVan.ArcGIS.Commands;
 using SoldeVik.IxdaVan.Core.GeoRss;
 using ESRI.ArcGIS.Geodatabase;

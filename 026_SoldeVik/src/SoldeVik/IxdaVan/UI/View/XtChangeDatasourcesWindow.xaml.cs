@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.MahApps.Metro.Controls;
 using SoldeVik.IxdaVan.MahApps.Metro.Controls.Dialogs;

@@ -5,7 +5,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Input;
 using log4net;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Security;
 using SoldeVik.Utils.Configurator.Configs;
 using SoldeVik.IxdaVan.Core.Utilities;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using ESRI.ArcGIS.esriSystem;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Statistics;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Input;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.Tools;

@@ -22,7 +22,7 @@ using SoldeVik.IxdaVan.Tools.ChangeDatasources;
 using SoldeVik.IxdaVan.UI.View;
 using System.Windows.Threading;
 using SoldeVik.Common.Licensing;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.IxdaVan.Statistics;
 using ObriNo.Licensing.Core;
 using IxdaVan;

@@ -12,7 +12,7 @@ using SoldeVik.IxdaVan.Core;
 using SoldeVik.IxdaVan.UI.Tools;
 using SoldeVik.IxdaVan.UI.View;
 using SoldeVik.IxdaVan.Tools.ChangeDatasources;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using ObriNo.Licensing.Core;
 
 namespace SoldeVik.IxdaVan.UI.ViewModel

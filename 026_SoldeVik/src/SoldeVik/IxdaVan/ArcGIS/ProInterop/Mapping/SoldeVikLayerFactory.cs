@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.Carto;
 using SoldeVik.Utils.AL;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using System;
 using SoldeVik.IxdaVan.ArcGIS.ProInterop;
 using SoldeVik.IxdaVan.Statistics;

@@ -6,7 +6,7 @@ using System.Windows.Data;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Windows.Input;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Mvvm.Commands;
 using SoldeVik.IxdaVan.Statistics;
 using SoldeVik.IxdaVan.Tools.GoTo.ArcGISOnline;
