@@ -11,6 +11,7 @@ namespace ObriNo.Licensing.Core
         Trial,
         Single,
         Corporate,
-        Floating
+        Floating,
+        Site
     }
 }

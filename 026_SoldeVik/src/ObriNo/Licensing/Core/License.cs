@@ -397,7 +397,7 @@ namespace ObriNo.Licensing.Core
             get
             {
                 try { return (LicenseUsageType)(int)license.ReadValue(17); }
-                catch { return Type == LicenseType.Demo || Type == LicenseType.Floating ? LicenseUsageType.Subscription : LicenseUsageType.Perpetual; }
+                catch { return Type == LicenseType.Demo || Type == LicenseType.Site ? LicenseUsageType.Subscription : LicenseUsageType.Perpetual; }
             }
         }
 
