@@ -1,5 +1,3 @@
-using SoldeVik.IxdaVan.Core.Services;
-using IxdaVan.Core;
 using SoldeVik.IxdaVan.Core;
 using System.Windows;
 using System.Windows.Controls;

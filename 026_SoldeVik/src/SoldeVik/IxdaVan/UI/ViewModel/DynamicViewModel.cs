@@ -61,7 +61,7 @@ namespace SoldeVik.IxdaVan.UI.ViewModel
 		/// <param name="propertyExpression">The property expression.</param>
 		protected void OnPropertyChanged<T>(Expression<System.Func<T>> propertyExpression)
 		{
-			var propertyName = ReflectionUtils.GetPropertyName(propertyExpression);
+			var propertyName = ReflectionUtils.GetName(propertyExpression);
 
 			OnPropertyChanged(propertyName);
 		}

@@ -1,5 +1,4 @@
 using System.Windows;
-using SoldeVik.IxdaVan.Utilities.Commands;
 using SoldeVik.IxdaVan.UI.View;
 using System.Windows.Automation.Peers;
 

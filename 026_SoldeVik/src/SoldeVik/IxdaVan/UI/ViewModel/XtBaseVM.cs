@@ -81,7 +81,7 @@ namespace SoldeVik.IxdaVan.UI.ViewModel
         /// </summary>
         protected void OnPropertyChanged<T>(Expression<Func<T>> propertyExpression)
         {
-            var propertyName = ReflectionUtils.GetPropertyName(propertyExpression);
+            var propertyName = ReflectionUtils.GetName(propertyExpression);
             OnPropertyChanged(propertyName);
         }
 
@@ -113,7 +113,7 @@ namespace SoldeVik.IxdaVan.UI.ViewModel
             if (propertyExpression == null)
                 throw new ArgumentNullException(global::IxdaVan.StringLookup.Decrypt("mwr%uwt", 58433));
 
-            var propertyName = ReflectionUtils.GetPropertyName(propertyExpression);
+            var propertyName = ReflectionUtils.GetName(propertyExpression);
             OnPropertyChanging(propertyName);
         }
 
