@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SoldeVik.Utils;
 using log4net;
-using MahApps.Metro.Controls;
 using ESRI.ArcGIS.Geodatabase;
 
 namespace SoldeVik.IxdaVan.UI.View
