@@ -31,6 +31,7 @@ namespace IxdaVan.Host
 
         public IStatusBar StatusBar => null;
         public bool Visible { get; set; } = true;
+        public ITemplates Templates { get; } = new HostTemplates();
 
         public IExtension FindExtensionByCLSID(UID extensionCLSID)
         {

@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using SoldeVik.Common.UI;
+using Resources = MetadataEditor.UI.Properties.Resources;
 using SoldeVik.Utils.Logging;
 
 using MetadataEditor.Common;

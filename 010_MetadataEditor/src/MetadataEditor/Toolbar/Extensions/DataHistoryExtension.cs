@@ -14,6 +14,7 @@ using ESRI.ArcGIS.Editor;
 
 using SoldeVik;
 using SoldeVik.Common;
+using NativeMethods = SoldeVik.Common.NativeMethods;
 using SoldeVik.Common.Extensions;
 using SoldeVik.Common.UI;
 using SoldeVik.Utils.AL;
