@@ -191,7 +191,7 @@ namespace IxdaVan
 
                     if (value == DBNull.Value)
                     {
-                        if (Localization2.TableUtils.IsShapefileDataset(Parent.GetOutputDataset()))
+                        if (SoldeVik.Utils.AL.TableUtils.IsShapefileDataset(Parent.GetOutputDataset()))
                             value = null;
                     }
 

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using SoldeVik.Common.Converters;
 using SoldeVik.IxdaVan.Tools;
 using License = SoldeVik.Common.Licensing.License;
-using static Localization2;
+using SoldeVik.Utils.AL;
 
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
-using Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Utilities;
 using SoldeVik.IxdaVan.Tools;
 using SoldeVik.IxdaVan.Tools.ChangeDatasources;

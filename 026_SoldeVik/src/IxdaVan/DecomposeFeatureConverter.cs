@@ -64,7 +64,7 @@ namespace IxdaVan
         overlaySpatialReference = GeoHelpers.GetSpatialReference(owner.parameters.OverlayLayer as IDataset);
         // This field is static, so the last operator built sets the fallback reference used by the
         // static Intersect.
-        fallbackSpatialReference = Localization2.SpatialReferences.NAD83;
+        fallbackSpatialReference = SoldeVik.Utils.AL.SpatialReferences.NAD83;
 
         if (owner.parameters.Tolerance.HasValue)
         {
@@ -79,7 +79,7 @@ namespace IxdaVan
         // The input is reprojected when its spatial reference or XY tolerance differs from the
         // output, so intersections run in one coordinate system.
         reprojectInput = !((IClone) inputSpatialReference).IsEqual((IClone) outputSpatialReference) || !((ISpatialReferenceTolerance) inputSpatialReference).IsXYToleranceEqual(outputSpatialReference);
-        isShapefileOutput = Localization2.TableUtils.IsShapefileDataset(owner.GetOutputDataset());
+        isShapefileOutput = SoldeVik.Utils.AL.TableUtils.IsShapefileDataset(owner.GetOutputDataset());
       }
 
       protected override void DoOperate(IRow row, TrackCancelHelper tracker)
@@ -124,11 +124,11 @@ namespace IxdaVan
         {
           IGeometry overlayShape = this.GetShape(overlayRow, outputSpatialReference);
 
-          if (!Localization2.GeometryUtils.IsNullOrEmpty(overlayShape))
+          if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(overlayShape))
           {
             IGeometry part = Intersect(overlayShape, inputShape, inputShape.Dimension);
 
-            if (!Localization2.GeometryUtils.IsNullOrEmpty(part))
+            if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(part))
             {
               this.WriteShape(part);
               this.StoreFieldsToOutputBuffer(owner.parameters.InputMapping, row);
@@ -190,7 +190,7 @@ namespace IxdaVan
 
       private IGeometry BuildLayerUnion(IFeatureLayer inputLayer, bool useSelection, ISpatialReference outputSR)
       {
-        IGeometry union = Localization2.GeometryUtils.BuildUnionGeometry(inputLayer, useSelection, (IQueryFilter) new QueryFilterClass());
+        IGeometry union = SoldeVik.Utils.AL.GeometryUtils.BuildUnionGeometry(inputLayer, useSelection, (IQueryFilter) new QueryFilterClass());
 
         if (outputSR != null)
           union.Project(outputSR);
@@ -216,7 +216,7 @@ namespace IxdaVan
         double distance = 0.0;
         // The search shape is projected into the overlay's spatial reference because the filter
         // runs against the overlay class.
-        IGeometry clipArea = Localization2.GeometryUtils.CloneAndProject<IGeometry>(gClipArea, overlaySpatialReference);
+        IGeometry clipArea = SoldeVik.Utils.AL.GeometryUtils.CloneAndProject<IGeometry>(gClipArea, overlaySpatialReference);
 
         if (owner.parameters.Tolerance.HasValue)
         {
@@ -252,7 +252,7 @@ namespace IxdaVan
           try
           {
             ISpatialReference spatialRef = clShape.SpatialReference;
-            projectedClip = Localization2.GeometryUtils.CloneAndProject<IGeometry>(clShape, fallbackSpatialReference);
+            projectedClip = SoldeVik.Utils.AL.GeometryUtils.CloneAndProject<IGeometry>(clShape, fallbackSpatialReference);
             AttributeTableProcessor.SimplifyGeometry(projectedClip as ITopologicalOperator, true);
             inShape.Project(fallbackSpatialReference);
             AttributeTableProcessor.SimplifyGeometry(clipOperator, true);

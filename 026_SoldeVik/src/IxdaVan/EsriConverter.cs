@@ -310,7 +310,7 @@ namespace IxdaVan
         {
             WindowDpiReader vSMap = new WindowDpiReader(IntPtr.Zero);
 
-            double vGroundPixelSize = Localization2.UnitConverter.ConvertUnits(pSizeInPixel / vSMap.Dpi, esriUnits.esriInches, esriUnits.esriPoints);
+            double vGroundPixelSize = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(pSizeInPixel / vSMap.Dpi, esriUnits.esriInches, esriUnits.esriPoints);
             if (Math.Abs(vGroundPixelSize - 0d) < double.Epsilon)
                 return 0.01;
 
@@ -325,7 +325,7 @@ namespace IxdaVan
         {
             WindowDpiReader vSMap = new WindowDpiReader(IntPtr.Zero);
             float vPixelValue = vSMap.Dpi; //pixels per Inch
-            var vInches = Localization2.UnitConverter.ConvertUnits(pSizeInPoints, esriUnits.esriPoints, esriUnits.esriInches);
+            var vInches = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(pSizeInPoints, esriUnits.esriPoints, esriUnits.esriInches);
             return Math.Round(vPixelValue*vInches, 2);
         }
         internal static SchemaField ToEsriField(FieldDescriptor2 pFieldScheme)
@@ -467,7 +467,7 @@ namespace IxdaVan
                 case ExtrudeAltUnits.Meters:
                     return pPointUnit;
                 case ExtrudeAltUnits.Feet:
-                    pPointUnit = Localization2.UnitConverter.ConvertUnits(pPointUnit, esriUnits.esriFeet, esriUnits.esriMeters);
+                    pPointUnit = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(pPointUnit, esriUnits.esriFeet, esriUnits.esriMeters);
                     return pPointUnit;
                 default:
                     throw new NotImplementedException(string.Format(StringLookup.Decrypt("", 61445), pUnit));

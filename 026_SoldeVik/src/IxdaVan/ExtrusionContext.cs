@@ -62,7 +62,7 @@ namespace IxdaVan
             z = pnt.Z;
             ILinearUnit unit = AltitudeUnit;
             if (unit != null)
-                z = Localization2.UnitConverter.ConvertUnits(z, unit, esriUnits.esriMeters);
+                z = SoldeVik.Utils.AL.UnitConverter.ConvertUnits(z, unit, esriUnits.esriMeters);
             return z;
         }
         #endregion

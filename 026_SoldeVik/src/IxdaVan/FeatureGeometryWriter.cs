@@ -35,8 +35,8 @@ namespace IxdaVan
         }
       }
 
-      var toFC = (IFeatureClass)Localization2.TableUtils.GetTable(targetTable);
-      targetHasZ = Localization2.FeatureClassUtils.GetHasZ(toFC);
+      var toFC = (IFeatureClass)SoldeVik.Utils.AL.TableUtils.GetTable(targetTable);
+      targetHasZ = SoldeVik.Utils.AL.FeatureClassUtils.GetHasZ(toFC);
     }
 
     private void setupFeatureSource(IFeatureLayer pSourceFL, int pIdxSourceFldOID)
@@ -91,7 +91,7 @@ namespace IxdaVan
         if (!geom.IsEmpty)
         {
           if (!targetHasZ && geom is IZAware)
-            Localization2.GeometryUtils.ClearZ(geom);
+            SoldeVik.Utils.AL.GeometryUtils.ClearZ(geom);
 
           setJoinFieldValue(geom, featureBuffer);
           pCursor.InsertRow(pRowBuffer);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using SoldeVik.Common.Converters;
-using static Localization2;
+using SoldeVik.Utils.AL;
 
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;

@@ -28,7 +28,7 @@ namespace IxdaVan {
 			get {
 				// Created lazily on first use and reused afterwards.
 				if(geometryBridge == null) {
-					geometryBridge = (IGeometryBridge)Localization2.GeometryUtils.GetGeometryEnvironment();
+					geometryBridge = (IGeometryBridge)SoldeVik.Utils.AL.GeometryUtils.GetGeometryEnvironment();
 				}
 				return geometryBridge;
 			}
@@ -56,21 +56,21 @@ namespace IxdaVan {
 		/// </summary>
 		public virtual IGeometry GetGeometry(bool simplify) {
 			if(Geometries.Count == 0) {
-				return Localization2.GeometryUtils.CreateEmptyGeometry(GeometryType, (ISpatialReference)null);
+				return SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(GeometryType, (ISpatialReference)null);
 			}
 
 			IEnumerable<IGeometry> sourceGeometries;
 			if(simplify) {
 				// Simplifying bypasses GetSourceGeometries, so any reordering a subclass applies
 				// there is skipped.
-				sourceGeometries = Geometries.OfType<IGeometry>().Select(x => Localization2.GeometryUtils.Simplify<IGeometry>(x));
+				sourceGeometries = Geometries.OfType<IGeometry>().Select(x => SoldeVik.Utils.AL.GeometryUtils.Simplify<IGeometry>(x));
 			} else {
 				sourceGeometries = GetSourceGeometries();
 			}
 
 			var firstGeometry = sourceGeometries.FirstOrDefault();
 			var spatialReference = firstGeometry == null ? null : firstGeometry.SpatialReference;
-			IGeometry geometry = Localization2.GeometryUtils.CreateEmptyGeometry(GeometryType, spatialReference);
+			IGeometry geometry = SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(GeometryType, spatialReference);
 			FillGeometry(geometry, sourceGeometries);
 			return geometry;
 		}
@@ -93,7 +93,7 @@ namespace IxdaVan {
 		/// The points of all collections are joined in order into a single sequence.
 		/// </summary>
 		protected sealed override void FillGeometry(IGeometry geometry, IEnumerable<IGeometry> sourceGeometries) {
-			var points = sourceGeometries.OfType<IPointCollection>().SelectMany(pColl => Localization2.GeometryUtils.AsEnumerable(pColl)).ToList();
+			var points = sourceGeometries.OfType<IPointCollection>().SelectMany(pColl => SoldeVik.Utils.AL.GeometryUtils.AsEnumerable(pColl)).ToList();
 			if(points.Count == 0) {
 				return;
 			}
@@ -114,7 +114,7 @@ namespace IxdaVan {
 			if(geometry is IArea) {
 				var firstGeometry = sourceGeometries.FirstOrDefault();
 				var spatialReference = firstGeometry == null ? null : firstGeometry.SpatialReference;
-				var testGeometry = Localization2.GeometryUtils.CreateEmptyGeometry(GeometryType, spatialReference);
+				var testGeometry = SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(GeometryType, spatialReference);
 				var testCollection = testGeometry as IPointCollection4;
 				pointArray = points.ToArray();
 				GeometryBridge.AddPoints(testCollection, ref pointArray);
@@ -140,7 +140,7 @@ namespace IxdaVan {
 		public sealed override void Add(IGeometry geometry) {
 			var pointCollection = geometry as IPointCollection;
 			if(pointCollection != null) {
-				Geometries.AddRange(Localization2.GeometryUtils.AsEnumerable(pointCollection));
+				Geometries.AddRange(SoldeVik.Utils.AL.GeometryUtils.AsEnumerable(pointCollection));
 				return;
 			}
 
@@ -169,7 +169,7 @@ namespace IxdaVan {
 			if(geometry is IArea) {
 				var firstGeometry = sourceGeometries.FirstOrDefault();
 				var spatialReference = firstGeometry == null ? null : firstGeometry.SpatialReference;
-				var testGeometry = Localization2.GeometryUtils.CreateEmptyGeometry(GeometryType, spatialReference);
+				var testGeometry = SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(GeometryType, spatialReference);
 				var testCollection = testGeometry as IPointCollection4;
 				pointArray = points.ToArray();
 				GeometryBridge.AddPoints(testCollection, ref pointArray);

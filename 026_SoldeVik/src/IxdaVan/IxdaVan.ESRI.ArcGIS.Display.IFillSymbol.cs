@@ -58,17 +58,17 @@ namespace IxdaVan
                     var enabled = layer.Enable;
                     var showInTOC = layer.ColorLocked;
                     if (fillSymbol != null)
-                        Localization2.FillSymbolUtilities.AddLayer(multiLayerFillSymbol, fillSymbol, showInTOC, enabled);
+                        SoldeVik.Utils.AL.FillSymbolUtilities.AddLayer(multiLayerFillSymbol, fillSymbol, showInTOC, enabled);
 
                     if (lineSymbol != null)
                     {
                         if (lineSymbol is IMultiLayerLineSymbol lineLayer)
                         {
-                            foreach (var subLayer in Localization2.LineSymbolUtilities.GetLayers(lineLayer).Reverse())
-                                Localization2.LineSymbolUtilities.AddLayer(cimMultiLayerLineStyle, subLayer, showInTOC, enabled);
+                            foreach (var subLayer in SoldeVik.Utils.AL.LineSymbolUtilities.GetLayers(lineLayer).Reverse())
+                                SoldeVik.Utils.AL.LineSymbolUtilities.AddLayer(cimMultiLayerLineStyle, subLayer, showInTOC, enabled);
                         }
                         else
-                            Localization2.LineSymbolUtilities.AddLayer(cimMultiLayerLineStyle, lineSymbol, showInTOC, enabled);
+                            SoldeVik.Utils.AL.LineSymbolUtilities.AddLayer(cimMultiLayerLineStyle, lineSymbol, showInTOC, enabled);
                     }
                 }
                 catch (Exception e)
@@ -83,7 +83,7 @@ namespace IxdaVan
                 multiLayerFillSymbol.AddLayer(emptyLayer);
             }
 
-            foreach (var layer in Localization2.FillSymbolUtilities.GetLayers(multiLayerFillSymbol))
+            foreach (var layer in SoldeVik.Utils.AL.FillSymbolUtilities.GetLayers(multiLayerFillSymbol))
             {
                 layer.Outline = cimMultiLayerLineStyle;
             }

@@ -34,11 +34,11 @@ namespace IxdaVan
 
     public override void ProcessGeometry(IGeometry pFromGeom)
     {
-      if (Localization2.GeometryUtils.IsNullOrEmpty(pFromGeom))
+      if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(pFromGeom))
         return;
 
       var tmp = pFromGeom;
-      Localization2.GeometryUtils.CloneAndProject(tmp, sr);
+      SoldeVik.Utils.AL.GeometryUtils.CloneAndProject(tmp, sr);
 
       var layer = lyr;
       var filter = spatialFilter;
@@ -47,7 +47,7 @@ namespace IxdaVan
       int idOID = int.MaxValue;
       Value = null;
 
-      foreach (var feat in Localization2.LayerUtils.GetFeatures(layer, filter, false, true))
+      foreach (var feat in SoldeVik.Utils.AL.LayerUtils.GetFeatures(layer, filter, false, true))
       {
         if (idOID > feat.OID)
         {

@@ -132,7 +132,7 @@ namespace IxdaVan
                 if (geometry == null)
                     return;
 
-                Localization2.GeometryUtils.Simplify(geometry);
+                SoldeVik.Utils.AL.GeometryUtils.Simplify(geometry);
 
                 IPointCollection multi = geometry as IPointCollection;
             
@@ -140,7 +140,7 @@ namespace IxdaVan
                 if (multi == null)
                     return;
 
-                var points = Localization2.GeometryUtils.AsEnumerable(multi).ToArray();
+                var points = SoldeVik.Utils.AL.GeometryUtils.AsEnumerable(multi).ToArray();
 
                 if (geom is IZAware)
                 {
@@ -193,7 +193,7 @@ namespace IxdaVan
             // The output polygon is simplified after the base fill, because the grouped points may
             // not form a valid ring on their own.
             base.FillGeometry(geom, shapes);
-            Localization2.GeometryUtils.Simplify(geom);
+            SoldeVik.Utils.AL.GeometryUtils.Simplify(geom);
         }
     }
 }

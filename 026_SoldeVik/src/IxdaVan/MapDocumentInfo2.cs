@@ -69,7 +69,7 @@ namespace IxdaVan
 				IStorage7(stg, "ESRI_StyleGallery", _class.ReadGalleryTextFrom);
 
 				//	Get the app instance if it exists.
-				IApplication app = Localization2.ArcGisUtils.Application;
+				IApplication app = SoldeVik.Utils.AL.ArcGisUtils.Application;
 				if (app != null)
 				{
 					if ((_class.Document.ExtraPaths == null) || (_class.Document.ExtraPaths.Count == 0))

@@ -15,7 +15,7 @@ namespace IxdaVan
         throw new ArgumentNullException("extent");
       }
 
-      extent.Project(Localization2.SpatialReferences.WGS84);
+      extent.Project(SoldeVik.Utils.AL.SpatialReferences.WGS84);
       extent.QueryCoords(out xmin, out ymin, out xmax, out ymax);
     }
 
@@ -26,7 +26,7 @@ namespace IxdaVan
         throw new ArgumentNullException("extent");
       }
 
-      extent.Project(Localization2.SpatialReferences.WorldEquidistantConic);
+      extent.Project(SoldeVik.Utils.AL.SpatialReferences.WorldEquidistantConic);
       extent.QueryCoords(out xmin, out ymin, out xmax, out ymax);
     }
 

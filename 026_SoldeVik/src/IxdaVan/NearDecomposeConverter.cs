@@ -94,7 +94,7 @@ namespace IxdaVan
             private IReadOnlyList<NearSearch.NearResult> _mNearResult;
             private int _mIResultIndex;
             private readonly IGeometryBridge2 _mGeometryBridge =
-                (IGeometryBridge2) Localization2.GeometryUtils.GetGeometryEnvironment();
+                (IGeometryBridge2) SoldeVik.Utils.AL.GeometryUtils.GetGeometryEnvironment();
 
             public NearDecomposeOperator(NearDecomposeConverter parent, NearSearch nearParameters, TrackCancelHelper tracker)
                 : base(parent)
@@ -145,8 +145,8 @@ namespace IxdaVan
                 // Copies are projected, not the points held in the result. This keeps the result
                 // coordinates, which are also written as attributes, in the search's spatial
                 // reference.
-                IPoint fromPoint = Localization2.GeometryUtils.Clone<IPoint>(nearResult.SourcePoint);
-                IPoint toPoint = Localization2.GeometryUtils.Clone<IPoint>(nearResult.NearPoint);
+                IPoint fromPoint = SoldeVik.Utils.AL.GeometryUtils.Clone<IPoint>(nearResult.SourcePoint);
+                IPoint toPoint = SoldeVik.Utils.AL.GeometryUtils.Clone<IPoint>(nearResult.NearPoint);
 
                 // Points are projected only when the coordinate systems differ, ignoring the
                 // vertical system.

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using Localization2;
+using SoldeVik.Utils.AL;
 
 namespace IxdaVan
 {

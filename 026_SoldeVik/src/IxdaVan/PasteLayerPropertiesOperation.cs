@@ -10,7 +10,7 @@ using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.SystemUI;
 using SoldeVik;
-using Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Statistics;
 using IxdaVan.Utilities;

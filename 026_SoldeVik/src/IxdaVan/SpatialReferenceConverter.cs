@@ -24,7 +24,7 @@ namespace IxdaVan {
 				return null;
 
 			try {
-				var srFactory = Localization2.SpatialReference.CreateFactory();
+				var srFactory = SoldeVik.Utils.AL.SpatialReference.CreateFactory();
 				srFactory.CreateESRISpatialReference( text, out ISpatialReference spatialReference, out _ );
 
 				return XtAoFactory.Instance.ConstructXtSpatialReference( spatialReference );

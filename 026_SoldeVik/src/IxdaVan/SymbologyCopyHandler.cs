@@ -9,7 +9,7 @@ namespace IxdaVan
   using ESRI.ArcGIS.esriSystem;
   using ESRI.ArcGIS.Geodatabase;
 
-  using Localization2;
+  using SoldeVik.Utils.AL;
 
   using BriteTra.Resources;
 

@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using SoldeVik.Algorithms.Core;
 using SoldeVik.Common.Converters;
-using Localization2;
+using SoldeVik.Utils.AL;
 using Resources = BriteTra.Resources.Resource;
 
 namespace IxdaVan

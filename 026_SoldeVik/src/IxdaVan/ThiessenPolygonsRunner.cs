@@ -4,7 +4,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using System.Linq;
 using System.Collections.Generic;
-using Localization2;
+using SoldeVik.Utils.AL;
 using SoldeVik.Common.Converters;
 using SoldeVik.IxdaVan.Tools.BuildThiessenPolygons;
 

@@ -56,7 +56,7 @@ namespace IxdaVan
 
             try
             {
-                var culture = Localization2.ConfigurationManager.CurrentUiCulture;
+                var culture = SoldeVik.Utils.AL.ConfigurationManager.CurrentUiCulture;
                 var source = CurrentUrls.EnglishUrls;
 
                 if (string.Equals(culture.TwoLetterISOLanguageName, Constants.LANG_RU, StringComparison.OrdinalIgnoreCase))

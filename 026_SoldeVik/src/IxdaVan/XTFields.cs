@@ -118,7 +118,7 @@ namespace IxdaVan
                     var geometry = feature.Shape;
                     // A null or empty shape is not written, but the row's attributes are still
                     // inserted.
-                    if (!Localization2.GeometryUtils.IsNullOrEmpty(geometry))
+                    if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(geometry))
                     {
                         if (NeedTransformation)
                         {

@@ -239,7 +239,7 @@ namespace IxdaVan
                 double num2 = 0.0;
                 double num3 = 0.0;
                 IPoint point = geometry as IPoint;
-                if (!Localization2.GeometryUtils.IsNullOrEmpty(point))
+                if (!SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(point))
                 {
                     try
                     {
@@ -371,7 +371,7 @@ namespace IxdaVan
                     throw new NotSupportedException(Resource.XYCalculator_Error_UsupportedPointLocationType);
                 }
                 IGeometry shape = row.Shape;
-                if (Localization2.GeometryUtils.IsNullOrEmpty(shape))
+                if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(shape))
                 {
                     return null;
                 }
@@ -417,7 +417,7 @@ namespace IxdaVan
                 };
                 double num = 0.0;
                 double num2 = 0.0;
-                using (IEnumerator<IPoint> enumerator = Localization2.GeometryUtils.AsEnumerable(pc).GetEnumerator())
+                using (IEnumerator<IPoint> enumerator = SoldeVik.Utils.AL.GeometryUtils.AsEnumerable(pc).GetEnumerator())
                 {
                     while (enumerator.MoveNext())
                     {
@@ -440,7 +440,7 @@ namespace IxdaVan
                     return null;
                 }
                 IPoint center = this.GetCentroid(pc);
-                if (Localization2.GeometryUtils.IsNullOrEmpty(center))
+                if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(center))
                 {
                     return null;
                 }
@@ -462,7 +462,7 @@ namespace IxdaVan
                 try
                 {
                     IGeometry shape = row.Shape;
-                    if (Localization2.GeometryUtils.IsNullOrEmpty(shape))
+                    if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(shape))
                     {
                         return null;
                     }
@@ -474,7 +474,7 @@ namespace IxdaVan
                     PointLocation location = this.SourcePointLocation;
                     if (location == PointLocation.MiddlePoint)
                     {
-                        return Localization2.GeometryUtils.GetCenterPoint(polygon);
+                        return SoldeVik.Utils.AL.GeometryUtils.GetCenterPoint(polygon);
                     }
                     if (location == PointLocation.MiddlePointEx)
                     {
@@ -482,15 +482,15 @@ namespace IxdaVan
                         {
                             if (polygon.IsClosed)
                             {
-                                return Localization2.GeometryUtils.GetLabelPoint(polygon);
+                                return SoldeVik.Utils.AL.GeometryUtils.GetLabelPoint(polygon);
                             }
                             polygon.Close();
-                            return Localization2.GeometryUtils.GetLabelPoint(polygon);
+                            return SoldeVik.Utils.AL.GeometryUtils.GetLabelPoint(polygon);
                         }
                         catch
                         {
-                            polygon = Localization2.GeometryUtils.Simplify<IPolygon>(polygon);
-                            return Localization2.GeometryUtils.GetLabelPoint(polygon);
+                            polygon = SoldeVik.Utils.AL.GeometryUtils.Simplify<IPolygon>(polygon);
+                            return SoldeVik.Utils.AL.GeometryUtils.GetLabelPoint(polygon);
                         }
                     }
                 }
@@ -515,7 +515,7 @@ namespace IxdaVan
                 try
                 {
                     ICurve curve = row.Shape as ICurve;
-                    if (Localization2.GeometryUtils.IsNullOrEmpty(curve))
+                    if (SoldeVik.Utils.AL.GeometryUtils.IsNullOrEmpty(curve))
                     {
                         return null;
                     }

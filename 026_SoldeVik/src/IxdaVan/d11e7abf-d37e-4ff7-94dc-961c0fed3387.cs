@@ -18,7 +18,7 @@ namespace IxdaVan
     
     private static IPolyline CombinePaths(IEnumerable<IPolyline> polylines, ISpatialReference spatialReference)
     {
-      IPolyline result = (IPolyline)Localization2.GeometryUtils.CreateEmptyGeometry(esriGeometryType.esriGeometryPolyline, spatialReference);
+      IPolyline result = (IPolyline)SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(esriGeometryType.esriGeometryPolyline, spatialReference);
       IGeometryCollection collection = result as IGeometryCollection;
       foreach (var polyline in polylines)
       {
@@ -47,7 +47,7 @@ namespace IxdaVan
       {
         geometryType = esriGeometryType.esriGeometryMultipoint;
       }
-      IGeometry result = Localization2.GeometryUtils.CreateEmptyGeometry(geometryType, spatialReference);
+      IGeometry result = SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(geometryType, spatialReference);
       IGeometryCollection collection = result as IGeometryCollection;
       if (collection == null)
       {
@@ -60,7 +60,7 @@ namespace IxdaVan
         {SpatialReference = spatialReference};
         foreach (var polyline in polylines)
         {
-          Localization2.GeometryUtils.Simplify<IPolyline>(polyline);
+          SoldeVik.Utils.AL.GeometryUtils.Simplify<IPolyline>(polyline);
           object before = Type.Missing;
           object after = Type.Missing;
           bag.AddGeometry(polyline, ref before, ref after);
@@ -97,7 +97,7 @@ namespace IxdaVan
       {
         geometryType = esriGeometryType.esriGeometryMultipoint;
       }
-      IGeometryCollection collection = Localization2.GeometryUtils.CreateEmptyGeometry(geometryType, spatialReference) as IGeometryCollection;
+      IGeometryCollection collection = SoldeVik.Utils.AL.GeometryUtils.CreateEmptyGeometry(geometryType, spatialReference) as IGeometryCollection;
       if (collection == null)
       {
         throw new ArgumentException("type", "should be esriGeometryPolyline or esriGeometryPolygon");
@@ -109,7 +109,7 @@ namespace IxdaVan
         {SpatialReference = spatialReference};
         foreach (var geometry in geometries)
         {
-          Localization2.GeometryUtils.Simplify<IGeometry>(geometry);
+          SoldeVik.Utils.AL.GeometryUtils.Simplify<IGeometry>(geometry);
           object before = Type.Missing;
           object after = Type.Missing;
           bag.AddGeometry(geometry, ref before, ref after);
