@@ -13,7 +13,6 @@ using ESRI.ArcGIS.esriSystem;
 using Microsoft.Win32;
 using System.Windows.Media.TextFormatting;
 using System.Windows.Forms;
-using ESRI.ArcGIS.Schematic;
 
 /// <summary>
 /// Sealed, so catch sites never see a subclass of this type.

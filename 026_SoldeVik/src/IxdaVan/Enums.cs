@@ -65,6 +65,9 @@ namespace IxdaVan
         Option1 = 1,
         Option2 = 2,
         Option3 = 3,
+        // the names the GPX attribute lists read: the main ones, the additional ones
+        Main = Option1,
+        Additional = Option2,
     }
 
     public enum StatusKind

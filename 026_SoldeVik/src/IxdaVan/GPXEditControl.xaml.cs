@@ -14,8 +14,8 @@ namespace IxdaVan
     {
         private static GpxDatasetFactory _gpxfactory;
 
-        private readonly Dictionary<Type, IGpxElementSerializer> _dict =
-            new Dictionary<Type, IGpxElementSerializer>();
+        private readonly Dictionary<Type, IStringMapperBase> _dict =
+            new Dictionary<Type, IStringMapperBase>();
 
         //  cannot instantiate this class
         private GpxDatasetFactory()
@@ -114,11 +114,11 @@ namespace IxdaVan
         /// </summary>
         /// <typeparam name="T"></typeparam>
         /// <returns></returns>
-        internal IStringMapper<T> GetGpxElementSerializer<T>()
+        internal IStringMapper<T> Create<T>()
         {
             if (_dict.Count <= 0)
                 return null;
-            IGpxElementSerializer s;
+            IStringMapperBase s;
             return !_dict.TryGetValue(typeof (T), out s)
                 ? null
                 : s as IStringMapper<T>;

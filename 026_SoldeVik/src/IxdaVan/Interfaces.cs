@@ -227,59 +227,10 @@ namespace IxdaVan
         IGeometrySmoother GetSmoother();
     }
 
-    internal interface IXmlPersistable
-    {
-        /// <summary>
-        /// ns is optional, so elements may be written with or without a namespace.
-        /// </summary>
-        XElement Serialize(XNamespace ns = null);
-        void Deserialize(XElement element);
-    }
-
-    internal interface IStringMapper<T0> : IStringMapperBase
-    {
-        string MapToString(T0 value);
-        bool MapMatches(T0 value, string text);
-    }
-
-    internal interface IStringRoundTrip
-    {
-        /// <summary>
-        /// Redeclares ToString so FromString can round-trip its output.
-        /// </summary>
-        string ToString();
-        void FromString(string str);
-    }
-
-    public interface IGeoPoint
-    {
-        double Latitude { get; }
-        double Longitude { get; }
-        /// <summary>
-        /// Elevation is nullable, so points without height stay distinct from a height of zero.
-        /// </summary>
-        double? Elevation { get; }
-    }
-
     internal interface IPointSequenceHolder
     {
         IList<IGeoPoint> Points { get; }
         int PointCount { get; set; }
-    }
-
-    public interface IPointCollection2
-    {
-        IList<IGeoPoint> Points { get; }
-    }
-
-    public interface ISegmentCollection2
-    {
-        IList<ISegment2> Segments { get; }
-    }
-
-    public interface ISegment2
-    {
-        IList<IGeoPoint> Points { get; }
     }
 
     public interface IValueHolder
@@ -326,11 +277,6 @@ namespace IxdaVan
     internal interface IBinaryLoader
     {
         void Load(BinaryReader reader, bool full);
-    }
-
-    public interface IBoundsProvider
-    {
-        SoldeVik.Algorithms.Core.XtRectangle Bounds { get; }
     }
 
     /// <summary>

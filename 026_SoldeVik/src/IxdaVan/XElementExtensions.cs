@@ -28,6 +28,9 @@ namespace IxdaVan
             return string.Equals(element.Name.LocalName, name);
         }
 
+        // the form the GPX readers call to check that they were handed their own element
+        public static bool DeserializeChild(this XElement element, string name) => element.IsElementNamed(name);
+
         /// <summary>
         /// Determines whether the attribute has the specified local name.
         /// </summary>

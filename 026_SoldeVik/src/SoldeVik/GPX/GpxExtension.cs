@@ -51,14 +51,14 @@ namespace SoldeVik.GPX
         internal bool HasChildElements(XElement element)
         {
             if (element == null) return false;
-            var extension = XElementExtensions.FirstAttribute(element, IsExtensionElement);
+            var extension = XElementExtensions.FirstChild(element, IsExtensionElement);
             if (extension == null) return false;
             return extension.HasElements;
         }
 
         internal object[] ReadAttributes(XElement element)
         {
-            var extension = XElementExtensions.FirstAttribute(element, IsExtensionElement);
+            var extension = XElementExtensions.FirstChild(element, IsExtensionElement);
             if (extension == null) return null;
             var attributeValues = Attributes.Select(el => el.ReadValue(extension)).ToArray();
             return attributeValues;
