@@ -6,7 +6,7 @@ namespace SoldeVik.IxdaVan.ArcGISProInterop
     using ESRI.ArcGIS.Carto;
 
     using SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM;
-    using SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
+    using static SoldeVik.IxdaVan.Core.Utilities.XtGpUtilities;
 
     using IBinaryReferenceProvider = SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM.IBinaryReferenceProvider;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using SoldeVik.IxdaVan.ArcGISProInterop.Core.Common;
 
 namespace SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using SoldeVik.IxdaVan.ArcGISProInterop.Core.Common;
 
 namespace SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM
 {

@@ -9,6 +9,13 @@ namespace SoldeVik.IxdaVan.ArcGISProInterop.Core.CIM
     }
 
     /// <summary>
+    /// Marks the renderers that can carry visual variables (simple, unique value, class breaks, proportional, dot density).
+    /// </summary>
+    internal interface IVisualVariableRenderer
+    {
+    }
+
+    /// <summary>
     /// Adds a feature table to the feature selection contract.
     /// </summary>
     internal interface ICIMBasicFeatureLayer : ICIMFeatureSelection
