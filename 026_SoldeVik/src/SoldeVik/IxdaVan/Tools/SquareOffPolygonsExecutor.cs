@@ -10,7 +10,7 @@ using SoldeVik.Common.Converters;
 using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Tools.Properties;
 using IxdaVan;
-using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 
 namespace SoldeVik.IxdaVan.Tools
 {

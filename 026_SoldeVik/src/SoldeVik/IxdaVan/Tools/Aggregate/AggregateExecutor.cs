@@ -11,7 +11,7 @@ using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils.AL;
 using IxdaVan;
-using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 
 
 namespace SoldeVik.IxdaVan.Tools.Aggregate

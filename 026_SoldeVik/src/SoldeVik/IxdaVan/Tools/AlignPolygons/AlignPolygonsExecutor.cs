@@ -14,7 +14,7 @@ using IxdaVan;
 using DB = SoldeVik.Utils.AL.DatasetUtils;
 using GeometryCF = SoldeVik.Utils.AL.GeometryUtils;
 using LayerGDB = SoldeVik.Utils.AL.LayerUtils;
-using LicenseUtils = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 using QuadTreeEx = SoldeVik.Algorithms.Core.QuadTree<IxdaVan.RectangleRecord>;
 
 namespace SoldeVik.IxdaVan.Tools.AlignPolygons
@@ -75,13 +75,13 @@ namespace SoldeVik.IxdaVan.Tools.AlignPolygons
 
     public IFeatureClass Execute(ITrackCancel trackCancel = null)
     {
-      if (LicenseUtils.Lic.NeedHostID)
+      if (TimeLimitedLicense.Lic.NeedHostID)
       {
-        if (!LicenseUtils.Lic.HostID.HasValue || LicenseUtils.Lic.HostID.Value != MachineIdentity.MachineCode)
+        if (!TimeLimitedLicense.Lic.HostID.HasValue || TimeLimitedLicense.Lic.HostID.Value != MachineIdentity.MachineCode)
           throw new Exception();
       }
 
-      switch (LicenseUtils.Lic.UsageType)
+      switch (TimeLimitedLicense.Lic.UsageType)
       {
         case ObriNo.Licensing.Core.LicenseUsageType.None:
           throw new Exception();
@@ -89,36 +89,36 @@ namespace SoldeVik.IxdaVan.Tools.AlignPolygons
         case ObriNo.Licensing.Core.LicenseUsageType.Perpetual:
         case ObriNo.Licensing.Core.LicenseUsageType.Trial:
         {
-          var min = LicenseUtils.Lic.ProtectionData.ProtectionDate ?? new DateTime(1, 1, 1);
+          var min = TimeLimitedLicense.Lic.ProtectionData.ProtectionDate ?? new DateTime(1, 1, 1);
           var från = DateTime.MinValue; // earliest start date
           var till = DateTime.MaxValue; // latest end date
 
           // start
           if (från < min) från = min;
 
-          if (LicenseUtils.Lic.CreationDate != null)
-            if (från < LicenseUtils.Lic.CreationDate.Value)
-              från = LicenseUtils.Lic.CreationDate.Value;
+          if (TimeLimitedLicense.Lic.CreationDate != null)
+            if (från < TimeLimitedLicense.Lic.CreationDate.Value)
+              från = TimeLimitedLicense.Lic.CreationDate.Value;
 
-          if (LicenseUtils.Lic.ActivationDate != null)
+          if (TimeLimitedLicense.Lic.ActivationDate != null)
           {
-            if (från < LicenseUtils.Lic.ActivationDate.Value)
-              från = LicenseUtils.Lic.ActivationDate.Value;
+            if (från < TimeLimitedLicense.Lic.ActivationDate.Value)
+              från = TimeLimitedLicense.Lic.ActivationDate.Value;
 
-            if (LicenseUtils.Lic.ActivationLimit != null && LicenseUtils.Lic.ActivationLimit > 0)
-              if (till > LicenseUtils.Lic.ActivationDate.Value.AddDays(LicenseUtils.Lic.ActivationLimit.Value))
-                till = LicenseUtils.Lic.ActivationDate.Value.AddDays(LicenseUtils.Lic.ActivationLimit.Value);
+            if (TimeLimitedLicense.Lic.ActivationLimit != null && TimeLimitedLicense.Lic.ActivationLimit > 0)
+              if (till > TimeLimitedLicense.Lic.ActivationDate.Value.AddDays(TimeLimitedLicense.Lic.ActivationLimit.Value))
+                till = TimeLimitedLicense.Lic.ActivationDate.Value.AddDays(TimeLimitedLicense.Lic.ActivationLimit.Value);
           }
 
           // end
-          if (LicenseUtils.Lic.ExpirationDate != null)
-            if (LicenseUtils.Lic.UseExpirationDate)
-              if (till > LicenseUtils.Lic.ExpirationDate.Value)
-                till = LicenseUtils.Lic.ExpirationDate.Value;
+          if (TimeLimitedLicense.Lic.ExpirationDate != null)
+            if (TimeLimitedLicense.Lic.UseExpirationDate)
+              if (till > TimeLimitedLicense.Lic.ExpirationDate.Value)
+                till = TimeLimitedLicense.Lic.ExpirationDate.Value;
 
-          if (LicenseUtils.Lic.DayLimit != null && LicenseUtils.Lic.DayLimit > 0)
-            if (till > min.AddDays(LicenseUtils.Lic.DayLimit.Value))
-              till = min.AddDays(LicenseUtils.Lic.DayLimit.Value);
+          if (TimeLimitedLicense.Lic.DayLimit != null && TimeLimitedLicense.Lic.DayLimit > 0)
+            if (till > min.AddDays(TimeLimitedLicense.Lic.DayLimit.Value))
+              till = min.AddDays(TimeLimitedLicense.Lic.DayLimit.Value);
 
           var period = new TimeSpan(1, 0, 0, 0);
 
@@ -128,18 +128,18 @@ namespace SoldeVik.IxdaVan.Tools.AlignPolygons
           if (!(från <= nowUtc + period && nowUtc <= till))
             throw new InvalidOpFault011();
 
-          if (LicenseUtils.Lic.UsageType == ObriNo.Licensing.Core.LicenseUsageType.None)
+          if (TimeLimitedLicense.Lic.UsageType == ObriNo.Licensing.Core.LicenseUsageType.None)
             throw new NotSupportedFault012();
 
           break;
         }
 
         case ObriNo.Licensing.Core.LicenseUsageType.Subscription:
-          if (LicenseUtils.Lic.DaysLeftByUsageType == null || LicenseUtils.Lic.DaysLeftByUsageType.Value.TotalSeconds > 0)
+          if (TimeLimitedLicense.Lic.DaysLeftByUsageType == null || TimeLimitedLicense.Lic.DaysLeftByUsageType.Value.TotalSeconds > 0)
             break;
 
-          if (LicenseUtils.Lic.ExtraDaysLeftByUsageType != null)
-            if (LicenseUtils.Lic.ExtraDaysLeftByUsageType.Value.TotalSeconds > 0)
+          if (TimeLimitedLicense.Lic.ExtraDaysLeftByUsageType != null)
+            if (TimeLimitedLicense.Lic.ExtraDaysLeftByUsageType.Value.TotalSeconds > 0)
               break;
 
           throw new GenericFault013();

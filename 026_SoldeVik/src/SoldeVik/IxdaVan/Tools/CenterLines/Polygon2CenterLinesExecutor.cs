@@ -10,7 +10,7 @@ using ObriNo.Licensing.Core;
 using ESRI.ArcGIS.Carto;
 using SoldeVik.Common;
 using SoldeVik.Common.Converters;
-using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 using IxdaVan;
 
 namespace SoldeVik.IxdaVan.Tools.CenterLines

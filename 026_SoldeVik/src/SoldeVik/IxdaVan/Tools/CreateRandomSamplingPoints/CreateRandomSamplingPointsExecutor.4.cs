@@ -6,7 +6,7 @@ using ESRI.ArcGIS.Geometry;
 using SoldeVik.Common.Converters;
 using SoldeVik.Utils.AL;
 using BriteTra.Resources;
-using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 
 namespace SoldeVik.IxdaVan.Tools.CreateRandomSamplingPoints
 {

@@ -10,7 +10,7 @@ using SoldeVik.Common.Converters;
 using IxdaVan;
 using BriteTra.Resources;
 using SoldeVik.Utils.AL;
-using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 
 namespace SoldeVik.IxdaVan.Tools.OutsideCenterLines
 {

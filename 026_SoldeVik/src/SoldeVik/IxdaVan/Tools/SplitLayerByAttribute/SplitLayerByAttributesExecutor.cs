@@ -14,7 +14,7 @@ using SoldeVik.Utils.AL;
 using SoldeVik.IxdaVan.Core.Enums;
 using SoldeVik.IxdaVan.Logging;
 using BriteTra.Resources;
-using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 
 namespace SoldeVik.IxdaVan.Tools.SplitLayerByAttribute
 {
