@@ -1178,6 +1178,38 @@ namespace AttributeTable {
             }
         }
 
+        /// <summary>
+        /// The editor's events keep rows and the read-only state current; the view's selection
+        /// events keep the grid's selection in step with the map.
+        /// </summary>
+        private void SubscribeEvents() {
+            IEditEvents_Event editEvents = relations.Editor as IEditEvents_Event;
+            if (editEvents != null) {
+                editEvents.OnCreateFeature += OnCreateFeature;
+                editEvents.OnChangeFeature += OnChangeFeature;
+                editEvents.OnDeleteFeature += OnDeleteFeature;
+                editEvents.OnStartEditing += OnStartEditing;
+                editEvents.OnStopEditing += OnStopEditing;
+            }
+            IActiveViewEvents_Event viewEvents = relations.ActiveView as IActiveViewEvents_Event;
+            if (viewEvents != null)
+                viewEvents.SelectionChanged += OnSelectionChanged;
+        }
+
+        private void UnsubscribeEvents() {
+            IEditEvents_Event editEvents = relations.Editor as IEditEvents_Event;
+            if (editEvents != null) {
+                editEvents.OnCreateFeature -= OnCreateFeature;
+                editEvents.OnChangeFeature -= OnChangeFeature;
+                editEvents.OnDeleteFeature -= OnDeleteFeature;
+                editEvents.OnStartEditing -= OnStartEditing;
+                editEvents.OnStopEditing -= OnStopEditing;
+            }
+            IActiveViewEvents_Event viewEvents = relations.ActiveView as IActiveViewEvents_Event;
+            if (viewEvents != null)
+                viewEvents.SelectionChanged -= OnSelectionChanged;
+        }
+
         private void OnDatasetChanged(object sender) {
             RestartRefresh();
         }

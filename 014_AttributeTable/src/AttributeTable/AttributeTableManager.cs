@@ -58,6 +58,74 @@ namespace AttributeTable
             return _instance;
         }
 
+        private AttributeTableManager(IApplication application, TableState persistenceData)
+        {
+            _application = application;
+            _persistenceData = persistenceData;
+            _activeViewEventCookies = new List<IActiveViewEvents_Event>();
+            _workspaceEventCookies = new HashSet<IWorkspaceEvents_Event>();
+            _layerPersistedCriteria = new Dictionary<string, IList<SortSpec>>();
+            _organizedLayerCriteria = new Dictionary<string, ILayerExtensions>();
+            _forms = new List<TabbedForm>();
+            _lastUsedFormsIndex = -1;
+            _lastUsedWindowIndex = -1;
+            _editor = ArcGisUtils.FindEditorExtension(application);
+            _dockableWindows = new DockableWindowList(application);
+            _persistenceData.Changed += OnSaveRequested;
+            _refreshTimer = new RefreshTimer(this);
+
+            IDocumentEvents_Event documentEvents = application.Document as IDocumentEvents_Event;
+            if (documentEvents != null)
+            {
+                documentEvents.NewDocument += ResetSavedState;
+                documentEvents.OpenDocument += RestoreOpenTables;
+                documentEvents.BeforeCloseDocument += SaveAndReset;
+                documentEvents.CloseDocument += ReleaseResources;
+                documentEvents.ActiveViewChanged += OnStateRestored;
+            }
+
+            OnStateRestored();
+        }
+
+        /// <summary>
+        /// A layer removed from any map of the document closes its table.
+        /// </summary>
+        private void OnStateRestored()
+        {
+            foreach (IActiveViewEvents_Event viewEvents in _activeViewEventCookies)
+                viewEvents.ItemDeleted -= RemoveTable;
+            _activeViewEventCookies.Clear();
+
+            IMaps maps = ((IMxDocument)_application.Document).Maps;
+            for (int i = 0; maps != null && i < maps.Count; i++)
+            {
+                IActiveViewEvents_Event viewEvents = maps[i] as IActiveViewEvents_Event;
+                if (viewEvents == null) continue;
+
+                viewEvents.ItemDeleted += RemoveTable;
+                _activeViewEventCookies.Add(viewEvents);
+            }
+        }
+
+        /// <summary>
+        /// A dataset deleted from a workspace of an open table closes its tables.
+        /// </summary>
+        private void InitializeWorkspaceEventListener(IWorkspace workspace)
+        {
+            IWorkspaceEvents_Event workspaceEvents = workspace as IWorkspaceEvents_Event;
+            if (workspaceEvents != null && _workspaceEventCookies.Add(workspaceEvents))
+                workspaceEvents.OnDeleteDataset += CloseTablesOfDataset;
+        }
+
+        /// <summary>
+        /// A closing tab keeps its sort criteria for the next time its table opens.
+        /// </summary>
+        private void OnTabClosing(object sender, AttributeTableEventArgs e)
+        {
+            e.Owner.SortingOptionsChanged -= OnSortingOptionsChanged;
+            OnSortingOptionsChanged(e.Owner, e);
+        }
+
         internal void OpenActiveTable(OpenAttributeTableMode openMode)
         {
             if (_application == null) return;

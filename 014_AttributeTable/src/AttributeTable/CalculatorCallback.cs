@@ -8,11 +8,11 @@ namespace AttributeTable
 	/// </summary>
 	internal class CalculatorCallback : ICalculatorCallback
 	{
-		private ProgressDialog progressDialog;
+		private global::IxdaVan.ProgressDialogHost progressDialog;
 
 		public CalculatorCallback(int minimumOid, int maximumOid, string field, string expression)
 		{
-			progressDialog = new ProgressDialog(minimumOid, maximumOid, field, expression);
+			progressDialog = new global::IxdaVan.ProgressDialogHost(minimumOid, maximumOid, field, expression);
 		}
 
 		/// <summary>
@@ -30,6 +30,6 @@ namespace AttributeTable
 		{
 		}
 
-		internal void Release() => progressDialog.Close();
+		internal void Release() => progressDialog.HideProgress();
 	}
 }

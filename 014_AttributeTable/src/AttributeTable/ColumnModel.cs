@@ -295,7 +295,7 @@ namespace AttributeTable
         {
             errorMessage = string.Empty;
 
-            if (!tableManager.CharacteristicsCopier.ValidateDomains)
+            if (!tableManager.CharacteristicsCopier.AutoValidate)
                 return false;
 
             if (value.Equals(ResourceLoader.LookupString(12976)))

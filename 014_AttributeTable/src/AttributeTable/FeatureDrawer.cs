@@ -77,6 +77,48 @@ namespace AttributeTable
             return bitmap;
         }
 
+        /// <summary>
+        /// A coloured symbol draws the renderer's symbol on a patch of the feature's kind; a shape
+        /// picture draws the feature's own shape, fitted to its extent.
+        /// </summary>
+        private void DrawFeatureImage(DrawFeatureImageMode drawFeatureImageMode, Graphics graphics, IFeatureRenderer featureRenderer, IFeature feature, esriUnits mapUnits)
+        {
+            RectangleF bounds = graphics.ClipBounds;
+            IGeometry shape;
+            IEnvelope extent;
+            if (drawFeatureImageMode == DrawFeatureImageMode.ShapePicture)
+            {
+                shape = feature.Shape;
+                extent = GetFeatureExtent(feature);
+            }
+            else if (feature.Shape.GeometryType == esriGeometryType.esriGeometryPolygon)
+                shape = CreatePolygonPatch(bounds, out extent);
+            else if (feature.Shape.GeometryType == esriGeometryType.esriGeometryPolyline || feature.Shape.GeometryType == esriGeometryType.esriGeometryLine)
+                shape = CreateLinePatch(bounds, out extent);
+            else
+                shape = CreatePointPatch(bounds, out extent);
+
+            tagRECT frame = new tagRECT { left = (int)bounds.Left, top = (int)bounds.Top, right = (int)bounds.Right, bottom = (int)bounds.Bottom };
+            this._DisplayTransformation.VisibleBounds = extent;
+            this._DisplayTransformation.Bounds = extent;
+            this._DisplayTransformation.set_DeviceFrame(ref frame);
+            this._DisplayTransformation.Units = mapUnits;
+
+            ISymbol symbol = featureRenderer.get_SymbolByFeature(feature);
+            if (symbol == null) return;
+            IntPtr hdc = graphics.GetHdc();
+            try
+            {
+                symbol.SetupDC(hdc.ToInt32(), this._DisplayTransformation);
+                symbol.Draw(shape);
+                symbol.ResetDC();
+            }
+            finally
+            {
+                graphics.ReleaseHdc(hdc);
+            }
+        }
+
         internal void DrawFeatures(IDisplay display, esriViewDrawPhase viewDrawPhase)
         {
             // Highlights are drawn only in the foreground phase, so they sit on top of the layers.

@@ -900,7 +900,7 @@ namespace AttributeTable
                         }
                     }
 
-                    IEnumerable<IField> fields = baseTable.Fields.GetFields();
+                    IEnumerable<IField> fields = baseTable.Fields.AsEnumerable();
                     foreach (string otherFieldName in fields.Select(test => test.Name))
                     {
                         // In case only parts of the field name exist 

@@ -168,7 +168,7 @@ namespace AttributeTable
 												   esriSelectionOption.esriSelectionOptionNormal, null);
 
 				tableSort.SelectionSet = selectionSet;
-				tableSort.Fields = view.BuildSortExpression();
+				tableSort.Fields = ((GridPresenterBase<RowItem>)view).BuildSortExpression();
 				foreach (SortingOption sortingOption in options)
 				{
 					tableSort.set_Ascending(sortingOption.FieldName, sortingOption.IsAscending);
@@ -475,7 +475,7 @@ namespace AttributeTable
 														  esriSelectionOptionNormal,
 													  null);
 				tableSort.SelectionSet = selectionSet;
-				tableSort.Fields = view.BuildSortExpression();
+				tableSort.Fields = ((GridPresenterBase<RowItem>)view).BuildSortExpression();
 				foreach (SortingOption sortingOption in options)
 				{
 					tableSort.set_Ascending(sortingOption.FieldName, sortingOption.IsAscending);

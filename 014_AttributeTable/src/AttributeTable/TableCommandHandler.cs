@@ -254,7 +254,7 @@ namespace AttributeTable
             // The cast truncates toward zero, so 4.8 by 5 gives a 4 by 5 rectangle.
             tagRECT position = new tagRECT { top = 0, left = 0, right = (int)bounds.Width, bottom = (int)bounds.Height };
 
-            ITableProperty tableProperty = myTable.CharacteristicsCopier.CreateTableProperty(myTable);
+            ITableProperty tableProperty = myTable.CharacteristicsCopier.GetTableProperty(myTable);
             tableFrame.TableProperty = tableProperty;
             // The page layout becomes the active view before the table view is shown and the
             // element is added.

@@ -6,6 +6,7 @@ namespace ESRI.ArcGIS.ArcMapUI
     public class DataGraphWindowClass : IDataWindow2
     {
         public void Destroy() { }
+        public void Show(bool Show) { }
         public IApplication Application { get; set; }
         public IDataGraphBase DataGraphBase { get; set; }
     }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.ArcMapUI
 {
     public interface IDataWindow
     {
+        void Show(bool Show);
     }
 }

@@ -4,7 +4,7 @@ using ESRI.ArcGIS.Geodatabase;
 
 namespace ESRI.ArcGIS.ArcMapUI
 {
-    public class TableWindowClass : ITableWindow
+    public class TableWindowClass : ITableWindow, ITableWindow2
     {
         public bool ShowSelected { get; set; }
         public ITableControl TableControl { get; set; }

@@ -39,5 +39,6 @@ namespace ESRI.ArcGIS.Carto
         public ITable AttributeTable { get; set; }
         public IFeatureRenderer Renderer { get; set; }
         public void Clear() { }
+        public void SelectFeatures(IQueryFilter Filter, esriSelectionResultEnum Method, bool justOne) { }
     }
 }

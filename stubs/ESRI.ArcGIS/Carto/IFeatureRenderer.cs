@@ -5,5 +5,6 @@ namespace ESRI.ArcGIS.Carto
     public interface IFeatureRenderer
     {
         void PrepareFilter(IFeatureClass fc, IQueryFilter queryFilter);
+        ESRI.ArcGIS.Display.ISymbol get_SymbolByFeature(IFeature Feature);
     }
 }

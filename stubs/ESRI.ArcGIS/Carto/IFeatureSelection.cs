@@ -8,5 +8,6 @@ namespace ESRI.ArcGIS.Carto
         ISelectionSet SelectionSet { get; set; }
         void SelectionChanged();
         void Clear();
+        void SelectFeatures(IQueryFilter Filter, esriSelectionResultEnum Method, bool justOne);
     }
 }

@@ -11,5 +11,8 @@ namespace ESRI.ArcGIS.Display
     public interface ISymbol
     {
         esriRasterOpCode ROP2 { get; set; }
+        void SetupDC(int hDC, ITransformation Transformation);
+        void Draw(IGeometry Geometry);
+        void ResetDC();
     }
 }

@@ -14,5 +14,8 @@ namespace ESRI.ArcGIS.Display
         public double Width { get; set; }
         public esriRasterOpCode ROP2 { get; set; }
         public esriSimpleLineStyle Style { get; set; }
+        public void SetupDC(int hDC, ITransformation Transformation) { }
+        public void Draw(IGeometry Geometry) { }
+        public void ResetDC() { }
     }
 }

@@ -7,5 +7,8 @@ namespace ESRI.ArcGIS.Display
         public IColor Color { get; set; }
         public double Size { get; set; }
         public esriSimpleMarkerStyle Style { get; set; }
+        public void SetupDC(int hDC, ESRI.ArcGIS.Geometry.ITransformation Transformation) { }
+        public void Draw(ESRI.ArcGIS.Geometry.IGeometry Geometry) { }
+        public void ResetDC() { }
     }
 }

@@ -4,5 +4,9 @@ namespace ESRI.ArcGIS.Editor
     public interface IEditEvents_Event
     {
         event IEditEvents_OnStopEditingEventHandler OnStopEditing;
+        event IEditEvents_OnStartEditingEventHandler OnStartEditing;
+        event IEditEvents_OnCreateFeatureEventHandler OnCreateFeature;
+        event IEditEvents_OnChangeFeatureEventHandler OnChangeFeature;
+        event IEditEvents_OnDeleteFeatureEventHandler OnDeleteFeature;
     }
 }

@@ -3,5 +3,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public interface IWorkspaceEvents_Event
     {
+        event IWorkspaceEvents_OnDeleteDatasetEventHandler OnDeleteDataset;
     }
 }

@@ -1845,13 +1845,13 @@ namespace SoldeVik.AttributeInfo.Independent
 			using (presenter.CurrentSorting.SetTemporary(ActionType.ChangeSelectedRows, Initiator.ArcMap))
 			{
 				grid.ClearSelection();
-				ProgressDialog progress = null;
+				global::IxdaVan.ProgressDialogHost progress = null;
 				int count = presenter.SelectedRows.Count;
 				// A progress dialog appears only above 10000 rows. When UpdateProgress returns
 				// true, the remaining rows stay unselected.
 				bool showProgress = count > 10000;
 				if (showProgress)
-					progress = new ProgressDialog(count, presenter.ColumnCount,
+					progress = new global::IxdaVan.ProgressDialogHost(count, presenter.ColumnCount,
 						Properties.Resources.StringResource28, Properties.Resources.StringResource27);
 				for (int i = 0; i < count; i++)
 				{

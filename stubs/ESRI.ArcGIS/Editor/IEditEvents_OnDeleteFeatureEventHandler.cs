@@ -1,0 +1,5 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Editor.IEditEvents_OnDeleteFeatureEventHandler): a plain delegate written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Editor
+{
+    public delegate void IEditEvents_OnDeleteFeatureEventHandler(ESRI.ArcGIS.Geodatabase.IObject obj);
+}

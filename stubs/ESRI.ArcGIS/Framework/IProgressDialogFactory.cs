@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Framework.IProgressDialogFactory): a plain interface written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.esriSystem;
+
+namespace ESRI.ArcGIS.Framework
+{
+    public interface IProgressDialogFactory
+    {
+        IStepProgressor Create(ITrackCancel trackCancel, int hWnd);
+    }
+}
