@@ -10,7 +10,7 @@ namespace AttributeTable
     /// <summary>
     /// Cells are push-button cells, and the default cell style centers their content.
     /// </summary>
-    public CenteredColumn() : base(new PushButtonCell())
+    public CenteredColumn() : base(new global::IxdaVan.ButtonCell())
     {
       DataGridViewCellStyle headerCellStyle = new DataGridViewCellStyle();
       headerCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
@@ -26,11 +26,11 @@ namespace AttributeTable
       }
       set
       {
-        // Only null or a template whose runtime type is PushButtonCell or a type it derives from
+        // Only null or a template whose runtime type is ButtonCell or a type it derives from
         // passes this check.
-        if ((value != null) && !value.GetType().IsAssignableFrom(typeof(PushButtonCell)))
+        if ((value != null) && !value.GetType().IsAssignableFrom(typeof(global::IxdaVan.ButtonCell)))
         {
-          throw new InvalidCastException(String.Format("Must be a {0}", typeof(PushButtonCell)));
+          throw new InvalidCastException(String.Format("Must be a {0}", typeof(global::IxdaVan.ButtonCell)));
         }
         base.CellTemplate = value;
       }

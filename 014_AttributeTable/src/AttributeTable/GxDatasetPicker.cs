@@ -56,7 +56,7 @@ namespace AttributeTable
 					return false;
 
 				// Only the first selected item is returned.
-				var firstRasterDataset = GxObjectUtils.ToEnumerable(selection).FirstOrDefault();
+				var firstRasterDataset = selection.AsEnumerable().FirstOrDefault();
 				gxDataset = (IGxDataset)firstRasterDataset;
 
 				return true;

@@ -238,6 +238,18 @@ namespace AttributeTable
             ((IDataWindow2)tableWindow).Destroy();
         }
 
+        /// <summary>
+        /// The field calculator on the whole table, with no field chosen yet; the rows are read
+        /// again afterwards.
+        /// </summary>
+        private void ExecuteNullCalculator()
+        {
+            ICalculatorUI2 calculator = new CalculatorUIClass();
+            calculator.Table = myTable.Table;
+            calculator.DoModal(myView.ColumnCount2);
+            myView.RefreshRows();
+        }
+
         private void AddTableToLayout()
         {
             TableFrameClass tableFrameClass = new TableFrameClass();

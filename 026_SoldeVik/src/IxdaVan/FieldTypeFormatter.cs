@@ -5,6 +5,14 @@ namespace IxdaVan
 {
     internal static partial class FieldTypeFormatter
     {
+        /// <summary>
+        /// A cell value that holds nothing: null or a database null.
+        /// </summary>
+        internal static bool IsEmptyValue(object value)
+        {
+            return value == null || value is System.DBNull;
+        }
+
         /// <summary>Both lists missing, or the same items in the same order.</summary>
         internal static bool CollectionsEqual<T>(IList<T> first, IList<T> second)
         {

@@ -52,7 +52,7 @@ namespace SoldeVik.AttributeInfo
 				return;
 
 			if (Application.FindExtensionByCLSID(AttributeGridPersistenceExtension.PersistenceUid) is IDescriptionProvider extension)
-				extension.Description?.DisplayLayerTable(OpenAttributeTableMode.LastUsedDockableWindow);
+				extension.Description?.OpenActiveTable(OpenAttributeTableMode.LastUsedDockableWindow);
 		}
 	}
 }

@@ -1578,7 +1578,7 @@ namespace SoldeVik.AttributeInfo.Independent
 
 			if (presenter.ColumnInfos[e.ColumnIndex].FieldType != ViewState.PushButton)
 				return;
-			var buttonCell = grid.Rows.SharedRow(e.RowIndex).Cells[e.ColumnIndex] as PushButtonCell;
+			var buttonCell = grid.Rows.SharedRow(e.RowIndex).Cells[e.ColumnIndex] as global::IxdaVan.ButtonCell;
 			if (buttonCell == null || !buttonCell.IsPushed)
 				return;
 			presenter.OnCellMouseDown(e.ColumnIndex, e.RowIndex, Control.MousePosition);

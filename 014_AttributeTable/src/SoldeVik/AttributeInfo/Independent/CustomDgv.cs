@@ -51,6 +51,13 @@ namespace SoldeVik.AttributeInfo.Independent
 
         public event EventHandler DataChanged;
 
+        /// <summary>
+        /// Visible columns frozen at the left of the grid.
+        /// </summary>
+        internal bool HasFocusCues => ShowFocusCues;
+
+        internal int VisibleFrozenColumnCount => Columns.GetColumnCount(DataGridViewElementStates.Visible | DataGridViewElementStates.Frozen);
+
         #endregion
 
         #region Constructors

@@ -1297,5 +1297,65 @@ namespace SoldeVik.AttributeInfo.Properties {
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
+        
+        internal static string ColumnName_Raster {
+            get {
+                return ResourceManager.GetString("ColumnName_Raster", resourceCulture);
+            }
+        }
+        
+        internal static string CommonJPEG {
+            get {
+                return ResourceManager.GetString("CommonJPEG", resourceCulture);
+            }
+        }
+        
+        internal static string CommonLZW {
+            get {
+                return ResourceManager.GetString("CommonLZW", resourceCulture);
+            }
+        }
+        
+        internal static string CommonNone {
+            get {
+                return ResourceManager.GetString("CommonNone", resourceCulture);
+            }
+        }
+        
+        internal static string CommonRaw {
+            get {
+                return ResourceManager.GetString("CommonRaw", resourceCulture);
+            }
+        }
+        
+        internal static string ErrTheArgInvalidEnumValue {
+            get {
+                return ResourceManager.GetString("ErrTheArgInvalidEnumValue", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorArgumentOutOfRangeEnum {
+            get {
+                return ResourceManager.GetString("ErrorArgumentOutOfRangeEnum", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorArgumentOutOfRangeMastertableMetricStatsUnits {
+            get {
+                return ResourceManager.GetString("ErrorArgumentOutOfRangeMastertableMetricStatsUnits", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorDisposedWhileApplicationVisible {
+            get {
+                return ResourceManager.GetString("ErrorDisposedWhileApplicationVisible", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorDockableWindowName {
+            get {
+                return ResourceManager.GetString("ErrorDockableWindowName", resourceCulture);
+            }
+        }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Catalog.IRasterFormatFilter): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Catalog
+{
+    public interface IRasterFormatFilter
+    {
+        string Extension { get; }
+    }
+}
