@@ -137,6 +137,44 @@ namespace AttributeTable
       return strip;
     }
 
+    /// <summary>
+    /// Cell menu: with an editing control the text in it is cut, copied, pasted or deleted;
+    /// otherwise the cell's value is, a written value going through the presenter's checks.
+    /// </summary>
+    private void onContextMenuItemCell(object sender, EventArgs e)
+    {
+      MessageKind kind = (MessageKind)((ToolStripItem)sender).Tag;
+      DataGridViewCell cell = _grid.grid[_colIndex, _rowIndex];
+      string message;
+      switch (kind)
+      {
+        case MessageKind.CellCut:
+          if (_editControl != null) { _editControl.Cut(); return; }
+          copyToClipboard(cell.Value);
+          if (_presenter.GetCellDisplayValue(_colIndex, _rowIndex, DBNull.Value, out message) != ScaleLevel.Valid)
+            MessageBoxes.ShowError(message, Resources.StringResource106);
+          break;
+        case MessageKind.CellCopy:
+          if (_editControl != null) { _editControl.Copy(); return; }
+          copyToClipboard(cell.Value);
+          break;
+        case MessageKind.CellPaste:
+          if (_editControl != null) { _editControl.Paste(); return; }
+          if (_presenter.GetCellDisplayValue(_colIndex, _rowIndex, Clipboard.GetText(), out message) != ScaleLevel.Valid)
+            MessageBoxes.ShowError(message, Resources.StringResource119);
+          break;
+        case MessageKind.CellDelete:
+          if (_editControl != null) { _editControl.SelectedText = string.Empty; return; }
+          if (_presenter.GetCellDisplayValue(_colIndex, _rowIndex, DBNull.Value, out message) != ScaleLevel.Valid)
+            MessageBoxes.ShowError(message, Resources.StringResource107);
+          break;
+        case MessageKind.CellEdit:
+          _grid.grid.CurrentCell = cell;
+          _grid.grid.BeginEdit(true);
+          break;
+      }
+    }
+
     private static void copyToClipboard(object e)
     {
       // Null and the "(empty)" display text both put DBNull on the clipboard, so the placeholder
@@ -238,6 +276,25 @@ namespace AttributeTable
       item.Click += new EventHandler(onContextMenuItemCol);
 
       return strip;
+    }
+
+    private void onContextMenuItemCol(object sender, EventArgs e)
+    {
+      switch ((MessageKind)((ToolStripItem)sender).Tag)
+      {
+        case MessageKind.SortAscending: sortColumn(SortOrder.Ascending); break;
+        case MessageKind.SortDescending: sortColumn(SortOrder.Descending); break;
+        case MessageKind.AdvancedSorting: showSortingDialog(); break;
+        case MessageKind.ResetSorting: sortColumn(SortOrder.None); break;
+        case MessageKind.Summarize: getStatistics(); break;
+        case MessageKind.Statistics: delegateGetStatistics(); break;
+        case MessageKind.CalculateField: calculateField(); break;
+        case MessageKind.HideColumn: delegateHideCol(); break;
+        case MessageKind.FreezeColumn: delegateFreezeCol(); break;
+        case MessageKind.DeleteField: delegateDeleteCol(); break;
+        case MessageKind.DeleteFields: delegateDeleteCols(); break;
+        case MessageKind.FieldProperties: showFieldProperties(); break;
+      }
     }
 
     private void sortColumn(SortOrder order)
@@ -578,6 +635,31 @@ namespace AttributeTable
       item.Click += new EventHandler(onContextMenuItemRow);
 
       return strip;
+    }
+
+    /// <summary>
+    /// Row menu: the row under the menu, the selected rows, or (while only the selection is shown)
+    /// the highlighted ones.
+    /// </summary>
+    private void onContextMenuItemRow(object sender, EventArgs e)
+    {
+      switch ((MessageKind)((ToolStripItem)sender).Tag)
+      {
+        case MessageKind.ZoomToRow: _presenter.ZoomToSelection(false, _rowIndex); break;
+        case MessageKind.PanToRow: _presenter.ZoomToFeature(_rowIndex); break;
+        case MessageKind.FlashRow: _presenter.FlashFeature(_rowIndex); break;
+        case MessageKind.IdentifyRow: showIdentifyDialog(); break;
+        case MessageKind.ToggleShowSelected: _presenter.IsModified = !_presenter.IsModified; break;
+        case MessageKind.ZoomToSelectedRows: _presenter.TryApplyFilter(TokenKind.ZoomToSelected); break;
+        // The presenter's BuildSortExpression clears the selection of the layer or table.
+        case MessageKind.ClearSelection: _presenter.BuildSortExpression(); break;
+        case MessageKind.CopySelectedRows: Clipboard.SetDataObject(_grid.grid.GetClipboardContent()); break;
+        case MessageKind.DeleteSelectedRows: _presenter.SetItemSelectedState(SoldeVik.AttributeInfo.Independent.Enums.ItemSelectedState.Selected); break;
+        case MessageKind.ZoomToHighlighted: _presenter.ZoomToSelection(false, -1); break;
+        case MessageKind.SelectHighlighted: _presenter.CombineSelection(_presenter.SelectedRows2, ESRI.ArcGIS.Geodatabase.esriSetOperation.esriSetIntersection); break;
+        case MessageKind.UnselectHighlighted: _presenter.TryApplyFilter(TokenKind.UnselectHighlighted); break;
+        case MessageKind.DeleteHighlighted: _presenter.SetItemSelectedState(SoldeVik.AttributeInfo.Independent.Enums.ItemSelectedState.Highlighted); break;
+      }
     }
 
     private void showIdentifyDialog()

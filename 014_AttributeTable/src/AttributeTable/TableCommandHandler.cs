@@ -140,7 +140,7 @@ namespace AttributeTable
             QueryAttributesForm form = new QueryAttributesForm(myTable);
             // Both handlers are removed in FormClosed, so a closed form no longer refers to this
             // handler.
-            form.QueryRequested += Query;
+            form.SelectionRequested += Query;
             form.FormClosed += FormClosed;
             form.Show(myMainWindow);
         }
@@ -149,7 +149,7 @@ namespace AttributeTable
         {
             QueryAttributesForm queryForm = sender as QueryAttributesForm;
             if (queryForm != null)
-                queryForm.QueryRequested -= Query;
+                queryForm.SelectionRequested -= Query;
 
             Form form = sender as Form;
             if (form != null)

@@ -1357,5 +1357,77 @@ namespace SoldeVik.AttributeInfo.Properties {
                 return ResourceManager.GetString("ErrorDockableWindowName", resourceCulture);
             }
         }
+        
+        internal static string QueryAttributesForm_SelectByAttributesFrom {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectByAttributesFrom", resourceCulture);
+            }
+        }
+        
+        internal static string QueryAttributesForm_SelectionResult_AddToCurrent {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectionResult_AddToCurrent", resourceCulture);
+            }
+        }
+        
+        internal static string QueryAttributesForm_SelectionResult_CreateNewSelection {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectionResult_CreateNewSelection", resourceCulture);
+            }
+        }
+        
+        internal static string QueryAttributesForm_SelectionResult_RemoveFromCurrent {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectionResult_RemoveFromCurrent", resourceCulture);
+            }
+        }
+        
+        internal static string QueryAttributesForm_SelectionResult_SelectFromCurrent {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectionResult_SelectFromCurrent", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_GraphTitle {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_GraphTitle", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Count {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Count", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Deviation {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Deviation", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Maximum {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Maximum", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Mean {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Mean", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Minimum {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Minimum", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Sum {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Sum", resourceCulture);
+            }
+        }
     }
 }

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.CartoUI;
 using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Display;
 using SoldeVik.AttributeInfo.Independent.Entities;
 using SoldeVik.Utils.UI;
 using SoldeVik.AttributeInfo.Properties;
@@ -15,12 +16,12 @@ namespace SoldeVik.AttributeInfo.UI
 {
     internal class FieldsStatistics : Form
     {
-        private readonly AttributeGridPresenter presenter;
+        private readonly global::AttributeTable.AttributeGridPresenter presenter;
         private readonly int columnIndex;
         private bool isPopulating;
         private ColumnInfo lastColumn;
 
-        public FieldsStatistics(AttributeGridPresenter a, int b)
+        public FieldsStatistics(global::AttributeTable.AttributeGridPresenter a, int b)
         {
             presenter = a;
             columnIndex = b;
@@ -36,7 +37,7 @@ namespace SoldeVik.AttributeInfo.UI
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            Text += presenter.SearchText;
+            Text += presenter.HeaderPrefix;
             ShowStatistics((IStatisticsResults)null);
             PopulateFields();
         }
@@ -102,7 +103,7 @@ namespace SoldeVik.AttributeInfo.UI
             var thistogram = new TableHistogram
             {
                 Field = presenter.Columns[a.Index].Name,
-                Table = presenter.LoadedTable
+                Table = presenter.DataTable
             };
             var statisticsResults = thistogram as IStatisticsResults;
 
@@ -113,7 +114,7 @@ namespace SoldeVik.AttributeInfo.UI
 
             dataGraphT = new DataGraphT();
             ISeriesProperties series = dataGraphT.AddSeries(nameof(IHistogramSeriesProperties));
-            series.SourceData = presenter.LoadedTable;
+            series.SourceData = presenter.DataTable;
             series.SetField(0, a.Name);
             series.CustomColor = 16711680;
             ((IHistogramSeriesProperties)series).BinCount = 15;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using SoldeVik.Utils.UI;
-using SoldeVik.Utils.UI.ListControls;
 using IxdaVan;
 
 namespace SoldeVik.AttributeInfo.UI
@@ -9,7 +8,7 @@ namespace SoldeVik.AttributeInfo.UI
     internal class QueryAttributesForm : Form
     {
         private ESRI.ArcGIS.GeoDatabaseUI.IQueryPropertyPage qpp;
-        private readonly RelationshipTableManager tableManager;
+        private readonly global::AttributeTable.RelatedTableManager tableManager;
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label FirstLabel;
@@ -18,9 +17,9 @@ namespace SoldeVik.AttributeInfo.UI
         private System.Windows.Forms.Button OkButton;
         private System.Windows.Forms.Button CloseButton;
 
-        public event EventHandler<SelectionEventArgs> SelectionRequested;
+        public event EventHandler<global::AttributeTable.SelectionEventArgs> SelectionRequested;
 
-        public QueryAttributesForm(RelationshipTableManager tableManager)
+        public QueryAttributesForm(global::AttributeTable.RelatedTableManager tableManager)
         {
             this.tableManager = tableManager;
             InitializeComponent();
@@ -42,7 +41,7 @@ namespace SoldeVik.AttributeInfo.UI
             if (handler != null)
             {
                 // Passa il risultato dell'interrogazione sugli attributi via eventargs
-                handler(this, new SelectionEventArgs(qpp.QueryFilter, (ESRI.ArcGIS.Carto.esriSelectionResultEnum)SelectionResult.SelectedValue));
+                handler(this, new global::AttributeTable.SelectionEventArgs(qpp.QueryFilter, (ESRI.ArcGIS.Carto.esriSelectionResultEnum)SelectionResult.SelectedValue));
             }
         }
 
@@ -71,7 +70,7 @@ namespace SoldeVik.AttributeInfo.UI
                 qppFieldInfo.SetFieldInfo(fieldName, fieldInfo);
             }
 
-            ESRI.ArcGIS.esriSystem.tagRECT rect = new ESRI.ArcGIS.esriSystem.tagRECT();
+            ESRI.ArcGIS.Display.tagRECT rect = new ESRI.ArcGIS.Display.tagRECT();
             rect.left = 14;
             rect.right = 368;
             rect.top = 57;
@@ -91,8 +90,8 @@ namespace SoldeVik.AttributeInfo.UI
             };
 
             SelectionResult.DataSource = list;
-            SelectionResult.DisplayMember = ControlsUtility.NameOf(()=> ((Independent.Entities.ComboBoxItem)null).Value);
-            SelectionResult.ValueMember = ControlsUtility.NameOf(()=> ((Independent.Entities.ComboBoxItem)null).Key);
+            SelectionResult.DisplayMember = SoldeVik.Utils.Configurator.ReflectionUtils.GetName(()=> ((Independent.Entities.ComboBoxItem)null).Value);
+            SelectionResult.ValueMember = SoldeVik.Utils.Configurator.ReflectionUtils.GetName(()=> ((Independent.Entities.ComboBoxItem)null).Key);
 
             ComboBoxUtils.AdjustDropDownWidthByItems(SelectionResult);
 
