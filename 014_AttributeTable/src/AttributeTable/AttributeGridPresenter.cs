@@ -139,7 +139,7 @@ namespace AttributeTable {
             // search and findReplaceForm are created together in ShowFindReplace, so a non-null
             // search means the form exists.
             if (search != null) {
-                findReplaceForm.ResetSearch();
+                findReplaceForm.UpdateControlStates();
                 search.Initialize();
             }
             contextMenus.ClearCalculatorText();
@@ -1416,8 +1416,8 @@ namespace AttributeTable {
             SearchCriteria criteria = new SearchCriteria(action,
                                                          findReplaceForm.FindCaseSensitive,
                                                          findReplaceForm.SearchOnlySelected,
-                                                         findReplaceForm.FindWhat,
-                                                         findReplaceForm.ReplaceWith,
+                                                         findReplaceForm.FindText,
+                                                         findReplaceForm.ReplaceText,
                                                          findReplaceForm.MatchType,
                                                          findReplaceForm.Direction);
             System.Drawing.Point cellAddress = DisplayDefaults.HiddenPoint;

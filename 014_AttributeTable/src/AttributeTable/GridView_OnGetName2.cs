@@ -19,7 +19,7 @@ namespace AttributeTable
     {
         Find = 0,
         ReplaceAll = 1,
-        Done = 2,
+        Replace = 2,
     }
 
     internal interface IDescriptionProvider

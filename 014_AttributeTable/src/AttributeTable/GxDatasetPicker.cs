@@ -40,7 +40,7 @@ namespace AttributeTable
 					Logger.Error(ex, ResourceLoader.LookupString(14865));
 				}
 
-				var success = dialog.DoModalOpen(parentWindowHandle, ref selection);
+				var success = dialog.DoModalOpen(parentWindowHandle, out selection);
 
 				// Load and save settings
 				try

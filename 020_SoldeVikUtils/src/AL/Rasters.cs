@@ -141,6 +141,36 @@ namespace SoldeVik.Utils.AL {
 
 		#region Raster 2
 
+		/// <summary>
+		/// The dataset drawn through a raster layer into an image of the client rectangle's size;
+		/// the view area, or the dataset's whole extent when it is null, fills the image.
+		/// </summary>
+		public static Image ToImage(IRasterDataset rasterDataset, Rectangle clientRect, IEnvelope viewArea) {
+			if (rasterDataset == null) throw new ArgumentNullException(nameof(rasterDataset));
+			if (clientRect.Width <= 0 || clientRect.Height <= 0) throw new ArgumentException("Empty client rectangle.", nameof(clientRect));
+			var layer = new RasterLayerClass();
+			layer.CreateFromDataset(rasterDataset);
+			IEnvelope extent = viewArea ?? ((IGeoDataset)rasterDataset).Extent;
+			var frame = new ESRI.ArcGIS.Display.tagRECT { right = clientRect.Width, bottom = clientRect.Height };
+			ESRI.ArcGIS.Display.IDisplayTransformation transformation = new ESRI.ArcGIS.Display.DisplayTransformationClass();
+			transformation.VisibleBounds = extent;
+			transformation.Bounds = extent;
+			transformation.set_DeviceFrame(ref frame);
+			var bitmap = new Bitmap(clientRect.Width, clientRect.Height);
+			using (Graphics graphics = Graphics.FromImage(bitmap)) {
+				IntPtr hdc = graphics.GetHdc();
+				try {
+					ESRI.ArcGIS.Display.IDisplay display = new ESRI.ArcGIS.Display.SimpleDisplayClass { DisplayTransformation = transformation };
+					display.StartDrawing(hdc.ToInt32(), (short)ESRI.ArcGIS.Display.esriScreenCache.esriNoScreenCache);
+					layer.Draw(ESRI.ArcGIS.Display.esriDrawPhase.esriDPGeography, display, null);
+					display.FinishDrawing();
+				} finally {
+					graphics.ReleaseHdc(hdc);
+				}
+			}
+			return bitmap;
+		}
+
 		public static bool IsRasterFormat(string format) {
 			if (format == null) {
 				throw new ArgumentNullException("format");

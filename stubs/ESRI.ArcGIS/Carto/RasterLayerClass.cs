@@ -21,5 +21,6 @@ namespace ESRI.ArcGIS.Carto
         public IRaster Raster { get; set; }
 
         public void CreateFromDataset(IRasterDataset rasterDataset) { }
+        public void Draw(esriDrawPhase DrawPhase, IDisplay Display, ITrackCancel TrackCancel) { }
     }
 }

@@ -10,5 +10,8 @@ namespace ESRI.ArcGIS.Display
         void DrawPolygon(IGeometry Polygon);
         void DrawPolyline(IGeometry Polyline);
         void SetSymbol(ISymbol sym);
+        IDisplayTransformation DisplayTransformation { get; set; }
+        void StartDrawing(int hDC, short cacheID);
+        void FinishDrawing();
     }
 }

@@ -1429,5 +1429,53 @@ namespace SoldeVik.AttributeInfo.Properties {
                 return ResourceManager.GetString("FieldsStatistics_StatLine_Sum", resourceCulture);
             }
         }
+        
+        internal static string AttributeGrid_FindReplace_ResultsHeader {
+            get {
+                return ResourceManager.GetString("AttributeGrid_FindReplace_ResultsHeader", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_ErrorText_EmptyFindField {
+            get {
+                return ResourceManager.GetString("FindReplace_ErrorText_EmptyFindField", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_SearchDirection_All {
+            get {
+                return ResourceManager.GetString("FindReplace_SearchDirection_All", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_SearchDirection_Down {
+            get {
+                return ResourceManager.GetString("FindReplace_SearchDirection_Down", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_SearchDirection_Up {
+            get {
+                return ResourceManager.GetString("FindReplace_SearchDirection_Up", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_TextMatchType_AnyPart {
+            get {
+                return ResourceManager.GetString("FindReplace_TextMatchType_AnyPart", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_TextMatchType_StartOfField {
+            get {
+                return ResourceManager.GetString("FindReplace_TextMatchType_StartOfField", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_TextMatchType_WholeField {
+            get {
+                return ResourceManager.GetString("FindReplace_TextMatchType_WholeField", resourceCulture);
+            }
+        }
     }
 }

@@ -470,6 +470,61 @@ namespace SoldeVik.AttributeInfo.UI
     }
 
 
+    /// <summary>
+    /// The view area shown now: the one set, else the dataset's whole extent.
+    /// </summary>
+    private IEnvelope CurrentViewArea()
+    {
+      IRasterDataset dataset = GetRasterDataset(Row, FieldIndex);
+      return _viewArea ?? (dataset == null ? null : ((IGeoDataset)dataset).Extent);
+    }
+
+    /// <summary>
+    /// The image dragged from the start point to endPoint: the view area moves the other way by
+    /// as much in map units.
+    /// </summary>
+    private void _pan(Point endPoint)
+    {
+      IEnvelope area = CurrentViewArea();
+      if (area == null)
+        return;
+      double dx = (_dragStartPoint.X - endPoint.X) * area.Width / _pictureBox.ClientSize.Width;
+      double dy = (endPoint.Y - _dragStartPoint.Y) * area.Height / _pictureBox.ClientSize.Height;
+      IEnvelope moved = new EnvelopeClass();
+      moved.PutCoords(area.XMin + dx, area.YMin + dy, area.XMax + dx, area.YMax + dy);
+      _viewArea = moved;
+      RefreshImage();
+    }
+
+    /// <summary>
+    /// The zoom-in tool shows the dragged rectangle; the zoom-out tool shows the view area grown
+    /// by as much as the rectangle is smaller than the picture, about the rectangle's centre. A
+    /// click without a drag zooms by two about the point.
+    /// </summary>
+    private void _zoom(Point endPoint)
+    {
+      IEnvelope area = CurrentViewArea();
+      if (area == null)
+        return;
+      Size client = _pictureBox.ClientSize;
+      Rectangle box = CreateRectangle(_dragStartPoint, endPoint);
+      if (box.Width == 0 || box.Height == 0)
+        box = new Rectangle(endPoint.X - client.Width / 4, endPoint.Y - client.Height / 4, client.Width / 2, client.Height / 2);
+      double unitsX = area.Width / client.Width, unitsY = area.Height / client.Height;
+      double centerX = area.XMin + (box.Left + box.Width / 2.0) * unitsX;
+      double centerY = area.YMax - (box.Top + box.Height / 2.0) * unitsY;
+      double width = box.Width * unitsX, height = box.Height * unitsY;
+      if (_activeTool == NavigationTool.Zoom)
+      {
+        width = area.Width * client.Width / box.Width;
+        height = area.Height * client.Height / box.Height;
+      }
+      IEnvelope zoomed = new EnvelopeClass();
+      zoomed.PutCoords(centerX - width / 2, centerY - height / 2, centerX + width / 2, centerY + height / 2);
+      _viewArea = zoomed;
+      RefreshImage();
+    }
+
     private IEnvelope _viewArea;
     private Point _dragStartPoint;
     private string _baseText;

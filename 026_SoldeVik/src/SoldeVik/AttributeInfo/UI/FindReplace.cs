@@ -13,8 +13,8 @@ namespace SoldeVik.AttributeInfo.UI
     {
         #region Fields
 
-        private readonly global::IxdaVan.AttributeGridPresenter attributeForm;
-        private readonly global::IxdaVan.RelationshipTableManager attributeConfiguration;
+        private readonly global::AttributeTable.AttributeGridPresenter attributeForm;
+        private readonly global::AttributeTable.RelatedTableManager attributeConfiguration;
         private bool editable;
         private readonly IList<string> findText;
         private readonly IList<string> replaceText;
@@ -23,7 +23,7 @@ namespace SoldeVik.AttributeInfo.UI
 
         #region Constructor
 
-        internal FindReplace(global::IxdaVan.AttributeGridPresenter attributeForm, global::IxdaVan.RelationshipTableManager attributeConfiguration)
+        internal FindReplace(global::AttributeTable.AttributeGridPresenter attributeForm, global::AttributeTable.RelatedTableManager attributeConfiguration)
         {
             this.attributeForm = attributeForm;
             this.attributeConfiguration = attributeConfiguration;
@@ -51,11 +51,11 @@ namespace SoldeVik.AttributeInfo.UI
             findText.Clear();
             replaceText.Clear();
 
-            rdbtnMatchAttribute.Enabled = attributeForm.UsesCaseSensitiveComparison;
+            rdbtnMatchAttribute.Enabled = attributeForm.IsStringComparisonCase;
 
             if (attributeConfiguration.SqlSyntax != null)
             {
-                if (global::IxdaVan.FieldTypeFormatter.IsEmpty(attributeConfiguration.SqlSyntax.GetFunctionName(
+                if (global::IxdaVan.StringExtensions.EmptyOrNull(attributeConfiguration.SqlSyntax.GetFunctionName(
                     (ESRI.ArcGIS.Geodatabase.esriSQLFunctionName)14)))
                 {
                     rdbtnMatchAttribute.Checked = true;
@@ -66,7 +66,7 @@ namespace SoldeVik.AttributeInfo.UI
             if (attributeConfiguration.SqlSyntax != null &&
                 (attributeConfiguration.SqlSyntax.GetSupportedPredicates() & 1024) == 0)
             {
-                cbMatch.SelectedItem = global::IxdaVan.ResponseKind.WholeField;
+                cbMatch.SelectedItem = TextMatchType.WholeField;
                 cbMatch.Enabled = false;
             }
         }
@@ -89,9 +89,9 @@ namespace SoldeVik.AttributeInfo.UI
             get { return cbxReplaceText.Text; }
         }
 
-        internal global::IxdaVan.ResponseKind MatchType
+        internal TextMatchType MatchType
         {
-            get { return (global::IxdaVan.ResponseKind)((ComboBoxItem)cbMatch.SelectedItem).Key; }
+            get { return (TextMatchType)((ComboBoxItem)cbMatch.SelectedItem).Key; }
         }
 
         internal SearchDirection Direction
@@ -142,7 +142,7 @@ namespace SoldeVik.AttributeInfo.UI
         {
             #region Custom Events
 
-            attributeForm.ReadOnlyChanged += AttributeForm_ReadOnlyChanged;
+            attributeForm.GridReadonlyChanged += AttributeForm_ReadOnlyChanged;
 
             #endregion
 
@@ -166,9 +166,9 @@ namespace SoldeVik.AttributeInfo.UI
 
             List<ComboBoxItem> matchTextType = new List<ComboBoxItem>
                                                    {
-                                                       new ComboBoxItem { Key = global::IxdaVan.ResponseKind.AnyPart, Value = Resources.FindReplace_TextMatchType_AnyPart },
-                                                       new ComboBoxItem { Key = global::IxdaVan.ResponseKind.WholeField, Value = Resources.FindReplace_TextMatchType_WholeField },
-                                                       new ComboBoxItem { Key = global::IxdaVan.ResponseKind.StartOfField, Value = Resources.FindReplace_TextMatchType_StartOfField }
+                                                       new ComboBoxItem { Key = TextMatchType.AnyPart, Value = Resources.FindReplace_TextMatchType_AnyPart },
+                                                       new ComboBoxItem { Key = TextMatchType.WholeField, Value = Resources.FindReplace_TextMatchType_WholeField },
+                                                       new ComboBoxItem { Key = TextMatchType.StartOfField, Value = Resources.FindReplace_TextMatchType_StartOfField }
                                                    };
 
 
@@ -256,7 +256,7 @@ namespace SoldeVik.AttributeInfo.UI
 
             UpdateFindText();
 
-            attributeForm.ExecuteFindReplace(global::IxdaVan.ViewState.Find);
+            attributeForm.RunFindReplace(global::AttributeTable.LoadState.Find);
         }
 
         private void btnCancel_Click(object sender, System.EventArgs e)
@@ -269,7 +269,7 @@ namespace SoldeVik.AttributeInfo.UI
             UpdateFindText();
             UpdateReplaceText();
 
-            attributeForm.ExecuteFindReplace(global::IxdaVan.ViewState.Replace);
+            attributeForm.RunFindReplace(global::AttributeTable.LoadState.Replace);
         }
 
         private void btnFindReplaceAll_Click(object sender, System.EventArgs e)
@@ -277,7 +277,7 @@ namespace SoldeVik.AttributeInfo.UI
             UpdateFindText();
             UpdateReplaceText();
 
-            attributeForm.ExecuteFindReplace(global::IxdaVan.ViewState.ReplaceAll);
+            attributeForm.RunFindReplace(global::AttributeTable.LoadState.ReplaceAll);
         }
 
         private void tabCtrl_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -311,9 +311,9 @@ namespace SoldeVik.AttributeInfo.UI
 
         #region Data Loaders
 
-        private void AttributeForm_ReadOnlyChanged(object sender, global::IxdaVan.FlagChangedEventArgs e)
+        private void AttributeForm_ReadOnlyChanged(object sender, global::AttributeTable.ChangedFlagEventArgs e)
         {
-            Editable = !e.Flagged;
+            Editable = !e.Value;
         }
 
         #endregion
