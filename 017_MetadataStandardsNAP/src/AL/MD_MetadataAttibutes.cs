@@ -115,6 +115,20 @@ namespace Metadata.Standards.NAP.AL
     private NapString _dataSetURI;
     #endregion
 
+    #region Constructors
+    public MD_MetadataAttibutes()
+    {
+      _fileIdentifier = new NapString();
+      _language = new NapString();
+      _parentIdentifier = new NapString();
+      _hierarchyLevel = new List<General.MD_ScopeCode>();
+      _dateStamp = new NapDateTime();
+      _metadataStandardName = new NapString();
+      _metadataStandardVersion = new NapString();
+      _dataSetURI = new NapString();
+    }
+    #endregion
+
     #region Public properties
     public NapString FileIdentifier
     {
