@@ -40,7 +40,7 @@ namespace AttributeTable
 					Logger.Error(ex, ResourceLoader.LookupString(14865));
 				}
 
-				var success = dialog.DoModalOpen(parentWindowHandle, ref selection);
+				var success = dialog.DoModalOpen(parentWindowHandle, out selection);
 
 				// Load and save settings
 				try
@@ -56,7 +56,7 @@ namespace AttributeTable
 					return false;
 
 				// Only the first selected item is returned.
-				var firstRasterDataset = GxObjectUtils.ToEnumerable(selection).FirstOrDefault();
+				var firstRasterDataset = selection.AsEnumerable().FirstOrDefault();
 				gxDataset = (IGxDataset)firstRasterDataset;
 
 				return true;

@@ -140,7 +140,7 @@ namespace AttributeTable
             QueryAttributesForm form = new QueryAttributesForm(myTable);
             // Both handlers are removed in FormClosed, so a closed form no longer refers to this
             // handler.
-            form.QueryRequested += Query;
+            form.SelectionRequested += Query;
             form.FormClosed += FormClosed;
             form.Show(myMainWindow);
         }
@@ -149,7 +149,7 @@ namespace AttributeTable
         {
             QueryAttributesForm queryForm = sender as QueryAttributesForm;
             if (queryForm != null)
-                queryForm.QueryRequested -= Query;
+                queryForm.SelectionRequested -= Query;
 
             Form form = sender as Form;
             if (form != null)
@@ -238,6 +238,18 @@ namespace AttributeTable
             ((IDataWindow2)tableWindow).Destroy();
         }
 
+        /// <summary>
+        /// The field calculator on the whole table, with no field chosen yet; the rows are read
+        /// again afterwards.
+        /// </summary>
+        private void ExecuteNullCalculator()
+        {
+            ICalculatorUI2 calculator = new CalculatorUIClass();
+            calculator.Table = myTable.Table;
+            calculator.DoModal(myView.ColumnCount2);
+            myView.RefreshRows();
+        }
+
         private void AddTableToLayout()
         {
             TableFrameClass tableFrameClass = new TableFrameClass();
@@ -254,7 +266,7 @@ namespace AttributeTable
             // The cast truncates toward zero, so 4.8 by 5 gives a 4 by 5 rectangle.
             tagRECT position = new tagRECT { top = 0, left = 0, right = (int)bounds.Width, bottom = (int)bounds.Height };
 
-            ITableProperty tableProperty = myTable.CharacteristicsCopier.CreateTableProperty(myTable);
+            ITableProperty tableProperty = myTable.CharacteristicsCopier.GetTableProperty(myTable);
             tableFrame.TableProperty = tableProperty;
             // The page layout becomes the active view before the table view is shown and the
             // element is added.
