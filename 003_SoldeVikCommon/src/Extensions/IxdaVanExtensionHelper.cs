@@ -8,9 +8,20 @@ namespace SoldeVik.Common.Extensions
 	/// <summary>
 	/// Provides access to IxdaVan Extension.
 	/// </summary>
-	public static class IxdaVanExtensionHelper
+	public class IxdaVanExtensionHelper
 	{	
 		private static IExtension _extension;
+
+		/// <summary>
+		/// For the commands and extensions that hold a helper: looks the extension up in the given application.
+		/// </summary>
+		public IxdaVanExtensionHelper(IApplication application)
+		{
+			if (_extension == null && application != null)
+			{
+				_extension = application.FindExtensionByCLSID(new UIDClass {Value = Constants.IxdaVanExtensionUID});
+			}
+		}
 
 		/// <summary>
 		/// Gets the IxdaVan <see cref="IExtension"/> object.

@@ -1,20 +1,10 @@
 // The common UI's resources (SoldeVik.Common.UI), written from their callers: no designer or .resx of part 003
 // was in the first commit. Strings are plain text after their names; images are blank placeholders.
 namespace SoldeVik.Common.UI {
-    /// <summary>
-    ///   A strongly-typed resource class, for looking up localized strings, etc.
-    /// </summary>
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    // 026's designer of this class (Resources.aldi.cs, partial) holds the resource manager field, culture and
+    // constructor; its strings are read through the same .resx.
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Resources {
-        
-        private static global::System.Resources.ResourceManager resourceMan;
-        
-        private static global::System.Globalization.CultureInfo resourceCulture;
-        
-        internal Resources() {
-        }
+    internal partial class Resources {
         
         /// <summary>
         ///   Returns the cached ResourceManager instance used by this class.
@@ -25,19 +15,6 @@ namespace SoldeVik.Common.UI {
                     resourceMan = new global::System.Resources.ResourceManager("SoldeVik.Common.UI.Resources", typeof(Resources).Assembly);
                 }
                 return resourceMan;
-            }
-        }
-        
-        /// <summary>
-        ///   Overrides the current thread's CurrentUICulture property for all
-        ///   resource lookups using this strongly typed resource class.
-        /// </summary>
-        internal static global::System.Globalization.CultureInfo Culture {
-            get {
-                return resourceCulture;
-            }
-            set {
-                resourceCulture = value;
             }
         }
         
@@ -164,6 +141,15 @@ namespace SoldeVik.Common.UI {
         internal static string ExceptionConnectFolderCaption {
             get {
                 return ResourceManager.GetString("ExceptionConnectFolderCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to application.
+        /// </summary>
+        internal static string Exceptions_ArgumentIApplicationNull {
+            get {
+                return ResourceManager.GetString("Exceptions_ArgumentIApplicationNull", resourceCulture);
             }
         }
         

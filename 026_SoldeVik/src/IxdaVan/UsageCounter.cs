@@ -19,20 +19,20 @@ namespace IxdaVan
 
         public static Int32 ReadCount(string type)
         {
-            RegistryInt sessions = new RegistryInt( ProductPaths.AppInfo.ahgv + StringLookup.Decrypt("", 63417) + type, CountValueName, 0);
+            RegistryInt sessions = new RegistryInt( ProductPaths.AppInfo.StatisticsCommandsKey + StringLookup.Decrypt("", 63417) + type, CountValueName, 0);
             return (sessions.Value);
         }
         public static Int32 ReadTotal(string type)
         {
-            RegistryInt executions = new RegistryInt( ProductPaths.AppInfo.ahgv + StringLookup.Decrypt("", 63417) + type, TotalValueName, 0);
+            RegistryInt executions = new RegistryInt( ProductPaths.AppInfo.StatisticsCommandsKey + StringLookup.Decrypt("", 63417) + type, TotalValueName, 0);
             return (executions.Value);
         }
 
         private static void Record(string message)
         {
-            RegistryInt sessions = new RegistryInt( ProductPaths.AppInfo.ahgv + StringLookup.Decrypt("", 63417) + message, CountValueName, 0);
+            RegistryInt sessions = new RegistryInt( ProductPaths.AppInfo.StatisticsCommandsKey + StringLookup.Decrypt("", 63417) + message, CountValueName, 0);
             sessions++;//'Increment
-            RegistryInt executions = new RegistryInt( ProductPaths.AppInfo.ahgv + StringLookup.Decrypt("", 63417) + message, TotalValueName, 0);
+            RegistryInt executions = new RegistryInt( ProductPaths.AppInfo.StatisticsCommandsKey + StringLookup.Decrypt("", 63417) + message, TotalValueName, 0);
             executions++;//'Increment
         }
     }

@@ -86,7 +86,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
                 UsageCounter.TryRecord(name);
 
                 // ReSharper disable ConditionIsAlwaysTrueOrFalse
-                if (!TimeLimitedLicense.Check(allowSaving: false, control: false) || !IxdaVanExtensionHelper.Enabled)
+                if (!TimeLimitedLicense.Check(freeLicense: false, silent: false) || !IxdaVanExtensionHelper.Enabled)
                 {
                     return;
                 }

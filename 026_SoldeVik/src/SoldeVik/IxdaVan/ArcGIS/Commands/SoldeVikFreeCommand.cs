@@ -10,6 +10,6 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
     {
         protected SoldeVikFreeCommand() { }
         protected SoldeVikFreeCommand(IXtTool xtTool) : base(xtTool) { }
-        protected override bool IsLicenseValid() => base.IsLicenseValid() && TimeLimitedLicense.Check(allowSaving: true, control: false);
+        protected override bool IsLicenseValid() => base.IsLicenseValid() && TimeLimitedLicense.Check(freeLicense: true, silent: false);
     }
 }

@@ -10,6 +10,6 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
     {
         protected SoldeVikPaidCommand() { }
         protected SoldeVikPaidCommand(IXtTool xtTool) : base(xtTool) { }
-        protected override bool IsLicenseValid() => base.IsLicenseValid() && TimeLimitedLicense.Check(allowSaving: false, control: false);
+        protected override bool IsLicenseValid() => base.IsLicenseValid() && TimeLimitedLicense.Check(freeLicense: false, silent: false);
     }
 }
