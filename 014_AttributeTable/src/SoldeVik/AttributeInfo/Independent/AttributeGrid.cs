@@ -1578,7 +1578,7 @@ namespace SoldeVik.AttributeInfo.Independent
 
 			if (presenter.ColumnInfos[e.ColumnIndex].FieldType != ViewState.PushButton)
 				return;
-			var buttonCell = grid.Rows.SharedRow(e.RowIndex).Cells[e.ColumnIndex] as PushButtonCell;
+			var buttonCell = grid.Rows.SharedRow(e.RowIndex).Cells[e.ColumnIndex] as global::IxdaVan.ButtonCell;
 			if (buttonCell == null || !buttonCell.IsPushed)
 				return;
 			presenter.OnCellMouseDown(e.ColumnIndex, e.RowIndex, Control.MousePosition);
@@ -1845,13 +1845,13 @@ namespace SoldeVik.AttributeInfo.Independent
 			using (presenter.CurrentSorting.SetTemporary(ActionType.ChangeSelectedRows, Initiator.ArcMap))
 			{
 				grid.ClearSelection();
-				ProgressDialog progress = null;
+				global::IxdaVan.ProgressDialogHost progress = null;
 				int count = presenter.SelectedRows.Count;
 				// A progress dialog appears only above 10000 rows. When UpdateProgress returns
 				// true, the remaining rows stay unselected.
 				bool showProgress = count > 10000;
 				if (showProgress)
-					progress = new ProgressDialog(count, presenter.ColumnCount,
+					progress = new global::IxdaVan.ProgressDialogHost(count, presenter.ColumnCount,
 						Properties.Resources.StringResource28, Properties.Resources.StringResource27);
 				for (int i = 0; i < count; i++)
 				{
