@@ -433,6 +433,15 @@ namespace SoldeVik.Common.UI {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to IxdaVan tools - .
+        /// </summary>
+        internal static string IxdaVan_tools_ {
+            get {
+                return ResourceManager.GetString("IxdaVan_tools_", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Select at least one field..
         /// </summary>
         internal static string MustSelectAtLeastOneField {

@@ -5,7 +5,9 @@ namespace ESRI.ArcGIS.Framework
     {
         bool CancelEnabled { get; set; }
         string Title { get; set; }
+        string Description { get; set; }
         esriProgressAnimationTypes Animation { get; set; }
         void HideDialog();
+        void ShowDialog();
     }
 }

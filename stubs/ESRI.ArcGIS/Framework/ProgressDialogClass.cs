@@ -12,11 +12,13 @@ namespace ESRI.ArcGIS.Framework
         public int StepValue { get; set; }
         public bool CancelEnabled { get; set; }
         public string Title { get; set; }
+        public string Description { get; set; }
         public esriProgressAnimationTypes Animation { get; set; }
         public int OffsetPosition(int offsetValue) { Position += offsetValue; return Position; }
         public void Hide() { }
         public void Show() { }
         public void Step() { Position += StepValue; }
         public void HideDialog() { }
+        public void ShowDialog() { }
     }
 }

@@ -4,5 +4,6 @@ namespace ESRI.ArcGIS.Framework
     public enum esriProgressAnimationTypes
     {
         esriProgressSpiral = 0,
+        esriProgressGlobe = 1,
     }
 }

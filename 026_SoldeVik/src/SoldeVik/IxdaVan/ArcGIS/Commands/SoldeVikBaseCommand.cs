@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.Framework;
 using SoldeVik.Utils;
+using SoldeVik.Common.Extensions;
 using SoldeVik.Utils.Exceptions;
 using SoldeVik.Utils.UI;
 using SoldeVik.IxdaVan.Tools;
