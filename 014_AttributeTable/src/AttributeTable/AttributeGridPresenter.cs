@@ -139,7 +139,7 @@ namespace AttributeTable {
             // search and findReplaceForm are created together in ShowFindReplace, so a non-null
             // search means the form exists.
             if (search != null) {
-                findReplaceForm.ResetSearch();
+                findReplaceForm.UpdateControlStates();
                 search.Initialize();
             }
             contextMenus.ClearCalculatorText();
@@ -1178,6 +1178,38 @@ namespace AttributeTable {
             }
         }
 
+        /// <summary>
+        /// The editor's events keep rows and the read-only state current; the view's selection
+        /// events keep the grid's selection in step with the map.
+        /// </summary>
+        private void SubscribeEvents() {
+            IEditEvents_Event editEvents = relations.Editor as IEditEvents_Event;
+            if (editEvents != null) {
+                editEvents.OnCreateFeature += OnCreateFeature;
+                editEvents.OnChangeFeature += OnChangeFeature;
+                editEvents.OnDeleteFeature += OnDeleteFeature;
+                editEvents.OnStartEditing += OnStartEditing;
+                editEvents.OnStopEditing += OnStopEditing;
+            }
+            IActiveViewEvents_Event viewEvents = relations.ActiveView as IActiveViewEvents_Event;
+            if (viewEvents != null)
+                viewEvents.SelectionChanged += OnSelectionChanged;
+        }
+
+        private void UnsubscribeEvents() {
+            IEditEvents_Event editEvents = relations.Editor as IEditEvents_Event;
+            if (editEvents != null) {
+                editEvents.OnCreateFeature -= OnCreateFeature;
+                editEvents.OnChangeFeature -= OnChangeFeature;
+                editEvents.OnDeleteFeature -= OnDeleteFeature;
+                editEvents.OnStartEditing -= OnStartEditing;
+                editEvents.OnStopEditing -= OnStopEditing;
+            }
+            IActiveViewEvents_Event viewEvents = relations.ActiveView as IActiveViewEvents_Event;
+            if (viewEvents != null)
+                viewEvents.SelectionChanged -= OnSelectionChanged;
+        }
+
         private void OnDatasetChanged(object sender) {
             RestartRefresh();
         }
@@ -1384,8 +1416,8 @@ namespace AttributeTable {
             SearchCriteria criteria = new SearchCriteria(action,
                                                          findReplaceForm.FindCaseSensitive,
                                                          findReplaceForm.SearchOnlySelected,
-                                                         findReplaceForm.FindWhat,
-                                                         findReplaceForm.ReplaceWith,
+                                                         findReplaceForm.FindText,
+                                                         findReplaceForm.ReplaceText,
                                                          findReplaceForm.MatchType,
                                                          findReplaceForm.Direction);
             System.Drawing.Point cellAddress = DisplayDefaults.HiddenPoint;

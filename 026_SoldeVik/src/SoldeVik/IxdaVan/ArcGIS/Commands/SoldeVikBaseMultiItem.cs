@@ -5,7 +5,7 @@ using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.SystemUI;
 using SoldeVik.Common.Extensions;
-using SoldeVik.Common.Licensing.License;
+using static SoldeVik.Common.Licensing.License;
 using SoldeVik.Common.UI;
 using SoldeVik.Utils.Exceptions;
 using SoldeVik.IxdaVan.Logging;
@@ -86,7 +86,7 @@ namespace SoldeVik.IxdaVan.ArcGIS.Commands
                 UsageCounter.TryRecord(name);
 
                 // ReSharper disable ConditionIsAlwaysTrueOrFalse
-                if (!TimeLimitedLicense.Check(allowSaving: false, control: false) || !IxdaVanExtensionHelper.Enabled)
+                if (!TimeLimitedLicense.Check(freeLicense: false, silent: false) || !IxdaVanExtensionHelper.Enabled)
                 {
                     return;
                 }
