@@ -1297,5 +1297,185 @@ namespace SoldeVik.AttributeInfo.Properties {
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
+        
+        internal static string ColumnName_Raster {
+            get {
+                return ResourceManager.GetString("ColumnName_Raster", resourceCulture);
+            }
+        }
+        
+        internal static string CommonJPEG {
+            get {
+                return ResourceManager.GetString("CommonJPEG", resourceCulture);
+            }
+        }
+        
+        internal static string CommonLZW {
+            get {
+                return ResourceManager.GetString("CommonLZW", resourceCulture);
+            }
+        }
+        
+        internal static string CommonNone {
+            get {
+                return ResourceManager.GetString("CommonNone", resourceCulture);
+            }
+        }
+        
+        internal static string CommonRaw {
+            get {
+                return ResourceManager.GetString("CommonRaw", resourceCulture);
+            }
+        }
+        
+        internal static string ErrTheArgInvalidEnumValue {
+            get {
+                return ResourceManager.GetString("ErrTheArgInvalidEnumValue", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorArgumentOutOfRangeEnum {
+            get {
+                return ResourceManager.GetString("ErrorArgumentOutOfRangeEnum", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorArgumentOutOfRangeMastertableMetricStatsUnits {
+            get {
+                return ResourceManager.GetString("ErrorArgumentOutOfRangeMastertableMetricStatsUnits", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorDisposedWhileApplicationVisible {
+            get {
+                return ResourceManager.GetString("ErrorDisposedWhileApplicationVisible", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorDockableWindowName {
+            get {
+                return ResourceManager.GetString("ErrorDockableWindowName", resourceCulture);
+            }
+        }
+        
+        internal static string QueryAttributesForm_SelectByAttributesFrom {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectByAttributesFrom", resourceCulture);
+            }
+        }
+        
+        internal static string QueryAttributesForm_SelectionResult_AddToCurrent {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectionResult_AddToCurrent", resourceCulture);
+            }
+        }
+        
+        internal static string QueryAttributesForm_SelectionResult_CreateNewSelection {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectionResult_CreateNewSelection", resourceCulture);
+            }
+        }
+        
+        internal static string QueryAttributesForm_SelectionResult_RemoveFromCurrent {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectionResult_RemoveFromCurrent", resourceCulture);
+            }
+        }
+        
+        internal static string QueryAttributesForm_SelectionResult_SelectFromCurrent {
+            get {
+                return ResourceManager.GetString("QueryAttributesForm_SelectionResult_SelectFromCurrent", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_GraphTitle {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_GraphTitle", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Count {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Count", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Deviation {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Deviation", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Maximum {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Maximum", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Mean {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Mean", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Minimum {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Minimum", resourceCulture);
+            }
+        }
+        
+        internal static string FieldsStatistics_StatLine_Sum {
+            get {
+                return ResourceManager.GetString("FieldsStatistics_StatLine_Sum", resourceCulture);
+            }
+        }
+        
+        internal static string AttributeGrid_FindReplace_ResultsHeader {
+            get {
+                return ResourceManager.GetString("AttributeGrid_FindReplace_ResultsHeader", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_ErrorText_EmptyFindField {
+            get {
+                return ResourceManager.GetString("FindReplace_ErrorText_EmptyFindField", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_SearchDirection_All {
+            get {
+                return ResourceManager.GetString("FindReplace_SearchDirection_All", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_SearchDirection_Down {
+            get {
+                return ResourceManager.GetString("FindReplace_SearchDirection_Down", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_SearchDirection_Up {
+            get {
+                return ResourceManager.GetString("FindReplace_SearchDirection_Up", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_TextMatchType_AnyPart {
+            get {
+                return ResourceManager.GetString("FindReplace_TextMatchType_AnyPart", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_TextMatchType_StartOfField {
+            get {
+                return ResourceManager.GetString("FindReplace_TextMatchType_StartOfField", resourceCulture);
+            }
+        }
+        
+        internal static string FindReplace_TextMatchType_WholeField {
+            get {
+                return ResourceManager.GetString("FindReplace_TextMatchType_WholeField", resourceCulture);
+            }
+        }
     }
 }
