@@ -95,7 +95,7 @@ namespace SoldeVik.Utils.UI {
                     IntPtr hicon = bitmap.GetHicon();
                     if (hicon != IntPtr.Zero)
                     {
-                        Icon icon = Icon.FromHandle(hicon);
+                        System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(hicon);
                         try
                         {
                             icon.Save(stream);

@@ -85,13 +85,13 @@ namespace IxdaVan
 
         #region Protected Internal Methods
 
-        protected internal override void LoadFromXml(XElement xml)
+        protected internal override void ReadFromXElement(XElement xml)
         {
             if (xml == null)
             {
                 throw new ArgumentNullException("xml");
             }
-            base.LoadFromXml(xml);
+            base.ReadFromXElement(xml);
             XAttribute xAttribute = XmlExtensions.FindAttribute(xml, ParentAttributeName);
             if (xAttribute != null)
             {

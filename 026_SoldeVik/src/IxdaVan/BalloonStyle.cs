@@ -52,11 +52,11 @@ namespace IxdaVan
 
         #endregion
 
-        protected internal override void FromXElement(XElement element)
+        protected internal override void ReadFromXElement(XElement element)
         {
             if (element == null)
                 throw new System.ArgumentNullException(string.Concat((object)nameof(element), (object)" == null"));
-            base.FromXElement(element);
+            base.ReadFromXElement(element);
             string str1 = XmlExtensions.GetStringValue(element, "bgColor");
             if (!string.IsNullOrEmpty(str1))
             {

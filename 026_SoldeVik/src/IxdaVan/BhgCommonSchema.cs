@@ -106,19 +106,19 @@ namespace IxdaVan
         protected override string Tag => StyleDefinition.StyleTag;
 
         #region internal methods
-        protected internal override void FromXElement(XElement xElement)
+        protected internal override void ReadFromXElement(XElement xElement)
         {
             if (xElement == null)
             {
                 throw new System.ArgumentNullException(nameof(xElement));
             }
 
-            base.FromXElement(xElement);
+            base.ReadFromXElement(xElement);
 
-            Border = XmlExtensions.ReadElement<LineStyle>(xElement, "LineStyle");
-            Alignment = XmlExtensions.ReadElement<PolyStyle>(xElement, "PolyStyle");
-            Font = XmlExtensions.ReadElement<IconStyle>(xElement, "IconStyle");
-            Fill = XmlExtensions.ReadElement<LabelStyle>(xElement, "LabelStyle");
+            Border = XmlExtensions.GetXMLModelFromXElement<LineStyle>(xElement, "LineStyle");
+            Alignment = XmlExtensions.GetXMLModelFromXElement<PolyStyle>(xElement, "PolyStyle");
+            Font = XmlExtensions.GetXMLModelFromXElement<IconStyle>(xElement, "IconStyle");
+            Fill = XmlExtensions.GetXMLModelFromXElement<LabelStyle>(xElement, "LabelStyle");
         }
 
         protected internal override XElement ToXElement()
@@ -167,19 +167,19 @@ namespace IxdaVan
         protected override string Tag => StyleMapDefinition.StyleMapTag;
 
         #region internal methods
-        protected internal override void FromXElement(XElement xElement)
+        protected internal override void ReadFromXElement(XElement xElement)
         {
             if (xElement == null)
             {
                 throw new System.ArgumentNullException(nameof(xElement));
             }
 
-            base.FromXElement(xElement);
+            base.ReadFromXElement(xElement);
 
             foreach (XElement xElm in XmlExtensions.WhereElementNamed(xElement, "Pair"))
             {
                 StyleMapPair oPair = new StyleMapPair();
-                oPair.FromXElement(xElm);
+                oPair.ReadFromXElement(xElm);
                 Entries.Add(oPair);
             }
         }
@@ -220,7 +220,7 @@ namespace IxdaVan
                 oStyleObject = new StyleMapDefinition();
             }
 
-            oStyleObject?.FromXElement(xElement);
+            oStyleObject?.ReadFromXElement(xElement);
 
             return oStyleObject;
         }
@@ -269,7 +269,7 @@ namespace IxdaVan
                 oTimePrimitive = new TimeStampValue();
             }
 
-            oTimePrimitive?.FromXElement(xElement);
+            oTimePrimitive?.ReadFromXElement(xElement);
 
             return oTimePrimitive;
         }
@@ -303,14 +303,14 @@ namespace IxdaVan
         internal string Begin { get { return _begin; } set { _begin = value; } }
         internal string End { get { return _end; } set { _end = value; } }
 
-        protected internal override void FromXElement(XElement xElement)
+        protected internal override void ReadFromXElement(XElement xElement)
         {
             if (xElement == null)
             {
                 throw new System.ArgumentNullException(nameof(xElement));
             }
 
-            base.FromXElement(xElement);
+            base.ReadFromXElement(xElement);
 
             Begin = XmlExtensions.TruncateTimestamp(XmlExtensions.GetStringValue(xElement, TimeSpanValue.attBegin));
             End = XmlExtensions.TruncateTimestamp(XmlExtensions.GetStringValue(xElement, TimeSpanValue.attEnd));
@@ -346,14 +346,14 @@ namespace IxdaVan
 
         internal string When { get { return _when; } set { _when = value; } }
 
-        protected internal override void FromXElement(XElement xElement)
+        protected internal override void ReadFromXElement(XElement xElement)
         {
             if (xElement == null)
             {
                 throw new System.ArgumentNullException(nameof(xElement));
             }
 
-            base.FromXElement(xElement);
+            base.ReadFromXElement(xElement);
 
             When = XmlExtensions.TruncateTimestamp(XmlExtensions.GetStringValue(xElement, TimeStampValue.attWhen));
         }

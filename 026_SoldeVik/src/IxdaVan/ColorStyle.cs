@@ -48,11 +48,11 @@ namespace IxdaVan
       }
     }
 
-    protected internal override void FromXElement(XElement element)
+    protected internal override void ReadFromXElement(XElement element)
     {
       if (element == null)
         throw new ArgumentNullException(string.Concat((object) nameof (element), (object) " == null"));
-      base.FromXElement(element);
+      base.ReadFromXElement(element);
       string str = XmlExtensions.GetStringValue(element, "color");
       if (!string.IsNullOrEmpty(str))
       {
@@ -143,7 +143,7 @@ namespace IxdaVan
             Match match = Regex.Match(value, "#?[A-Fa-f0-9]{8}");
             value = match.Success ? match.Value : "ffffffff";
           } catch (Exception ex) {
-            Logger.Error(ex, (object)"Цвет не соотвествует стандарту AARRGGBB, используется ffffffff");
+            Logger.Error(ex, "Цвет не соотвествует стандарту AARRGGBB, используется ffffffff");
             value = "ffffffff";
           }
         }

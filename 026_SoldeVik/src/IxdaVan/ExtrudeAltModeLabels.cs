@@ -10,11 +10,11 @@ namespace IxdaVan
     {
         internal static Dictionary<ExtrudeAltMode, string> Labels { get; set; } = new Dictionary<ExtrudeAltMode, string>()
                 {
-                    { ExtrudeAltMode.absolute, "Для 3d-данных (по умолчанию)"},
-                    { ExtrudeAltMode.clampToGround, "Грани прижаты к рельефу"},
-                    { ExtrudeAltMode.relativeToGround, "Грани с Z, приведённым к рельефу"},
-                    { ExtrudeAltMode.relativeToSeaFloor, "Грани с Z, приведённым к рельефу дна"},
-                    { ExtrudeAltMode.clampToSeaFloor, "Прижаты к рельефу дна"},
+                    { ExtrudeAltMode.Absolute, "Для 3d-данных (по умолчанию)"},
+                    { ExtrudeAltMode.ClampToGround, "Грани прижаты к рельефу"},
+                    { ExtrudeAltMode.RelativeToGround, "Грани с Z, приведённым к рельефу"},
+                    { ExtrudeAltMode.RelativeToSeaFloor, "Грани с Z, приведённым к рельефу дна"},
+                    { ExtrudeAltMode.ClampToSeaFloor, "Прижаты к рельефу дна"},
                 };
     }
 }

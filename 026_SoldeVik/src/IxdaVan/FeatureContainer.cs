@@ -36,13 +36,17 @@ namespace IxdaVan
             set { children = value; }
         }
 
+        List<KmlFeature> IKmlContainer.Features => Children;
+
+        string IKmlContainer.Title => Name;
+
         #endregion
 
         #region KmlObject
 
-        protected internal override void AddContentFrom(XElement element)
+        protected internal override void ReadFromXElement(XElement element)
         {
-            base.AddContentFrom(element);
+            base.ReadFromXElement(element);
 
             if ((!element.HasElements))
                 return;
@@ -64,7 +68,7 @@ namespace IxdaVan
             foreach (var networkLinkElement in networkLinkElements)
             {
                 NetworkLink networkLink = new NetworkLink();
-                networkLink.AddContentFrom(networkLinkElement);
+                networkLink.ReadFromXElement(networkLinkElement);
 
                 Uri uri = new Uri(element.BaseUri);
                 string localKmlFileAddress = uri.AbsolutePath;
@@ -78,7 +82,7 @@ namespace IxdaVan
                         {
                             XDocument xDocument = XDocument.Load(source.DisplayName, LoadOptions.SetBaseUri);
                             KmlDocument2 document = new KmlDocument2();
-                            document.AddContentFrom(xDocument);
+                            document.FromElement(xDocument);
                             // add ovelay to features
                             Children.AddRange(document.Features2);
                         }

@@ -12,7 +12,7 @@ namespace IxdaVan
 
         private const string AltitudeModeElement = "altitudeMode";
 
-        private const ExtrudeAltMode DefaultAltitudeMode = ExtrudeAltMode.relativeToSeaLevel;
+        private const ExtrudeAltMode DefaultAltitudeMode = ExtrudeAltMode.Absolute;
 
         private double altitude;
 
@@ -91,18 +91,18 @@ namespace IxdaVan
             }
         }
 
-        protected internal override void __ndda48569bfc6d60795556a5d(XElement root)
+        protected internal override void ReadFromXElement(XElement root)
         {
             if (root == null)
             {
                 throw new ArgumentNullException(StringLookup.Decrypt("", 63541));
             }
 
-            base.__ndda48569bfc6d60795556a5d(root);
+            base.ReadFromXElement(root);
             var altitude = root.GetIntValue(StringLookup.Decrypt("", 61951));
             Altitude = altitude ?? 0;
             var altitudeMode = root.GetStringValue(StringLookup.Decrypt("", 62667));
-            AltitudeMode = XmlExtensions.FindKeyByValue<ExtrudeAltMode>(ExtrudeAltModeLabels.Labels, altitudeMode, ExtrudeAltMode.relativeToSeaLevel);
+            AltitudeMode = XmlExtensions.FindKeyByValue<ExtrudeAltMode>(ExtrudeAltModeLabels.Labels, altitudeMode, ExtrudeAltMode.Absolute);
             var latLonBoxElement = root.FindElement(StringLookup.Decrypt("", 60635));
             if (latLonBoxElement != null)
             {
@@ -133,7 +133,7 @@ namespace IxdaVan
             var xel = base.ToXElement();
             xel.Add(new XElement(StringLookup.Decrypt("", 61951), Altitude));
             var altitudeMode = AltitudeMode;
-            if (altitudeMode != ExtrudeAltMode.clampToGround)
+            if (altitudeMode != ExtrudeAltMode.ClampToGround)
             {
                 var val = ExtrudeAltModeLabels.Labels[AltitudeMode];
                 xel.Add(new XElement(StringLookup.Decrypt("", 62667), val));

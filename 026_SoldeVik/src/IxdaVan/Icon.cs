@@ -40,14 +40,14 @@ namespace IxdaVan
             }
         }
 
-        protected internal override void __ndda48569bfc6d60795556a5d(XElement root)
+        protected internal override void ReadFromXElement(XElement root)
         {
             if (root == null)
             {
                 throw new ArgumentNullException(StringLookup.Decrypt("", 63541));
             }
 
-            base.__ndda48569bfc6d60795556a5d(root);
+            base.ReadFromXElement(root);
             Href = root.GetStringValue(StringLookup.Decrypt("", 63088));
         }
 

@@ -24,6 +24,10 @@ namespace IxdaVan
         /// </summary>
         public string DirectoryPath { get { return Path.GetDirectoryName(this.FilePath); } }
 
+        string INamedDescribed.DisplayName => FilePath;
+
+        string INamedDescribed.Description => DirectoryPath;
+
         /// <summary>
         /// Ctor.
         /// </summary>

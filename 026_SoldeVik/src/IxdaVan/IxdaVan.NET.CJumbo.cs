@@ -197,7 +197,7 @@ namespace IxdaVan {
 
     }
     internal interface IEnableable {
-        bool IsEnabled { get; }
+        bool Tessellate { get; }
 
     }
     internal interface INamedDescribed : System.IDisposable {
@@ -271,7 +271,7 @@ namespace IxdaVan {
         /// before invoking it; the result is a lazy enumerable of hull points, not a copy of the
         /// input array.
         /// </summary>
-        System.Collections.Generic.IEnumerable<SoldeVik.IxdaVan.Tools.HullPoint> ComputeHull(SoldeVik.IxdaVan.Tools.HullPoint[] points, System.Action<int> progress = null);
+        System.Collections.Generic.IEnumerable<SoldeVik.IxdaVan.Utilities.ConvexHull.XtHullPoint> ComputeHull(SoldeVik.IxdaVan.Utilities.ConvexHull.XtHullPoint[] points, System.Action<int> progress = null);
     }
 
     /// <summary>

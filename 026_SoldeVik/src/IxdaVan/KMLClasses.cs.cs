@@ -43,10 +43,10 @@ namespace IxdaVan
 
         #region Public Methods
 
-        protected internal override void FillData(XElement aElement)
+        protected internal override void ReadFromXElement(XElement aElement)
         {
             if (aElement == null) throw new ArgumentNullException("aElement");
-            base.FillData(aElement);
+            base.ReadFromXElement(aElement);
             Href = XmlExtensions.GetStringValue(aElement, _HrefKeyword);
         }
 
@@ -95,11 +95,11 @@ namespace IxdaVan
 
         #region Public Methods
 
-        protected internal override void FillData(XElement aElement)
+        protected internal override void ReadFromXElement(XElement aElement)
         {
             if (aElement == null) throw new ArgumentNullException("aElement");
 
-            base.FillData(aElement);
+            base.ReadFromXElement(aElement);
             if (aElement.HasElements) {
                 foreach (var geomShape in XmlExtensions.WhereElementAmong(aElement, KmlGeometry.GeometryTags).ToList())
                 {
@@ -172,11 +172,11 @@ namespace IxdaVan
 
         #region Public Methods
 
-        protected internal override void FillData(XElement aElement)
+        protected internal override void ReadFromXElement(XElement aElement)
         {
             if (aElement == null) throw new ArgumentNullException("aElement");
 
-            base.FillData(aElement);
+            base.ReadFromXElement(aElement);
             var altModeString = XmlExtensions.GetStringValue(aElement, altitudeModeKeyword);
             var interpolate = XmlExtensions.GetBoolValue(aElement, interpolateKeyword);
 
@@ -187,7 +187,7 @@ namespace IxdaVan
             foreach (var trackElement in XmlExtensions.WhereElementNamed(aElement, "Track").ToList())
             {
                 var track = new KmlTrack();
-                track.FillData(trackElement);
+                track.ReadFromXElement(trackElement);
                 Tracks.Add(track);
             }
 
@@ -244,13 +244,13 @@ namespace IxdaVan
 
         #region Public Methods
 
-        protected internal override void FillData(XElement aElement)
+        protected internal override void ReadFromXElement(XElement aElement)
         {
             if (aElement == null) throw new ArgumentNullException("aElement");
-            base.FillData(aElement);
-            var link = XmlExtensions.FindAttribute<KmlLink>(aElement, KmlLink.LinkElementName);
+            base.ReadFromXElement(aElement);
+            var link = XmlExtensions.GetXMLModelFromXElement<KmlLink>(aElement, KmlLink.LinkElementName);
             if (link == null)
-                link = XmlExtensions.FindAttribute<KmlLink>(aElement, KmlLink.UrlElementName);
+                link = XmlExtensions.GetXMLModelFromXElement<KmlLink>(aElement, KmlLink.UrlElementName);
 
             Link = link;
         }
@@ -291,11 +291,11 @@ namespace IxdaVan
 
         #region Public Methods
 
-        protected internal override void FillData(XElement aElement)
+        protected internal override void ReadFromXElement(XElement aElement)
         {
             if (aElement == null) throw new ArgumentNullException("aElement");
 
-            base.FillData(aElement);
+            base.ReadFromXElement(aElement);
             var colorString = XmlExtensions.GetStringValue(aElement, colorKeyword);
             if (!string.IsNullOrEmpty(colorString))
             {
@@ -305,7 +305,7 @@ namespace IxdaVan
             var drawOrder = XmlExtensions.GetIntValue(aElement, drawOrderKeyword);
             DrawOrder = (drawOrder.HasValue ? drawOrder.Value : 0);
 
-            Icon = XmlExtensions.FindAttribute<Icon>(aElement, "Icon");
+            Icon = XmlExtensions.GetXMLModelFromXElement<Icon>(aElement, "Icon");
         }
 
         protected internal override XElement ToXElement()
@@ -358,16 +358,16 @@ namespace IxdaVan
 
         #region Public Methods
 
-        protected internal override void FillData(XElement aElement)
+        protected internal override void ReadFromXElement(XElement aElement)
         {
             if (aElement == null) throw new ArgumentNullException("aElement");
-            base.FillData(aElement);
+            base.ReadFromXElement(aElement);
 
             var keyString = XmlExtensions.GetStringValue(aElement, keyKeyword);
 
             Key = XmlExtensions.FindKeyByValue(KeyStrings, keyString, DEFAULT_KEY);
             StyleUrl = XmlExtensions.GetStringValue(aElement, styleUrlKeyword);
-            Style = XmlExtensions.FindAttribute<StyleDefinition>(aElement, "Style");
+            Style = XmlExtensions.GetXMLModelFromXElement<StyleDefinition>(aElement, "Style");
 
             if (string.IsNullOrEmpty(StyleUrl) && Style == null)
                 throw new ApplicationException();

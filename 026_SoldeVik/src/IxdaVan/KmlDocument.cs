@@ -56,7 +56,7 @@ namespace IxdaVan
 
         #region KmlObject
 
-        protected internal override void AddContentFrom(XElement element)
+        protected internal override void ReadFromXElement(XElement element)
         {
             if (element == null)
                 throw new ArgumentNullException(StringLookup.Decrypt("", 63541));
@@ -66,10 +66,10 @@ namespace IxdaVan
             foreach (var subElement in subElements)
             {
                 SchemaElement placemark = new SchemaElement();
-                placemark.AddContentFrom(subElement);
+                placemark.ReadFromXElement(subElement);
                 Placemarks.Add(placemark);
             }
-            base.AddContentFrom(element);
+            base.ReadFromXElement(element);
         }
 
         protected internal override XElement ToXElement()

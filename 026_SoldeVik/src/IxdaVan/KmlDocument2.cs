@@ -69,6 +69,10 @@ namespace IxdaVan
             get { return null; }
         }
 
+        List<KmlFeature> IKmlContainer.Features => Features2;
+
+        string IKmlContainer.Title => Name;
+
         /// <summary>
         /// Sets up the instance properties based on the supplied KML document.
         /// </summary>
@@ -94,7 +98,7 @@ namespace IxdaVan
             if (XmlExtensions.IsElementNamed(element, StringLookup.Lookup("", 58250)))
             {
                 KmlDocument document = new KmlDocument();
-                document.FromElement(element);
+                document.ReadFromXElement(element);
                 kmlFeature = document.Children.FirstOrDefault();
 
                 if (kmlFeature != null)

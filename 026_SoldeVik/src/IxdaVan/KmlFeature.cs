@@ -276,14 +276,14 @@ namespace IxdaVan
         /// </summary>
         /// <param name="element">The XML element from which to parse the feature.</param>
         /// <exception cref="ArgumentException" />
-        protected internal override void FromXElement(XElement element)
+        protected internal override void ReadFromXElement(XElement element)
         {
             if (element == null)
             {
                 throw new ArgumentNullException(StringLookup.Decrypt("", 63541));
             }
 
-            base.FromXElement(element);
+            base.ReadFromXElement(element);
 
             List<XElement> xes;
 
@@ -532,7 +532,7 @@ namespace IxdaVan
 
             if (feature != null)
             {
-                feature.FromXElement(element);
+                feature.ReadFromXElement(element);
             }
 
             return feature;

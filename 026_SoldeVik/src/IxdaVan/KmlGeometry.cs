@@ -62,7 +62,7 @@ namespace IxdaVan
 
                 if (overlay != null)
                 {
-                    overlay.FromXElement(element);
+                    overlay.ReadFromXElement(element);
 
                     return overlay;
                 }

@@ -17,7 +17,7 @@ namespace IxdaVan {
 				throw new ArgumentException(StringLookup.Decrypt("", 62163), StringLookup.Decrypt("", 61061));
 			}
 			this.dpiReader = a;
-			this.imageFormat = KmlImgFormat.bmp;
+			this.imageFormat = KmlImgFormat.Png;
 		}
 		internal KmlMarkerRenderer.SymbolSize RenderSymbol(IMarkerSymbol a, string b) {
 			if (a == null) {
@@ -36,8 +36,8 @@ namespace IxdaVan {
 			int num3 = num / 2;
 			IPoint pt = new PointClass();
 			pt.PutCoords((double)num3, (double)num3);
-			using (SymbolCanvas symbolCanvas = new SymbolCanvas(this.dpiReader, this.imageFormat)) {
-				int hdc = symbolCanvas.BeginDrawing(num, num);
+			using (WindowCapture symbolCanvas = new WindowCapture(this.dpiReader, this.imageFormat)) {
+				int hdc = symbolCanvas.CreateBitmapContext(num, num);
 				symbol.SetupDC(hdc, this.CreateDisplayTransformation(num3));
 				symbol.ROP2 = esriRasterOpCode.esriROPCopyPen;
 				symbol.Draw(pt);

@@ -99,12 +99,12 @@ namespace IxdaVan
         /// Reads this Track back from the KML representation.
         /// </summary>
         /// <param name="element"></param>
-        protected internal override void DeserializeOverride(XElement element)
+        protected internal override void ReadFromXElement(XElement element)
         {
             if (element == null)
                 throw new ArgumentNullException(@"element");
 
-            base.DeserializeOverride(element);
+            base.ReadFromXElement(element);
 
             Coordinates = new List<string>(); // times
             var altitudeModeLabel = XmlExtensions.GetStringValue(element, AltitudeModeTag);

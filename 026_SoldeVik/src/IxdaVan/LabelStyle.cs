@@ -36,14 +36,14 @@ namespace IxdaVan
             }
         }
 
-        protected internal override void __ndda48569bfc6d60795556a5d(XElement root)
+        protected internal override void ReadFromXElement(XElement root)
         {
             if (root == null)
             {
                 throw new ArgumentNullException(StringLookup.Decrypt("", 63541));
             }
 
-            base.__ndda48569bfc6d60795556a5d(root);
+            base.ReadFromXElement(root);
             Scale = root.GetFloatValue(StringLookup.Decrypt("", 63100));
         }
 

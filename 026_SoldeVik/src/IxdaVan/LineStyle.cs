@@ -37,13 +37,13 @@ namespace IxdaVan
         /// </summary>
         /// <param name="element">The <see cref="XElement" /> being read.</param>
         /// <seealso cref="XElement" />
-        protected internal override void Read(XElement element)
+        protected internal override void ReadFromXElement(XElement element)
         {
             if (element == null)
             {
                 throw new ArgumentNullException("element");
             }
-            base.Read(element);
+            base.ReadFromXElement(element);
 
             Width = element.GetFloatValue(WidthLocal);
         }

@@ -132,14 +132,14 @@ namespace IxdaVan
         ///     The <see cref="XElement" /> being read.
         /// </param>
         /// <seealso cref="XElement" />
-        protected internal override void Read(XElement element)
+        protected internal override void ReadFromXElement(XElement element)
         {
             if (element == null)
             {
                 throw new ArgumentNullException("element");
             }
 
-            base.Read(element);
+            base.ReadFromXElement(element);
             var extrude = element.GetBoolValue(ExtrudeLocal);
             Extrude = extrude.HasValue ? extrude.Value : false;
             var tesselate = element.GetBoolValue(TessellateLocal);

@@ -30,7 +30,7 @@ namespace IxdaVan
 		private const string altitudemode = "altitudeMode";
 
 		private const string coordinates = "coordinates";
-		const ExtrudeAltMode default_value_for_altitude_mode = ExtrudeAltMode.clampToGround;
+		const ExtrudeAltMode default_value_for_altitude_mode = ExtrudeAltMode.ClampToGround;
 
 		internal Point2()
 		{
@@ -59,13 +59,13 @@ namespace IxdaVan
 		}
 		#endregion
 
-		protected internal override void InitializeModelFromXML(XElement element)
+		protected internal override void ReadFromXElement(XElement element)
 		{
 			if (element == null)
 				throw new ArgumentNullException("Geometry_abstract element null");
 
 
-			base.InitializeModelFromXML(element);
+			base.ReadFromXElement(element);
 
 			var elExtrude = element.FindElement(extrude);
 			Extrude = (elExtrude != null) ? (bool?)elExtrude ?? false : false;

@@ -53,14 +53,14 @@ namespace IxdaVan
         /// Sets up the instance properties based on configuration stored in the supplied XML element.
         /// </summary>
         /// <param name="element">XML element containing polygon style element name.</param>
-        protected internal override void FromElement(XElement element)
+        protected internal override void ReadFromXElement(XElement element)
         {
             if (element == null)
             {
                 throw new ArgumentNullException("element");
             }
 
-            base.FromElement(element);
+            base.ReadFromXElement(element);
 
             this.Fill = XmlExtensions.GetBoolValue(element, LocalNameFill);
             this.Outline = XmlExtensions.GetBoolValue(element, LocalNameOutline);

@@ -16,7 +16,7 @@ namespace IxdaVan
         private const string LocalNameAltitudeMode = "altitudeMode";
         private const string LocalNameOuterBoundary = "outerBoundaryIs";
         private const string LocalNameInnerBoundary = "innerBoundaryIs";
-        private const ExtrudeAltMode DefaultExtrudeAltMode = ExtrudeAltMode.relativeToGround;
+        private const ExtrudeAltMode DefaultExtrudeAltMode = ExtrudeAltMode.RelativeToGround;
         private bool extrude;
         private bool tessellate;
         private ExtrudeAltMode alt;
@@ -77,7 +77,7 @@ namespace IxdaVan
             set { this.innerBoundaries = value; }
         }
 
-        protected internal override void FromElement(XElement element)
+        protected internal override void ReadFromXElement(XElement element)
         {
             // Check null arguments
             if (element == null)
@@ -85,7 +85,7 @@ namespace IxdaVan
                 throw new System.ArgumentNullException("element");
             }
 
-            base.FromElement(element);
+            base.ReadFromXElement(element);
 
             this.Extrude = XmlExtensions.GetBoolValue(element, LocalNameExtrude) ?? false;
             this.Tessellate = XmlExtensions.GetBoolValue(element, LocalNameTessellate) ?? false;
@@ -95,7 +95,7 @@ namespace IxdaVan
 
             XElement outerBoundaryRing = XmlExtensions.FindElement(element, LocalNameOuterBoundary).Elements().First();
             this.OuterBoundary = new LinearRing();
-            this.OuterBoundary.FromElement(outerBoundaryRing);
+            this.OuterBoundary.ReadFromXElement(outerBoundaryRing);
 
             this.InnerBoundaries = new List<LinearRing>();
 
@@ -106,7 +106,7 @@ namespace IxdaVan
                 {
                     var nestedChild = enumerator.Current.Elements().First();
                     LinearRing ring = new LinearRing();
-                    ring.FromElement(nestedChild);
+                    ring.ReadFromXElement(nestedChild);
                     this.InnerBoundaries.Add(ring);
                 }
             }

@@ -40,17 +40,17 @@ namespace IxdaVan
         {
             return element.Elements().Where(child => names.Contains(child.Name.LocalName));
         }
-        static internal bool IsElementNamed(this XElement element, string name)
+        static internal bool IsElementNamed(XElement element, string name)
         {
             return string.Equals(element.Name.LocalName, name);
         }
 
-        static internal bool IsAttributeNamed(this XAttribute element, string name)
+        static internal bool IsAttributeNamed(XAttribute element, string name)
         {
             return string.Equals(element.Name.LocalName, name);
         }
 
-        static internal string GetStringValue(XElement element, string name)
+        static internal string GetStringValue(this XElement element, string name)
         {
             var a = element.FindElement(name);
             if (a == null)
@@ -60,7 +60,7 @@ namespace IxdaVan
             string b = (string)a;
             return b ?? string.Empty;
         }
-        static internal bool? GetBoolValue(XElement element, string name)
+        static internal bool? GetBoolValue(this XElement element, string name)
         {
             var a = element.FindElement(name);
             if (a == null)
@@ -69,7 +69,7 @@ namespace IxdaVan
             }
             return (bool?)a;
         }
-        static internal int? GetIntValue(XElement element, string name)
+        static internal int? GetIntValue(this XElement element, string name)
         {
             var a = element.FindElement(name);
             if (a == null)
@@ -78,7 +78,7 @@ namespace IxdaVan
             }
             return (int?)a;
         }
-        static internal float? GetFloatValue(XElement element, string name)
+        static internal float? GetFloatValue(this XElement element, string name)
         {
 
             var elem = element.FindElement(name);
@@ -98,7 +98,7 @@ namespace IxdaVan
 
             return helper;
         }
-        static internal double? GetDoubleValue(XElement element, string name)
+        static internal double? GetDoubleValue(this XElement element, string name)
         {
 
             var elem = element.FindElement(name);
@@ -129,19 +129,19 @@ namespace IxdaVan
             return keyValue.Key;
         }
 
-        static internal T0 GetXMLModelFromXElement<T0>(XElement element, string name) where T0 : KmlElement, new()
+        static internal T0 GetXMLModelFromXElement<T0>(this XElement element, string name) where T0 : KmlElement, new()
         {
 
             var element1 = element.FindElement(name);
             if (element1 == null)
                 return default(T0);
             T0 result = new T0();
-            result.InitializeModelFromXML(element1);
+            result.ReadFromXElement(element1);
             return result;
         }
 
 
-        static internal DateTime? GetDateTimeValue(XElement element, string name)
+        static internal DateTime? GetDateTimeValue(this XElement element, string name)
         {
             var elem = element.FindElement(name);
             if (elem == null) {

@@ -86,13 +86,13 @@ namespace IxdaVan
 
 		#region KmlElement Members
 
-		protected internal override void InitializeModelFromXML(XElement element)
+		protected internal override void ReadFromXElement(XElement element)
 		{
 
 			if (element == null)
 				throw new ArgumentNullException("element_for_initialization");
 
-			base.InitializeModelFromXML(element);
+			base.ReadFromXElement(element);
 
 			var geomTmpl = element.WhereElementAmong(KmlGeometry.GeometryTags).ToList();
 			Geometry = KmlGeometry.ParseGeometry(geomTmpl.FirstOrDefault());

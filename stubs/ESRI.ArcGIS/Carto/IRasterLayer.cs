@@ -8,6 +8,9 @@ namespace ESRI.ArcGIS.Carto
         int BandCount { get; }
         string FilePath { get; }
         IRaster Raster { get; }
+        IRasterRenderer Renderer { get; set; }
+
+        void Draw(ESRI.ArcGIS.Display.esriDrawPhase drawPhase, ESRI.ArcGIS.Display.IDisplay display, ESRI.ArcGIS.esriSystem.ITrackCancel trackCancel);
 
         void CreateFromDataset(IRasterDataset rasterDataset);
     }

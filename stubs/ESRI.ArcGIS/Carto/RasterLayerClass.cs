@@ -19,6 +19,7 @@ namespace ESRI.ArcGIS.Carto
         public int BandCount { get; set; }
         public string FilePath { get; set; }
         public IRaster Raster { get; set; }
+        public IRasterRenderer Renderer { get; set; }
 
         public void CreateFromDataset(IRasterDataset rasterDataset) { }
         public void Draw(esriDrawPhase DrawPhase, IDisplay Display, ITrackCancel TrackCancel) { }

@@ -12,5 +12,6 @@ namespace ESRI.ArcGIS.Display
         public tagRECT get_DeviceFrame() { return _deviceFrame; }
         public void set_DeviceFrame(ref tagRECT frame) { _deviceFrame = frame; }
         public esriUnits Units { get; set; }
+        public double Resolution { get; set; }
     }
 }

@@ -11,5 +11,6 @@ namespace ESRI.ArcGIS.Display
         tagRECT get_DeviceFrame();
         void set_DeviceFrame(ref tagRECT frame);
         esriUnits Units { get; set; }
+        double Resolution { get; set; }
     }
 }

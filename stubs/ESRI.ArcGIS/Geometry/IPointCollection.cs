@@ -8,5 +8,6 @@ namespace ESRI.ArcGIS.Geometry
         IPoint get_Point(int i);
         IEnumVertex EnumVertices { get; }
         void AddPoint(IPoint inPoint, object before, object after);
+        void AddPoint(IPoint inPoint, ref object before, ref object after);
     }
 }

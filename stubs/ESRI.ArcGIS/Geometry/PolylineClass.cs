@@ -21,6 +21,7 @@ namespace ESRI.ArcGIS.Geometry
         public IPoint get_Point(int i) { return default; }
         public IEnumVertex EnumVertices { get; set; }
         public void AddPoint(IPoint inPoint, object before, object after) { }
+        public void AddPoint(IPoint inPoint, ref object before, ref object after) { AddPoint(inPoint, before, after); }
         public int SegmentCount { get; set; }
         public IndexedProperty<int, ISegment> Segment => new IndexedProperty<int, ISegment>(i => default);
         public void SetRectangle(IEnvelope inEnvelope) { }

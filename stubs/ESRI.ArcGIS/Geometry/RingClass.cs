@@ -8,8 +8,14 @@ using ESRI.ArcGIS.Catalog;
 
 namespace ESRI.ArcGIS.Geometry
 {
-    public class RingClass : IRing
+    public class RingClass : IRing, IPointCollection
     {
+        public int PointCount { get; set; }
+        public IndexedProperty<int, IPoint> Point => new IndexedProperty<int, IPoint>(i => default);
+        public IPoint get_Point(int i) { return default; }
+        public IEnumVertex EnumVertices { get; set; }
+        public void AddPoint(IPoint inPoint, object before, object after) { }
+        public void AddPoint(IPoint inPoint, ref object before, ref object after) { AddPoint(inPoint, before, after); }
         public bool IsExterior { get; set; }
         public void ReverseOrientation() { }
         public IPoint FromPoint { get; set; }
