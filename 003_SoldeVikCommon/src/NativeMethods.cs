@@ -21,6 +21,9 @@ namespace SoldeVik.Common
 		[DllImport("IxdaVan.dll")]
 		private static extern bool CheckTimeLimitedLicenceSilent();
 
+		[DllImport("gdi32.dll")]
+		internal static extern bool DeleteObject(IntPtr hObject);
+
 		/// <summary>
 		/// The high-order word of a value.
 		/// </summary>

@@ -37,6 +37,9 @@ namespace SoldeVik.Common.AL
             get { return s_instance ?? (s_instance = new GxRecentFilesManager()); }
         }
 
+        /// <summary>Raised when the history is cleaned.</summary>
+        public event EventHandler OnClean;
+
         public int Count
         {
             get { return m_historyEntries.Count; }
@@ -103,6 +106,10 @@ namespace SoldeVik.Common.AL
         {
             m_historyEntries.Clear();
             SaveSettings();
+            if (OnClean != null)
+            {
+                OnClean(this, EventArgs.Empty);
+            }
         }
 
         public IEnumerator<string> GetEnumerator()

@@ -60,7 +60,7 @@ namespace SoldeVik.Common.UI
       this.m_buttonConnect = new System.Windows.Forms.ToolStripButton();
       this.m_buttonDisconnect = new System.Windows.Forms.ToolStripButton();
       this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
-      this.m_toolStripSearchResultTbx = new ObriNo.UI.Controls.SearchToolStripTextBox();
+      this.m_toolStripSearchResultTbx = new SoldeVik.IxdaVan.UI.WinFormsControls.SearchToolStripTextBox();
       this.m_buttonViewStyle = new System.Windows.Forms.ToolStripSplitButton();
       this.m_menuItemLargeIcon = new System.Windows.Forms.ToolStripMenuItem();
       this.m_menuItemList = new System.Windows.Forms.ToolStripMenuItem();
@@ -427,7 +427,7 @@ namespace SoldeVik.Common.UI
     private ComboBox m_objectFilterCombo;
     private ImageList m_imageListSmall;
     private ObriNo.UI.Controls.CollapsibleGroupBox m_actionContainer;
-    private ObriNo.UI.Controls.SearchToolStripTextBox m_toolStripSearchResultTbx;
+    private SoldeVik.IxdaVan.UI.WinFormsControls.SearchToolStripTextBox m_toolStripSearchResultTbx;
     private ImageList m_imageListLarge;
     private ToolStripButton m_buttonCatalogBack;
     private ToolStripButton m_buttonCatalogForward;

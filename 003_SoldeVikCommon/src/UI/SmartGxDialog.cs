@@ -11,6 +11,7 @@ namespace SoldeVik.Common.UI
   using System.Text.RegularExpressions;
   using AL;
   using ObriNo.UI.Controls;
+  using ToolStripVS2005Renderer = SoldeVik.IxdaVan.UI.WinFormsControls.ToolStripVS2005Renderer;
   using ESRI.ArcGIS.Catalog;
   using ESRI.ArcGIS.CatalogUI;
   using Utils.AL;

@@ -13,7 +13,6 @@ using SoldeVik.AttributeInfo.Presenter.Auxiliary;
 using SoldeVik.AttributeInfo.Properties;
 using SoldeVik.AttributeInfo.Utils;
 using SoldeVik.Utils.AL;
-using SoldeVik.Utils.AL.ArcGIS;
 
 namespace AttributeTable
 {

@@ -8,7 +8,6 @@ using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.CartoUI;
 using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.EditorExt;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.GeoDatabaseUI;

@@ -37,6 +37,13 @@ namespace SoldeVik.Utils.AL
             minor = current.Minor;
         }
 
+        /// <summary>Whether the installation found is of the 10.x line.</summary>
+        public static bool IsArcGis10X()
+        {
+            var current = ArcGisVersion;
+            return current != null && current.Major == 10;
+        }
+
         public static Version ArcGisVersion
         {
             get

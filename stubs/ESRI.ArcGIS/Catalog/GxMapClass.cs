@@ -10,5 +10,10 @@ namespace ESRI.ArcGIS.Catalog
         public string Path { get; set; }
         public IPropertySet Metadata { get; set; }
         public void Synchronize(esriMetadataSyncAction action, int interval) { }
+        public void New() { }
+        public void Open() { }
+        public void Close(bool saveChanges) { }
+        public void Edit() { }
+        public void Save() { }
     }
 }

@@ -4,5 +4,10 @@ namespace ESRI.ArcGIS.Catalog
     public interface IGxFile
     {
         string Path { get; set; }
+        void New();
+        void Open();
+        void Close(bool saveChanges);
+        void Edit();
+        void Save();
     }
 }

@@ -12,5 +12,9 @@ namespace ESRI.ArcGIS.Catalog
         UID ClassID { get; }
         IGxObject Parent { get; }
         bool IsValid { get; }
+        string BaseName { get; }
+        void Attach(IGxObject parent, IGxCatalog pCatalog);
+        void Detach();
+        void Refresh();
     }
 }

@@ -5,5 +5,8 @@ namespace ESRI.ArcGIS.Catalog
     {
         IEnumGxObject Children { get; }
         bool HasChildren { get; }
+        bool AreChildrenViewable { get; }
+        IGxObject AddChild(IGxObject child);
+        void DeleteChild(IGxObject child);
     }
 }

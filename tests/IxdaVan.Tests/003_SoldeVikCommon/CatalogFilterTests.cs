@@ -45,6 +45,10 @@ namespace IxdaVan.Tests.SoldeVikCommon
             public UID ClassID => null;
             public IGxObject Parent => null;
             public bool IsValid => true;
+            public string BaseName => Name;
+            public void Attach(IGxObject parent, IGxCatalog pCatalog) { }
+            public void Detach() { }
+            public void Refresh() { }
         }
 
         private class Folder : Item, IGxFolder

@@ -1,0 +1,5 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Catalog.IGxCatalogEventsDisp_OnObjectChangedEventHandler): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Catalog
+{
+    public delegate void IGxCatalogEventsDisp_OnObjectChangedEventHandler(IGxObject @object);
+}
