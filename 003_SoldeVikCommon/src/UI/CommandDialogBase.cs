@@ -120,7 +120,7 @@ namespace SoldeVik.Common.UI
         {
             // The topic comes from HelpId, so a subclass must override it to show anything but
             // topic 0.
-            LocalizedHelpProvider.Instance.ShowTopic(this, HelpId);
+            global::IxdaVan.HelpService.Instance.ShowHelpTopicById(this, HelpId);
         }
 
         private void OnOkButtonClick(object sender, System.EventArgs e)

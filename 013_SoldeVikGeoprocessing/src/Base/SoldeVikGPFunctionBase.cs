@@ -94,7 +94,7 @@ namespace SoldeVik.Geoprocessing.Base {
 		}
 
 		public string HelpFile {
-			get { return LocalizedHelpProvider.Instance.HelpFilePath; }
+			get { return global::IxdaVan.HelpService.Instance.HelpFilePath; }
 		}
 
 		public string MetadataFile {

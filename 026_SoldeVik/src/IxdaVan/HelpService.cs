@@ -223,7 +223,7 @@ namespace IxdaVan
                 catch (FileNotFoundException ex)
                 {
                     Logger.Error(ex);
-                    var filePath = Path.Combine(ConfigurationManager.AppDirectory, StringLookup.Decrypt("", 61032));
+                    var filePath = Path.Combine(ConfigurationManager.APP_DIRECTORY, StringLookup.Decrypt("", 61032));
 
                     return File.Exists(filePath)
                         ? filePath
@@ -232,7 +232,7 @@ namespace IxdaVan
             }
         }
 
-        void ShowHelp(Control control, HelpNavigator helpNavigator, string keyword)
+        internal void ShowHelp(Control control, HelpNavigator helpNavigator, string keyword)
         {
             var helpFilePath = HelpFilePath;
 
@@ -285,7 +285,7 @@ namespace IxdaVan
         public void ShowHelpTopicById(Control parentForm, int helpId)
         {
             var useNewHelp = SoldeVik.Utils.AL.ConfigurationManager.GetInt32ConfigPropertyValue(
-                SoldeVik.Utils.AL.ConfigurationType.PerUserAndSystemWide,
+                SoldeVik.Utils.AL.ConfigurationType.General,
                 StringLookup.Decrypt("", 59546),
                 StringLookup.Decrypt("", 59880),
                 1) != 0;

@@ -557,7 +557,7 @@ namespace MetadataEditor.UI.Forms
 		private void OnHelpButtonPresed(object sender, EventArgs e)			
 		{
 			// _NAME is used as the help topic id.
-			LocalizedHelpProvider.Instance.ShowHelp(this, HelpNavigator.TopicId, _NAME);
+			global::IxdaVan.HelpService.Instance.ShowHelp(this, HelpNavigator.TopicId, _NAME);
 		}
 		#endregion
 

@@ -967,7 +967,7 @@ namespace MetadataEditor.UI.Forms
 
         private void AutoHelp_Click(object sender, EventArgs e)
         {
-            LocalizedHelpProvider.Instance.ShowHelp(this, HelpNavigator.TopicId, ResourceLoader.LookupString(40743));
+            global::IxdaVan.HelpService.Instance.ShowHelp(this, HelpNavigator.TopicId, ResourceLoader.LookupString(40743));
         }
 
         /// <summary>
