@@ -292,12 +292,12 @@ namespace IxdaVan
 
     internal interface IConfigHolder
     {
-        AttributeTableManager Config { get; }
+        global::AttributeTable.AttributeTableManager Config { get; }
     }
 
     internal interface IProfileHolder
     {
-        ColumnStateHolder Profile { get; }
+        global::AttributeTable.TableState Profile { get; }
     }
 
     internal interface IThemeSettings

@@ -10,11 +10,15 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public class CodedValueDomainClass : ICodedValueDomain, IDomain
     {
-        public int CodeCount { get; set; }
-        public void AddCode(object Value, string Name) { }
-        public void DeleteCode(object Value) { }
-        public string get_Name(int Index) { return default(string); }
-        public object get_Value(int Index) { return default(object); }
+        private readonly System.Collections.Generic.List<object> values = new System.Collections.Generic.List<object>();
+        private readonly System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+        public int CodeCount => values.Count;
+        public void AddCode(object Value, string Name) { values.Add(Value); names.Add(Name); }
+        public void DeleteCode(object Value) { int i = values.IndexOf(Value); if (i >= 0) { values.RemoveAt(i); names.RemoveAt(i); } }
+        public string get_Name(int Index) { return names[Index]; }
+        public object get_Value(int Index) { return values[Index]; }
+        IndexedProperty<int, string> ICodedValueDomain.Name => new IndexedProperty<int, string>(get_Name);
+        IndexedProperty<int, object> ICodedValueDomain.Value => new IndexedProperty<int, object>(get_Value);
         public string Name { get; set; }
         public string Description { get; set; }
         public int DomainID { get; set; }

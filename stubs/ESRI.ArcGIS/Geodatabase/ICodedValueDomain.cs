@@ -8,5 +8,8 @@ namespace ESRI.ArcGIS.Geodatabase
         void DeleteCode(object Value);
         string get_Name(int Index);
         object get_Value(int Index);
+        // The indexed properties Name[i] and Value[i] (the code's name hides the domain's own Name).
+        new IndexedProperty<int, string> Name { get; }
+        IndexedProperty<int, object> Value { get; }
     }
 }

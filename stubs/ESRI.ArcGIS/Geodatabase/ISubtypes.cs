@@ -9,5 +9,6 @@ namespace ESRI.ArcGIS.Geodatabase
         string SubtypeFieldName { get; set; }
         IEnumSubtype Subtypes { get; }
         IDomain get_Domain(int SubtypeCode, string FieldName);
+        object get_DefaultValue(int SubtypeCode, string FieldName);
     }
 }

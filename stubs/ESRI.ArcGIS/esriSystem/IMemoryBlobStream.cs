@@ -3,5 +3,8 @@ namespace ESRI.ArcGIS.esriSystem
 {
     public interface IMemoryBlobStream
     {
+        uint Size { get; }
+        void AttachToMemory(ref byte memory, uint size, int flags);
+        void SaveToFile(string fileName);
     }
 }

@@ -18,6 +18,19 @@ namespace ESRI.ArcGIS.esriSystem
 
         public void ExportToVariant(out object Value) => Value = Bytes.ToArray();
 
+        public uint Size => (uint)Bytes.Count;
+
+        public unsafe void AttachToMemory(ref byte memory, uint size, int flags)
+        {
+            Bytes.Clear();
+            fixed (byte* start = &memory)
+                for (uint i = 0; i < size; i++)
+                    Bytes.Add(start[i]);
+            Position = 0;
+        }
+
+        public void SaveToFile(string fileName) => System.IO.File.WriteAllBytes(fileName, Bytes.ToArray());
+
         public void RemoteSeek(_LARGE_INTEGER dlibMove, uint dwOrigin, out _ULARGE_INTEGER plibNewPosition) { plibNewPosition = default(_ULARGE_INTEGER); }
     }
 }

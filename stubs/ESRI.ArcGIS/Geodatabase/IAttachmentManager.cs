@@ -1,0 +1,10 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geodatabase.IAttachmentManager): a plain interface written from the suite's calls; no GIS engine.
+using ESRI.ArcGIS.esriSystem;
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public interface IAttachmentManager
+    {
+        IEnumAttachment GetAttachmentsByAttachmentIDs(ILongArray attachmentIds, bool infoOnly);
+    }
+}
