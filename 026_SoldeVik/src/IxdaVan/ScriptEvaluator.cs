@@ -9,7 +9,6 @@ using SoldeVik.IxdaVan.Tools.FeatureReport;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Tools.FeatureReport.Template;
 using SoldeVik.Utils;
-using SoldeVik.Utils.AOHelpers;
 using SoldeVik.Utils.AL;
 using SoldeVik.Utils.Configurator;
 

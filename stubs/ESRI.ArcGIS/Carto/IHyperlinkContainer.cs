@@ -5,5 +5,7 @@ namespace ESRI.ArcGIS.Carto
     {
         int HyperlinkCount { get; }
         IHyperlink get_Hyperlink(int index);
+        void AddHyperlink(IHyperlink link);
+        void RemoveHyperlink(int index);
     }
 }

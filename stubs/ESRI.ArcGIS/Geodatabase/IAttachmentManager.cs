@@ -6,5 +6,9 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IAttachmentManager
     {
         IEnumAttachment GetAttachmentsByAttachmentIDs(ILongArray attachmentIds, bool infoOnly);
+        IEnumAttachment GetAttachmentsByParentIDs(ILongArray parentIds, bool infoOnly);
+        void AddAttachment(int parentId, IAttachment attachment);
+        void UpdateAttachment(IAttachment attachment);
+        void DeleteAttachment(int attachmentId);
     }
 }

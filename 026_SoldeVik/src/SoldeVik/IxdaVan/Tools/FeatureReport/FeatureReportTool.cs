@@ -19,11 +19,10 @@ using SoldeVik.IxdaVan.Logging;
 using SoldeVik.IxdaVan.Tools.FeatureReport.Template;
 using SoldeVik.IxdaVan.Tools.IdentifyPro;
 using SoldeVik.IxdaVan.Utilities;
-using ICommand = SoldeVik.IxdaVan.Core.ICommand;
 
 namespace SoldeVik.IxdaVan.Tools.FeatureReport
 {
-    [Tools.Customization.XtCustomizableTool(Tools.Customization.XtCustomizableToolAttribute.Group.Components, IsHidden = true)]
+    [Customization.XtCustomizableTool(Customization.XtCustomizableToolAttribute.Group.Components, IsHidden = true)]
     public class FeatureReportTool : XtBaseSimpleTool, global::IxdaVan.ILayerSelector
     {
         private static readonly IEqualityComparer<IXtLayer> LayerEqualityComparer = new global::IxdaVan.LayerReferenceComparer();
@@ -442,63 +441,63 @@ namespace SoldeVik.IxdaVan.Tools.FeatureReport
             set => spatialReference = value;
         }
 
-        [Tools.Customization.XtCustomizableProperty(null)]
+        [Customization.XtCustomizableProperty(null)]
         public string TemplatesDir
         {
             get => templatesDir;
             set => templatesDir = value;
         }
 
-        [Tools.Customization.XtCustomizableProperty(null)]
+        [Customization.XtCustomizableProperty(null)]
         public string Author
         {
             get => author;
             set => author = value;
         }
 
-        [Tools.Customization.XtCustomizableProperty(true)]
+        [Customization.XtCustomizableProperty(true)]
         public bool ShowJoinedFields
         {
             get => showJoinedFields;
             set => showJoinedFields = value;
         }
 
-        [Tools.Customization.XtCustomizableProperty(true)]
+        [Customization.XtCustomizableProperty(true)]
         public bool ShowGeometryInfo
         {
             get => showGeometryInfo;
             set => showGeometryInfo = value;
         }
 
-        [Tools.Customization.XtCustomizableProperty(Units.Meters)]
+        [Customization.XtCustomizableProperty(Units.Meters)]
         public Units OutputUnits
         {
             get => outputUnits;
             set => outputUnits = value;
         }
 
-        [Tools.Customization.XtCustomizableProperty(DrawingOption.FeatureSymbol)]
+        [Customization.XtCustomizableProperty(DrawingOption.FeatureSymbol)]
         public DrawingOption DrawingOption
         {
             get => drawingOption;
             set => drawingOption = value;
         }
 
-        [Tools.Customization.XtCustomizableProperty(null)]
+        [Customization.XtCustomizableProperty(null)]
         public bool MarkSelected
         {
             get => markSelected;
             set => markSelected = value;
         }
 
-        [Tools.Customization.XtCustomizableProperty(Template.ClipType.Feature)]
+        [Customization.XtCustomizableProperty(Template.ClipType.Feature)]
         public ClipType ClipType
         {
             get => clipType;
             set => clipType = value;
         }
 
-        [Tools.Customization.XtCustomizableProperty(true)]
+        [Customization.XtCustomizableProperty(true)]
         public bool OpenAfterExport
         {
             get => openAfterExport;
