@@ -37,7 +37,7 @@ namespace SoldeVik.IxdaVan.Tools
             get; set;
         }
 
-        [XtCustomizableProperty(OpenOutputFolderOption.RememberChoice)]
+        [XtCustomizableProperty(OpenOutputFolderOption.Save)]
         public OpenOutputFolderOption OpenOutputFolderOption
         {
             get; set;
@@ -115,7 +115,7 @@ namespace SoldeVik.IxdaVan.Tools
 
         public sealed class ThemeConfig
         {
-            [XtCustomizableProperty(ColorSchemeType.SubTheme)]
+            [XtCustomizableProperty(ColorSchemeType.Light_Blue)]
             public ColorSchemeType ColorScheme
             {
                 get; set;
@@ -133,12 +133,12 @@ namespace SoldeVik.IxdaVan.Tools
             {
                 get; set;
             }
-            [XtCustomizableProperty(HeaderFontSizeType.Default, SpecialCustomizableProperty = XtSpecialCustomizablePropertyType.FontScale, DontSortValues = true, IsHidden = true, DontSaveToRegistry = true)]
+            [XtCustomizableProperty(HeaderFontSizeType.Standard, SpecialCustomizableProperty = XtSpecialCustomizablePropertyType.FontScale, DontSortValues = true, IsHidden = true, DontSaveToRegistry = true)]
             public HeaderFontSizeType HeaderFontSize
             {
                 get; set;
             }
-            [XtCustomizableProperty(VerticalSpacesSizeType.Default, SpecialCustomizableProperty = XtSpecialCustomizablePropertyType.VerticalScale, DontSortValues = true, IsHidden = true, DontSaveToRegistry = true)]
+            [XtCustomizableProperty(VerticalSpacesSizeType.Standard, SpecialCustomizableProperty = XtSpecialCustomizablePropertyType.VerticalScale, DontSortValues = true, IsHidden = true, DontSaveToRegistry = true)]
             public VerticalSpacesSizeType VerticalSpacesSize
             {
                 get; set;

@@ -96,8 +96,8 @@ namespace SoldeVik.IxdaVan.UI.Common
         private static readonly Dictionary<HeaderFontSizeType, double> HeaderFontSizeScales =
             new Dictionary<HeaderFontSizeType, double>
                 {
-                    { HeaderFontSizeType.Small, .85 }, 
-                    { HeaderFontSizeType.Default, 1.0 }
+                    { HeaderFontSizeType.Compact, .85 }, 
+                    { HeaderFontSizeType.Standard, 1.0 }
                 };
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace SoldeVik.IxdaVan.UI.Common
             new Dictionary<VerticalSpacesSizeType, double>
                 {
                     { VerticalSpacesSizeType.Compact, .40 }, 
-                    { VerticalSpacesSizeType.Default, 1.0 }
+                    { VerticalSpacesSizeType.Standard, 1.0 }
                 };
 
         /// <summary>
@@ -119,23 +119,23 @@ namespace SoldeVik.IxdaVan.UI.Common
         {
             switch (colorSchemeType)
             {
-                case ColorSchemeType.IntelliBlue:
-                case ColorSchemeType.IntelliBlueDark:
+                case ColorSchemeType.Light_Blue:
+                case ColorSchemeType.Dark_Blue:
                     return Color.FromRgb(0x36, 0xAD, 0xDF);
-                case ColorSchemeType.Sand:
-                case ColorSchemeType.SandDark:
+                case ColorSchemeType.Light_Brown:
+                case ColorSchemeType.Dark_Brown:
                     return Color.FromRgb(0x8c, 0x62, 0x4a);
-                case ColorSchemeType.Metro:
-                case ColorSchemeType.MetroDark:
+                case ColorSchemeType.Light_Steel:
+                case ColorSchemeType.Dark_Steel:
                     return Color.FromRgb(0x7f, 0x8d, 0x98);
-                case ColorSchemeType.Wheat:
-                case ColorSchemeType.WheatDark:
+                case ColorSchemeType.Light_Green:
+                case ColorSchemeType.Dark_Green:
                     return Color.FromRgb(0x43, 0xad, 0x41);
-                case ColorSchemeType.BlueHarvest:
-                case ColorSchemeType.BlueHarvestDark:
+                case ColorSchemeType.Light_MidnightBlue:
+                case ColorSchemeType.Dark_MidnightBlue:
                     return Color.FromRgb(0x58, 0x75, 0x93);
-                case ColorSchemeType.Tundra:
-                case ColorSchemeType.TundraDark:
+                case ColorSchemeType.Light_Olive:
+                case ColorSchemeType.Dark_Olive:
                     return Color.FromRgb(0x6F, 0x85, 0x61);
                 default:
                     return Color.FromRgb(0, 0, 0);
@@ -241,7 +241,7 @@ namespace SoldeVik.IxdaVan.UI.Common
             {
                 XtBehaviorTool behavior = Behavior;
                 return behavior == null
-                           ? HeaderFontSizeType.Default
+                           ? HeaderFontSizeType.Standard
                            : behavior.View.HeaderFontSize;
             }
         }

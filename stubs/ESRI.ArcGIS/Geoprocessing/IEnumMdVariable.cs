@@ -1,0 +1,9 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IEnumMdVariable): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public interface IEnumMdVariable
+    {
+        void Reset();
+        IMdVariable Next();
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IMdVariable): a plain interface or class written from the suite's and the start's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public interface IMdVariable
+    {
+    }
+}
