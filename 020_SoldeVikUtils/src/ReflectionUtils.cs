@@ -23,6 +23,22 @@ namespace SoldeVik.Utils.Configurator
         }
 
         /// <summary>
+        /// The display name that the member's attribute gives, else null.
+        /// </summary>
+        public static string GetDisplayName(MemberInfo member)
+        {
+            return member.GetCustomAttribute<DisplayNameAttribute>()?.DisplayName;
+        }
+
+        /// <summary>
+        /// The description that the member's attribute gives, else null.
+        /// </summary>
+        public static string GetDescription(MemberInfo member)
+        {
+            return member.GetCustomAttribute<DescriptionAttribute>()?.Description;
+        }
+
+        /// <summary>
         /// The display name that the enum member's attribute gives, else the member's name.
         /// </summary>
         public static string GetEnumDisplayName(Enum value)

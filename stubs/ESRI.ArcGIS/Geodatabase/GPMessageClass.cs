@@ -8,5 +8,6 @@ namespace ESRI.ArcGIS.Geodatabase
         public int ErrorCode { get; set; }
         public bool IsError() => Type == esriGPMessageType.esriGPMessageTypeError;
         public bool IsWarning() => Type == esriGPMessageType.esriGPMessageTypeWarning;
+        public bool IsAbort() => Type == esriGPMessageType.esriGPMessageTypeAbort;
     }
 }

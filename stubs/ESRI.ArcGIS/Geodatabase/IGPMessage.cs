@@ -8,5 +8,6 @@ namespace ESRI.ArcGIS.Geodatabase
         int ErrorCode { get; set; }
         bool IsError();
         bool IsWarning();
+        bool IsAbort();
     }
 }

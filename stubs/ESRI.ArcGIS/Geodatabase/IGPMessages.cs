@@ -5,5 +5,10 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         int Count { get; }
         IGPMessage GetMessage(int index);
+        void ReplaceError(int index, int errorCode, string description);
+        void ReplaceWarning(int index, string description);
+        void AddError(int errorCode, string description);
+        void AddWarning(string description);
+        void AddMessage(string description);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for SoldeVik.IxdaVan.MahApps.Metro.Controls.TreeHelper: finds an element's nearest parent, or all its children, of a type in the visual (else logical) tree.
+// Stand-in for SoldeVik.IxdaVan.MahApps.Metro.Controls.TreeHelper: finds an element's nearest parent, its direct children, or all its children of a type in the visual (else logical) tree.
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -23,6 +23,9 @@ namespace SoldeVik.IxdaVan.MahApps.Metro.Controls
                 foreach (var descendant in FindChildren<T>(child, forceUsingTheVisualTreeHelper)) yield return descendant;
             }
         }
+
+        public static IEnumerable<DependencyObject> GetChildObjects(this DependencyObject parent, bool forceUsingTheVisualTreeHelper = false) =>
+            GetChildren(parent, forceUsingTheVisualTreeHelper);
 
         private static IEnumerable<DependencyObject> GetChildren(DependencyObject parent, bool visualOnly)
         {

@@ -2,6 +2,7 @@ namespace SoldeVik.IxdaVan.Tools
 {
     using System;
     using System.Linq.Expressions;
+    using SoldeVik.Utils.Configurator;
     using ConfigurationManager = SoldeVik.Utils.AL.ConfigurationManager;
     using Resources = Properties.Resources;
     using SoldeVik.IxdaVan.Tools.Customization;

@@ -657,6 +657,7 @@ namespace SoldeVik.IxdaVan.Core.Validation {
         /// Output location is invalid.
         /// </summary>
         InvalidOutputLocation = 3,
+        Generic_Feature_Error = 4,
     }
     
     /// <summary>
