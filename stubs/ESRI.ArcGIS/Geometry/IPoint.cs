@@ -6,6 +6,7 @@ namespace ESRI.ArcGIS.Geometry
         double X { get; set; }
         double Y { get; set; }
         double Z { get; set; }
+        double M { get; set; }
         void QueryCoords(out double X, out double Y);
         void PutCoords(double X, double Y);
     }

@@ -14,6 +14,7 @@ namespace ESRI.ArcGIS.Geometry
         public void SetEmpty() { X = double.NaN; Y = double.NaN; }
         public IClone Clone() => (IClone)MemberwiseClone();
         public double Z { get; set; }
+        public double M { get; set; }
         public IEnvelope Envelope { get; set; }
         public ISpatialReference SpatialReference { get; set; }
         public esriGeometryDimension Dimension { get; set; }

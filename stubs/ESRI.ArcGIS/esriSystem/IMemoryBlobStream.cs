@@ -6,5 +6,6 @@ namespace ESRI.ArcGIS.esriSystem
         uint Size { get; }
         void AttachToMemory(ref byte memory, uint size, int flags);
         void SaveToFile(string fileName);
+        void LoadFromFile(string fileName);
     }
 }

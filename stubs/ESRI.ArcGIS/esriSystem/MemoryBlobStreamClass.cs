@@ -31,6 +31,13 @@ namespace ESRI.ArcGIS.esriSystem
 
         public void SaveToFile(string fileName) => System.IO.File.WriteAllBytes(fileName, Bytes.ToArray());
 
+        public void LoadFromFile(string fileName)
+        {
+            Bytes.Clear();
+            Bytes.AddRange(System.IO.File.ReadAllBytes(fileName));
+            Position = 0;
+        }
+
         public void RemoteSeek(_LARGE_INTEGER dlibMove, uint dwOrigin, out _ULARGE_INTEGER plibNewPosition) { plibNewPosition = default(_ULARGE_INTEGER); }
     }
 }
