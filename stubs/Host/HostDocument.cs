@@ -21,7 +21,7 @@ namespace IxdaVan.Host
         public bool DelayUpdateContents { get; set; }
         public esriDocumentType Type => esriDocumentType.esriMapDocument;
         public IActiveView ActiveView { get; set; }
-        public ITableProperties TableProperties { get; set; }
+        public ITableProperties TableProperties { get; set; } = new TablePropertiesClass();
         public IActiveView ActivatedView => ActiveView;
         public IContentsView CurrentContentsView { get; set; }
         public IMaps Maps

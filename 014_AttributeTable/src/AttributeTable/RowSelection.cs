@@ -350,7 +350,7 @@ namespace AttributeTable
 				}
 				finally
 				{
-					if (cursor != null)
+					if (cursor != null && Marshal.IsComObject(cursor))
 					{
 						Marshal.ReleaseComObject(cursor);
 					}

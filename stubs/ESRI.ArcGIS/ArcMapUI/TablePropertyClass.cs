@@ -5,17 +5,9 @@ using ESRI.ArcGIS.Display;
 using stdole;
 namespace ESRI.ArcGIS.ArcMapUI
 {
-    public class TablePropertyClass : ITableProperty3, ITableCharacteristics, ITableSelectionColor
+    public class TablePropertyClass : TableCharacteristicsBase, ITableProperty3, ITableSelectionColor
     {
         public IFeatureLayer FeatureLayer { get; set; }
-        public bool AutoValidateEdits { get; set; }
-        public IFontDisp CellFont { get; set; }
-        public IColor CellTextColor { get; set; }
-        public IFontDisp HeadingFont { get; set; }
-        public IColor HeadingTextColor { get; set; }
-        public string IndexFieldCharacter { get; set; }
-        public bool ShowCodedValueDomainDescriptions { get; set; }
-        public bool ShowIndexFieldCharacter { get; set; }
         public IColor SelectedTableSelectionColor { get; set; }
         public IColor SelectionColor { get; set; }
         public ITable Table { get; set; }

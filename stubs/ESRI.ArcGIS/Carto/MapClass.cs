@@ -8,7 +8,7 @@ using ESRI.ArcGIS.Geometry;
 
 namespace ESRI.ArcGIS.Carto
 {
-    public class MapClass : IMap
+    public class MapClass : IMap, IRelationshipClassCollection
     {
         private readonly List<ILayer> _layers = new List<ILayer>();
 
@@ -35,6 +35,7 @@ namespace ESRI.ArcGIS.Carto
         public ISpatialReference SpatialReference { get; set; }
         public int SelectionCount { get; set; }
 
+        public ESRI.ArcGIS.Geodatabase.IEnumRelationshipClass RelationshipClasses => null;
         public int MapSurroundCount => 0;
         public IMapSurround get_MapSurround(int Index) { throw new System.ArgumentOutOfRangeException(nameof(Index)); }
     }

@@ -13,7 +13,7 @@ namespace IxdaVan.Tests.SoldeVikCommon
     /// Test data in the host's place: a table (or feature class, when it has a shape field) held in memory, in a
     /// workspace of its own that records its edit session. It plays a layer too, handing itself as its attribute table.
     /// </summary>
-    public sealed class MemoryTable : ITable, IFeatureClass, IAttributeTable, IDataset, IWorkspace, IWorkspaceEdit2
+    public sealed class MemoryTable : ITable, IFeatureClass, IAttributeTable, IDataset, IWorkspace, IWorkspaceEdit2, IRelationshipClassCollection, ITableFields, ITableSelection
     {
         private readonly FieldsClass _fields = new FieldsClass();
         public readonly List<MemoryRow> Rows = new List<MemoryRow>();
@@ -22,6 +22,7 @@ namespace IxdaVan.Tests.SoldeVikCommon
         public MemoryTable(params IField[] fields)
         {
             foreach (var field in fields) _fields.AddField(field);
+            Infos = fields.Select(f => new Info { Alias = f.Name, Visible = true }).ToArray();
         }
 
         public static IField Field(string name, esriFieldType type = esriFieldType.esriFieldTypeString, bool editable = true)
@@ -41,12 +42,42 @@ namespace IxdaVan.Tests.SoldeVikCommon
         public int FindField(string name) => _fields.FindField(name);
         public ITable AttributeTable => this;
         public int RowCount(IQueryFilter queryFilter) => Rows.Count;
-        public ICursor Search(IQueryFilter queryFilter, bool recycling) => new MemoryCursor(this, Rows.ToList());
+        public ICursor Search(IQueryFilter queryFilter, bool recycling) => new MemoryCursor(this, Rows.Where(r => Matches(r, queryFilter?.WhereClause)).ToList());
+
+        /// <summary>Only a "FIELD = value" clause is read; no clause keeps every row.</summary>
+        private bool Matches(MemoryRow row, string where)
+        {
+            var parts = string.IsNullOrEmpty(where) ? null : where.Split('=');
+            return parts == null || Convert.ToString(row.Values[FindField(parts[0].Trim())]) == parts[1].Trim();
+        }
         public IRowBuffer CreateRowBuffer() => new MemoryRow(this);
         public ICursor Insert(bool useBuffering) => new MemoryCursor(this, null);
         public string ShapeFieldName => Enumerable.Range(0, _fields.FieldCount).Select(i => _fields.get_Field(i)).FirstOrDefault(f => f.Type == esriFieldType.esriFieldTypeGeometry)?.Name ?? "";
         public esriGeometryType ShapeType => esriGeometryType.esriGeometryPoint;
         public IWorkspace Workspace => this;
+        IEnumRelationshipClass IRelationshipClassCollection.RelationshipClasses => null;
+        public readonly Info[] Infos;
+        private ISelectionSet _selection;
+        public ISelectionSet SelectionSet { get => _selection ?? (_selection = new MemorySelection(this, new List<int>())); set => _selection = value; }
+        public void Clear() => _selection = null;
+        public void SelectRows(IQueryFilter filter, esriSelectionResultEnum method, bool justOne) => throw new NotSupportedException();
+        public int FieldCount => _fields.FieldCount;
+        public IField get_Field(int index) => _fields.get_Field(index);
+        public IFieldInfo get_FieldInfo(int index) => Infos[index];
+        IndexedProperty<int, IField> ILayerFields.Field => throw new NotSupportedException();
+        IndexedProperty<int, IFieldInfo> ILayerFields.FieldInfo => throw new NotSupportedException();
+        IndexedProperty<int, IField> ITableFields.Field => throw new NotSupportedException();
+        IndexedProperty<int, IFieldInfo> ITableFields.FieldInfo => throw new NotSupportedException();
+
+        /// <summary>How the table shows a field.</summary>
+        public sealed class Info : IFieldInfo3, IFieldInfo2
+        {
+            public string Alias { get; set; }
+            public bool Visible { get; set; }
+            public bool Readonly { get; set; }
+            public INumberFormat NumberFormat { get; set; }
+            public string AsString(object value) => Convert.ToString(value);
+        }
 
         private bool _editing;
         public bool IsInEditOperation { get; private set; }
@@ -59,8 +90,8 @@ namespace IxdaVan.Tests.SoldeVikCommon
         public void EnableUndoRedo() { }
         public void DisableUndoRedo() { }
 
-        public string OIDFieldName => throw new NotSupportedException();
-        public bool HasOID => throw new NotSupportedException();
+        public string OIDFieldName => Enumerable.Range(0, _fields.FieldCount).Select(i => _fields.get_Field(i)).FirstOrDefault(f => f.Type == esriFieldType.esriFieldTypeOID)?.Name ?? "";
+        public bool HasOID => OIDFieldName.Length > 0;
         public IIndexes Indexes => throw new NotSupportedException();
         public void AddField(IField field) => throw new NotSupportedException();
         public void DeleteField(IField field) => throw new NotSupportedException();
@@ -73,9 +104,10 @@ namespace IxdaVan.Tests.SoldeVikCommon
         public IFeature CreateFeature() => throw new NotSupportedException();
         public int FeatureCount(IQueryFilter queryFilter) => throw new NotSupportedException();
         public IFeature GetFeature(int ID) => throw new NotSupportedException();
-        public ISelectionSet Select(IQueryFilter queryFilter, esriSelectionType selType, esriSelectionOption selOption, IWorkspace selectionContainer) => throw new NotSupportedException();
+        public ISelectionSet Select(IQueryFilter queryFilter, esriSelectionType selType, esriSelectionOption selOption, IWorkspace selectionContainer) =>
+            new MemorySelection(this, selOption == esriSelectionOption.esriSelectionOptionEmpty ? new List<int>() : Rows.Select(r => r.OID).ToList());
         IFeatureCursor IFeatureClass.Search(IQueryFilter filter, bool recycling) => throw new NotSupportedException();
-        public string Name => throw new NotSupportedException();
+        public string Name { get; set; } = "table";
         public string BrowseName { get; set; }
         esriDatasetType IDataset.Type => throw new NotSupportedException();
         public IEnumDataset Subsets => throw new NotSupportedException();
@@ -83,7 +115,7 @@ namespace IxdaVan.Tests.SoldeVikCommon
         public IName FullName => throw new NotSupportedException();
         public bool CanDelete() => throw new NotSupportedException();
         public void Delete() => throw new NotSupportedException();
-        public string PathName => throw new NotSupportedException();
+        public string PathName { get; set; } = "memory";
         esriWorkspaceType IWorkspace.Type => throw new NotSupportedException();
         public IPropertySet ConnectionProperties => throw new NotSupportedException();
         public IWorkspaceFactory WorkspaceFactory => throw new NotSupportedException();
@@ -95,7 +127,7 @@ namespace IxdaVan.Tests.SoldeVikCommon
         ICursor ITable.Update(IQueryFilter QueryFilter, bool Recycling) => throw new NotSupportedException();
         IPropertySet ITable.ExtensionProperties { get => throw new NotSupportedException(); }
         IRow ITable.CreateRow() => throw new NotSupportedException();
-        IRow ITable.GetRow(int OID) => throw new NotSupportedException();
+        public IRow GetRow(int OID) => Rows.First(r => r.OID == OID);
         UID ITable.CLSID { get => throw new NotSupportedException(); }
         UID ITable.EXTCLSID { get => throw new NotSupportedException(); }
         bool IWorkspace.IsDirectory() => throw new NotSupportedException();
@@ -130,13 +162,9 @@ namespace IxdaVan.Tests.SoldeVikCommon
         ITable IFeature.Table { get => throw new NotSupportedException(); }
         ITable IObject.Table { get => throw new NotSupportedException(); }
         ITable IRow.Table { get => throw new NotSupportedException(); }
-        bool IFeature.HasOID { get => throw new NotSupportedException(); }
-        bool IObject.HasOID { get => throw new NotSupportedException(); }
-        bool IRow.HasOID { get => throw new NotSupportedException(); }
+        public bool HasOID => _table.HasOID;
         esriFeatureType IFeature.FeatureType { get => throw new NotSupportedException(); }
-        int IFeature.OID { get => throw new NotSupportedException(); }
-        int IObject.OID { get => throw new NotSupportedException(); }
-        int IRow.OID { get => throw new NotSupportedException(); }
+        public int OID => Convert.ToInt32(Values[_table.FindField(_table.OIDFieldName)]);
         object IFeature.get_Value(int Index) => throw new NotSupportedException();
         object IObject.get_Value(int Index) => throw new NotSupportedException();
         object IRow.get_Value(int Index) => Values[Index];
@@ -173,6 +201,26 @@ namespace IxdaVan.Tests.SoldeVikCommon
         void ICursor.DeleteRow() => throw new NotSupportedException();
         void ICursor.Flush() => throw new NotSupportedException();
         void ICursor.UpdateRow(IRow Row) => throw new NotSupportedException();
+    }
+
+    /// <summary>The ids of a table's rows that are selected.</summary>
+    public sealed class MemorySelection : ISelectionSet, IEnumIDs
+    {
+        public readonly List<int> Ids;
+        private int _next;
+        public MemorySelection(MemoryTable table, List<int> ids) { Target = table; Ids = ids; }
+        public ITable Target { get; }
+        public int Count => Ids.Count;
+        public IEnumIDs IDs => this;
+        public int Next() => _next < Ids.Count ? Ids[_next++] : -1;
+        public void Reset() => _next = 0;
+        public void Add(int OID) => Ids.Add(OID);
+        public void AddList(int Count, ref int OIDList) => throw new NotSupportedException();
+        public void Search(IQueryFilter QueryFilter, bool Recycling, out ICursor Cursor) => throw new NotSupportedException();
+        public void Combine(ISelectionSet otherSet, esriSetOperation setOp, out ISelectionSet resultSet) => throw new NotSupportedException();
+        public ISelectionSet Select(IQueryFilter QueryFilter, esriSelectionType selType, esriSelectionOption selOption, IWorkspace selectionContainer) => throw new NotSupportedException();
+        public void MakePermanent() { }
+        public void Refresh() { }
     }
 
     /// <summary>Cancels the run after the given number of steps are let through.</summary>
