@@ -49,6 +49,17 @@ namespace SoldeVik.Utils.AL
             return LoadSettings(ConfigurationType.General, name, key, defaultValue);
         }
 
+        /// <summary>The whole number stored under the key in the user's settings of that type and name, else the default.</summary>
+        public static int GetInt32ConfigPropertyValue(ConfigurationType type, string name, string key, int defaultValue)
+        {
+            return Convert.ToInt32(LoadSettings(type, name, key, defaultValue), CultureInfo.InvariantCulture);
+        }
+
+        public static void SetInt32ConfigPropertyValue(ConfigurationType type, string name, string key, int value)
+        {
+            SaveSettings(type, name, key, value);
+        }
+
         public static void SaveSettings(string name, string key, object value)
         {
             SaveSettings(ConfigurationType.General, name, key, value);

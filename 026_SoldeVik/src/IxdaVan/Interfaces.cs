@@ -138,18 +138,6 @@ namespace IxdaVan
         int Height { get; }
     }
 
-    /// <summary>
-    /// IUnknown-based COM interface; the GUID and method order form the binary contract.
-    /// </summary>
-    [ComImport]
-    [Guid("9B8EECA8-086C-42a7-A0DA-7D40A939EC5C")]
-    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    internal interface IUpdateChecker
-    {
-        [MethodImpl(MethodImplOptions.InternalCall)]
-        void CheckUpdateInfo();
-    }
-
     internal interface IStatisticsSender2
     {
         bool SendStatistics(string statistics);

@@ -11,7 +11,7 @@ namespace IxdaVan
 
 	internal sealed class UpdateChecker
 	{
-		private static readonly string BaseKeyPath = ProductPaths.AppInfo.ahgs;
+		private static readonly string BaseKeyPath = ProductPaths.AppInfo.RootKey;
 		private static readonly string RegistryKeyPath = BaseKeyPath + StringLookup.Decrypt("꼚甗潬牫挭", 57726);
 		private const string LastCheckTimeValueName = "LastCheckTime";
 		private const string LastCheckSucceededValueName = "LastCheckSucceeded";

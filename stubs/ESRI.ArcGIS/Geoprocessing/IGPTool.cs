@@ -3,5 +3,7 @@ namespace ESRI.ArcGIS.Geoprocessing
 {
     public interface IGPTool
     {
+        string Name { get; }
+        IGPToolbox Toolbox { get; }
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Runtime.InteropServices;
 using ESRI.ArcGIS.Catalog;
 
-using ADODB;
 using System.Reflection;
 using System.Windows;
 using SoldeVik.Utils.AL;
@@ -169,11 +168,11 @@ namespace SoldeVik.Common.Extensions
             }
         }
 
-        protected override void Startup()
+        public override void Startup()
         {
         }
 
-        protected override void Shutdown()
+        public override void Shutdown()
         {
         }
 
@@ -220,13 +219,13 @@ namespace SoldeVik.Common.Extensions
                 if(!isStateInitialized)
                 {
                     if(ConfigurationManager.GetInt32ConfigPropertyValue(
-                        ConfigurationType.Global, string.Empty, "TimesLoaded", 0) != 0)
+                        ConfigurationType.General, string.Empty, "TimesLoaded", 0) != 0)
                     {
                         AddSavedToolbox();
                     }
                     if(SaveToolboxState())
                     {
-                        ConfigurationManager.SetInt32ConfigPropertyValue(ConfigurationType.Global,
+                        ConfigurationManager.SetInt32ConfigPropertyValue(ConfigurationType.General,
                             string.Empty, "TimesLoaded", 0);
                     }
                     isStateInitialized = true;
@@ -341,7 +340,7 @@ namespace SoldeVik.Common.Extensions
 
         string GetSavedToolboxesPath()
         {
-            return Path.Combine(ConfigurationManager.AppDirectory, "savedToolboxes.tbx");
+            return Path.Combine(ConfigurationManager.APP_DIRECTORY, "savedToolboxes.tbx");
         }
 
         string GetStoragePath()

@@ -1,0 +1,8 @@
+// Stand-in for the host's API (ESRI.ArcGIS.Geoprocessing.IToolboxWorkspace): a plain interface written from the suite's calls; no GIS engine.
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public interface IToolboxWorkspace
+    {
+        IGPToolbox OpenToolbox(string Name);
+    }
+}
