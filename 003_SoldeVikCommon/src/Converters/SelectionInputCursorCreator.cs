@@ -35,8 +35,8 @@ namespace SoldeVik.Common.Converters
                         if (count > 0)
                         {
                             ICursor cursor;
-                            // Non-recycling search; Filter further narrows the selection.
-                            selection.Search(Filter, false, out cursor);
+                            // Filter further narrows the selection.
+                            selection.Search(Filter, Recycling, out cursor);
                             return cursor;
                         }
                     }

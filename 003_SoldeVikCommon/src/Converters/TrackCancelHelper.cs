@@ -195,6 +195,15 @@ namespace SoldeVik.Common.Converters
         #endregion
 
         /// <summary>
+        /// Lets the caller choose the exception thrown on cancel.
+        /// </summary>
+        public void VerifyCancellation<TException>() where TException : Exception, new()
+        {
+            if (CancellationPending)
+                throw new TException();
+        }
+
+        /// <summary>
         /// Applies all three values only for a step progressor, min before max, and does nothing
         /// otherwise.
         /// </summary>

@@ -97,6 +97,7 @@ namespace SoldeVik.Common.Converters
     {
         public abstract IAttributeTable Table { get; set; }
         public abstract IQueryFilter Filter { get; set; }
+        public virtual bool Recycling { get; set; }
 
         public abstract ESRI.ArcGIS.Geodatabase.ICursor CreateCursor(TrackCancelHelper tracker, out int count);
     }
@@ -145,8 +146,8 @@ namespace SoldeVik.Common.Converters
             // Table must also be an ITable. The count uses the same filter as the search, so it
             // matches the rows the cursor returns.
             count = ((ITable)Table).RowCount(Filter);
-            // A non-recycling cursor gives a separate row object on each fetch.
-            return ((ITable)Table).Search(Filter, false);
+            // A non-recycling cursor gives a separate row object on each fetch; a recycling one reuses one.
+            return ((ITable)Table).Search(Filter, Recycling);
         }
     }
 }

@@ -7,6 +7,6 @@ namespace ESRI.ArcGIS.Geometry
         IndexedProperty<int, IPoint> Point { get; }
         IPoint get_Point(int i);
         IEnumVertex EnumVertices { get; }
-        void AddPoint(IPoint inPoint, object before, object after);
+        void AddPoint(IPoint inPoint, object before = null, object after = null);
     }
 }

@@ -11,6 +11,7 @@ namespace ESRI.ArcGIS.Geometry
     public interface ISpatialReferenceTolerance
     {
         double XYTolerance { get; set; }
+        double ZTolerance { get; set; }
         esriSRToleranceEnum XYToleranceValid { get; }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using ESRI.ArcGIS.esriSystem;
 
-using SoldeVik.Utils.AL.StreamUtils;
+using static SoldeVik.Utils.AL.StreamUtils;
 
 namespace BriteTra.DefinitionQuery
 {

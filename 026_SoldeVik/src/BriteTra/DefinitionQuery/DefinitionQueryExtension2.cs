@@ -3,7 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using ESRI.ArcGIS.esriSystem;
 
-using SoldeVik.Utils.AL.StreamUtils;
+using static SoldeVik.Utils.AL.StreamUtils;
 
 namespace BriteTra.DefinitionQuery
 {

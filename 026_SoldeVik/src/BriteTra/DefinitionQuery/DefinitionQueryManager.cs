@@ -21,7 +21,7 @@ using SoldeVik.IxdaVan.Logging;
 using BriteTra.Resources;
 using BriteTra.UI.Dialogs;
 using IxdaVan;
-using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 
 namespace BriteTra.DefinitionQuery
 {

@@ -10,6 +10,7 @@ using SoldeVik.Common;
 using SoldeVik.Utils.AL;
 using BriteTra.Resources;
 using ObriNo.UI.Controls;
+using SoldeVik.IxdaVan.UI.WinFormsControls;
 using ObriNo.UI.Controls.Dialogs;
 using System.Runtime.InteropServices;
 using SoldeVik.Utils.Logging;

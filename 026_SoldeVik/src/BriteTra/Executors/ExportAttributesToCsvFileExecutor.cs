@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using SoldeVik.Common.Converters;
-using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 using ObriNo.Licensing.Core;
 using ESRI.ArcGIS.Geodatabase;
 using BriteTra.Resources;

@@ -188,10 +188,10 @@ namespace BriteTra.Executors
             {
                 switch (category)
                 {
-                    case ExportPointCategory.VerticesOnly:
+                    case ExportPointCategory.ALL:
                         newGeometry = geometry as IPointCollection;
                         break;
-                    case ExportPointCategory.FirstPointOnly:
+                    case ExportPointCategory.START:
                         {
                             var curve = geometry as ICurve;
                             if (!GeometryUtils.IsNullOrEmpty(curve))
@@ -200,7 +200,7 @@ namespace BriteTra.Executors
                             }
                         }
                         break;
-                    case ExportPointCategory.LastPointOnly:
+                    case ExportPointCategory.END:
                         {
                             var curve = geometry as ICurve;
                             if (!GeometryUtils.IsNullOrEmpty(curve))
@@ -209,7 +209,7 @@ namespace BriteTra.Executors
                             }
                         }
                         break;
-                    case ExportPointCategory.FirstLastPointsOnly:
+                    case ExportPointCategory.BOTH_ENDS:
                         {
                             var curve = geometry as ICurve;
                             if (!GeometryUtils.IsNullOrEmpty(curve))
@@ -219,7 +219,7 @@ namespace BriteTra.Executors
                             }
                         }
                         break;
-                    case ExportPointCategory.MidPointOnly:
+                    case ExportPointCategory.CENTER:
                         {
                             if (geometryType == esriGeometryType.esriGeometryPolyline ||
                                 geometryType == esriGeometryType.esriGeometryLine)
@@ -251,7 +251,7 @@ namespace BriteTra.Executors
                             }
                         }
                         break;
-                    case ExportPointCategory.AllVertices:
+                    case ExportPointCategory.INTERSECTION:
                         {
                             foreach (var point in GetSelfIntersectionPoints(geometry, hasZ))
                             {
@@ -260,7 +260,7 @@ namespace BriteTra.Executors
                             SimplifyGeometry2(newGeometry as ITopologicalOperator);
                         }
                         break;
-                    case ExportPointCategory.LabelPointOnly:
+                    case ExportPointCategory.LABEL:
                         {
                             var area = geometry as IArea;
                             if (area != null)
@@ -307,11 +307,11 @@ namespace BriteTra.Executors
             string direction;
             switch (AngularUnitsMode)
             {
-                case XyConvertMode.dms:
+                case XyConvertMode.DMS:
                     direction = string.Format(FormatProvider, "{0}.{1}.{2}", Math.Abs(degrees), Math.Abs(minutes),
                                               Math.Abs(seconds));
                     break;
-                case XyConvertMode.decMin:
+                case XyConvertMode.DDM:
                     direction = string.Format(FormatProvider, "{0}.{1}", Math.Abs(degrees), Math.Abs(decimalMinutes));
                     break;
                 default:

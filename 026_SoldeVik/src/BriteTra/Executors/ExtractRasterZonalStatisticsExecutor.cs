@@ -7,6 +7,7 @@ namespace BriteTra.Executors
   using System.Runtime.InteropServices;
   using System.Windows.Forms;
   using ObriNo.UI.Controls;
+  using SoldeVik.IxdaVan.UI.WinFormsControls;
   using ESRI.ArcGIS.Carto;
   using ESRI.ArcGIS.DataSourcesRaster;
   using ESRI.ArcGIS.Display;

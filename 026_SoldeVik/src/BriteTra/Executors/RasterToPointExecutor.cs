@@ -8,6 +8,8 @@ namespace BriteTra.Executors
     using ESRI.ArcGIS.Geodatabase;
     using ESRI.ArcGIS.Geometry;
     using ObriNo.UI.Controls;
+    using SoldeVik.IxdaVan.UI.WinFormsControls;
+    using SoldeVik.IxdaVan.Core;
     using ObriNo.UI.Controls.Dialogs;
     using System.Windows.Forms;
     using SoldeVik.Utils.Logging;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using ObriNo.UI.Controls;
+using SoldeVik.IxdaVan.UI.WinFormsControls;
 using ObriNo.UI.Controls.Dialogs;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;

@@ -59,7 +59,7 @@ namespace BriteTra.LayerProperties
 
     #region BaseExtension implementation
 
-    protected override void Startup()
+    public override void Startup()
     {
       while (Application != null)
       {
@@ -74,7 +74,7 @@ namespace BriteTra.LayerProperties
       }
     }
 
-    protected override void Shutdown()
+    public override void Shutdown()
     {
       Configs.Instance.LayerProperties.EnabledChanged -= LayerPropertiesConfig_EnabledChanged;
       ((TopConfig) Configs.Instance.LayerProperties).ChangesApplied -= Element_ChangesApplied;

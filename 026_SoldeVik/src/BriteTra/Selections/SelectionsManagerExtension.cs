@@ -35,7 +35,7 @@ namespace BriteTra.Selections
             }
         }
 
-        protected override void Shutdown()
+        public override void Shutdown()
         {
             try
             {

@@ -15,7 +15,7 @@ using ESRI.ArcGIS.Geometry;
 using IxdaVan;
 using SoldeVik.IxdaVan.Logging;
 using SoldeVik.Common.Extensions;
-using TimeLimitedLicense = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 
 using BriteTra.Common;
 using BriteTra.Resources;

@@ -23,7 +23,7 @@ namespace ObriNo.Licensing.Core
 
         public byte[] PublicKey { get; private set; }
 
-        public DateTime? RegisterDate { [DebuggerHidden] get; }
+        public DateTime? ProtectionDate { [DebuggerHidden] get; }
 
         public string AppName { get; }
 

@@ -11,7 +11,7 @@ using SoldeVik.IxdaVan.Statistics;
 using IxdaVan;
 using BriteTra.LayerProperties.Interfaces;
 using BriteTra.LayerProperties.TypeDescriptors;
-using License = SoldeVik.Common.Licensing.License.TimeLimitedLicense;
+using static SoldeVik.Common.Licensing.License;
 
 namespace BriteTra.LayerProperties.TypeConverters
 {
@@ -327,20 +327,20 @@ namespace BriteTra.LayerProperties.TypeConverters
             public override void SetValue(object component, object value)
                 {
 #if !DEBUG
-                    if (License.Lic.NeedHostID)
+                    if (TimeLimitedLicense.Lic.NeedHostID)
                     {
 
-                        if (!License.Lic.HostID.HasValue || License.Lic.HostID.Value != MachineIdentity.MachineCode)
+                        if (!TimeLimitedLicense.Lic.HostID.HasValue || TimeLimitedLicense.Lic.HostID.Value != MachineIdentity.MachineCode)
                             throw new LicenseMismatchException();
                     }
 
-                    LicenseUsageType usageType = License.Lic.UsageType;
+                    LicenseUsageType usageType = TimeLimitedLicense.Lic.UsageType;
                     DateTime creationDate;
                     switch (usageType)
                     {
                         case LicenseUsageType.Perpetual:
                         case LicenseUsageType.Trial:
-                            creationDate = License.Lic.ProtectionData.ProtectionDate == null ? new DateTime(1, 1, 1) : License.Lic.ProtectionData.ProtectionDate.Value;
+                            creationDate = TimeLimitedLicense.Lic.ProtectionData.ProtectionDate == null ? new DateTime(1, 1, 1) : TimeLimitedLicense.Lic.ProtectionData.ProtectionDate.Value;
                             
                             DateTime minDate = DateTime.MinValue;
                             DateTime maxDate = DateTime.MaxValue;
@@ -348,16 +348,16 @@ namespace BriteTra.LayerProperties.TypeConverters
                             if (minDate < creationDate)
                                 minDate = creationDate;
     
-                            if (License.Lic.CreationDate != null && minDate < License.Lic.CreationDate.Value)
-                                minDate = License.Lic.CreationDate.Value;
-                            if (License.Lic.ActivationDate != null && minDate < License.Lic.ActivationDate.Value)
-                                minDate = License.Lic.ActivationDate.Value;
-                            if (License.Lic.ActivationDate != null && License.Lic.ActivationLimit != null && License.Lic.ActivationLimit > 0 && maxDate > License.Lic.ActivationDate.Value.AddDays(License.Lic.ActivationLimit.Value))
-                                maxDate = License.Lic.ActivationDate.Value.AddDays(License.Lic.ActivationLimit.Value);
-                            if (License.Lic.ExpirationDate != null && License.Lic.UseExpirationDate && maxDate > License.Lic.ExpirationDate)
-                                maxDate = License.Lic.ExpirationDate.Value;
-                            if (License.Lic.DayLimit != null && License.Lic.DayLimit > 0 && maxDate > creationDate.AddDays(License.Lic.DayLimit.Value))
-                                maxDate = creationDate.AddDays(License.Lic.DayLimit.Value);
+                            if (TimeLimitedLicense.Lic.CreationDate != null && minDate < TimeLimitedLicense.Lic.CreationDate.Value)
+                                minDate = TimeLimitedLicense.Lic.CreationDate.Value;
+                            if (TimeLimitedLicense.Lic.ActivationDate != null && minDate < TimeLimitedLicense.Lic.ActivationDate.Value)
+                                minDate = TimeLimitedLicense.Lic.ActivationDate.Value;
+                            if (TimeLimitedLicense.Lic.ActivationDate != null && TimeLimitedLicense.Lic.ActivationLimit != null && TimeLimitedLicense.Lic.ActivationLimit > 0 && maxDate > TimeLimitedLicense.Lic.ActivationDate.Value.AddDays(TimeLimitedLicense.Lic.ActivationLimit.Value))
+                                maxDate = TimeLimitedLicense.Lic.ActivationDate.Value.AddDays(TimeLimitedLicense.Lic.ActivationLimit.Value);
+                            if (TimeLimitedLicense.Lic.ExpirationDate != null && TimeLimitedLicense.Lic.UseExpirationDate && maxDate > TimeLimitedLicense.Lic.ExpirationDate)
+                                maxDate = TimeLimitedLicense.Lic.ExpirationDate.Value;
+                            if (TimeLimitedLicense.Lic.DayLimit != null && TimeLimitedLicense.Lic.DayLimit > 0 && maxDate > creationDate.AddDays(TimeLimitedLicense.Lic.DayLimit.Value))
+                                maxDate = creationDate.AddDays(TimeLimitedLicense.Lic.DayLimit.Value);
 
                             var oneDay = new TimeSpan(1, 0, 0, 0);
                             var utcNow = DateTime.Now.ToUniversalTime();
@@ -367,7 +367,7 @@ namespace BriteTra.LayerProperties.TypeConverters
                                 throw new LicenseExpiredException2();
                             }
 
-                            if (License.Lic.UsageType == LicenseUsageType.None)
+                            if (TimeLimitedLicense.Lic.UsageType == LicenseUsageType.None)
                             {
                                 throw new LicenseUsageException2();
                             }
@@ -375,18 +375,18 @@ namespace BriteTra.LayerProperties.TypeConverters
                             break;
 
                         case LicenseUsageType.Subscription:
-                            if (License.Lic.DaysLeftByUsageType == null)
+                            if (TimeLimitedLicense.Lic.DaysLeftByUsageType == null)
                                 break;
 
-                            var left = License.Lic.DaysLeftByUsageType.Value;
+                            var left = TimeLimitedLicense.Lic.DaysLeftByUsageType.Value;
 
                             if (left.TotalSeconds > 0)
                                 break;
 
-                            if (License.Lic.ExtraDaysLeftByUsageType == null)
+                            if (TimeLimitedLicense.Lic.ExtraDaysLeftByUsageType == null)
                                 throw new NotSupportedException();
 
-                            left = License.Lic.ExtraDaysLeftByUsageType.Value;
+                            left = TimeLimitedLicense.Lic.ExtraDaysLeftByUsageType.Value;
 
                             if (left.TotalSeconds <= 0)
                                 throw new NotSupportedException();

@@ -134,7 +134,7 @@ namespace ObriNo.Licensing.Core
                     return TimeSpan.Zero;
                 else
                 {
-                    var date_act_ext = protectionData.RegisterDate;
+                    var date_act_ext = protectionData.ProtectionDate;
                     var date_act_ext_zone = date_act_ext != null ? date_act_ext.GetValueOrDefault() : DateTime.MinValue;
                     var date_min = DateTime.MinValue;
                     var date_max = DateTime.MaxValue;
@@ -189,7 +189,7 @@ namespace ObriNo.Licensing.Core
         {
             get
             {
-                var date_act_ext = protectionData.RegisterDate;
+                var date_act_ext = protectionData.ProtectionDate;
                 var date_min = date_act_ext != null ? date_act_ext.Value : new DateTime(2000, 1, 1);
                 var date_max = DateTime.MaxValue;
                 if (ActivationDate != null)
