@@ -2,7 +2,7 @@ using System;
 
 namespace IxdaVan
 {
-    // Written from the licence checks that throw them (ExportAttributesToCsvFileExecutor, DelimitedTextExporter,
+    // Written from the licence checks that throw them (the CSV exports, DelimitedTextExporter,
     // WeightedThiessenPolygonExecutor): in no file of the first commit.
     internal class HostMismatchException : Exception
     {
@@ -17,6 +17,14 @@ namespace IxdaVan
     }
 
     internal class UnknownUsageTypeException : Exception
+    {
+    }
+
+    internal class LicenseException : Exception
+    {
+    }
+
+    internal class UsageException : Exception
     {
     }
 }

@@ -5,6 +5,7 @@ namespace ESRI.ArcGIS.Geometry
     {
         string Name { get; }
         int FactoryCode { get; }
+        int SpatialReferenceImpl { get; }
         void GetDomain(out double XMin, out double XMax, out double YMin, out double YMax);
         void IsPrecisionEqual(ISpatialReference otherSR, out bool IsPrecisionEqual);
         string Abbreviation { get; }

@@ -12,6 +12,7 @@ namespace ESRI.ArcGIS.Geometry
         public double get_CentralMeridian(bool inDegrees) { return default(double); }
         public string Name { get; set; }
         public int FactoryCode { get; set; }
+        public int SpatialReferenceImpl { get; set; }
         public void GetDomain(out double XMin, out double XMax, out double YMin, out double YMax) { XMin = default(double); XMax = default(double); YMin = default(double); YMax = default(double); }
         public void IsPrecisionEqual(ISpatialReference otherSR, out bool IsPrecisionEqual) { IsPrecisionEqual = default(bool); }
         public string Abbreviation { get; set; }

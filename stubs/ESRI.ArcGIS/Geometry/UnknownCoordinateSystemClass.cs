@@ -7,6 +7,7 @@ namespace ESRI.ArcGIS.Geometry
     {
         public string Name { get; set; }
         public int FactoryCode { get; set; }
+        public int SpatialReferenceImpl { get; set; }
         public void GetDomain(out double XMin, out double XMax, out double YMin, out double YMax) { XMin = default; XMax = default; YMin = default; YMax = default; }
         public void IsPrecisionEqual(ISpatialReference otherSR, out bool IsPrecisionEqual) { IsPrecisionEqual = default; }
         public bool IsHighPrecision { get; set; }

@@ -231,7 +231,7 @@ namespace BriteTra.Executors
             valueManager.FillWithValues(header, row, true, out isNull);
 
             IAngularUnit angularUnit = null;
-            bool flagNeedConvert = AngularUnitsMode != XyConvertMode.Native && point != null && geographicCoordinateSystem != null;
+            bool flagNeedConvert = AngularUnitsMode != XyConvertMode.NONE && point != null && geographicCoordinateSystem != null;
             if (flagNeedConvert)
             {
                 angularUnit = geographicCoordinateSystem.CoordinateUnit;

@@ -72,5 +72,11 @@ namespace BriteTra.LayerProperties
             Value = (T) value;
             this.OnValueChanged(component, new System.ComponentModel.PropertyChangedEventArgs(Name));
         }
+        // In no file for this copy; as 020's CustomPropertyDescriptor<T> has it: serialize a value other than the default.
+        public override bool ShouldSerializeValue(object component)
+        {
+            var attribute = this.AttributeArray.OfType<DefaultValueAttribute>().FirstOrDefault();
+            return attribute != null && !Equals(Value, attribute.Value);
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Part 026, BriteTra: the CSV export of a table stays behind its licence check.
+// Part 026, BriteTra: the CSV exports (plain and with coordinates) of a table stay behind its licence check.
 using System;
 using System.IO;
 using BriteTra.Executors;
@@ -12,15 +12,15 @@ namespace IxdaVan.Tests.BriteTra
         [Fact]
         public void WithoutALicenceTheExportIsRefusedAndWritesNoFile()
         {
-            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
-            var executor = new ExportAttributesToCsvFileExecutor
+            foreach (var executor in new ExportAttributesToCsvFileExecutor[] { new ExportAttributesToCsvFileExecutor(), new ExportAdditionalAttributesToCsvFileExecutor() })
             {
-                DataSource = new ExportAttributesDataSource(new MemoryTable(MemoryTable.Field("NAME")).Add("a")),
-                FileName = file,
-                SourceName = "t"
-            };
-            Assert.ThrowsAny<Exception>(() => executor.Execute());
-            Assert.False(File.Exists(file));
+                var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+                executor.DataSource = new ExportAttributesDataSource(new MemoryTable(MemoryTable.Field("NAME")).Add("a"));
+                executor.FileName = file;
+                executor.SourceName = "t";
+                Assert.ThrowsAny<Exception>(() => executor.Execute());
+                Assert.False(File.Exists(file));
+            }
         }
     }
 }

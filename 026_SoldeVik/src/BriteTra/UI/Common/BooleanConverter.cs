@@ -23,6 +23,12 @@ namespace BriteTra.UI.Common
             set { falseValue = value; }
         }
 
+        // Convert is in no file; written as ConvertBack's reverse: true gives TrueValue, anything else FalseValue.
+        public virtual System.Object Convert(System.Object value, System.Type targetType, System.Object parameter, System.Globalization.CultureInfo culture)
+        {
+            return value is bool && (bool)value ? TrueValue : FalseValue;
+        }
+
         public virtual System.Object ConvertBack(System.Object value, System.Type targetType, System.Object parameter, System.Globalization.CultureInfo culture)
         {
             return value is T && EqualityComparer<T>.Default.Equals((T)value, TrueValue);
