@@ -17,6 +17,9 @@ namespace SoldeVik.Utils
             return (T)Activator.CreateInstance(type ?? Type.GetTypeFromCLSID(clsid));
         }
 
+        // The class id as text, as 013's factory and 026's filter dialog pass it.
+        public static T CreateObjectByGuid<T>(string clsid) => CreateObjectByGuid<T>(new Guid(clsid));
+
         private static Type[] LoadableTypes(Assembly assembly)
         {
             try
