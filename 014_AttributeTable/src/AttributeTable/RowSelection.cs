@@ -13,7 +13,6 @@ using SoldeVik.AttributeInfo.Presenter.Auxiliary;
 using SoldeVik.AttributeInfo.Properties;
 using SoldeVik.AttributeInfo.Utils;
 using SoldeVik.Utils.AL;
-using SoldeVik.Utils.AL.ArcGIS;
 
 namespace AttributeTable
 {
@@ -351,7 +350,7 @@ namespace AttributeTable
 				}
 				finally
 				{
-					if (cursor != null)
+					if (cursor != null && Marshal.IsComObject(cursor))
 					{
 						Marshal.ReleaseComObject(cursor);
 					}

@@ -18,6 +18,7 @@ namespace ESRI.ArcGIS.Geometry
         public IPoint get_Point(int i) { return _points[i]; }
         public IEnumVertex EnumVertices { get; set; }
         public void AddPoint(IPoint inPoint, object before = null, object after = null) { _points.Add(inPoint); }
+        public void AddPoint(IPoint inPoint, ref object before, ref object after) => AddPoint(inPoint, before, after);
         public bool ZAware { get; set; }
         public bool ZSimple { get; set; }
     }
