@@ -7,7 +7,7 @@ namespace ESRI.ArcGIS.Geometry
         IndexedProperty<int, IPoint> Point { get; }
         IPoint get_Point(int i);
         IEnumVertex EnumVertices { get; }
-        void AddPoint(IPoint inPoint, object before, object after);
+        void AddPoint(IPoint inPoint, object before = null, object after = null);
         void AddPoint(IPoint inPoint, ref object before, ref object after);
     }
 }
