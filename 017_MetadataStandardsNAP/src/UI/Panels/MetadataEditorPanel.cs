@@ -28,6 +28,18 @@ namespace Metadata.Standards.NAP.UI.Panels
 			InitializeComponent();
 		}
 
+		/// <summary>Shows the given metadata object in the panel</summary>
+		public virtual void EditMetadataObject(object md) { }
+
+		/// <summary>Reads the metadata object from the panel</summary>
+		public virtual object GetMetadataObject() { return null; }
+
+		/// <summary>Empties the panel</summary>
+		public virtual void ClearEditor() { }
+
+		/// <summary>Calls the handler when the data in the panel changes</summary>
+		public virtual void SubscribeToChangeData(EventHandler handler) { }
+
 		#region Call Events
 
 		protected void RaiseBeginInitMetadata()
