@@ -138,5 +138,29 @@ namespace Metadata.Standards.NAP.Properties {
                 return ResourceStore.GetString("us", resourceCulture);
             }
         }
+
+        internal static string ListEditorMD_RangeDimensionName {
+            get {
+                return ResourceStore.GetString("ListEditorMD_RangeDimensionName", resourceCulture);
+            }
+        }
+
+        internal static string ListEditorMD_RangeDimensionDescr {
+            get {
+                return ResourceStore.GetString("ListEditorMD_RangeDimensionDescr", resourceCulture);
+            }
+        }
+
+        internal static string ListEditorBandName {
+            get {
+                return ResourceStore.GetString("ListEditorBandName", resourceCulture);
+            }
+        }
+
+        internal static string ListEditorBandDescr {
+            get {
+                return ResourceStore.GetString("ListEditorBandDescr", resourceCulture);
+            }
+        }
     }
 }
