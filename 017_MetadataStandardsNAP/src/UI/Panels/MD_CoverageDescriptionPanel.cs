@@ -1,5 +1,6 @@
 namespace Metadata.Standards.NAP.UI.Panels
 {
+    using IxdaVan;
     using SoldeVik.IxdaVan;
     using Metadata.Standards.NAP.AL;
     using Metadata.Standards.NAP.General;
