@@ -1,3 +1,4 @@
+using IxdaVan;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

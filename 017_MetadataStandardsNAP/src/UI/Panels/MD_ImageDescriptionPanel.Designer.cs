@@ -1,3 +1,5 @@
+using IxdaVan;
+
 namespace Metadata.Standards.NAP.UI.Panels
 {
     partial class MD_ImageDescriptionPanel
