@@ -1862,5 +1862,41 @@ namespace Metadata.Standards.NAP {
                 return ResourceStore.GetString("strDataIdentificationExtentToolTip", resourceCulture);
             }
         }
+
+        internal static string dumParameterCitation {
+            get {
+                return ResourceStore.GetString("dumParameterCitation", resourceCulture);
+            }
+        }
+
+        internal static string geoControlPointAvailability {
+            get {
+                return ResourceStore.GetString("geoControlPointAvailability", resourceCulture);
+            }
+        }
+
+        internal static string geoGeoreferencedParameters {
+            get {
+                return ResourceStore.GetString("geoGeoreferencedParameters", resourceCulture);
+            }
+        }
+
+        internal static string geoOrientationParameterAvailability {
+            get {
+                return ResourceStore.GetString("geoOrientationParameterAvailability", resourceCulture);
+            }
+        }
+
+        internal static string geoOrientationParameterDescription {
+            get {
+                return ResourceStore.GetString("geoOrientationParameterDescription", resourceCulture);
+            }
+        }
+
+        internal static string geoParameterCitation {
+            get {
+                return ResourceStore.GetString("geoParameterCitation", resourceCulture);
+            }
+        }
     }
 }

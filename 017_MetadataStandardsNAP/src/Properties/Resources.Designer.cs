@@ -162,5 +162,185 @@ namespace Metadata.Standards.NAP.Properties {
                 return ResourceStore.GetString("ListEditorBandDescr", resourceCulture);
             }
         }
+
+        internal static string cam {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cam;
+            }
+        }
+
+        internal static string cef {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cef;
+            }
+        }
+
+        internal static string cei {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cei;
+            }
+        }
+
+        internal static string cej {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cej;
+            }
+        }
+
+        internal static string cek {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cek;
+            }
+        }
+
+        internal static string cel {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cel;
+            }
+        }
+
+        internal static string cem {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cem;
+            }
+        }
+
+        internal static string cen {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cen;
+            }
+        }
+
+        internal static string ceo {
+            get {
+                return global::Metadata.Standards.NAP.Resources.ceo;
+            }
+        }
+
+        internal static string cep {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cep;
+            }
+        }
+
+        internal static string ceq {
+            get {
+                return global::Metadata.Standards.NAP.Resources.ceq;
+            }
+        }
+
+        internal static string cjp {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cjp;
+            }
+        }
+
+        internal static string ckr {
+            get {
+                return global::Metadata.Standards.NAP.Resources.ckr;
+            }
+        }
+
+        internal static string ckt {
+            get {
+                return global::Metadata.Standards.NAP.Resources.ckt;
+            }
+        }
+
+        internal static string cku {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cku;
+            }
+        }
+
+        internal static string ckv {
+            get {
+                return global::Metadata.Standards.NAP.Resources.ckv;
+            }
+        }
+
+        internal static string ckw {
+            get {
+                return global::Metadata.Standards.NAP.Resources.ckw;
+            }
+        }
+
+        internal static string ckx {
+            get {
+                return global::Metadata.Standards.NAP.Resources.ckx;
+            }
+        }
+
+        internal static string cky {
+            get {
+                return global::Metadata.Standards.NAP.Resources.cky;
+            }
+        }
+
+        internal static string arcobj22731 {
+            get {
+                return ResourceStore.GetString("arcobj22731", resourceCulture);
+            }
+        }
+
+        internal static string nap34d09ab9c81e4119861fed0c134d7e35 {
+            get {
+                return ResourceStore.GetString("nap34d09ab9c81e4119861fed0c134d7e35", resourceCulture);
+            }
+        }
+
+        internal static string naphdhp47iplr339u2b3lotus13a {
+            get {
+                return ResourceStore.GetString("naphdhp47iplr339u2b3lotus13a", resourceCulture);
+            }
+        }
+
+        internal static string naphdhp57oqpkdufffe9mlotus13a {
+            get {
+                return ResourceStore.GetString("naphdhp57oqpkdufffe9mlotus13a", resourceCulture);
+            }
+        }
+
+        internal static string naphdhp57peuyj6qzohrnmail04a {
+            get {
+                return ResourceStore.GetString("naphdhp57peuyj6qzohrnmail04a", resourceCulture);
+            }
+        }
+
+        internal static string naphdhp57pft8u6vfbsq9lotus13a {
+            get {
+                return ResourceStore.GetString("naphdhp57pft8u6vfbsq9lotus13a", resourceCulture);
+            }
+        }
+
+        internal static string naphdhp57pg9u98ghgi75lotus13a {
+            get {
+                return ResourceStore.GetString("naphdhp57pg9u98ghgi75lotus13a", resourceCulture);
+            }
+        }
+
+        internal static string naphdhp57pvdd5vwj3xzm5arcgislink {
+            get {
+                return ResourceStore.GetString("naphdhp57pvdd5vwj3xzm5arcgislink", resourceCulture);
+            }
+        }
+
+        internal static string naphdhp57q08fb2n6zmqp7lotus13a {
+            get {
+                return ResourceStore.GetString("naphdhp57q08fb2n6zmqp7lotus13a", resourceCulture);
+            }
+        }
+
+        internal static string naphdhp57q0il7zc0tksdlotus13a {
+            get {
+                return ResourceStore.GetString("naphdhp57q0il7zc0tksdlotus13a", resourceCulture);
+            }
+        }
+
+        internal static string naphdhp59rx15ilx5784lotus13a {
+            get {
+                return ResourceStore.GetString("naphdhp59rx15ilx5784lotus13a", resourceCulture);
+            }
+        }
     }
 }
