@@ -207,11 +207,11 @@ namespace Metadata.Standards.NAP.UI.Panels
             this.LBL_statement = new Label();
             this.TB_statement = new TextBox();
             this.LBL_source = new Label();
-            this.m_SourceDataGridView.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)this.m_SourceDataGridView).BeginInit();
             this.m_ProcessStepDataGridView = new DataGridView();
             this.dataGridViewTextButtonColumn2 = new DataGridViewTextButtonColumn();
             this.LBL_processStep = new Label();
-            this.m_ProcessStepDataGridView.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)this.m_ProcessStepDataGridView).BeginInit();
             this.SuspendLayout();
             //
             // m_SourceDataGridView
@@ -298,8 +298,8 @@ namespace Metadata.Standards.NAP.UI.Panels
             this.Controls.Add(this.LBL_source);
             this.Name = "LineageControl";
             this.Size = new Size(384, 289);
-            this.m_SourceDataGridView.EndInit();
-            this.m_ProcessStepDataGridView.EndInit();
+            ((System.ComponentModel.ISupportInitialize)this.m_SourceDataGridView).EndInit();
+            ((System.ComponentModel.ISupportInitialize)this.m_ProcessStepDataGridView).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
