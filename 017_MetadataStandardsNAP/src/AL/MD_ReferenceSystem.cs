@@ -6,7 +6,7 @@ namespace Metadata.Standards.NAP.AL
     ///  MD_ReferenceSystem (identificatie.md)
     /// </summary>
     [System.Serializable]
-    public class MD_ReferenceSystem
+    public class MD_ReferenceSystem : AbstractData
     {
         private RS_Identifier _referenceSystemIdentifier;
 
