@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using MetadataEditor.Common;
+using Utils = MetadataEditor.Common.Utils;
 using Metadata.Standards.NAP.AL;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 
@@ -101,7 +102,7 @@ namespace Metadata.Standards.NAP.UI.Panels
             }
             CI_OnlineResource data = r.Tag as CI_OnlineResource;
             var panel = new OnlineResourcePanel();
-            using (var wnd = Utils.Gui.CreateDialogWrapper(panel))
+            using (var wnd = IxdaVan.DialogFactory.CreateYesNoForm(panel))
             {
                 int renames = 0;
                 wnd.Text = Resources.MD_DigitalTransferOption_OnlineResource;
