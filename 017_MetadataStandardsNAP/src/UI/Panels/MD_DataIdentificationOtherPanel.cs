@@ -4,7 +4,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Metadata.Standards.NAP.AL;
 using Metadata.Standards.NAP.General;
+using IxdaVan;
 using MetadataEditor.Common;
+using Utils = MetadataEditor.Common.Utils;
 using MetadataEditor.Common.AL.Data;
 using SoldeVik.IxdaVan.UI.WinFormsControls;
 
@@ -77,11 +79,11 @@ public class MD_DataIdentificationOtherPanel : MetadataPanel
 			}
 			foreach (MD_ProgressCode item2 in otherlDataIdentificationData.Status)
 			{
-				statusBox.SetItemChecked(new ComboBoxItem<MD_ProgressCode.Codes>(item2.Code), value: true);
+				statusBox.SetItemChecked(new ComboBoxItem<MD_ProgressCode.Codes>(item2.Code), isChecked: true);
 			}
 			foreach (MD_SpatialRepresentationTypeCode item3 in otherlDataIdentificationData.SpatialRepresentationType)
 			{
-				spatialRepresentationTypeBox.SetItemChecked(new ComboBoxItem<MD_SpatialRepresentationTypeCode.Codes>(item3.Code), value: true);
+				spatialRepresentationTypeBox.SetItemChecked(new ComboBoxItem<MD_SpatialRepresentationTypeCode.Codes>(item3.Code), isChecked: true);
 			}
 			foreach (CI_ResponsibleParty item4 in otherlDataIdentificationData.PointOfContact)
 			{
